@@ -1,0 +1,272 @@
+namespace DALVIREN.Core.Configurations
+{
+    /// <summary>
+    /// Members without explicit values are numbered by position from 0. Inserting or reordering
+    /// shifts every later value, and Newtonsoft.Json writes enums as those numbers by default.
+    /// </summary>
+    public enum AccountActivitySortCategory
+    {
+        ViewAll,
+        Earned,
+        Redeemed
+    }
+    public enum AccountActivityVoucherType
+    {
+        VoucherPurchase,
+        VoucherGifting
+    }
+
+    /// <summary>
+    /// Default is last (value 14), so default(AccountCategory) is DALVIRENPoints, not Default.
+    /// </summary>
+    public enum AccountCategory
+    {
+        DALVIRENPoints,
+        TierExpiry,
+        BuyPoints,
+        BuyVouchers,
+        AccountActivity,
+        Notification,
+        Voucher,
+        AccountDetail,
+        Preference,
+        PaymentMethod,
+        GeneralFeedback,
+        ContactUs,
+        FAQs,
+        ChinaPIPL,
+        Default
+    }
+
+    public enum AccountType
+    {
+        Member,
+        Representative
+    }
+
+    public enum AddOnsPricingType
+    {
+        PerStay,
+        PerNight,
+        PerPersonPerNight,
+        PerPersonPerStay,
+        PerPerson
+    }
+
+    /// <summary>
+    /// Explicit values stay the same if members are reordered, so new members need new numbers.
+    /// </summary>
+    public enum BVSearchCategory
+    {
+        Country = 0,
+        Property = 1,
+        City = 2,
+        VoucherName = 3
+    }
+
+    /// <summary>
+    /// none is 0, so an unset EuResident reads as none rather than yes or no.
+    /// </summary>
+    public enum EuResident
+    {
+        none,
+        yes,
+        no
+    }
+
+    public enum FeedType
+    {
+        AllPost,
+        MyActivity,
+        Comment
+    }
+
+    public enum FilterCategories
+    {
+        Brands = 0,
+        PropertyType = 1,
+        Facilities = 2,
+        City = 3,
+        RateType = 4,
+        RoomType = 5,
+        RoomSize = 6
+    }
+    public enum GuestAction
+    {
+        Add,
+        Remove
+    }
+
+    /// <summary>
+    /// GuestLogin is 0, so an unset LoginType reads as a guest login.
+    /// </summary>
+    public enum LoginType
+    {
+        GuestLogin = 0,
+        RegisteredUser = 1
+    }
+
+    public enum MediaChoice
+    {
+        Camera,
+        Photos,
+        RemovePhoto
+    }
+
+    public enum MobileKeyLogState
+    {
+        AppLaunch,
+        AppClosed,
+        AppBackground,
+        AppForeground,
+        AppLogin,
+        AppLogout,
+        EnteredMobileKeyPage,
+        EnteredMobileKeySettingsPage,
+        EnteredKeyListingPage,
+        GetEndPoint,
+        GetEndPointAPI,
+        RegisterEndPoint,
+        IssueMobileKey,
+        ReadyForUnlock,
+        StartUnlocking,
+        UnlockingResultReceived,
+        UnlockSuccess,
+        UnlockFailed,
+        UnlockingTimeOut,
+        RemoveMobileKeyAPI,
+        RemoveMobileKeyCache,
+        ClearAll,
+        SynchroniseAll,
+        RemovingInvalidKeys,
+        MobileKeyStatus
+    }
+
+    public enum MobileKeyState
+    {
+        Unlocking,
+        Retry,
+        Request,
+        Load,
+        Unlocked,
+        RequestDisabled,
+        KeyReceived,
+        Synchronise
+    }
+
+    public enum NativeBookingCartAction
+    {
+        Get = 0,
+        Add = 1,
+        Delete = 2
+    }
+
+    /// <summary>
+    /// None is -1, so default(NativeBookingCodeType) is Corporate, not None. None has to be
+    /// assigned explicitly.
+    /// </summary>
+    public enum NativeBookingCodeType
+    {
+        None = -1,
+        Corporate = 0,
+        Promotion = 1,
+        TravelAgent = 2,
+        Staff = 3,
+        Voucher = 4
+    }
+
+    public enum NativeBookingErrorScreen
+    {
+        None,
+        ActionSheetError,
+        CodeSectionError,
+        SearchCriteriaCalendarError,
+        GuestAndRoomsError,
+        DestinationError,
+        GuestError,
+        RoomError
+    }
+
+    public enum NativeBookingJourneyType
+    {
+        Normal,
+        BookingFromManageReservation,
+        BookingFromOffers,
+        BookingFromVouchers
+    }
+
+    public enum NativeBookingRatePlanPaymentType
+    {
+        Guaranteed,
+        Prepaid
+    }
+
+    public enum NativeBookingRoomErrorType
+    {
+        None,
+        RoomNoLongerAvailable,
+        RoomRateUpdated
+    }
+
+    /// <summary>
+    /// Guaranteed and Prepaid are 0 and 1, as in NativeBookingRatePlanPaymentType. The extra modes
+    /// follow at 2 and 3.
+    /// </summary>
+    public enum NativeBookingRoomPaymentType
+    {
+        Guaranteed,
+        Prepaid,
+        CCOptional,
+        FullRedeemed
+    }
+
+    public enum NativeBookingRoomRatePlanType
+    {
+        NP, // Normal price
+        NB, // Hidden price
+        NE  // Special offer
+    }
+
+    public enum NativeBookingSearchDestination
+    {
+        CountryDestaination,
+        CityDestination,
+        PropertyDestination
+    }
+
+    /// <summary> Notification are grouped by the screen it will be directed at. </summary>
+    public enum NotificationScreen
+    {
+        UpcomingDetails,        // Corresponds to all notifications regarding upcoming bookings directed at ViewBookingDetailsPage
+        RequestService,         // Corresponds to all notifications regarding service requests directed at RequestServicePage
+        ReportDefect,           // Corresponds to all notifications regarding report defect directed at ReportDefectPage
+        CurrentReservation,     // Corresponds to all notifications regarding current reservations directed at CurrentReservationPage
+        Broadcast,              // Corresponds to broadcasting notification
+        PreArrivalProcess,      // Corresponds to all notifications regarding pre-arrival process directed at PreArrivalFlowProcessPage
+        PersonalChat,           // Corresponds to personal chat notification
+        SocialWall,              // Corresponds to social wall notification
+        GuestSatisfactionSurvey
+    }
+
+    /// <summary>
+    /// Shares names with NotificationScreen but not numbers: RequestService is 1 there and 2 here,
+    /// so casting between the two by value does not match names.
+    /// </summary>
+    public enum NotificationType
+    {
+        CheckOutAlert,
+        CheckInAlert,
+        RequestService,
+        ReportDefect,
+        Broadcast,
+        PreArrivalProcess,
+        PersonalChat,
+        SocialWall,
+        GuestSatisfactionSurvey,
+        SocialWallDeletePost,
+        SocialWallDeleteComment,
+        SafflokRegistrationFailure,
+        SafflokIssueKeyFailure,
+        SafflokKeyExistSdkSuccess
+    }
+}

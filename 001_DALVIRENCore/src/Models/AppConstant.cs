@@ -1,0 +1,129 @@
+using System;
+using Newtonsoft.Json;
+using Xamarin.Essentials;
+using DALVIREN.Core.Configurations;
+using Newtonsoft.Json.Converters;
+using System.Runtime.Serialization;
+
+namespace DALVIREN.Core.Models
+{
+    public enum DeletedItemType
+    {
+        Post,
+        Comment,
+        Reason
+    }
+
+    public enum MobileKeyStatusType
+    {
+        RequestForKey,
+        ReadyForUnlock
+    }
+
+    /// <summary>
+    /// StringEnumConverter writes these values as the EnumMember strings, for example "INPROGRESS",
+    /// not as numbers.
+    /// </summary>
+    [JsonConverter(typeof(StringEnumConverter))]
+    public enum ServiceRequestStatus
+    {
+        [EnumMember(Value = ("NEW"))]
+        NEW,
+        [EnumMember(Value = ("INPROGRESS"))]
+        INPROGRESS,
+        [EnumMember(Value = ("CLOSED"))]
+        CLOSED
+    }
+
+    public enum MobileKeyAction
+    {
+        AddOrUpdate,
+        Remove
+    }
+
+    /// <summary>
+    /// Serialized as the EnumMember text "PIC", "ONSHIFT" or "OFFSHIFT".
+    /// </summary>
+    [JsonConverter(typeof(StringEnumConverter))]
+    public enum GuardType
+    {
+        [EnumMember(Value = "PIC")]
+        PIC,
+        [EnumMember(Value = "ONSHIFT")]
+        ONSHIFT,
+        [EnumMember(Value = "OFFSHIFT")]
+        OFFSHIFT
+    }
+
+    /// <summary>
+    /// User Relationship with respective objects
+    /// </summary>
+    [JsonConverter(typeof(StringEnumConverter))]
+    public enum UserRelationship
+    {
+        [EnumMember(Value = "join")]
+        Join,
+        /// <summary>
+        /// Unjoin is pinned to 0 and the members after it continue from 1.
+        /// </summary>
+        [EnumMember(Value = "unjoin")]
+        Unjoin = 0,
+        [EnumMember(Value = "comment")]
+        Comment,
+        [EnumMember(Value = "read")]
+        Read,
+        [EnumMember(Value = "none")]
+        None,
+        [EnumMember(Value = "owner")]
+        Owner
+    }
+
+    /// <summary>
+    /// Enum that represents a type of <see cref="DALVIRENMessage"/>
+    /// </summary>
+    [JsonConverter(typeof(StringEnumConverter))]
+    public enum EnMessageType
+    {
+        [EnumMember(Value = ("Text"))]
+        Text,
+        [EnumMember(Value = ("Icon"))]
+        Icon,
+        [EnumMember(Value = ("Image"))]
+        Image,
+        [EnumMember(Value = ("Audio"))]
+        Audio,
+        [EnumMember(Value = ("Video"))]
+        Video,
+        [EnumMember(Value = ("Event"))]
+        Event
+    }
+
+    /// <summary>
+    /// Progress of a social post upload. UploadImageFail separates an image failure from a general
+    /// Fail.
+    /// </summary>
+    public enum PostStatus
+    {
+        Inprocess,
+        Done,
+        Fail,
+        UploadImageFail
+    }
+
+    public enum UploadStatus
+    {
+        None,
+        Success,
+        Error
+    }
+    /// <summary>
+    /// Display state of a chat message in the list.
+    /// </summary>
+    public enum MessageStatus
+    {
+        Normal,
+        Loading,
+        InProcess,
+        PostFailed
+    }
+}

@@ -1,0 +1,727 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Threading.Tasks;
+using DALVIREN.Core.Configurations;
+using DALVIREN.Core.Helpers;
+using DALVIREN.Core.Interfaces;
+using DALVIREN.Core.Models;
+using DALVIREN.Core.Models.CopyWrite.LanguageBundel;
+using DALVIREN.Core.Models.Output;
+using DALVIREN.Core.Services.BookingService;
+using DALVIREN.Core.Services.Others;
+using DALVIREN.Core.ViewModels.Base;
+using DALVIREN.Core.ViewModels.BookModule.NativeBooking;
+using Newtonsoft.Json;
+
+namespace DALVIREN.Core.ViewModels.BookModule
+{
+    public partial class NativeBookingViewModel : BaseViewModel<LangNativeBooking>
+    {
+        //Promocode, Corp Code or Access Code Prefix check
+        public async Task<bool> CheckCodePrefix(NativeBookingCodeType CodeType, string CodeValue)
+        {
+            bool IsSuccess = false;
+
+            try
+            {
+                if (!DalvirenConnectivityHelper.Current.IsNetworkAvailable) return IsSuccess;
+
+                IsBusy = true;
+
+                var checkCodePrefixRequest = new NativeBookingCheckCodePrefixRequest()
+                {
+                    MemberId = User?.profile?.memberId ?? string.Empty,
+                    Token = User?.token,
+                    CodeType = CodeType.ToString().ToLower(),
+                    CodeValue = CodeValue
+                };
+
+                var json = await Service.CheckCodePrefix(checkCodePrefixRequest);
+
+                if (json != null && json.IsSuccess)
+                {
+                    NativeBookingCheckCodePrefixResponse checkCodePrefixResponse = JsonConvert.DeserializeObject<NativeBookingCheckCodePrefixResponse>(json.ResponseMessage,
+                        new JsonSerializerSettings
+                        {
+                            Error = HandleDeserializationError,
+                        });
+
+                    // The prefix is accepted only when the response parses and says it is valid;
+                    // any failure returns false.
+                    if (checkCodePrefixResponse != null && checkCodePrefixResponse.IsValid)
+                        IsSuccess = true;
+                }
+                else //ErrorHandling
+                    JsonConvert.DeserializeObject<NativeBookingCheckCodePrefixResponse>(json.ErrorMessage,
+                        new JsonSerializerSettings
+                        {
+                            Error = HandleDeserializationError,
+                        });
+
+                return IsSuccess;
+            }
+            catch (Exception ex)
+            {
+                CrashAnalytics(ex, new Dictionary<string, string> { { "Method Name", "CheckCodePrefix" } });
+                CommonUtility.ReportLog(ex, "CheckCodePrefix");
+
+                return IsSuccess;
+            }
+            finally
+            {
+                IsBusy = false;
+            }
+        }
+
+        public async Task BookingPropertyList()
+        {
+            ApartmentInfoModel.BookingPropertyList.Clear();
+
+            GetBookingSearchResult(null);
+        }
+
+        /// <summary>
+        /// async void: callers cannot await this, and exceptions here are not caught by them;
+        /// results arrive only through the callback.
+        /// </summary>
+        public async void GetBookingSearchResult(Action<List<BookingPropertyList>> PropertiesWithRateData)
+        {
+            BookingSearchResultOutput bookingSearchResultInput = new BookingSearchResultOutput();
+
+            bookingSearchResultInput.PageSize = ApartmentInfoModel?.ApartmentList?.Count;
+            bookingSearchResultInput.MemberId = User?.profile?.memberId ?? string.Empty;
+            bookingSearchResultInput.IsEPlusMember = User?.loyaltyInfo?.eplus?.isMember ?? false;
+            bookingSearchResultInput.IsDalvirenMember = User?.loyaltyInfo?.dalviren?.isMember ?? false;
+            bookingSearchResultInput.Token = User?.token;
+
+            var json = await Service.BookingPropertyList(bookingSearchResultInput);
+
+            if (json != null && json.IsSuccess)
+            {
+                BookingSearchResultResponse value = JsonConvert.DeserializeObject<BookingSearchResultResponse>(json.ResponseMessage,
+                        new JsonSerializerSettings
+                        {
+                            Error = HandleDeserializationError,
+                        });
+
+                // The callback fires only when at least one property came back; otherwise the
+                // previous search result is kept.
+                if (value != null && value.PropertyList.Count > 0)
+                {
+                    ApartmentInfoModel.BookingSearchResultResponse = value;
+                    PropertiesWithRateData?.Invoke(ApartmentInfoModel.BookingSearchResultResponse.PropertyList);
+                }
+            }
+            else //ErrorHandling
+                JsonConvert.DeserializeObject<NativeBookingCheckCodePrefixResponse>(json.ErrorMessage,
+                    new JsonSerializerSettings
+                    {
+                        Error = HandleDeserializationError,
+                    });
+        }
+
+        public async Task<string> GetApartmentList(bool IsNoRateAvailable = false, bool IsFromBookingCart = false, bool IsFromSearchAll = false, bool ManageReservationNegativeRate = false, int RetryCount = 0)
+        {
+            NativeBookingSearchRequest BookingSearchRequest = new NativeBookingSearchRequest();
+            IsBusy = true;
+
+            try
+            {
+                if (!DalvirenConnectivityHelper.Current.IsNetworkAvailable)
+                    return DalvirenConstants.NoWifi;
+
+                BookingSearchRequest = ApartmentInfoModel.BookingSearchRequest ?? GetBookingSearchRequest();
+
+                // From the explorer page only the hotel id is kept, so free-text and location
+                // filters are cleared.
+                if (ApartmentInfoModel.IsFromExplorerPage)
+                {
+                    BookingSearchRequest.HotelId = ApartmentInfoModel.HotelId;
+                    BookingSearchRequest.SearchTerm = String.Empty;
+                    BookingSearchRequest.Longitude = string.Empty;
+                    BookingSearchRequest.Latitude = string.Empty;
+                    BookingSearchRequest.HotelName = string.Empty;
+                    BookingSearchRequest.Location = string.Empty;
+                    BookingSearchRequest.HotelBrand = string.Empty;
+                }
+                else
+                {
+                    if (ApartmentInfoModel.IsFromSearchScreen && !IsFromBookingCart)
+                    {
+                        BookingSearchRequest.HotelId = string.Empty;
+                    }
+                }
+
+                if (IsFromSearchAll)
+                {
+                    BookingSearchRequest.SearchTerm = String.Empty;
+                    BookingSearchRequest.Longitude = string.Empty;
+                    BookingSearchRequest.Latitude = string.Empty;
+                    BookingSearchRequest.HotelName = string.Empty;
+                    BookingSearchRequest.Location = string.Empty;
+                    BookingSearchRequest.HotelBrand = string.Empty;
+                }
+
+                if (ApartmentInfoModel.ModifyBookingNewSearchParam != null && !IsNoRateAvailable)
+                {
+                    BookingSearchRequest.CheckIn = ApartmentInfoModel.ModifyBookingNewSearchParam.CheckInDate.Date.ToString(DalvirenConstants.DalvirenBookingServiceDateFormat);
+                    // The service expects an exclusive checkout, so the chosen last night is sent
+                    // plus one day; 10 to 12 March selected goes out as checking out on 13 March.
+                    BookingSearchRequest.CheckOut = ApartmentInfoModel.ModifyBookingNewSearchParam.CheckOutDate.Date.AddDays(1).ToString(DalvirenConstants.DalvirenBookingServiceDateFormat);
+
+                    BookingSearchRequest.Adults = ApartmentInfoModel.ModifyBookingNewSearchParam.AdultsCount;
+                    BookingSearchRequest.Childrens = ApartmentInfoModel.ModifyBookingNewSearchParam.ChildCount;
+                    BookingSearchRequest.Infants = ApartmentInfoModel.ModifyBookingNewSearchParam.InfantsCount;
+                    BookingSearchRequest.RoomsCount = ApartmentInfoModel.ModifyBookingNewSearchParam.NoOfRoomsCount;
+                    BookingSearchRequest.Pets = ApartmentInfoModel.ModifyBookingNewSearchParam.PetsCount;
+                    BookingSearchRequest.IsModifyBooking = true;
+                }
+
+                if (IsNoRateAvailable)
+                {
+                    BookingSearchRequest.IsModifyBooking = true;
+                    
+                    BookingSearchRequest.CheckIn = ApartmentInfoModel.CheckInDateRequest.Date.ToString(DalvirenConstants.DalvirenBookingServiceDateFormat);
+                    BookingSearchRequest.CheckOut = ApartmentInfoModel.CheckOutDateRequest.Date.AddDays(1).ToString(DalvirenConstants.DalvirenBookingServiceDateFormat);
+
+                    // Adults and rooms default to one, the other counts to zero, when unset.
+                    BookingSearchRequest.Adults = ApartmentInfoModel.AdultsCount.GetValueOrDefault(1);
+                    BookingSearchRequest.Childrens = ApartmentInfoModel.ChildCount.GetValueOrDefault();
+                    BookingSearchRequest.Infants = ApartmentInfoModel.InfantsCount.GetValueOrDefault();
+                    BookingSearchRequest.Pets = ApartmentInfoModel.PetsCount.GetValueOrDefault();
+                    BookingSearchRequest.RoomsCount = ApartmentInfoModel.RoomsCount.GetValueOrDefault(1);
+                }
+
+                if (IsFromBookingCart)
+                {
+                    BookingSearchRequest.CheckIn = ApartmentInfoModel.CheckInDateRequest.Date.ToString(DalvirenConstants.DalvirenBookingServiceDateFormat);
+                    BookingSearchRequest.CheckOut = ApartmentInfoModel.CheckOutDateRequest.Date.AddDays(1).ToString(DalvirenConstants.DalvirenBookingServiceDateFormat);
+                    BookingSearchRequest.Adults = ApartmentInfoModel.AdultsCount.GetValueOrDefault(1);
+                    BookingSearchRequest.Childrens = ApartmentInfoModel.ChildCount.GetValueOrDefault();
+                    BookingSearchRequest.Infants = ApartmentInfoModel.InfantsCount.GetValueOrDefault();
+                    BookingSearchRequest.Pets = ApartmentInfoModel.PetsCount.GetValueOrDefault();
+                    BookingSearchRequest.RoomsCount = ApartmentInfoModel.RoomsCount.GetValueOrDefault(1);
+                }
+
+                if (string.IsNullOrWhiteSpace(ApartmentInfoModel.UserNationality))
+                    ApartmentInfoModel.UserNationality = PreferenceDataHelper.Instance.GetStringDataByKey(DalvirenConstants.EnableAsiaPayNationality);
+
+                // Only a nationality value containing a dash is sent; anything else falls back to
+                // the stored preference.
+                BookingSearchRequest.Nationality = (!string.IsNullOrWhiteSpace(ApartmentInfoModel.UserNationality) && ApartmentInfoModel.UserNationality.Contains("-"))
+                                    ? ApartmentInfoModel.UserNationality
+                                    : PreferenceDataHelper.Instance.GetStringDataByKey(DalvirenConstants.EnableAsiaPayNationality);
+
+                var json = await Service.GetNativeBookingApartmentList(BookingSearchRequest);
+
+                if (json != null && json.IsSuccess)
+                {
+                    // The cart is fetched before the list is parsed so the cart output used below
+                    // is current.
+                    if (IsFromBookingCart)
+                        await NativeBookingCart(NativeBookingCartAction.Get, null, null);
+
+                    ApartmentList ApartmentListResponse = JsonConvert.DeserializeObject<ApartmentList>(json.ResponseMessage,
+                        new JsonSerializerSettings
+                        {
+                            Error = HandleDeserializationError,
+                        });
+
+                    if (ApartmentListResponse != null)
+                    {
+                        ApartmentInfoModel.ApartmentList = ApartmentListResponse.ApartmentList;
+                        ApartmentInfoModel.RequestFrom = ApartmentListResponse.RequestFrom;
+
+                        // For cart and manage-reservation journeys, the cart's promo-linked stay
+                        // dates are restored only when the cart belongs to the hotel being
+                        // searched.
+                        if (IsFromBookingCart && (NBJourneyType == NativeBookingJourneyType.BookingFromCart || NBJourneyType == NativeBookingJourneyType.BookingFromManageReservation))
+                        {
+                            //To Retain RequestedCheckIn(promo assocaited) and Filter by default for Booking Cart()
+                            var cartoutput = ApartmentInfoModel?.ApartmentCartOutput;
+
+                            if (cartoutput != null &&
+                               cartoutput.LastSelectedHotelId == ApartmentInfoModel?.BookingSearchRequest?.HotelId)
+                            {
+                                if (!String.IsNullOrWhiteSpace(cartoutput.RequestedCheckIn) && !String.IsNullOrWhiteSpace(cartoutput.RequestedCheckOut))
+                                {
+                                    ApartmentInfoModel.CheckInDateRequest = Convert.ToDateTime(cartoutput.RequestedCheckIn).Date;
+                                    ApartmentInfoModel.CheckInDate = CommonUtility.CheckDateOfWeek(ApartmentInfoModel.CheckInDateRequest.Date.ToString(new CultureInfo("en-GB"))).ToUpper();
+
+                                    //Difference between RequestedCheckOut & Checkout is 1 day
+                                    ApartmentInfoModel.CheckOutDateRequest = Convert.ToDateTime(cartoutput.RequestedCheckOut).Date.AddDays(-1);
+                                }
+                            }
+
+                            await BookingPropertyList();
+                        }
+
+                        if (IsFromBookingCart)
+                        {
+                            if (NBJourneyType == NativeBookingJourneyType.BookingFromCart || NBJourneyType == NativeBookingJourneyType.BookingFromManageReservation)
+                            {
+                                // These journeys need property rates and a non-zero stay total;
+                                // without them the caller is told no rate is available.
+                                if (ApartmentInfoModel.BookingSearchResultResponse == null || ApartmentInfoModel.BookingSearchResultResponse.PropertyList == null
+                                                    || ApartmentInfoModel.UserPointsInfo == null
+                                                    || ApartmentInfoModel.UserPointsInfo.TotalStayRate == 0)
+                                    return DalvirenConstants.RateNotAvailable;
+                            }
+
+                            if (ApartmentInfoModel.ApartmentList.Count == 0)
+                                return String.Empty;
+
+                            if (NBJourneyType == NativeBookingJourneyType.BookingFromCart)
+                                ApartmentInfoModel.IsFromBookingFromCartJourney = true;
+
+                            ReloadDisplaySelectedRoomsList();
+
+                            // The message and colour depend on whether an unselected rate plan
+                            // remains and on how many retries have been made against the limit;
+                            // debug builds always get the retry message.
+                            if (ManageReservationNegativeRate && ApartmentInfoModel.SelectedRoomsList != null && ApartmentInfoModel.SelectedRoomsList.Count > 0)
+                            {
+                                var GetSelectedApartment = ApartmentInfoModel.SelectedRoomsList.First().Key;
+
+                                var GetSelectedApartmentRatePlan = GetSelectedApartment.RatePlan.Where(x => x.IsSelected == false).FirstOrDefault();
+
+                                if (GetSelectedApartmentRatePlan == null)
+                                {
+                                    ManageReservationNegativeRateErrorMessage = Language.Booking_Negative_Rate_Error_Message;
+                                    ManageReservationNegativeRateBackgroundColor = "#3C9F53";
+                                }
+                                else if (GetSelectedApartmentRatePlan != null && (RetryCount <= DalvirenConstants.NativeBookingModifyNegativeRateMaxRetryCount || DalvirenConfiguration.IsDebug))
+                                {
+                                    ManageReservationNegativeRateErrorMessage = Language.Manage_Reservation_Negative_Rate_Error_Message;
+                                    ManageReservationNegativeRateBackgroundColor = "#F19E58";
+                                }
+                                else if (GetSelectedApartmentRatePlan != null && RetryCount > DalvirenConstants.NativeBookingModifyNegativeRateMaxRetryCount)
+                                {
+                                    ManageReservationNegativeRateErrorMessage = Language.Manage_Reservation_Negative_Rate_Persist_Error_Message;
+                                    ManageReservationNegativeRateBackgroundColor = "#C93944";
+                                }
+
+                                if (!string.IsNullOrEmpty(ManageReservationNegativeRateErrorMessage))
+                                {
+                                    if (AreNegativeRatesVisible)
+                                    {
+                                        if (RetryCount <= DalvirenConstants.NativeBookingModifyNegativeRateMaxRetryCount || DalvirenConfiguration.IsDebug)
+                                            FooterViewVC?.ShowError(ManageReservationNegativeRateErrorMessage, autoHide: false, isClosable: true);
+                                    }
+                                }
+                            }
+                        }
+
+                        return "Success";
+                    }
+                }
+                else
+                {
+                    return GetRequestApartmentListErrorMessage(json, IsNoRateAvailable, IsFromBookingCart);
+                }
+            }
+            catch (Exception ex)
+            {
+                CrashAnalytics(ex, new Dictionary<string, string> { { "Method Name", "GetApartmentList" } });
+                CommonUtility.ReportLog(ex, "GetApartmentList");
+            }
+            finally
+            {
+                IsBusy = false;
+            }
+
+            // Reached after an exception or when the response could not be parsed.
+            return string.Empty;
+        }
+
+        public async Task<bool> NativeBookingCart(NativeBookingCartAction Action, Apartments SelectedRoom, RatePlan SelectedRatePlan, bool DeleteAll = false)
+        {
+            bool IsSuccess;
+
+            try
+            {
+                if (!DalvirenConnectivityHelper.Current.IsNetworkAvailable) return false;
+
+                var cartInput = GetApartmentCartRequestInput(Action, SelectedRoom, SelectedRatePlan, DeleteAll);
+
+                // Marks a rate toggle when the room offers any rate plan other than the one
+                // chosen.
+                if (SelectedRoom != null && SelectedRoom.RatePlan.Where(cs => !cs.Id.Equals(SelectedRatePlan.Id)).Count() > 0)
+                    cartInput.IsRateToggle = true;
+
+                var json = await Service.ManageBookingCart(cartInput);
+
+                if (json != null && json.IsSuccess)
+                {
+                    var value = JsonConvert.DeserializeObject<ApartmentCartOutput>(json.ResponseMessage,
+                      new JsonSerializerSettings
+                      {
+                          Error = HandleDeserializationError,
+                      });
+
+                    if (value != null)
+                    {
+                        ApartmentInfoModel.ApartmentCartOutput = value;
+
+                        // Cart savings are shown only for more than one selected room.
+                        ApartmentInfoModel.DisplayCartSavings = ApartmentInfoModel.SelectedRoomsCount > 1;
+
+                        if (ApartmentInfoModel.ApartmentCartOutput.Voucher != null)
+                        {
+                            VoucherInfoModel.SelectedVoucher = ApartmentInfoModel.ApartmentCartOutput.Voucher;
+                            VoucherInfoModel.IsVoucherApplied = true;
+                        }
+
+                        IsSuccess = true;
+                    }
+                    else
+                        IsSuccess = false;
+                }
+                else
+                {
+                    var errorMessage = await BaseViewModel.GetErrorMessageForWrongOrEmptyResponseAsync(json);
+                    var exceptionMessage = $"{errorMessage} ManageBookingCart {Action}";
+
+                    CommonUtility.ReportNonFatalError(exceptionMessage);
+
+                    IsSuccess = false;
+                }
+            }
+            catch (Exception ex)
+            {
+                IsSuccess = false;
+
+                CrashAnalytics(ex, new Dictionary<string, string> { { "Method Name", "NativeBookingCart" } });
+                CommonUtility.ReportLog(ex, "NativeBookingCart");
+            }
+            finally
+            {
+                IsBusy = false;
+            }
+
+            return IsSuccess;
+        }
+
+        public async Task<bool> GetAddOns()
+        {
+            bool IsSuccess = false;
+
+            try
+            {
+                if (!DalvirenConnectivityHelper.Current.IsNetworkAvailable) return IsSuccess;
+
+                IsBusy = true;
+
+                var addOnRequest = GetAddOnRequest();
+
+                var json = await Service.GetAddOnsList(addOnRequest);
+
+                if (json != null && json.IsSuccess)
+                {
+                    var value = JsonConvert.DeserializeObject<NativeBookingAddOns>(json.ResponseMessage,
+                      new JsonSerializerSettings
+                      {
+                          Error = HandleDeserializationError,
+                      });
+
+                    if (value != null)
+                    {
+                        // More than one group makes the luxury tab the default; with one group
+                        // only the add-ons are stored.
+                        if (value.GroupedAddOnTypeList.Count > 1)
+                        {
+                            AddOnsInfoModel.AddOnOptionSelectedTab = 0;
+                            AddOnsInfoModel.DefaultSelectedAddonTab = NativeBookingAddOnType.Luxury.ToString().ToLower();
+                            AddOnsInfoModel.GroupedAddOnTypeList = value.GroupedAddOnTypeList;
+                        }
+
+                        if (value.GroupedAddOnTypeList.Count > 0)
+                        {
+                            AddOnsInfoModel.AddOnOptionSelectedTab = 0;
+                            AddOnsInfoModel.AddOns = value;
+                        }
+
+                        if (value.GroupedAddOnTypeList.Count <= 0)
+                        {
+                            AddOnsInfoModel.AddOns = value;
+                        }
+
+                        // Loading stays on while any group still has no add-ons.
+                        AddOnsInfoModel.IsLoadingAddOns = AddOnsInfoModel.GroupedAddOnTypeList.Any(x => x.AddOns.Count <= 0);
+
+                        IsSuccess = true;
+                    }
+                }
+                else
+                    return IsSuccess;
+
+                return IsSuccess;
+            }
+            catch (Exception ex)
+            {
+                CrashAnalytics(ex, new Dictionary<string, string> { { "Method Name", "GetAddOns" } });
+                CommonUtility.ReportLog(ex, "GetAddOns");
+
+                return IsSuccess;
+            }
+            finally
+            {
+                IsBusy = false;
+            }
+        }
+        public void SetRedeemableAmount()
+        {
+            int selectedRoomCount = ApartmentInfoModel.ViewSelectedRooms.Count;
+            var propetyList = ApartmentInfoModel.BookingSearchResultResponse?.PropertyList?.FirstOrDefault();
+
+            // A property not taking part in the programme makes every rate non-redeemable
+            // regardless of selection.
+            if (propetyList.DalvirenParticipating != true)
+            {
+                ApartmentInfoModel.IsAllSelectedRatesNPNB = true;
+            }
+            else if (IsCorporateCodeApplied && !propetyList.IsPASR && !propetyList.IsCASR)
+            {
+                ApartmentInfoModel.IsAllSelectedRatesNPNB = true;
+            }
+            else if (IsCorporateCodeApplied && propetyList.IsPASR == true && propetyList.IsCASR != true)
+            {
+                // With a corporate code on a participating property that is PASR but not CASR,
+                // COBE template rates count as non-redeemable too.
+                ApartmentInfoModel.IsAllSelectedRatesNPNB = ApartmentInfoModel.ViewSelectedRooms.Where(item => (!string.IsNullOrEmpty(item.Value.RatePlanIdentifier) &&
+                (item.Value.RatePlanIdentifier.Equals(NativeBookingRoomRatePlanType.NB.ToString(), StringComparison.OrdinalIgnoreCase) || item.Value.RatePlanIdentifier.Equals(NativeBookingRoomRatePlanType.NP.ToString(), StringComparison.OrdinalIgnoreCase)))
+				|| item.Value.RatePlanTemplate.Equals("COBE", StringComparison.OrdinalIgnoreCase)).Count() == selectedRoomCount;
+            }
+            else
+            {
+                ApartmentInfoModel.IsAllSelectedRatesNPNB = ApartmentInfoModel.ViewSelectedRooms.Where(item => !string.IsNullOrEmpty(item.Value.RatePlanIdentifier) && (item.Value.RatePlanIdentifier.Equals(NativeBookingRoomRatePlanType.NB.ToString(), StringComparison.OrdinalIgnoreCase) ||
+				 item.Value.RatePlanIdentifier.Equals(NativeBookingRoomRatePlanType.NP.ToString(), StringComparison.OrdinalIgnoreCase))).Count() == selectedRoomCount;
+
+            }
+
+            // When every selected rate is NB or NP, nothing can be paid with points, so the
+            // redeemable charge is zero and the voucher logic is skipped.
+            if (ApartmentInfoModel.IsAllSelectedRatesNPNB)
+            {
+                PaymentInfoModel.TotalPointsRedeemableChargesPropertyCurrency = "0.00";
+                return;
+            }
+
+            if (VoucherInfoModel.SelectedVoucher != null && !VoucherInfoModel.SelectedVoucher.IsVocherError)
+            {
+                if (VoucherInfoModel.SelectedVoucher.Category.Equals("free-stay", StringComparison.OrdinalIgnoreCase) ||
+                    VoucherInfoModel.SelectedVoucher.Category.Equals("package", StringComparison.OrdinalIgnoreCase))
+                {
+                    if (ApartmentInfoModel.ViewSelectedRooms != null && ApartmentInfoModel.ViewSelectedRooms.Count > 0)
+                    {
+                        // Free-stay and package vouchers: the redeemable charge is the full
+                        // pre-voucher stay plus tax plus add-ons, while the voucher saving is the
+                        // gap between pre- and post-voucher totals.
+                        var stayRate = ApartmentInfoModel.ViewSelectedRooms.Sum(item => item.Value.TotalStayRate.ToDouble() + item.Value.TotalTax.ToDouble());
+
+                        var afterRate = ApartmentInfoModel.ViewSelectedRooms.Sum(item => item.Value.TotalStayRateAfterVoucherApplied.ToDouble() + item.Value.TotalTaxAfterVoucherApplied.ToDouble());
+
+                        // Only the first selected room's payment type decides whether the payable
+                        // amount is updated.
+                        if (ApartmentInfoModel.ViewSelectedRooms.FirstOrDefault().Value.RatePlanPaymentType.Equals(NativeBookingRoomPaymentType.Prepaid.ToString(), StringComparison.OrdinalIgnoreCase))
+                        {
+                            PaymentInfoModel.TotalPayableAmountPropertyCurrency = (afterRate + AddOnsInfoModel.TotalAddOnsAmountPropertyCurrency).ToString(CultureInfo.InvariantCulture);
+                        }
+
+                        PaymentInfoModel.TotalPropertyCurrencyAmount = (afterRate + AddOnsInfoModel.TotalAddOnsAmountPropertyCurrency).ToString(CultureInfo.InvariantCulture);
+                        PaymentInfoModel.TotalVoucherPropertyCurrencyAmount = (stayRate - afterRate).ToString(CultureInfo.InvariantCulture);
+                        PaymentInfoModel.TotalPointsRedeemableChargesPropertyCurrency = (stayRate + AddOnsInfoModel.TotalAddOnsAmountPropertyCurrency).ToString(CultureInfo.InvariantCulture);
+
+                        return;
+                    }
+                }
+                else
+                {
+                    // Other vouchers, and no voucher: redeemable charge is the full total less the
+                    // NB/NP rooms and their add-ons. Long currencies are summed as whole numbers.
+                    var totalcalculatedRate = ApartmentInfoModel.ViewSelectedRooms.Where(item =>
+					!string.IsNullOrEmpty(item.Value.RatePlanIdentifier) && (item.Value.RatePlanIdentifier.Equals(NativeBookingRoomRatePlanType.NB.ToString(), StringComparison.OrdinalIgnoreCase) ||
+					item.Value.RatePlanIdentifier.Equals(NativeBookingRoomRatePlanType.NP.ToString(), StringComparison.OrdinalIgnoreCase))
+                    ).Sum(x => (!x.Value.CalculatedTotalStayRate.IsLongCurrency() ? (x.Value.CalculatedTotalStayRate.ToDouble() + x.Value.CalculateTotalTaxValuePropertyCurrency.ToDouble())
+                                 : Convert.ToInt32(x.Value.CalculatedTotalStayRate) + Convert.ToInt32(x.Value.CalculateTotalTaxValuePropertyCurrency)));
+
+                    totalcalculatedRate = totalcalculatedRate + AddOnsInfoModel.TotalNpNbAddOnsAmountPropertyCurrency;
+
+                    PaymentInfoModel.TotalPointsRedeemableChargesPropertyCurrency = (PaymentInfoModel.TotalPropertyCurrencyAmount.ToDouble() - totalcalculatedRate).ToString(CultureInfo.InvariantCulture);
+                    return;
+                }
+            }
+            else
+            {
+                var totalcalculatedRate = ApartmentInfoModel.ViewSelectedRooms.Where(item =>
+					!string.IsNullOrEmpty(item.Value.RatePlanIdentifier) && (item.Value.RatePlanIdentifier.Equals(NativeBookingRoomRatePlanType.NB.ToString(), StringComparison.OrdinalIgnoreCase) ||
+					item.Value.RatePlanIdentifier.Equals(NativeBookingRoomRatePlanType.NP.ToString(), StringComparison.OrdinalIgnoreCase))
+                ).Sum(x => (!x.Value.CalculatedTotalStayRate.IsLongCurrency() ? (x.Value.CalculatedTotalStayRate.ToDouble() + x.Value.CalculateTotalTaxValuePropertyCurrency.ToDouble())
+                                    : Convert.ToInt32(x.Value.CalculatedTotalStayRate) + Convert.ToInt32(x.Value.CalculateTotalTaxValuePropertyCurrency)));
+
+                totalcalculatedRate = totalcalculatedRate + AddOnsInfoModel.TotalNpNbAddOnsAmountPropertyCurrency;
+
+                PaymentInfoModel.TotalPointsRedeemableChargesPropertyCurrency = (PaymentInfoModel.TotalPropertyCurrencyAmount.ToDouble() - totalcalculatedRate).ToString(CultureInfo.InvariantCulture);
+            }
+        }
+
+        public void GetRedeemablePoints()
+        {
+            var TotalPoints = 0.0;
+            var EarnedPoints = 0.0;
+            var TotalAddOnsPoints = 0.0;
+            var correctionValue = 0.0;
+
+            ApartmentInfoModel.DisplaySelectedRoomsList?
+                 .Select(SelectedRoom =>
+                 {
+                     TotalPoints = TotalPoints + (string.IsNullOrEmpty(SelectedRoom.Value.RedeemASRpoints) ? 0 : SelectedRoom.Value.RedeemASRpoints.ToDouble());
+                     EarnedPoints = EarnedPoints + (string.IsNullOrEmpty(SelectedRoom.Value.EarnASRpoints) ? 0 : SelectedRoom.Value.EarnASRpoints.ToDouble());
+
+                     bool IsNBRate = !string.IsNullOrEmpty(SelectedRoom.Value.RatePlanIdentifier) && SelectedRoom.Value.RatePlanIdentifier.Equals(NativeBookingRoomRatePlanType.NB.ToString(), StringComparison.OrdinalIgnoreCase);
+                     bool IsNPRate = !string.IsNullOrEmpty(SelectedRoom.Value.RatePlanIdentifier) && SelectedRoom.Value.RatePlanIdentifier.Equals(NativeBookingRoomRatePlanType.NP.ToString(), StringComparison.OrdinalIgnoreCase);
+
+                     if (SelectedRoom.Value.AddOnList != null && SelectedRoom.Value.AddOnList.Count > 0)
+                     {
+                         SelectedRoom.Value.AddOnList
+                              .Where(AddOnItem => AddOnItem.IsAddOnSelected)
+                              .Select(AddOnItem =>
+                              {
+                                  if (AddOnItem.AirportTransfer != null && AddOnItem.AirportTransfer?.Count > 0)
+                                  {
+                                      foreach (var item in AddOnItem.AirportTransfer)
+                                      {
+                                          var item2 = item.Value.FirstOrDefault(item => item.IsAirportTranferSelected);
+                                          if (item2 != null)
+                                          {
+                                              var selectedaddOnItem = item.Value.FirstOrDefault(item => item.IsAirportTranferSelected);
+
+                                              // NB and NP rates earn no redemption on add-ons, so
+                                              // airport transfers on those rooms add nothing.
+                                              TotalPoints = TotalPoints + ((IsNBRate || IsNPRate) ? 0 : selectedaddOnItem.RedeemASRpoints.ToDouble());
+                                              TotalAddOnsPoints = TotalAddOnsPoints + ((IsNBRate || IsNPRate) ? 0 : selectedaddOnItem.RedeemASRpoints.ToDouble());
+                                          }
+                                      }
+                                  }
+                                  else
+                                  {
+                                      if (IsNBRate || IsNPRate)
+                                      {
+                                          TotalPoints = TotalPoints + (0);
+                                          TotalAddOnsPoints = TotalAddOnsPoints + (0);
+                                      }
+                                      else
+                                      {
+                                          // With no adults or children chosen the add-on is priced
+                                          // as one flat unit; otherwise it is priced per adult and
+                                          // per child.
+                                          if (AddOnItem.SelectedAdultsCount <= 0 && AddOnItem.SelectedChildsCount <= 0)
+                                          {
+                                              TotalPoints = TotalPoints + (AddOnItem.RedeemASRpoints.ToDouble());
+                                              TotalAddOnsPoints = TotalAddOnsPoints + (AddOnItem.RedeemASRpoints.ToDouble());
+                                          }
+                                          else if (AddOnItem.SelectedChildsCount > 0)
+                                          {
+                                              TotalPoints = TotalPoints + (AddOnItem.RedeemASRpoints.ToDouble() * AddOnItem.SelectedAdultsCount) + (AddOnItem.RedeemASRpointsChild.ToDouble() * AddOnItem.SelectedChildsCount);
+                                              TotalAddOnsPoints = TotalAddOnsPoints + (AddOnItem.RedeemASRpoints.ToDouble() * AddOnItem.SelectedAdultsCount) + (AddOnItem.RedeemASRpointsChild.ToDouble() * AddOnItem.SelectedChildsCount);
+                                          }
+                                          else
+                                          {
+                                              TotalPoints = TotalPoints + (AddOnItem.RedeemASRpoints.ToDouble() * AddOnItem.SelectedAdultsCount);
+                                              TotalAddOnsPoints = TotalAddOnsPoints + (AddOnItem.RedeemASRpoints.ToDouble() * AddOnItem.SelectedAdultsCount);
+                                          }
+                                      }
+                                  }
+                                  return AddOnItem;
+                              }).ToList();
+                     }
+
+                     return SelectedRoom;
+                 }).ToList();
+
+            if (IsPromoCodeApplied)
+            {
+                var minimumPayment = ApartmentInfoModel.BookingSearchResultResponse.PropertyList[0]?.CCbinsupportedCardList;
+                var amount = string.IsNullOrEmpty(ApartmentInfoModel.BookingSearchResultResponse.PropertyList[0]?.MinimumPaymentAmount)
+                                    ? string.Empty
+                                    : ApartmentInfoModel.BookingSearchResultResponse.PropertyList[0]?.MinimumPaymentAmount;
+
+                if (amount.ToDouble() != 0 && minimumPayment != null)
+                {
+                    // Points withheld for the minimum payment: rate times amount times room count
+                    // divided by point rate, floored. With rate 1, amount 50, 2 rooms and point
+                    // rate 0.5 this is 200 points.
+                    correctionValue = Convert.ToInt64(Math.Floor(_currencyConversionRate * amount.ToDouble() * ApartmentInfoModel.DisplaySelectedRoomsList.Count / _pointRate));
+                }
+
+                TotalPoints -= correctionValue;
+                // Redeemable points are floored at zero when the correction exceeds the total.
+                TotalPoints = TotalPoints >= 0 ? TotalPoints : 0;
+            }
+
+            var dashboardData = PreferenceDataHelper.Instance.GetObjectFromKey<MemberDashboardOutput>("MemberDashboardProfile");
+            if (dashboardData != null)
+            {
+                if (VoucherInfoModel.SelectedVoucher != null)
+                {
+                    if (VoucherInfoModel.IsCashOrDiscountVoucher(VoucherInfoModel.SelectedVoucher.Category))
+                    {
+                        // For cash or discount vouchers the voucher's own redeemable total
+                        // replaces the sum built from rooms and add-ons.
+                        TotalPoints = Convert.ToInt32(VoucherInfoModel.SelectedVoucher.TotalRedeemablePoints) > 0 ? Convert.ToInt32(VoucherInfoModel.SelectedVoucher.TotalRedeemablePoints) : VoucherInfoModel.SelectedVoucher.TotalRedeemablePoints;
+
+                        // When the slider is at or above the new limit it is pulled back to the
+                        // limit and the voucher amount is recalculated.
+                        if (Convert.ToInt32(SliderPointsReedemed) >= TotalPoints)
+                        {
+                            TotalPoints -= correctionValue;
+                            TotalPoints = TotalPoints >= 0 ? TotalPoints : 0;
+
+                            SliderPointsReedemed = TotalPoints.ToString(CultureInfo.InvariantCulture);
+                            VoucherInfoModel.CalculateAmountForPointsExceed(TotalPoints);
+                        }
+                    }
+                    else if (VoucherInfoModel.IsPackageOrSimilarVoucher(VoucherInfoModel.SelectedVoucher.Category))
+                    {
+                        // For package vouchers points come from each room's post-voucher figure;
+                        // the add-on points are added once per room inside the sum, not once
+                        // overall.
+                        TotalPoints = ApartmentInfoModel.ViewSelectedRooms.Sum(item => (string.IsNullOrEmpty(item.Value?.RedeemASRpointsAfterVoucherApplied) ? 0 : Convert.ToInt32(item.Value?.RedeemASRpointsAfterVoucherApplied)) + TotalAddOnsPoints);
+                        TotalPoints -= correctionValue;
+                        TotalPoints = TotalPoints >= 0 ? TotalPoints : 0;
+                    }
+                }
+
+                double points = dashboardData.memberDashboard.memberPointsandTier.FirstOrDefault().points;
+                if (NBJourneyType == NativeBookingJourneyType.BookingFromManageReservation)
+                {
+                    // When modifying a reservation, points already spent on it count as available
+                    // again.
+                    points = points + ModifyReservation.PointsRedeemed;
+                }
+
+				if (PaymentInfoModel.PriceDistributionResponse != null 
+                    && ApartmentInfoModel.TotalBonusAmountToRedeem > 0
+                    && TotalPoints > 0
+                    && TotalPoints > ApartmentInfoModel.TotalBonusPointsRedeemed.ToDouble())
+				{
+					// Bonus points already redeemed are taken off only when a price split exists,
+					// a bonus amount is set and the total still exceeds them, so the result stays
+					// positive.
+					TotalPoints = TotalPoints - ApartmentInfoModel.TotalBonusPointsRedeemed.ToDouble();
+				}
+
+				// Redeemable points are capped by the member's balance; with 5,000 points due and
+				// 3,200 held, 3,200 is offered.
+				PaymentInfoModel.TotalPointsAvailableToRedeem = Convert.ToInt32(TotalPoints > points ? points : TotalPoints);
+                PaymentInfoModel.DisplayTotalPointsAvailableToRedeem = TotalPoints > points? string.Format(Language.NB_Payment_summary_page_Redeemable_DALVIREN_Points, GetFormattedPointsString(points.ToString(CultureInfo.InvariantCulture))): string.Format(Language.NB_Payment_summary_page_Redeemable_DALVIREN_Points,
+					TotalPoints > points ? GetFormattedPointsString(points.ToString(CultureInfo.InvariantCulture)) : GetFormattedPointsString(TotalPoints.ToString(CultureInfo.InvariantCulture)));
+
+                PaymentInfoModel.TotalMemberDashboardPoints = string.Format(Language.NB_Payment_summary_page_Redeemable_DALVIREN_Points,
+                    GetFormattedPointsString(points.ToString(CultureInfo.InvariantCulture)));
+            }
+        }
+    }
+}

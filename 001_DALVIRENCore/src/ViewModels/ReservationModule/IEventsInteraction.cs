@@ -1,0 +1,7 @@
+namespace DALVIREN.Core.ViewModels.ReservationModule
+{
+    public interface IEventsInteraction
+    {
+        void DidReceiveSuccess();
+    }
+}

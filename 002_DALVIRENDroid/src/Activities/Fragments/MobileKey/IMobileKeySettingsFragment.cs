@@ -1,0 +1,23 @@
+using Android.OS;
+using Android.Views;
+using Android.Widget;
+using Android.Support.V7.Widget;
+using DALVIREN.Core.Models;
+using DALVIREN.Core.Interfaces;
+using Xamarin.Essentials;
+using MvvmCross.Platform;
+using DALVIREN.Core.Util;
+using DALVIREN.Droid.Activities.CustomUI.NpaGridLayoutManager;
+using DALVIREN.Droid.Adapters;
+using DALVIREN.Droid.Animations;
+
+namespace DALVIREN.Droid.Activities.Fragments.MobileKey
+{
+    /// <summary>
+    /// Reports the outcome of a mobile key removal; the flag carries that outcome.
+    /// </summary>
+    public interface IMobileKeySettingsFragment
+    {
+        void RemoveMobileKeySuccess(bool flag);
+    }
+}

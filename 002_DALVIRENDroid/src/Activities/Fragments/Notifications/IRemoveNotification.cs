@@ -1,0 +1,20 @@
+using Android.App;
+using Android.OS;
+using Android.Views;
+using DALVIREN.Core.Models.Output;
+using DALVIREN.Droid.AndroidHelpers;
+using DALVIREN.Droid.CustomRenderers;
+using DALVIREN.Droid.Dialogs.Bases;
+using DALVIREN.Droid.Dialogs.Globals;
+
+namespace DALVIREN.Droid.Activities.Fragments.Notifications
+{
+    /// <summary>
+    /// Both callbacks receive the notification record, not its position.
+    /// </summary>
+    public interface IRemoveNotification
+    {
+        void RemoveNotificationFromList(DalvirenNotification position);
+		void NotificationItemClickFromList(DalvirenNotification position);
+    }
+}

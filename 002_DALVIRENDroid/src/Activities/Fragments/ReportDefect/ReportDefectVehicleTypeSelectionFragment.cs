@@ -1,0 +1,31 @@
+using Android.OS;
+using Android.Views;
+using Android.Widget;
+using AndroidX.RecyclerView.Widget;
+using DALVIREN.Core.Configurations;
+using DALVIREN.Core.Models.FridayAPI;
+using DALVIREN.Core.Models.Output;
+using DALVIREN.Core.Util;
+using DALVIREN.Droid.Activities.Bases;
+using DALVIREN.Droid.Activities.CustomUI.NpaGridLayoutManager;
+using DALVIREN.Droid.Adapters;
+using Bumptech.Glide;
+
+namespace DALVIREN.Droid.Activities.Fragments.ReportDefect
+{
+    /// <summary>
+    /// Tells a defect screen to refresh its status.
+    /// </summary>
+    public interface IUpdateReportDefect
+    {
+        void UpdateReportDefectStatus();
+    }
+
+    /// <summary>
+    /// Asks the root to move to the status list.
+    /// </summary>
+    public interface IUpdateReportDefectRoot
+    {
+        void MoveToStatusList();
+    }
+}

@@ -1,0 +1,7 @@
+namespace DALVIREN.Droid.Activities.Fragments.Reservations
+{
+    public interface IUpdateUiAfterManageReservation
+    {
+        void CallUpdateAfterCancelReservation();
+    }
+}

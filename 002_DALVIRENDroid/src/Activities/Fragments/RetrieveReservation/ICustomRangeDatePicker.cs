@@ -1,0 +1,26 @@
+using Android.Content;
+using Android.OS;
+using Android.Views;
+using Android.Widget;
+using DALVIREN.Core.Util;
+using DALVIREN.Droid.ActivityHelpers;
+using DALVIREN.Droid.AndroidHelpers;
+using DALVIREN.Droid.Dialogs.Helpers;
+using Java.Util;
+using Mig.Tooltip.Core;
+using Mig.Tooltip.Locations;
+using Mig.Tooltip.Positions;
+using MvvmCross;
+using SmoothDateRangePickerLibrary;
+using Xamarin.Essentials;
+
+namespace DALVIREN.Droid.Activities.Fragments.RetrieveReservation
+{
+    public interface ICustomRangeDatePicker
+    {
+        /// <summary>
+        /// Passes the chosen range as two calendars, check-in first, then check-out.
+        /// </summary>
+        void UpdateDateRange(Calendar checkindate, Calendar checkoutDate);
+    }
+}

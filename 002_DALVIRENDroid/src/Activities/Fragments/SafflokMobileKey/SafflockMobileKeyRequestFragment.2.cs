@@ -1,0 +1,44 @@
+using System;
+using Android.OS;
+using Android.Views;
+using AndroidX.CoordinatorLayout.Widget;
+using DALVIREN.Core.Interfaces;
+using DALVIREN.Core.Models;
+using DALVIREN.Core.Models.FridayAPI;
+using DALVIREN.Core.Models.Output;
+using DALVIREN.Core.Util;
+using DALVIREN.Core.ViewModels;
+using DALVIREN.Droid.Activities.ButlerServices.MobileKey;
+using DALVIREN.Droid.Dialogs.Globals;
+using Com.Airbnb.Lottie;
+
+namespace DALVIREN.Droid.Activities.Fragments.SafflokMobileKey
+{
+    /// <summary>
+    /// Mirrors the mobile key settings callback and adds a sync request.
+    /// </summary>
+    public interface ISafflockKeySettingsFragment
+    {
+        void RemoveMobileKeySuccess(bool flag);
+
+        void SynchroniseSettingsFragment();
+    }
+
+    public interface ISafflockMobileKeyRequestFragment
+    {
+        /// <summary>
+        /// The flag reports whether a timer was running.
+        /// </summary>
+        void ComeBackFromSettingsScreen(bool timerRunningFlag);
+
+        /// <summary>
+        /// The removal action is passed in, so the host decides when to run it.
+        /// </summary>
+        void UpdateUiAfterRemovingKey(MobileKeyInfo mobileKeyInfo, Action RemoveKeyAction);
+
+        void SynchroniseAllFilesWithBackend();
+
+        void GoBackToCurrentScreenAfterRemovingKey();
+    }
+
+}

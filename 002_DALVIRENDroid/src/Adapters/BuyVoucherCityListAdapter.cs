@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using DALVIREN.Droid.CustomRenderers;
+using Android.Support.V7.Widget;
+using Android.Text;
+using Android.Text.Style;
+using Android.Views;
+using Android.Widget;
+
+namespace DALVIREN.Droid.Adapters
+{
+    /// <summary>
+    /// City picker over plain strings. It bolds the first case-insensitive match of the search
+    /// text.
+    /// </summary>
+    public class BuyVoucherCityListAdapter : RecyclerView.Adapter
+    {
+        public List<string> BuyVoucherTypeList;
+
+        private string filteredText;
+
+        public event EventHandler<int> ItemClick;
+
+        public BuyVoucherCityListAdapter(List<string> dataList, string text)
+        {
+            BuyVoucherTypeList = dataList;
+            filteredText = text;
+        }
+
+        public override int ItemCount => BuyVoucherTypeList.Count;
+
+        public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
+        {
+            var viewHolder = holder as BuyVoucherCityListViewHolder;
+            var item = BuyVoucherTypeList[position];
+            HighlightSearchedText(viewHolder.NameTextView, item);
+            viewHolder.NameTextView.Clickable = true;
+            // The tap handler passes the position captured when this row was bound.
+            viewHolder.NameTextView.Click += (o, s) =>
+            {
+                OnClick(position);
+            };
+        }
+
+        private void HighlightSearchedText(DalvirenCustomTextView textview, string item1)
+        {
+            // A null or empty filter skips matching and shows the name unstyled.
+            if (!string.IsNullOrEmpty(filteredText))
+            {
+                var str = new SpannableStringBuilder();
+                // Lowered in place, so the stored filter stays lowercase for every later row.
+                filteredText = filteredText.ToLower();
+                if (item1.ToLower().IndexOf(filteredText) != -1) //we've made sure case-insensitive search
+                {
+                    // Example: "Paris" with filter "ar" gives start 1 and end 3, bolding "ar" in
+                    // the original text.
+                    var start = item1.ToLower().IndexOf(filteredText);
+                    var end = start + filteredText.Length;
+                    var str1 = new SpannableString(item1);
+                    // ExclusiveExclusive keeps the bold from spreading to text inserted at either
+                    // edge of the match.
+                    str1.SetSpan(new StyleSpan(Android.Graphics.TypefaceStyle.Bold), start, end, SpanTypes.ExclusiveExclusive);
+                    str.Append(str1);
+                    textview.SetText(str, TextView.BufferType.Spannable);
+                }
+                else
+                {
+                    textview.Text = item1;
+                }
+            }
+            else
+                textview.Text = item1;
+        }
+
+
+        public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
+        {
+            View itemView = LayoutInflater.From(parent.Context)
+                .Inflate(Resource.Layout.buy_voucher_item, parent, false);
+            var vh = new BuyVoucherCityListViewHolder(itemView, OnClick);
+            return vh;
+        }
+
+        void OnClick(int obj)
+        {
+            if (ItemClick != null)
+                ItemClick(this, obj);
+        }
+
+        /// <summary>
+        /// Each position is its own view type, so holders are never shared between rows.
+        /// </summary>
+        public override int GetItemViewType(int position)
+        {
+            return position;
+        }
+
+        public override long GetItemId(int position)
+        {
+            return position;
+        }
+
+        public class BuyVoucherCityListViewHolder : RecyclerView.ViewHolder
+        {
+            public DalvirenCustomTextView NameTextView { get; set; }
+
+            public BuyVoucherCityListViewHolder(View itemview, Action<int> listener) : base(itemview)
+            {
+                NameTextView = itemview.FindViewById<DalvirenCustomTextView>(Resource.Id.tv_name);
+                itemview.Click += (sender, e) => listener(Position);
+            }
+        }
+    }
+}

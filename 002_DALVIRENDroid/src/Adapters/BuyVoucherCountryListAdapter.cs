@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+using DALVIREN.Core.Models.Output;
+using DALVIREN.Droid.CustomRenderers;
+using Android.Support.V7.Widget;
+using Android.Text;
+using Android.Text.Style;
+using Android.Views;
+using Android.Widget;
+
+namespace DALVIREN.Droid.Adapters
+{
+    /// <summary>
+    /// Country picker. It bolds the first case-insensitive match of the search text in CountryName.
+    /// </summary>
+    public class BuyVoucherCountryListAdapter : RecyclerView.Adapter
+    {
+        public List<VoucherCountry> BuyVoucherTypeList;
+
+        private string filteredText;
+
+        public event EventHandler<int> ItemClick;
+
+        public BuyVoucherCountryListAdapter(List<VoucherCountry> dataList, string text)
+        {
+            BuyVoucherTypeList = dataList;
+            filteredText = text;
+        }
+
+        public override int ItemCount => BuyVoucherTypeList.Count;
+
+        public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
+        {
+            var viewHolder = holder as BuyVoucherCountryListViewHolder;
+
+            HighlightSearchedText(viewHolder.NameTextView, BuyVoucherTypeList[position]);
+            viewHolder.NameTextView.Clickable = true;
+            // The tap handler passes the position captured when this row was bound.
+            viewHolder.NameTextView.Click += (o, s) =>
+            {
+                OnClick(position);
+            };
+        }
+
+        /// <summary>
+        /// A null or empty filter skips matching and shows the name as is. CountryName must be
+        /// non-null.
+        /// </summary>
+        private void HighlightSearchedText(DalvirenCustomTextView textview, VoucherCountry item1)
+        {
+            if (!string.IsNullOrEmpty(filteredText))
+            {
+                // Lowered in place, so the stored filter stays lowercase for every later row.
+                filteredText = filteredText.ToLower();
+                var str = new SpannableStringBuilder();
+                // Example: "Japan" with filter "pan" gives start 2 and end 5, bolding "pan".
+                var start = item1.CountryName.ToLower().IndexOf(filteredText);
+                var str1 = new SpannableString(item1.CountryName);
+                if (start != -1)
+                {
+                    var end = start + filteredText.Length;                   
+                    str1.SetSpan(new StyleSpan(Android.Graphics.TypefaceStyle.Bold), start, end, SpanTypes.ExclusiveExclusive);
+                    str.Append(str1);
+                    textview.SetText(str, TextView.BufferType.Spannable);
+
+                }
+                else
+                    textview.Text = item1.CountryName;
+            }
+            else
+                textview.Text = item1.CountryName;
+        }
+
+        public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
+        {
+            View itemView = LayoutInflater.From(parent.Context)
+                .Inflate(Resource.Layout.buy_voucher_item, parent, false);
+            var vh = new BuyVoucherCountryListViewHolder(itemView, OnClick);
+            return vh;
+        }
+
+        void OnClick(int obj)
+        {
+            if (ItemClick != null)
+                ItemClick(this, obj);
+        }
+
+        /// <summary>
+        /// Each position is its own view type, so holders are never shared between rows.
+        /// </summary>
+        public override int GetItemViewType(int position)
+        {
+            return position;
+        }
+
+        public override long GetItemId(int position)
+        {
+            return position;
+        }
+
+        public class BuyVoucherCountryListViewHolder : RecyclerView.ViewHolder
+        {
+            public DalvirenCustomTextView NameTextView { get; set; }
+
+            public BuyVoucherCountryListViewHolder(View itemview, Action<int> listener) : base(itemview)
+            {
+                NameTextView = itemview.FindViewById<DalvirenCustomTextView>(Resource.Id.tv_name);
+                itemview.Click += (sender, e) => listener(Position);
+            }
+        }
+    }
+}

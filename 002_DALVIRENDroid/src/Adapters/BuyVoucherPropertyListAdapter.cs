@@ -1,0 +1,126 @@
+using System;
+using System.Collections.Generic;
+using DALVIREN.Core.Models.Output;
+using DALVIREN.Droid.CustomRenderers;
+using Android.Support.V7.Widget;
+using Android.Text;
+using Android.Text.Style;
+using Android.Views;
+using Android.Widget;
+
+namespace DALVIREN.Droid.Adapters
+{
+    /// <summary>
+    /// Property picker. The first case-insensitive match of the search text in each name is bolded.
+    /// </summary>
+    public class BuyVoucherPropertyListAdapter : RecyclerView.Adapter
+    {
+        public List<VoucherProperty> BuyVoucherTypeList;
+
+        private string filteredText;
+        public event EventHandler<int> ItemClick;
+
+        public BuyVoucherPropertyListAdapter(List<VoucherProperty> dataList, string text)
+        {
+            BuyVoucherTypeList = dataList;
+            filteredText = text;
+        }
+
+        public override int ItemCount => BuyVoucherTypeList.Count;
+
+        public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
+        {
+            var viewHolder = holder as BuyVoucherPropertyListViewHolder;
+            VoucherProperty item = BuyVoucherTypeList[position];
+            // The placeholder is written into the list item itself, so it stays in the data after
+            // this bind.
+            if (string.IsNullOrEmpty(item.PropertyName))
+            {
+                item.PropertyName = "No property name found";
+            }
+            viewHolder.NameTextView.Clickable = true;
+            // The title tap raises ItemClick with the position captured at bind time.
+            viewHolder.NameTextView.Click += (o, s) =>
+            {
+                OnClick(position);
+            };
+            HighlightSearchedText(viewHolder.NameTextView, item);
+        }
+
+        /// <summary>
+        /// Copies into the existing list instance, so any other holder of that reference sees the
+        /// new contents.
+        /// </summary>
+        public void UpdateDataList(List<VoucherProperty> dataList)
+        {
+            BuyVoucherTypeList.Clear();
+            BuyVoucherTypeList.AddRange(dataList);
+            NotifyDataSetChanged();
+        }
+
+        private void HighlightSearchedText(DalvirenCustomTextView textview, VoucherProperty item1)
+        {
+            if (!string.IsNullOrEmpty(filteredText))
+            {
+                // Lowercases the stored filter in place, so every later bind reuses the lowered
+                // value.
+                filteredText = filteredText.ToLower();
+                var str = new SpannableStringBuilder();
+                // Example: name "Harbour View" with filter "view" gives start 8 and end 12. "View"
+                // is bolded and keeps its original casing.
+                var start = item1.PropertyName.ToLower().IndexOf(filteredText);
+
+                if (start != -1)
+                {
+                    var end = start + filteredText.Length;
+                    var str1 = new SpannableString(item1.PropertyName);
+                    str1.SetSpan(new StyleSpan(Android.Graphics.TypefaceStyle.Bold), start, end, SpanTypes.ExclusiveExclusive);
+                    str.Append(str1);
+                    textview.SetText(str, TextView.BufferType.Spannable);
+
+                }
+                else
+                    textview.Text = item1.PropertyName;
+            }
+            else
+                textview.Text = item1.PropertyName;
+        }
+
+        public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
+        {
+            View itemView = LayoutInflater.From(parent.Context)
+                .Inflate(Resource.Layout.buy_voucher_item, parent, false);
+            var vh = new BuyVoucherPropertyListViewHolder(itemView, OnClick);
+            return vh;
+        }
+
+        void OnClick(int obj)
+        {
+            ItemClick?.Invoke(this, obj);
+        }
+
+        /// <summary>
+        /// Each position is its own view type, so holders are never shared between rows.
+        /// </summary>
+        public override int GetItemViewType(int position)
+        {
+            return position;
+        }
+
+        public override long GetItemId(int position)
+        {
+            return position;
+        }
+
+        public class BuyVoucherPropertyListViewHolder : RecyclerView.ViewHolder
+        {
+            public DalvirenCustomTextView NameTextView { get; set; }
+
+            public BuyVoucherPropertyListViewHolder(View itemview, Action<int> listener) : base(itemview)
+            {
+                NameTextView = itemview.FindViewById<DalvirenCustomTextView>(Resource.Id.tv_name);
+                itemview.Click += (sender, e) => listener(Position);
+            }
+        }
+    }
+}

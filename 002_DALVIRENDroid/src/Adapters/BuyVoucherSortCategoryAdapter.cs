@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using DALVIREN.Core.Models.Output;
+using DALVIREN.Droid.CustomRenderers;
+using Android.Graphics;
+using Android.Support.V7.Widget;
+using Android.Views;
+
+namespace DALVIREN.Droid.Adapters
+{
+    /// <summary>
+    /// Sort category list. The selected category is drawn dark and the others grey.
+    /// </summary>
+    public class BuyVoucherSortCategoryAdapter: RecyclerView.Adapter
+    {
+        public List<VoucherCategory> BuyVoucherTypeList;
+
+        public event EventHandler<int> ItemClick;
+        /// <summary>
+        /// Keeps the caller's list. IsSelected is read on each bind, so the caller must notify
+        /// after changing it for the colours to update.
+        /// </summary>
+        public BuyVoucherSortCategoryAdapter(List<VoucherCategory> dataList)
+        {
+            BuyVoucherTypeList = dataList;
+        }
+
+        public override int ItemCount => BuyVoucherTypeList.Count;
+
+        public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
+        {
+            var viewHolder = holder as BuyVoucherSortCategoryViewHolder;
+            VoucherCategory item = BuyVoucherTypeList[position];
+            viewHolder.NameTextView.Text = item.Title;
+            // Both branches set a colour, so a rebound row never keeps the colour from an earlier
+            // selection state.
+            if (item.IsSelected)
+            {
+                viewHolder.NameTextView.SetTextColor(Color.ParseColor("#292929"));
+            }
+            else
+            {
+                viewHolder.NameTextView.SetTextColor(Color.ParseColor("#9D9D9D"));
+            }
+            viewHolder.NameTextView.Clickable = true;
+            // The tap handler passes the position captured when this row was bound.
+            viewHolder.NameTextView.Click += (o, s) =>
+            {
+                OnClick(position);
+            };
+        }
+        
+
+        public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
+        {
+            View itemView = LayoutInflater.From(parent.Context)
+                .Inflate(Resource.Layout.buy_voucher_item, parent, false);
+            var vh = new BuyVoucherSortCategoryViewHolder(itemView, OnClick);
+            return vh;
+        }
+
+        void OnClick(int obj)
+        {
+            ItemClick?.Invoke(this, obj);
+        }
+
+        /// <summary>
+        /// Each position is its own view type, so holders are never shared between rows.
+        /// </summary>
+        public override int GetItemViewType(int position)
+        {
+            return position;
+        }
+
+        public override long GetItemId(int position)
+        {
+            return position;
+        }
+
+        public class BuyVoucherSortCategoryViewHolder : RecyclerView.ViewHolder
+        {
+            public DalvirenCustomTextView NameTextView { get; set; }
+
+            public BuyVoucherSortCategoryViewHolder(View itemview, Action<int> listener) : base(itemview)
+            {
+                NameTextView = itemview.FindViewById<DalvirenCustomTextView>(Resource.Id.tv_name);
+                itemview.Click += (sender, e) => listener(Position);
+            }
+        }
+
+    }
+}

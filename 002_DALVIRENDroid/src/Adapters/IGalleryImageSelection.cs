@@ -1,0 +1,29 @@
+using Android.Content;
+using Android.Graphics;
+using Android.Support.V7.Widget;
+using Android.Views;
+using Android.Widget;
+using DALVIREN.Core.Models;
+using DALVIREN.Core.ViewModels.SocialPost;
+using DALVIREN.Droid.Activities.CustomUI;
+using DALVIREN.Droid.Activities.CustomUI.Gif;
+using Bumptech.Glide;
+using JC.Typeface;
+using MvvmCross;
+
+
+namespace DALVIREN.Droid.Adapters
+{
+    /// <summary>
+    /// Lets the adapter apply an action to an image and ask whether it is selected.
+    /// </summary>
+    public interface IGalleryImageSelection
+    {
+        void ActionOnSelectedImages(EnImagePost enImagePost);
+
+        /// <summary>
+        /// Lets the adapter show selection without holding the selection itself.
+        /// </summary>
+        bool IsEnImagePostSelected(EnImagePost enImagePost);
+    }
+}

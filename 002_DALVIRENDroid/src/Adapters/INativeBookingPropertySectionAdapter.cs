@@ -1,0 +1,31 @@
+using System;
+using Android.Content;
+using Android.Graphics;
+using Android.Runtime;
+using Android.Support.V7.Widget;
+using Android.Views;
+using Android.Views.Animations;
+using Android.Widget;
+using DalvirenBindingXamarin.ElementBinding.NativeBookingProperties;
+using Bumptech.Glide;
+using DALVIREN.Core.Configurations;
+using DALVIREN.Core.Interfaces;
+using DALVIREN.Core.Models.Output;
+using DALVIREN.Core.ViewModels;
+using Square.Picasso;
+using Object = Java.Lang.Object;
+
+namespace DALVIREN.Droid.Adapters
+{
+    /// <summary>
+    /// Both callbacks pass the tapped property; one opens apartment details, the other property
+    /// details.
+    /// </summary>
+    public interface INativeBookingPropertySectionAdapter
+    {
+        void CallApartmentDetailsFromScreen(BookingPropertyList SelectedProperty);
+
+        void CallPropertyDetailsFromScreen(BookingPropertyList SelectedProperty);
+    }
+
+}

@@ -1,0 +1,31 @@
+using Android.Content;
+using Android.Graphics;
+using Android.Runtime;
+using Android.Support.V7.Widget;
+using Android.Text;
+using Android.Views;
+using Android.Widget;
+using DALVIREN.Core.Configurations;
+using DALVIREN.Core.Models.Output;
+using DALVIREN.Core.Util;
+using DALVIREN.Core.ViewModels;
+using DalvirenBindingXamarin.ElementBinding.NativeBookingProperties;
+using DalvirenBindingXamarin.ElementBinding.NativeBookingResults;
+using Bumptech.Glide;
+using Com.Daimajia.Slider.Library;
+using Com.Daimajia.Slider.Library.Indicators;
+using Com.Daimajia.Slider.Library.SliderTypes;
+using JC.Typeface;
+using Square.Picasso;
+
+namespace DALVIREN.Droid.Adapters
+{
+    /// <summary>
+    /// Opens room details for the tapped apartment.
+    /// </summary>
+    public interface INativeBookingRoomsListingAdapter
+    {
+
+        void GoToRoomsDetailsFragment(Apartments SelectedApartment);
+    }
+}

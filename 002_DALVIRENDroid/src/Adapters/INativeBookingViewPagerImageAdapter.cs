@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using Android.Content;
+using Android.Graphics;
+using Android.Media;
+using Android.Support.V4.App;
+using Android.Support.V4.View;
+using Android.Support.V7.Widget;
+using Android.Text;
+using Android.Views;
+using Android.Views.Animations;
+using Android.Widget;
+using DalvirenBindingXamarin.ElementBinding.NativeBookingResults;
+using Bumptech.Glide;
+using DALVIREN.Core.Configurations;
+using DALVIREN.Core.Interfaces;
+using DALVIREN.Core.Models.Output;
+using DALVIREN.Core.Util;
+using DALVIREN.Core.ViewModels;
+using DALVIREN.Droid.Activities.Fragments.NativeBooking;
+using DALVIREN.Droid.Activities.Fragments.NativeBooking.NativeBookingPropertyDetails;
+using DALVIREN.Droid.Adapters;
+using DALVIREN.Droid.CustomRenderers;
+using FFImageLoading;
+using FFImageLoading.Views;
+using Java.Lang;
+
+
+namespace DALVIREN.Droid.Adapters
+{
+    public interface INativeBookingViewPagerImageAdapter
+    {
+        /// <summary>
+        /// Passes the tapped index together with the full gallery list.
+        /// </summary>
+        void GoToPortratitFragment(int index, List<GalleryDetails> galleryDetails);
+    }
+}

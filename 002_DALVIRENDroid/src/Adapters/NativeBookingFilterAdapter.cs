@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Generic;
+using Android.Content;
+using Android.Graphics;
+using Android.Runtime;
+using Android.Support.V7.Widget;
+using Android.Support.V7.Widget.Helper;
+using Android.Views;
+using DALVIREN.Core.Configurations;
+using DALVIREN.Core.Models.CopyWrite.GlobalFilter;
+using DALVIREN.Core.Models.Input;
+using DALVIREN.Core.Models.Output;
+using DALVIREN.Core.ViewModels.BookModule;
+using DALVIREN.Droid.CustomRenderers;
+
+namespace DALVIREN.Droid.Adapters
+{
+    /// <summary>
+    /// Shows collapsible filter sections, each with a nested list that toggles with its title.
+    /// </summary>
+    class NativeBookingFilterAdapter : RecyclerView.Adapter
+    {
+        Context context;
+        List<string> tempList1;
+        public LinearLayoutManager FilterTypeListItemLM;
+        List<string> itemlistdummydata;
+        public event EventHandler<int> ItemClick;
+        public NativeBookingFilterAdapter(Context context, List<string> tempList)
+        {
+            this.context = context;
+            tempList1 = tempList;
+        }
+
+        public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
+        {
+            FilterListViewHolder viewHolder = holder as FilterListViewHolder;
+
+            // The title comes from the position, not from tempList1; row 2, for example, shows
+            // "Brands2".
+            viewHolder.FilterTitleTextView.Text = "Brands" + position.ToString();
+
+            // The handler is added on every bind, so a recycled row that is bound again may toggle
+            // more than once per tap.
+            viewHolder.FilterTitleTextView.Click += (a, c) => { 
+                if(viewHolder.FilterTypeListItem.Visibility == Android.Views.ViewStates.Gone)
+                {
+                    viewHolder.FilterTypeListItem.Visibility = Android.Views.ViewStates.Visible;
+                    viewHolder.FilterTitleTextView.SetCompoundDrawablesWithIntrinsicBounds(null,null, context.GetDrawable(Resource.Drawable.ic_highlight_03_up_arrow),null);
+                    itemlistdummydata = new List<string> { "A", "B", "C", "D", "E", "F", "G", "H", "IAdapter" };
+                }
+                else
+                {
+                    viewHolder.FilterTypeListItem.Visibility = Android.Views.ViewStates.Gone;
+                    viewHolder.FilterTitleTextView.SetCompoundDrawablesWithIntrinsicBounds(null, null, context.GetDrawable(Resource.Drawable.ic_highlight_02_down_arrow), null);
+                }
+            };
+        }
+
+        public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
+        {
+            View itemview = Android.Views.LayoutInflater.From(parent.Context).Inflate(Resource.Layout.nativebooking_filter_types_list_item, parent, false);
+            FilterListViewHolder viewHolder = new FilterListViewHolder(itemview, OnClick);
+            // Each new holder replaces FilterTypeListItemLM, so the field refers only to the most
+            // recently created row's layout manager.
+            FilterTypeListItemLM= new LinearLayoutManager(context);
+            viewHolder.FilterTypeListItem.SetLayoutManager(FilterTypeListItemLM);
+            return viewHolder;
+        }
+
+        void OnClick(int obj)
+        {
+            if (ItemClick != null)
+                ItemClick(this, obj);
+        }
+
+        public override int ItemCount
+        {
+            get { return tempList1.Count; }
+        }
+        public class FilterListViewHolder : RecyclerView.ViewHolder
+        {
+            public DalvirenCustomTextView FilterTitleTextView;
+            public RecyclerView FilterTypeListItem;
+            public FilterListViewHolder(Android.Views.View itemview, Action<int> listener) : base(itemview)
+            {
+                FilterTitleTextView = itemview.FindViewById<DalvirenCustomTextView>(Resource.Id.FilterTitleTextView);
+                FilterTypeListItem = itemview.FindViewById<RecyclerView>(Resource.Id.FilterTypeListItemRV);
+                // Nested scrolling is off so the inner list scrolls with the outer list instead of
+                // on its own.
+                FilterTypeListItem.NestedScrollingEnabled = false;
+            }
+        }
+
+    }
+}

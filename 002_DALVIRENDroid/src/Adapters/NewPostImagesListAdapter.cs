@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Generic;
+
+using System.Net.Http;
+using System.Runtime.CompilerServices;
+
+using Android.OS;
+using Android.App;
+using Android.Graphics;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+using Android.Content;
+using Android.Support.V7.Widget;
+using Android.Support.V4.App;
+using Refractored.Controls;
+
+using FFImageLoading;
+using FFImageLoading.Views;
+using FFImageLoading.Work;
+
+using DALVIREN.Droid.CustomRenderers;
+using DALVIREN.Core.Models;
+
+using DALVIREN.Core.Utilities;
+
+using Android.Net;
+
+namespace DALVIREN.Droid.Adapters
+{
+    /// <summary>
+    /// Lists the images picked for a new post. Each one has a cross button that reports its Uri to
+    /// the listener for removal.
+    /// </summary>
+    public class NewPostImagesListAdapter : RecyclerView.Adapter
+    {
+        public List<Android.Net.Uri> GalleryImagesList;
+
+        public event EventHandler<int> ItemClick;
+
+        public INewPostImagesListAdapter mListener;
+
+        public NewPostImagesListAdapter(List<Android.Net.Uri>dataList, INewPostImagesListAdapter listener)
+        {
+
+            this.GalleryImagesList = dataList;
+
+            this.mListener = listener;
+        }
+
+        public override int ItemCount
+        {
+            // Throws if the adapter was built with a null list.
+            get { return GalleryImagesList.Count; }
+        }
+
+        /// <summary>
+        /// Any exception thrown while binding is swallowed, so a failed row stays blank and the
+        /// list keeps going.
+        /// </summary>
+        public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
+        {
+            try
+            {
+                NewPostImagesListAdapterViewHolder viewHolder = holder as NewPostImagesListAdapterViewHolder;
+
+                viewHolder.mainImageView.SetImageURI(GalleryImagesList[position]);
+
+                viewHolder.mainImageView.ClipToOutline = true;
+
+                viewHolder.CrossButton.Clickable = true;
+
+                // A new Click handler is added on every bind and none is ever removed. After
+                // repeated binds of the same holder, one tap calls CrossButtonClick once per bind.
+                // The captured position refers to the position at bind time.
+                viewHolder.CrossButton.Click += delegate
+                {
+                    mListener.CrossButtonClick(GalleryImagesList[position]);
+                };
+            }catch(Exception e)
+            {
+
+            }
+        }
+
+        public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
+        {
+            View itemView = LayoutInflater.From(parent.Context).
+                        Inflate(Resource.Layout.HomeFeedImageSelectedListItem, parent, false);
+
+            NewPostImagesListAdapterViewHolder vh = new NewPostImagesListAdapterViewHolder(itemView, OnClick);
+
+            return vh;
+        }
+
+        void OnClick(int obj)
+        {
+            if (ItemClick != null)
+                ItemClick(this, obj);
+        }
+
+        /// <summary>
+        /// Each position is its own view type, so holders are not reused across positions.
+        /// </summary>
+        public override int GetItemViewType(int position)
+        {
+            return position;
+        }
+
+        public override long GetItemId(int position)
+        {
+            return position;
+        }
+
+        public class NewPostImagesListAdapterViewHolder : RecyclerView.ViewHolder
+        {
+            public ImageView mainImageView, CrossButton;
+      
+
+            public NewPostImagesListAdapterViewHolder(View itemview, Action<int> listener) : base(itemview)
+            {
+                mainImageView = itemview.FindViewById<ImageView>(Resource.Id.btnImage);
+                CrossButton = itemview.FindViewById<ImageView>(Resource.Id.newpostImageDeleteBtn);
+
+                itemview.Click += delegate
+                {
+                    listener(base.Position);
+                };
+
+               
+            }
+        }
+    }
+}

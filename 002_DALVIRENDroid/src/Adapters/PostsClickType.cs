@@ -1,0 +1,24 @@
+using Android.Content;
+using Android.Graphics;
+using Android.Support.V7.Widget;
+using Android.Views;
+using Android.Widget;
+using DALVIREN.Core.Models;
+using DALVIREN.Core.ViewModels.SocialPost;
+using DALVIREN.Droid.Activities.CustomUI;
+using DALVIREN.Droid.Activities.CustomUI.Gif;
+using Bumptech.Glide;
+using JC.Typeface;
+
+namespace DALVIREN.Droid.Adapters
+{
+    /// <summary>
+    /// Types of taps a post cell can report.
+    /// </summary>
+    public enum PostsClickType
+    {
+        Comments,
+        PersonsList,
+        MoreOptionsClick
+    }
+}

@@ -1,0 +1,25 @@
+using DALVIREN.Core.Interfaces;
+using DALVIREN.Core.Util;
+using DALVIREN.Core.ViewModels.Registration;
+using DALVIREN.Core.ViewModels;
+using DALVIREN.Core.ViewModels.Location;
+
+namespace DALVIREN.Droid.AndroidHelpers
+{
+    /// <summary>
+    /// Interface IActivityLifeCycle
+    /// </summary>
+    public interface IActivityLifeCycle
+    {
+        /// <summary>
+        /// Called when [application backgrounded].
+        /// </summary>
+        /// <param name="activity">The activity.</param>
+        void OnAppBackgrounded(global::Android.App.Activity activity);
+        /// <summary>
+        /// Apps the foregrounded.
+        /// </summary>
+        /// <param name="activity">The activity.</param>
+        void OnAppForegrounded(global::Android.App.Activity activity);
+    }
+}

@@ -1,0 +1,10 @@
+namespace DALVIREN.Droid.CustomRenderers
+{
+    public interface IAddVoucherDialog
+    {
+        /// <summary>
+        /// Passes the voucher text entered.
+        /// </summary>
+        void AddVoucherOkClick(string text);
+    }
+}

@@ -1,0 +1,10 @@
+namespace DALVIREN.Droid.CustomRenderers
+{
+    public interface ISafflokRetryDialogListener
+    {
+        /// <summary>
+        /// Raised when retry is tapped.
+        /// </summary>
+        void RetryButtonClick();
+    }
+}

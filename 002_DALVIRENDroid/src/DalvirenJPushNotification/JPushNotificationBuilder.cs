@@ -1,0 +1,9 @@
+namespace DALVIREN.Droid.DalvirenJPushNotification
+{
+    public class JPushNotificationBuilder
+    {
+        public JPushNotificationBuilder()
+        {
+        }
+    }
+}
