@@ -2,7 +2,7 @@ using DALVIREN.Core.Helpers;
 using Newtonsoft.Json;
 using System;
 
-namespace DALVIREN.Core.Models.MessageObmenex
+namespace DALVIREN.Core.Models
 {
     /// <summary>
     /// One country entry. Header rows carry HeaderText for grouped lists.

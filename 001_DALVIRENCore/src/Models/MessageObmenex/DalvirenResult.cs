@@ -1,7 +1,7 @@
 using DALVIREN.Core.Helpers;
 using System.Net;
 
-namespace DALVIREN.Core.Models.MessageObmenex
+namespace DALVIREN.Core.Models
 {
     /// <summary>
     /// Result of a service call, including the counters used for retry decisions.
