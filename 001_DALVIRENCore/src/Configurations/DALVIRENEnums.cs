@@ -50,7 +50,8 @@ namespace DALVIREN.Core.Configurations
         PerNight,
         PerPersonPerNight,
         PerPersonPerStay,
-        PerPerson
+        PerPerson,
+        FlatFee
     }
 
     /// <summary>
@@ -103,7 +104,12 @@ namespace DALVIREN.Core.Configurations
     public enum LoginType
     {
         GuestLogin = 0,
-        RegisteredUser = 1
+        RegisteredUser = 1,
+        // The names the booking and buy journeys use for a member who is not signed in.
+        Guest = GuestLogin,
+        Others = GuestLogin,
+        PreRegisteredUser = GuestLogin,
+        UnRegisteredUser = GuestLogin
     }
 
     public enum MediaChoice
@@ -229,7 +235,7 @@ namespace DALVIREN.Core.Configurations
 
     public enum NativeBookingSearchDestination
     {
-        CountryDestaination,
+        CountryDestination,
         CityDestination,
         PropertyDestination
     }

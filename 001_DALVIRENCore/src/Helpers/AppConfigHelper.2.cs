@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using DALVIREN.Core.Models;
 using DALVIREN.Helper;
 using DALVIREN.Core.Models.CopyWriteModels;
-using DALVIREN.Core.Services.DalvirenApiLogger;
+using static DALVIREN.Core.Services.DalvirenApiLogger;
 using Newtonsoft.Json;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Crashes;

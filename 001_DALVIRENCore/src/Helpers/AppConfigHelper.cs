@@ -126,8 +126,17 @@ namespace DALVIREN.Core.Helpers
                 operatingSystem);
         }
 
+        private AppConfigHelper(IAppConfigHelperInteraction interaction, string applicationVersion, string operatingSystem)
+        {
+            NativeInteraction = interaction;
+            ApplicationVersion = applicationVersion;
+            OS = operatingSystem;
+            CheckNewInstalledAppVersion();
+        }
+
         private readonly string ApplicationVersion;
         private string OS;
         private int RefreshTokenCount;
+        private string htmlData = string.Empty;
     }
 }

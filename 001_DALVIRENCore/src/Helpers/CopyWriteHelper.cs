@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using DALVIREN.Core.Configurations;
-using DALVIREN.Core.Constants;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Core.Models.CopyWriteModels;

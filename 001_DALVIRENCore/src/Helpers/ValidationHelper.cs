@@ -1,7 +1,5 @@
 using DALVIREN.Core.Interface;
-using DALVIREN.Core.Models.Booking;
 using DALVIREN.Core.Services;
-using DALVIREN.Core.Utility;
 
 namespace DALVIREN.Core.Helpers
 {

@@ -17,7 +17,12 @@ namespace DALVIREN.Core.Models
     public enum MobileKeyStatusType
     {
         RequestForKey,
-        ReadyForUnlock
+        ReadyForUnlock,
+        // The key screens' names: the first two for the states above, the last two for Saflok keys.
+        RequestMobileKey = RequestForKey,
+        Unlocking = ReadyForUnlock,
+        UnAvailable,
+        KeyCreatedSuccessfully
     }
 
     /// <summary>

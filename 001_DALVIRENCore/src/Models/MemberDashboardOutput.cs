@@ -51,7 +51,7 @@ namespace DALVIREN.Core.Models
 
         public List<Card> card { get; set; }
 
-        public List<MemberDashboardOutput.Preference> preference { get; set; }
+        public List<Preference> preference { get; set; }
 
         public List<object> voucher { get; set; }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using Newtonsoft.Json;
+using DALVIREN.Core.Models.Output;
 
 namespace DALVIREN.Core.Models
 {

@@ -1,15 +1,9 @@
-using DALVIREN.Core.Constants;
 using DALVIREN.Core.Helpers;
-using DALVIREN.Core.Interfaces;
-using DALVIREN.Core.Models.Common;
-using DALVIREN.Core.Providers;
 using Newtonsoft.Json;
-using PCLCrypto;
 using System;
 using System.Net.Http;
 using System.Security.Cryptography;
 using System.Text;
-using static PCLCrypto.WinRTCrypto;
 namespace DALVIREN.Core.Services
 {
     public class DummySecurityManager

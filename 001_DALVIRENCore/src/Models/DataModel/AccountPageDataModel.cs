@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using DALVIREN.Core.Configurations;
 using DALVIREN.Core.Helpers;
+using DALVIREN.Core.Extensions;
 using Newtonsoft.Json;
 
 namespace DALVIREN.Core.Models.DataModel

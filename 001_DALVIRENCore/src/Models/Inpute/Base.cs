@@ -209,12 +209,11 @@ namespace DALVIREN.Core.Models.Inpute
         [JsonProperty("confirmationNumber")]
         public string ConfirmationNumber { get; set; }
 
-        /// <summary>
-        /// Lower-case C# name, but the attribute fixes the wire name, so renaming the property does
-        /// not change the JSON.
-        /// </summary>
+        [JsonProperty("confirmationNo")]
+        public string ConfirmationNo { get; set; }
+
         [JsonProperty("voucherRedemptionAmount")]
-        public string voucherRedemptionAmount { get; set; }
+        public string VoucherRedemptionAmount { get; set; }
 
         [JsonProperty("totalBookingAmount")]
         public string TotalBookingAmount { get; set; }

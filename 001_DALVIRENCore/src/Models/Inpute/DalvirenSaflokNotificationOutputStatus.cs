@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DALVIREN.Core.Models.Checkin;
 
 namespace DALVIREN.Core.Models.Inpute
 {

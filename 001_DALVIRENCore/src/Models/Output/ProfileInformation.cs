@@ -1,4 +1,3 @@
-using DALVIREN.Core.Models.Input;
 using Newtonsoft.Json;
 
 namespace DALVIREN.Core.Models.Output

@@ -1,4 +1,3 @@
-using DALVIREN.Core.Models.Checkout;
 using DALVIREN.Core.ViewModels.ReservationModule;
 using Newtonsoft.Json;
 

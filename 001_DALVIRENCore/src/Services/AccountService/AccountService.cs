@@ -2,19 +2,14 @@ using System;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 using DALVIREN.Core.Models;
-using DALVIREN.Core.Models.Common;
 using DALVIREN.Core.Models.Inpute;
 using DALVIREN.Core.Models.Output;
-using DALVIREN.Core.Models.Responses;
 using DALVIREN.Core.Services.BaseService;
 using DALVIREN.Core.Helpers;
-using DALVIREN.Core.Services.NetworkProvider;
 using DALVIREN.Core.Configurations;
-using PCLCrypto;
 using Newtonsoft.Json;
 using Xamarin.Essentials;
 using DALVIREN.Services.NetworkManager;
-using DALVIREN.Core.Constant;
 
 namespace DALVIREN.Core.Services.AccountService
 {

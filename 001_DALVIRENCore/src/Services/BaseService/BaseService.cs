@@ -114,7 +114,7 @@ namespace DALVIREN.Core.Services.BaseService
         /// subscription key is chosen from the bare url, so query values never affect which key is
         /// sent.
         /// </summary>
-        protected async Task<DalvirenResult> GetDataAsync(string url, string token, Dictionary<string, string> headers)
+        protected async Task<DalvirenResult> GetDataAsync(string url, string token, Dictionary<string, string> headers = null)
         {
             DalvirenResult dalvirenResult = new DalvirenResult();
             try

@@ -49,6 +49,10 @@ namespace DALVIREN.Core.Services.BookingService
         public const string VALIDATE_PROMOTION_BIN = "validatepromobin";
         public const string VALIDATE_MODIFIED_DETAILS = "modifiedbookingdetails";
         public const string PERSONAL_DATA_PROTECTION = "personaldataprotection";
+        public const string ROOM_OCCUPANCY_SUMMARY = "roomoccupancysummary";
+        public const string BOOKING_SEARCH_DATA = "bookingsearchdata";
+        public const string ADD_ON_QUALIFIER_PRICE = "addonqualifierprice";
+        public const string SAVE_OR_FETCH_CART = "saveorfetchcart";
 
         /// <summary>
         /// Gets the booking search list.
@@ -820,6 +824,98 @@ namespace DALVIREN.Core.Services.BookingService
             // This is the id source for initiate and modify, which do not generate their own. Call
             // it once per reservation attempt and store the result in the request's MessageId.
             return CreateRandomString();
+        }
+
+        public async Task<DalvirenResult> GetRoomOccupancySummaryBreakDown(BookingRoomOccupancySummaryBreakDownRequest input, int retry = 0)
+        {
+            input.MessageId = CreateRandomString();
+            Dictionary<string, string> headers = new Dictionary<string, string>();
+
+            string json = JsonConvert.SerializeObject(input);
+            headers.Add(JWT_TOKEN, Helpers.JwtToken.Instance().getJwtToken(json, input.Token, "1"));
+
+            string url = APIManager.ODXBASEURL + ROOM_OCCUPANCY_SUMMARY;
+
+            DalvirenResult dalvirenResult = await PostRequest(headers, json, url, input.MessageId, headers[JWT_TOKEN]);
+
+            if (dalvirenResult.IsUnauthorized() && dalvirenResult.NeedRetry(retry))
+            {
+                Helpers.DALVIRENLoger.Write("****************************** Got 401, refreshing Token now", false);
+                retry++;
+                await Helpers.AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, ROOM_OCCUPANCY_SUMMARY);
+                dalvirenResult = await GetRoomOccupancySummaryBreakDown(input, retry);
+            }
+
+            return dalvirenResult;
+        }
+
+        public async Task<DalvirenResult> MobileGetBookingSearchDataAPI(MobileGetBookingSearchDataRequest input, int retry = 0)
+        {
+            input.MessageId = CreateRandomString();
+            Dictionary<string, string> headers = new Dictionary<string, string>();
+
+            string json = JsonConvert.SerializeObject(input);
+            headers.Add(JWT_TOKEN, Helpers.JwtToken.Instance().getJwtToken(json, input.Token, "1"));
+
+            string url = APIManager.ODXBASEURL + BOOKING_SEARCH_DATA;
+
+            DalvirenResult dalvirenResult = await PostRequest(headers, json, url, input.MessageId, headers[JWT_TOKEN]);
+
+            if (dalvirenResult.IsUnauthorized() && dalvirenResult.NeedRetry(retry))
+            {
+                Helpers.DALVIRENLoger.Write("****************************** Got 401, refreshing Token now", false);
+                retry++;
+                await Helpers.AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, BOOKING_SEARCH_DATA);
+                dalvirenResult = await MobileGetBookingSearchDataAPI(input, retry);
+            }
+
+            return dalvirenResult;
+        }
+
+        public async Task<DalvirenResult> GetAddOnQualifierPriceAPI(BookingAddOnQualifierPriceRequest input, int retry = 0)
+        {
+            input.MessageId = CreateRandomString();
+            Dictionary<string, string> headers = new Dictionary<string, string>();
+
+            string json = JsonConvert.SerializeObject(input);
+            headers.Add(JWT_TOKEN, Helpers.JwtToken.Instance().getJwtToken(json, input.Token, "1"));
+
+            string url = APIManager.ODXBASEURL + ADD_ON_QUALIFIER_PRICE;
+
+            DalvirenResult dalvirenResult = await PostRequest(headers, json, url, input.MessageId, headers[JWT_TOKEN]);
+
+            if (dalvirenResult.IsUnauthorized() && dalvirenResult.NeedRetry(retry))
+            {
+                Helpers.DALVIRENLoger.Write("****************************** Got 401, refreshing Token now", false);
+                retry++;
+                await Helpers.AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, ADD_ON_QUALIFIER_PRICE);
+                dalvirenResult = await GetAddOnQualifierPriceAPI(input, retry);
+            }
+
+            return dalvirenResult;
+        }
+
+        public async Task<DalvirenResult> SaveOrFetchCart(CartRequest input, int retry = 0)
+        {
+            input.MessageId = CreateRandomString();
+            Dictionary<string, string> headers = new Dictionary<string, string>();
+
+            string json = JsonConvert.SerializeObject(input);
+            headers.Add(JWT_TOKEN, Helpers.JwtToken.Instance().getJwtToken(json, Helpers.AppSingletonHelper.Current?.User?.token, "1"));
+
+            string url = APIManager.ODXBASEURL + SAVE_OR_FETCH_CART;
+
+            DalvirenResult dalvirenResult = await PostRequest(headers, json, url, input.MessageId, headers[JWT_TOKEN]);
+
+            if (dalvirenResult.IsUnauthorized() && dalvirenResult.NeedRetry(retry))
+            {
+                Helpers.DALVIRENLoger.Write("****************************** Got 401, refreshing Token now", false);
+                retry++;
+                await Helpers.AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, SAVE_OR_FETCH_CART);
+                dalvirenResult = await SaveOrFetchCart(input, retry);
+            }
+
+            return dalvirenResult;
         }
     }
 }

@@ -78,5 +78,10 @@ namespace DALVIREN.Core.Services.BookingService
         /// synchronous and needs no server call.
         /// </summary>
         string CreateMessageIdForModifyAndInitiate();
+
+        Task<DalvirenResult> GetRoomOccupancySummaryBreakDown(BookingRoomOccupancySummaryBreakDownRequest input, int retry = 0);
+        Task<DalvirenResult> MobileGetBookingSearchDataAPI(MobileGetBookingSearchDataRequest input, int retry = 0);
+        Task<DalvirenResult> GetAddOnQualifierPriceAPI(BookingAddOnQualifierPriceRequest input, int retry = 0);
+        Task<DalvirenResult> SaveOrFetchCart(CartRequest input, int retry = 0);
     }
 }

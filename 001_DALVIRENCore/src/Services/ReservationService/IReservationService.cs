@@ -1,7 +1,6 @@
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.Inpute;
 using DALVIREN.Core.Models.Output;
-using DALVIREN.Core.Models.Response;
 using System.Threading.Tasks;
 
 namespace DALVIREN.Core.Services.ReservationService

@@ -52,6 +52,6 @@ namespace DALVIREN.Core.Services.SocialWall
         /// Unlike UploadImagesAsync, this takes the image as a byte array despite the parameter
         /// name imagePath.
         /// </summary>
-        Task<DalvirenResult> UploadAvatarAsync(string token, byte[] imagePath, string userId, Action<long, long> UploadProgressChanged);
+        Task<DalvirenResult> UploadAvatarAsync(string token, byte[] imagePath, string userId, Action<long, long> UploadProgressChanged = null);
     }
 }

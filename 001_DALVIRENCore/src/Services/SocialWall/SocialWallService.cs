@@ -1,5 +1,4 @@
 using DALVIREN.Core.Configurations;
-using DALVIREN.Core.Extensions;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.Inpute;
@@ -104,7 +103,7 @@ namespace DALVIREN.Core.Services.SocialWall
 
             if (Use_OBMENEX_API)
             {
-                host = "https://napi.example/lyfchatdftuat";
+                host = DalvirenConfig.Host("https://napi.example") + "/lyfchatdftuat";
                 relativeUrl = string.Format("/api/assets/{0}/upload", postOrCommentId);
             }
             else
@@ -260,7 +259,7 @@ namespace DALVIREN.Core.Services.SocialWall
             var strUrl = string.Format($"{Helpers.CopyWriteHelper.Instance().CurrentLanguage?.ToLower()}");
             if (Use_OBMENEX_API)
             {
-                strUrl = $"https://napi.example/obmenex-dftuat/api/post/create?langCode={strUrl}";
+                strUrl = DalvirenConfig.Host("https://napi.example") + $"/obmenex-dftuat/api/post/create?langCode={strUrl}";
             }
             else
             {
@@ -276,7 +275,7 @@ namespace DALVIREN.Core.Services.SocialWall
             string strUrl = string.Empty;
             if (Use_OBMENEX_API)
             {
-                strUrl = $"https://napi.example/lyfchatdftuat/api/posts";
+                strUrl = DalvirenConfig.Host("https://napi.example") + $"/lyfchatdftuat/api/posts";
             }
             else
             {
@@ -290,7 +289,7 @@ namespace DALVIREN.Core.Services.SocialWall
             string strUrl = string.Empty;
             if (Use_OBMENEX_API)
             {
-                strUrl = $"https://napi.example/lyfchatdftuat/api/posts/list";
+                strUrl = DalvirenConfig.Host("https://napi.example") + $"/lyfchatdftuat/api/posts/list";
             }
             else
             {
@@ -344,7 +343,7 @@ namespace DALVIREN.Core.Services.SocialWall
             string strUrl = string.Empty;
             if (Use_OBMENEX_API)
             {
-                strUrl = "https://napi.example/lyfchatdftuat/api/comments/{0}";
+                strUrl = DalvirenConfig.Host("https://napi.example") + "/lyfchatdftuat/api/comments/{0}";
             }
             else
             {
@@ -368,7 +367,7 @@ namespace DALVIREN.Core.Services.SocialWall
             string strUrl = string.Empty;
             if (Use_OBMENEX_API)
             {
-                strUrl = $"https://napi.example/lyfchatdftuat/api/comments";
+                strUrl = DalvirenConfig.Host("https://napi.example") + $"/lyfchatdftuat/api/comments";
             }
             else
             {
@@ -403,7 +402,7 @@ namespace DALVIREN.Core.Services.SocialWall
             {
                 // In an interpolated string, {{0}} becomes a literal {0}, which the Format call
                 // below then fills with postId.
-                strUrl = $"https://napi.example/lyfchatdftuat/api/posts/{{0}}/userjoin";
+                strUrl = DalvirenConfig.Host("https://napi.example") + $"/lyfchatdftuat/api/posts/{{0}}/userjoin";
             }
             else
             {
@@ -424,7 +423,7 @@ namespace DALVIREN.Core.Services.SocialWall
             string strUrl = string.Empty;
             if (Use_OBMENEX_API)
             {
-                strUrl = $"https://napi.example/obmenex-dftuat/api/mobile/mb/rationale/all";
+                strUrl = DalvirenConfig.Host("https://napi.example") + $"/obmenex-dftuat/api/mobile/mb/rationale/all";
             }
             else
             {
@@ -445,18 +444,18 @@ namespace DALVIREN.Core.Services.SocialWall
             string strUrl = string.Empty;
             if (Use_OBMENEX_API)
             {
-                if (inputRequest.ReportItem == ReportItem.Post)
+                if (inputRequest.ReportItem == ReportType.Post)
                 {
-                    strUrl = string.Format($"https://napi.example/lyfchatdftuat/api/posts/{{0}}/report", inputRequest.PostId);
+                    strUrl = string.Format(DalvirenConfig.Host("https://napi.example") + $"/lyfchatdftuat/api/posts/{{0}}/report", inputRequest.PostId);
                 }
                 else
                 {
-                    strUrl = string.Format($"https://napi.example/lyfchatdftuat/api/comments/{{0}}/report", inputRequest.CommentId);
+                    strUrl = string.Format(DalvirenConfig.Host("https://napi.example") + $"/lyfchatdftuat/api/comments/{{0}}/report", inputRequest.CommentId);
                 }
             }
             else
             {
-                if (inputRequest.ReportItem == ReportItem.Post)
+                if (inputRequest.ReportItem == ReportType.Post)
                 {
                     strUrl = string.Format(obmenex_report_post, inputRequest.PostId);
                 }
@@ -516,7 +515,7 @@ namespace DALVIREN.Core.Services.SocialWall
             string strUrl = string.Empty;
             if (Use_OBMENEX_API)
             {
-                strUrl = $"https://napi.example/lyfchatdftuat/api/posts/{{0}}/mute";
+                strUrl = DalvirenConfig.Host("https://napi.example") + $"/lyfchatdftuat/api/posts/{{0}}/mute";
             }
             else
             {
@@ -538,7 +537,7 @@ namespace DALVIREN.Core.Services.SocialWall
             string strUrl = string.Empty;
             if (Use_OBMENEX_API)
             {
-                strUrl = "https://napi.example/obmenex-dftuat/api/authen/check-userName-exist";
+                strUrl = DalvirenConfig.Host("https://napi.example") + "/obmenex-dftuat/api/authen/check-userName-exist";
             }
             else
             {
@@ -557,7 +556,7 @@ namespace DALVIREN.Core.Services.SocialWall
             string strUrl = string.Empty;
             if (Use_OBMENEX_API)
             {
-                strUrl = $"https://napi.example/obmenex-dftuat/api/update-profile";
+                strUrl = DalvirenConfig.Host("https://napi.example") + $"/obmenex-dftuat/api/update-profile";
             }
             else
             {

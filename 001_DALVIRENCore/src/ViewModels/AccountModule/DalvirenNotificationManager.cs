@@ -8,7 +8,6 @@ using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Core.Models.Inpute;
 using DALVIREN.Core.Models.Output;
-using DALVIREN.Core.Models.RequestServiceModule;
 using DALVIREN.Core.Services;
 using DALVIREN.Core.ViewModels.AccountModule;
 using DALVIREN.Core.ViewModels.ReservationModule;
@@ -637,7 +636,7 @@ namespace DALVIREN.Core.ViewModels.AccountModule
                     registerDeviceInput.Provider = serviceProvider.ToString();
                     registerDeviceInput.RegistrationId = deviceToken;
 
-                    DalvirenResult<RegisterDeviceOutput> result = await APIHelper.GetInstance().RestService.RegsiterDeviceForNotification(registerDeviceInput);
+                    DalvirenResult result = await APIHelper.GetInstance().RestService.RegsiterDeviceForNotification(registerDeviceInput, User?.token);
                     // Success needs both IsSuccess and a response message.
                     if (result.IsSuccess && result.ResponseMessage != null)
                     {

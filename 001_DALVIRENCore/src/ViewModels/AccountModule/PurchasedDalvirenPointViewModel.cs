@@ -138,7 +138,7 @@ namespace DALVIREN.Core.ViewModels.AccountModule
             }
             catch (Exception ex)
             {
-                CommonUtility.ReportLog(ex);
+                CommonUtility.ReportLog(ex, nameof(GetPurchasePointDetailAsync));
                 Interaction?.DidReceiveFailure(ex.Message);
             }
             finally
@@ -180,7 +180,7 @@ namespace DALVIREN.Core.ViewModels.AccountModule
             }
             catch (Exception ex)
             {
-                CommonUtility.ReportLog(ex);
+                CommonUtility.ReportLog(ex, nameof(GetTermsNConditionAsync));
             }
             finally
             {

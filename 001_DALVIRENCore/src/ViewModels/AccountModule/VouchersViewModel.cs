@@ -15,10 +15,6 @@ using DALVIREN.Helper;
 using Microsoft.AppCenter.Crashes;
 using Newtonsoft.Json;
 using Xamarin.Essentials;
-using static DALVIREN.Core.Constants.DynatraceConstants;
-using static DALVIREN.Core.Constants.ErrorConstants;
-using static DALVIREN.Core.Constants.AnalyticsConstants;
-using static DALVIREN.Core.Constants.AppConstants;
 using DALVIREN.Core.Models.CopyWriteModels;
 using TinyIoC;
 
@@ -285,11 +281,11 @@ namespace DALVIREN.Core.ViewModels.AccountModule
                         // fallback, for the image, the description and the terms alike.
                         if (voucherInfoTncResult.Content?.ImageInfoV1 != null)
                         {
-                            voucherModal.imageUrl = "https://www.rewardstays.example/" + voucherInfoTncResult.Content?.ImageInfoV1?.ImageUrl;
+                            voucherModal.imageUrl = DalvirenConfig.Host("https://www.rewardstays.example") + "/" + voucherInfoTncResult.Content?.ImageInfoV1?.ImageUrl;
                         }
                         else
                         {
-                            voucherModal.imageUrl = "https://www.rewardstays.example/" + voucherInfoTncResult.Content?.ImageInfo?.ImageUrl;
+                            voucherModal.imageUrl = DalvirenConfig.Host("https://www.rewardstays.example") + "/" + voucherInfoTncResult.Content?.ImageInfo?.ImageUrl;
                         }
 
                         if (voucherInfoTncResult.Content?.DescriptionInfoV1 != null)
@@ -921,7 +917,7 @@ namespace DALVIREN.Core.ViewModels.AccountModule
             }
             if (!rawUrl.Contains("https://"))
             {
-                rawUrl = $"https://www.rewardstays.example/" + rawUrl;
+                rawUrl = DalvirenConfig.Host("https://www.rewardstays.example") + "/" + rawUrl;
             }
             rawUrl = rawUrl.Replace(".html", "/jcr:content.tidy.2.json");
             rawUrl = rawUrl.Replace(".HTML", "/jcr:content.tidy.2.json");
@@ -942,7 +938,7 @@ namespace DALVIREN.Core.ViewModels.AccountModule
             var url = "/apis/hotelgroup/voucher/bookable-properties.json?programmeCode=##code##&lang=##language##"
                             .Replace("##code##", voucherModal.VoucherProgrammeCode)
                             .Replace("##language##", UserLanguage.ToLower());
-            return "https://www.rewardstays.example"+url;
+            return DalvirenConfig.Host("https://www.rewardstays.example")+url;
         }
 
         IRedeemVoucherViewInteraction GetRedeemVoucherInteraction()

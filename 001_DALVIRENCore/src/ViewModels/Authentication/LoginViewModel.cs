@@ -1,5 +1,5 @@
 using DALVIREN.Core.Configurations;
-using DALVIREN.Core.Constants;
+using DALVIREN.Core.Extensions;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWriteModels;
@@ -93,7 +93,7 @@ namespace DALVIREN.Core.ViewModels.Authentication
                             { "MemberId", userInfo.profile.memberId }
                         });
                         await PreferenceDataHelper.Instance.SetSensitiveInfo("userInfo", userInfo.ToJson());
-                        AppSingletonHelper.Current.RefreshObjectV1<UserInfo>(userInfo, "userInfo");
+                        AppSingletonHelper.Current.RefreshObjectV1(userInfo, "userInfo");
                         // The dashboard is loaded before the password is stored. If the dashboard
                         // fails, userInfo is blanked but the password is still written afterward.
                         await FetchMemberDashboardDataAsync(userInfo, 0);
@@ -319,7 +319,7 @@ namespace DALVIREN.Core.ViewModels.Authentication
 
                 // No cached endpoint exists for this member, so a new one is registered with the
                 // API.
-                var response = await ReservationManager.GetInstance().CreateEndPoint(deviceId, ViewInteraction?.DeviceInformation()?.DeviceName, ViewInteraction?.DeviceInformation()?.DeviceType);
+                var response = await ReservationManager.GetInstance().CreateEndPoint(deviceId, ViewInteraction?.DeviceInformation()?.DeviceName, ViewInteraction?.DeviceInformation()?.DeviceType, reservation?.ConvertToCurrentReservation());
                 // Fixed 2 s pause after creation, before the response is used.
                 await Task.Delay(2000);
                 getEndPointStatus += "\nTook From API \n " + response?.ToJson();

@@ -1,8 +1,8 @@
 using System;
 using System.Threading.Tasks;
 using DALVIREN.Core.Configurations;
+using DALVIREN.Core.Extensions;
 using DALVIREN.Core.Helpers;
-using DALVIREN.Core.Interactions;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Core.Models.Inpute;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using DALVIREN.Core.Configurations;
+using DALVIREN.Core.Extensions;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models.CopyWrite.LanguageBundel;
 using DALVIREN.Core.Models.Output;

@@ -18,7 +18,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
 	 /// </summary>
 	 /// <param name="Action"></param>
 	 /// <returns>Task object of Bool</returns>
-		public async Task<bool> NativeBookingCart(NativeBookingCartAction Action, bool DeleteAll = false, Apartments SelectedRoom = null, RatePlan SelectedRatePlan = null)
+		public async Task<bool> NativeBookingCart(NativeBookingCartAction Action, Apartments SelectedRoom = null, RatePlan SelectedRatePlan = null, bool DeleteAll = false)
 		{
 			// Only a network-unavailable check, a successful service call or a failure lead out of
 			// here; any other outcome, including a null or unsuccessful result, falls through to
@@ -156,6 +156,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
 						}
 					}
 				}
+				{
 				// Making the service call
 				DalvirenResult result = await Service.NativeBookingCart(request);
 
@@ -186,6 +187,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
 						}
 					}
 					return result.IsSuccess;
+				}
 				}
 			}
 			catch (Exception ex)

@@ -517,7 +517,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
                             request.VoucherTaggedReservation.Add(new DALVIREN.Core.Models.Inpute.VoucherTaggedReservationDetails()
                             {
                                 ConfirmationNumber = item.ConfirmationNo,
-                                voucherRedemptionAmount = item.VoucherRedemptionAmount,
+                                VoucherRedemptionAmount = item.VoucherRedemptionAmount,
                                 TotalBookingAmount = item.TotalBookingAmount
                             });
                         }

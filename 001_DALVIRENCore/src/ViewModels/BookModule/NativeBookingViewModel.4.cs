@@ -4,7 +4,6 @@ using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models.Output;
 using DALVIREN.Core.Services;
 using DALVIREN.Core.ViewModels.Base;
-using DALVIREN.Core.ViewModels.Model;
 using DALVIREN.Helper;
 using DALVIREN.iOS.Helper;
 using Newtonsoft.Json;

@@ -6,10 +6,8 @@ using DALVIREN.Core.Configurations;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWrite.LanguageBundel;
-using DALVIREN.Core.Models.Input;
 using DALVIREN.Core.Models.Output;
 using static DALVIREN.Core.Helpers.OtherExts;
-using DALVIREN.Core.Models.SessionCache;
 using DALVIREN.Core.ViewModels.Base;
 using DALVIREN.iOS.Helper;
 

@@ -128,7 +128,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
         /// Loads the property list for the selected city or country and prepares the grouped,
         /// normal and filtered views. Errors leave both lists empty.
         /// </summary>
-        private async Task BookingPropertyList()
+        public async Task BookingPropertyList()
         {
             try
             {
@@ -149,7 +149,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
                     request.Token = User?.token;
                     // A country destination sends only CountryCode and anything else sends only
                     // City, so exactly one of the two is filled.
-                    if (PropertyInfoModel.SelectedDestinationType == DestinationType.COUNTRY)
+                    if (PropertyInfoModel.SelectedDestinationType == NativeBookingSearchDestination.CountryDestination)
                         request.CountryCode = SelectedDestionationInput ?? string.Empty;
                     else
                         request.City = SelectedDestionationInput ?? string.Empty;
@@ -223,7 +223,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
                                 IsNoRoomAvailableForSelectedProperty = false;
                                 IsPropertyRoomsFoundMessageVisible = false;
 
-                                if (PropertyInfoModel.SelectedDestinationType == DestinationType.COUNTRY)
+                                if (PropertyInfoModel.SelectedDestinationType == NativeBookingSearchDestination.CountryDestination)
                                 {
                                     PropertyInfoModel.DisplayPropertyListType = PropertyListType.Grouped;
                                     PropertyInfoModel.ProcessPropertyList(false);

@@ -2,7 +2,6 @@ using DALVIREN.Core.Configurations;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWrite.LanguageBundel;
-using DALVIREN.Core.Models.Input;
 using DALVIREN.Core.Models.Output;
 using DALVIREN.Core.ViewModels.Base;
 using Newtonsoft.Json;
@@ -129,7 +128,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
                                 }
                                 foreach (var group in groupingTemp)
                                 {
-                                    AirportGrouping[0].AirportTransfer.Add(new GroupedAddOnList { Key = group.Key, Value = group.ToList().CreateCopyOfObject() });
+                                    AirportGrouping[0].AirportTransfer.Add(new GroupedAddOnList { Key = group.Key, Value = CommonUtility.CreateCopyOfObject(group.ToList()) });
                                 }
 
                                 AddOnsInfoModel.NativeBookingAddOnsResponse?.AddOnList.Add(AirportGrouping[0]);
@@ -174,7 +173,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
                                             // properties are copied, so rooms do not share one set
                                             // of transfer objects. Selecting a transfer in one
                                             // room then leaves the others unchanged.
-                                            itm.AirportTransfer = itm.AirportTransfer.CreateCopyOfObject();
+                                            itm.AirportTransfer = CommonUtility.CreateCopyOfObject(itm.AirportTransfer);
                                             itm.AirportTransfer.Select(itm => itm).ToList();
                                         }
                                         // Each room gets its own AddOnList object, so selection
@@ -197,7 +196,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
                                     {
                                         if (itm.AirportTransfer.Count > 0)
                                         {
-                                            itm.AirportTransfer = itm.AirportTransfer.CreateCopyOfObject();
+                                            itm.AirportTransfer = CommonUtility.CreateCopyOfObject(itm.AirportTransfer);
                                             itm.AirportTransfer.Select(itm => itm).ToList();
                                         }
                                         newItem.CopyPropertiesFrom(itm);

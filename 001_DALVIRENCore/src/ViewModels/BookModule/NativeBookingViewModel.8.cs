@@ -6,11 +6,9 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 using System.Net;
 using DALVIREN.Core.Configurations;
-using DALVIREN.Core.Constants;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWrite.LanguageBundel;
-using DALVIREN.Core.Models.Input;
 using DALVIREN.Core.Models.Output;
 using DALVIREN.Core.ViewModels.Base;
 using DALVIREN.iOS.Helper;
@@ -20,7 +18,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
 {
     public partial class NativeBookingViewModel : BaseViewModel<LangNativeBooking>
     {
-        public async Task<string> GetApartmentList(bool IsFromBookingCart = false, bool IsNoRateAvailable = false)
+        public async Task<string> GetApartmentList(bool IsNoRateAvailable = false, bool IsFromBookingCart = false, bool IsFromSearchAll = false, bool ManageReservationNegativeRate = false, int RetryCount = 0)
         {
             // An empty string means "no message to show". The early network return, the
             // placeholder path and any caught exception all come back with it.
@@ -452,7 +450,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
                                 else
                                 {
                                     //Default Ordering of rate plan
-                                    Apartment.RatePlan = Apartment.RatePlan.OrderBy(o => LoginType == DalvirenLoginUserType.UnidentifiedUser
+                                    Apartment.RatePlan = Apartment.RatePlan.OrderBy(o => LoginType == LoginType.GuestLogin
                                        ? o.TotalStayRate.ToDouble()
                                        : o.TotalStayRatePrefCurr.ToDouble()).ThenBy(o => o.RatePlanName).ToList();
                                 }

@@ -1,11 +1,10 @@
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWrite.LanguageBundel;
-using DALVIREN.Core.Models.Input;
 using DALVIREN.Core.Models.Output;
 using DALVIREN.Core.Configurations;
+using DALVIREN.Core.Extensions;
 using DALVIREN.Core.Services;
-using DALVIREN.Core.Utilities;
 using DALVIREN.Core.ViewModels.Base;
 using Microsoft.AppCenter.Crashes;
 using Newtonsoft.Json;

@@ -1,7 +1,6 @@
 using DALVIREN.Core.Configurations;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
-using DALVIREN.Core.Models.DALVIRENPriceDetails;
 using DALVIREN.Core.Models.CopyWrite.LanguageBundel;
 using DALVIREN.Core.Models.Inpute;
 using DALVIREN.Core.Models.Output;
@@ -17,7 +16,7 @@ using TinyIoC;
 
 namespace DALVIREN.Core.ViewModels.BookModule
 {
-    public class NativeBookingViewModel : BaseViewModel<LangNativeBooking>
+    public partial class NativeBookingViewModel : BaseViewModel<LangNativeBooking>
     {
         #region Interaction Events
 
@@ -195,62 +194,6 @@ namespace DALVIREN.Core.ViewModels.BookModule
             PaymentInfoModel.BaseNativeBookingViewModel = this;
             ApartmentInfoModel.BaseNativeBookingViewModel = this;
             VoucherInfoModel.BaseNativeBookingViewModel = this;
-        }
-
-        /// <summary>
-        /// The method "InitializeModifyReserVationData" prepare the modify reservation json
-        /// </summary>
-        /// <param name="SelectedReservation"></param>
-        /// <param name="managereservation"></param>
-        /// <returns></returns>
-        public async Task<BookingSearchPropertyList> InitializeModifyReserVationData(CurrentReservation SelectedReservation, ManageReservationOutput managereservation)
-        {
-            BookingSearchPropertyList SelectedProperty = new BookingSearchPropertyList();
-            ModifyReservation = managereservation;
-            SelectedPropertyCode = SelectedReservation.PropertyCode;
-            // These four rate plan codes mark the reservation as corporate-rate only for the
-            // rebuilt property entry.
-            if (SelectedReservation.RatePlanCode == "PL" || SelectedReservation.RatePlanCode == "BC" || SelectedReservation.RatePlanCode == "EC" || SelectedReservation.RatePlanCode == "SC")
-            {
-                SelectedProperty.IsOnlyCorporateRates = true;
-            }
-            SelectedProperty.RatesAvaialable.Add(SelectedReservation.RatePlanCode);
-            SelectedProperty.SelectedPropertyRoomImage = SelectedReservation.RoomImage ?? string.Empty;
-            SelectedProperty.SelectedPropertyTimeZone = SelectedReservation.TimeZone ?? string.Empty;
-            // Currency symbol and code are taken from the first rate entry, with "$" and "USD"
-            // used when that entry's values are null. With no rate entries, both properties stay
-            // unset.
-            if (SelectedReservation.RatesInformation != null && SelectedReservation.RatesInformation.Count > 0)
-            {
-                SelectedProperty.SelectedPropertyCurrencySymbol = SelectedReservation.RatesInformation[0].CurrencySymbol ?? "$";
-                SelectedProperty.SelectedPropertyCurrencyCode = SelectedReservation.RatesInformation[0].CurrencyCode ?? "USD";
-            }
-            // PropertyInfo is dereferenced without a null check; a reservation lacking it throws
-            // here before any state beyond ModifyReservation and SelectedPropertyCode is set.
-            SelectedProperty.SelectedPropertyName = SelectedReservation.PropertyInfo.PropertyName ?? string.Empty;
-            SelectedProperty.SelectedPropertyCountryCode = SelectedReservation.PropertyInfo.CountryCode ?? string.Empty;
-            SelectedProperty.SelectedPropertyCode = SelectedReservation.PropertyCode ?? string.Empty;
-            SelectedProperty.SelectedDestinationInput = SelectedReservation.Destination ?? string.Empty;
-
-            SelectedProperty.IsModifyReservation = true;
-            //Get Strike price
-            await SelectedProperty.GetRoomStrikePrice(SelectedReservation.CheckInDate, SelectedReservation.CheckOutDate);
-            BookingSearchListResponse = new BookingSearchListResponse();
-
-            //Prepare LstCreditCards
-            LstCreditCards = new System.Collections.Generic.List<CreditCard>();
-            CreditCard BookingCreditCard = new CreditCard();
-            BookingCreditCard.CcExpiryDate = managereservation.CreditCardExpiryDate;
-            BookingCreditCard.CcHolderName = managereservation.NameOnCard;
-            BookingCreditCard.CcNumber = managereservation.CreditCardNumber;
-            BookingCreditCard.CcType = managereservation.CreditCardType;
-            LstCreditCards.Add(BookingCreditCard);
-
-            //Prepare BookingSearchListResponse
-            BookingSearchListResponse.PropertyListWithAvailability = new System.Collections.Generic.List<BookingSearchPropertyList>();
-            BookingSearchListResponse.PropertyListWithAvailability.Add(SelectedProperty);
-
-            return SelectedProperty;
         }
 
         #endregion
@@ -734,7 +677,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
             bool isSuccess = false;
             // Guests and offline devices get false without a request, and LstCreditCards is left
             // unchanged.
-            if (!DalvirenConnectivityHelper.Current.IsNetworkAvailable || LoginType == LoginLanguageType.Guest)
+            if (!DalvirenConnectivityHelper.Current.IsNetworkAvailable || LoginType == LoginType.Guest)
             {
                 return isSuccess;
             }

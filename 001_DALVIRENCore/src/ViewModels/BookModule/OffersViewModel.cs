@@ -157,7 +157,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
             LoadCacheData();
             // Subscribes only when asked; Dispose and the finalizer remove the subscription again.
             if (OfferRefreshSubscription == null & needSubscribe)
-                OfferRefreshSubscription = DalvirenMessenger.Subscribe<OfferRefreshMessage>(GetLatestOffers);
+                OfferRefreshSubscription = DALVIRENMessenger.GetInstance().Subscribe<OfferRefreshMessage>(GetLatestOffers);
         }
 
         /// <summary>
@@ -172,7 +172,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
 
         public void Dispose()
         {
-            DalvirenMessenger.UnSubscribe(OfferRefreshSubscription);
+            DALVIRENMessenger.GetInstance().UnSubscribe(OfferRefreshSubscription);
             isDisposed = true;
         }
 

@@ -51,6 +51,7 @@ namespace DALVIREN.Core.ViewModels.BuyModule
         }
 
         public PointDetails SelectedPoints { get; set; }
+        public bool LanguageChanged { get; set; }
 
         #region For Individual account only
         public bool IsGiftToSomeone { get; set; }

@@ -24,7 +24,7 @@ namespace DALVIREN.Core.ViewModels.BuyModule
         const int StartPageIndex = 1;
         const int PageLimit = 9;
 
-        const string ParticipateBaseUrl = "https://www.rewards.example";
+        static readonly string ParticipateBaseUrl = DalvirenConfig.Host("https://www.rewards.example");
         const string ParticipatePropertyVoucherPath = "/apis/hotelgroup/voucher/bookable-properties.json?programmeCode=##code##&lang=##language##";
         const string VoucherProgrammeCodeParam = "##code##";
         const string LanguageParam = "##language##";
@@ -123,7 +123,7 @@ namespace DALVIREN.Core.ViewModels.BuyModule
 
                 // The result is awaited with no null check, so a null Service throws here and is
                 // reported by the catch.
-                var result = await Service?.GetFeatureVouchersAynsc(request, false);
+                var result = await Service?.GetFeatureVouchersAynsc(request);
                 if (result.IsSuccess)
                 {
                     var response = JsonConvert.DeserializeObject<BVoucherResponse>(result.ResponseMessage);
@@ -229,7 +229,7 @@ namespace DALVIREN.Core.ViewModels.BuyModule
                 SearchRequest.City = SearchRequest.City ?? string.Empty;
                 SearchRequest.PropertyCode = SearchRequest.PropertyCode ?? new List<string>();
                 SearchRequest.VoucherProgrammeCode = SearchRequest.VoucherProgrammeCode ?? new List<string>();
-                var result = await Service?.SearchVoucherAsync(SearchRequest, IsTestResponse);
+                var result = await Service?.SearchVoucherAsync(SearchRequest);
                 if (result.IsSuccess)
                 {
                     var response = JsonConvert.DeserializeObject<SearchVoucherResponse>(result.ResponseMessage);

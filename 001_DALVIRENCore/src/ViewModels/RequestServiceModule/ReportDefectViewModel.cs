@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using DALVIREN.Core.Configurations;
-using DALVIREN.Core.Delegates;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWrite;

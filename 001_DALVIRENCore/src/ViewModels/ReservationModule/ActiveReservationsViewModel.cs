@@ -15,7 +15,7 @@ using DALVIREN.Core.Models.MessageObmenex;
 using DALVIREN.Core.Models.Output;
 using DALVIREN.Helper;
 using Xamarin.Essentials;
-using NavigationScreen = DALVIREN.Core.Models.Output.NavigationScreen;
+using NavigationScreen = DALVIREN.Core.ViewModels.ReservationModule.NavigationScreen;
 
 namespace DALVIREN.Core.ViewModels.ReservationModule
 {
@@ -112,12 +112,12 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
 
             if (RefreshSubScription == null && reservationType == ReservationType.Upcoming)
             {
-                RefreshSubScription = DalvirenMessenger.Subscribe<ReservationRefreshMessage>(UpdateReservations);
+                RefreshSubScription = DALVIRENMessenger.GetInstance().Subscribe<ReservationRefreshMessage>(UpdateReservations);
             }
 
             if (RetriveSubScription == null)
             {
-                RetriveSubScription = DalvirenMessenger.Subscribe<CurrentReservation>(UpdateReservationDetails);
+                RetriveSubScription = DALVIRENMessenger.GetInstance().Subscribe<CurrentReservation>(UpdateReservationDetails);
             }
             Task.Run(DoObmenexLogin);
         }
@@ -1319,7 +1319,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
             languageCode = SecurityManager.Instance().EncryptData(languageCode);
             var roomNumber = SecurityManager.Instance().EncryptData(currentReservation.RoomNumber);
 
-            string url = $"https://guest-feedback.example/?reservationno={pmsConfirmationId}&memberid={memberId}&propertyid={propertyCode}&language={languageCode}&roomno={roomNumber}&xs_app=pulse";
+            string url = DalvirenConfig.Host("https://guest-feedback.example") + $"/?reservationno={pmsConfirmationId}&memberid={memberId}&propertyid={propertyCode}&language={languageCode}&roomno={roomNumber}&xs_app=pulse";
             return url;
         }
 
@@ -1346,7 +1346,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
                 bool isSuccess = false;
                 try
                 {
-                    Content user = AppSingletonHelper.Current.ObmenexUserData;
+                    Models.MessageObmenex.Content user = AppSingletonHelper.Current.ObmenexUserData;
                     bool isLoginSuccess = await DoObmenexLogin();
 
                     if (isLoginSuccess && ReservationService != null)
@@ -1412,6 +1412,41 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
             }
             return cReservation;
         }
+
+        bool CanChekInByDate(string checkInDate, string timeZone, string checkInTime)
+        {
+            return HasPropertyTimeReached(checkInDate, timeZone, checkInTime);
+        }
+
+        bool CanChekOutByDate(string checkOutDate, string timeZone, string checkoutEnabledTime)
+        {
+            return HasPropertyTimeReached(checkOutDate, timeZone, checkoutEnabledTime);
+        }
+
+        /// <summary>
+        /// True once the day of date at the given time (e.g. "15:00") has come at the property,
+        /// whose time zone is an offset such as "+8:00". Without a readable time the date's own
+        /// time is used.
+        /// </summary>
+        bool HasPropertyTimeReached(string date, string timeZone, string time)
+        {
+            try
+            {
+                DateTime propertyNow = DateTime.UtcNow.Add(TimeSpan.Parse(timeZone.TrimStart('+'), System.Globalization.CultureInfo.InvariantCulture));
+                DateTime dateTime = CommonUtility.GetDateFromString(date);
+                if (DateTime.TryParse(time, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime propertyTime))
+                {
+                    dateTime = dateTime.Date + propertyTime.TimeOfDay;
+                }
+                return propertyNow >= dateTime;
+            }
+            catch (Exception aException)
+            {
+                CommonUtility.ReportLog(aException, nameof(HasPropertyTimeReached));
+                return false;
+            }
+        }
+
         public async void LogSaflockEvents(string data)
         {
             if (DalvirenConnectivityHelper.Current.IsNetworkAvailable)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using DALVIREN.Core.ViewModels;
 using DALVIREN.Core.Services.ReservationService;
 using DALVIREN.Core.Models;
-using DALVIREN.Core.Services.CloseBooking;
 using DALVIREN.Core.ViewModels.Base;
 using DALVIREN.Core.Models.CopyWrite;
 using TinyIoC;

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using DALVIREN.Core.Configurations;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
-using DALVIREN.Core.Models.ExternalModels;
 using DALVIREN.Core.Models.Inpute;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Threading.Tasks;
 using DALVIREN.Core.Configurations;
 using DALVIREN.Core.Helpers;
+using DALVIREN.Core.Messenger;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Core.Models.Inpute;
@@ -231,7 +232,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
                 allReservations.Find(x => x.ConfirmationNumber == UpcomingReservation.ConfirmationNumber).Guests = LstGuests;
             }
             SaveReservations(allReservations, ReservationType.Upcoming);
-            DalvirenMessenger.Publish(UpcomingReservation);
+            DALVIRENMessenger.GetInstance().Publish(UpcomingReservation);
         }
 
         /// <summary>

@@ -7,7 +7,9 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
     {
         CollectKey,
         QRCode,
-        Failed
+        Failed,
+        SHOW_CHECKIN_ONLY = CollectKey,
+        SHOW_QR_AND_COLLECTKEY = QRCode
     }
 
     public enum BubbleType
@@ -29,7 +31,13 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
         QRCodeScreen,
         NativeBookingSearchListScreen,
         NextScreen,
-        None
+        None,
+        ThankYou,
+        SearchList,
+        ShowListOnCancel,
+        PriceDetails,
+        SampleHealthForm = BubbleScreen,
+        ReservationSummary = PaymentScreen
     }
     /// <summary>
     /// Door lock vendor that picks which mobile key interaction applies.

@@ -3,12 +3,10 @@ using System.Threading.Tasks;
 using System.Collections.Generic;
 using DALVIREN.Core.Models.Inpute;
 using DALVIREN.Core.Helpers;
-using DALVIREN.Core.Services.API;
 using Newtonsoft.Json;
 using DALVIREN.Core.Services;
 using DALVIREN.Core.Models;
 using System.Linq;
-using DALVIREN.Core.Interfaces;
 using DALVIREN.Core.Configurations;
 using Microsoft.AppCenter.Crashes;
 

@@ -438,7 +438,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
                                     output.NextScreen = NavigationScreen.BubbleScreen;
                                     // A QR-enabled property gets the QR success alert; otherwise
                                     // the guest is told to collect a key.
-                                    output.SuccessAlertType = (propertyInformation?.PropertyDetails?.IsQRCodeEnabled == true)? CheckInSuccessType.Qr:CheckInSuccessType.Key;
+                                    output.SuccessAlertType = (propertyInformation?.PropertyDetails?.IsQRCodeEnabled == true)? CheckInSuccessType.QRCode:CheckInSuccessType.CollectKey;
                                 }
                                 else
                                 {
@@ -450,7 +450,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
                                 if (propertyInformation?.PropertyDetails?.IsRedDotPaymentEnabled == true)
                                 {
                                     output.NextScreen = NavigationScreen.BubbleScreen;
-                                    output.SuccessAlertType = (propertyInformation?.PropertyDetails?.IsQRCodeEnabled == true) ? CheckInSuccessType.Qr : CheckInSuccessType.Key;
+                                    output.SuccessAlertType = (propertyInformation?.PropertyDetails?.IsQRCodeEnabled == true) ? CheckInSuccessType.QRCode : CheckInSuccessType.CollectKey;
                                 }
                                 else
                                 {
@@ -552,7 +552,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
             }
             // The upcoming list is told to refresh after every reservation has been updated, so it
             // reads the new statuses.
-            DalvirenMessenger.Publish(new ReservationRefreshMessage { CanRefresh = true, ReservationType = ReservationType.Upcoming });
+            DALVIRENMessenger.GetInstance().Publish(new ReservationRefreshMessage { CanRefresh = true, ReservationType = ReservationType.Upcoming });
         }
         /// <summary>
         /// This method will return the Pms Ids of the selected reservations

@@ -10,7 +10,6 @@ using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Core.Models.Inpute;
 using DALVIREN.Core.Models.Output;
-using DALVIREN.Core.PayTabs;
 using DALVIREN.Core.Services.ReservationService;
 using DALVIREN.Core.ViewModels.Base;
 using Newtonsoft.Json;
@@ -868,7 +867,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
             if (!ReservationChargesDetails.CameFromCheckOut)
             {
                 // Publish the refresh whenever we removed the stage
-                DalvirenMessenger.Publish(new ReservationRefreshMessage
+                DALVIRENMessenger.GetInstance().Publish(new ReservationRefreshMessage
                 {
                     CanRefresh = true,
                     ReservationType = ReservationType.Upcoming

@@ -52,7 +52,7 @@ namespace DALVIREN.Core.ViewModels.SocialPost
         }
         public EnMessageItem SelectedPost { get; set; }
         public List<ReportReason> LstReasons { get; set; }
-        public Content ObmenexUserData { get; set; }
+        public Models.MessageObmenex.Content ObmenexUserData { get; set; }
         public FeedType ViewType { get => viewType; set => viewType = value; }
         public string ProfileUrl => SocialWallService.GetAvatarUrlByEncryptedId(ObmenexUserData?.ProfileDto?.MemberIdEncryptedMB ?? string.Empty);
         public bool IsFromNotification
@@ -446,7 +446,7 @@ namespace DALVIREN.Core.ViewModels.SocialPost
             {
                 ShowUnexpectedError();
                 Interaction?.ShowGenericException(nameof(GetPostAsync), e);
-                _ = CommonUtility.ReportLog(e, nameof(GetPostAsync));
+                CommonUtility.ReportLog(e, nameof(GetPostAsync));
                 return false;
             }
             finally
@@ -492,7 +492,7 @@ namespace DALVIREN.Core.ViewModels.SocialPost
             catch (Exception e)
             {
                 ShowUnexpectedError();
-                _ = CommonUtility.ReportLog(e, nameof(GetPostDetailsAsync));
+                CommonUtility.ReportLog(e, nameof(GetPostDetailsAsync));
                 Interaction?.ShowGenericException(nameof(GetPostDetailsAsync), e);
                 return isSuccess;
             }
@@ -623,7 +623,7 @@ namespace DALVIREN.Core.ViewModels.SocialPost
             {
                 ShowUnexpectedError();
                 Interaction?.ShowGenericException(nameof(GetCommentsAsync), e);
-                _ = CommonUtility.ReportLog(e, nameof(GetCommentsAsync));
+                CommonUtility.ReportLog(e, nameof(GetCommentsAsync));
                 return false;
             }
             finally
@@ -734,7 +734,7 @@ namespace DALVIREN.Core.ViewModels.SocialPost
             catch (Exception e)
             {
                 ShowUnexpectedError();
-                _ = CommonUtility.ReportLog(e, nameof(CreatePostAsync));
+                CommonUtility.ReportLog(e, nameof(CreatePostAsync));
                 Interaction?.ShowGenericException(nameof(CreatePostAsync), e);
                 return isSuccess;
             }
@@ -871,7 +871,7 @@ namespace DALVIREN.Core.ViewModels.SocialPost
             {
                 ShowUnexpectedError();
                 Interaction?.ShowGenericException(nameof(CreateCommentAsync), e);
-                _ = CommonUtility.ReportLog(e, nameof(CreateCommentAsync));
+                CommonUtility.ReportLog(e, nameof(CreateCommentAsync));
                 return isSuccess;
             }
             finally
@@ -946,7 +946,7 @@ namespace DALVIREN.Core.ViewModels.SocialPost
             {
                 ShowUnexpectedError();
                 Interaction?.ShowGenericException(nameof(GetJoinersAsync), e);
-                _ = CommonUtility.ReportLog(e, nameof(GetJoinersAsync));
+                CommonUtility.ReportLog(e, nameof(GetJoinersAsync));
                 return null;
             }
             finally
@@ -981,7 +981,7 @@ namespace DALVIREN.Core.ViewModels.SocialPost
             }
             catch (Exception e)
             {
-                _ = CommonUtility.ReportLog(e, nameof(GetReportReasonsAsync));
+                CommonUtility.ReportLog(e, nameof(GetReportReasonsAsync));
                 Interaction?.ShowGenericException(nameof(GetReportReasonsAsync), e);
                 return isSuccess;
             }
@@ -1063,7 +1063,7 @@ namespace DALVIREN.Core.ViewModels.SocialPost
             }
             catch (Exception e)
             {
-                _ = CommonUtility.ReportLog(e, nameof(ReportCommentOrPostAsync));
+                CommonUtility.ReportLog(e, nameof(ReportCommentOrPostAsync));
                 Interaction?.ShowGenericException(nameof(ReportCommentOrPostAsync), e);
                 return false;
             }
@@ -1123,7 +1123,7 @@ namespace DALVIREN.Core.ViewModels.SocialPost
             catch (Exception e)
             {
                 ShowUnexpectedError();
-                _ = CommonUtility.ReportLog(e, nameof(MuteOrUnMutePostAsync));
+                CommonUtility.ReportLog(e, nameof(MuteOrUnMutePostAsync));
                 Interaction?.ShowGenericException(nameof(MuteOrUnMutePostAsync), e);
                 return false;
             }
@@ -1170,7 +1170,7 @@ namespace DALVIREN.Core.ViewModels.SocialPost
             catch (Exception e)
             {
                 ShowUnexpectedError();
-                _ = CommonUtility.ReportLog(e, nameof(DeletePostAsync));
+                CommonUtility.ReportLog(e, nameof(DeletePostAsync));
                 Interaction?.ShowGenericException(nameof(DeletePostAsync), e);
                 return false;
             }
@@ -1253,7 +1253,7 @@ namespace DALVIREN.Core.ViewModels.SocialPost
             {
                 ShowUnexpectedError();
 
-                _ = CommonUtility.ReportLog(e, nameof(JoinOrUnJoinPostAsync));
+                CommonUtility.ReportLog(e, nameof(JoinOrUnJoinPostAsync));
                 Interaction?.ShowGenericException(nameof(JoinOrUnJoinPostAsync), e);
                 return isSuccess;
             }
@@ -1306,7 +1306,7 @@ namespace DALVIREN.Core.ViewModels.SocialPost
             }
             catch (Exception e)
             {
-                _ = CommonUtility.ReportLog(e, nameof(DeleteCommentAsync));
+                CommonUtility.ReportLog(e, nameof(DeleteCommentAsync));
                 Interaction?.ShowGenericException(nameof(DeleteCommentAsync), e);
                 return isSuccess;
             }
@@ -1346,7 +1346,7 @@ namespace DALVIREN.Core.ViewModels.SocialPost
             catch (Exception e)
             {
                 ShowUnexpectedError();
-                _ = CommonUtility.ReportLog(e, nameof(VerifyNicknameExistsAsync));
+                CommonUtility.ReportLog(e, nameof(VerifyNicknameExistsAsync));
                 Interaction?.ShowGenericException(nameof(VerifyNicknameExistsAsync), e);
                 return isSuccess;
             }
@@ -1394,7 +1394,7 @@ namespace DALVIREN.Core.ViewModels.SocialPost
             catch (Exception e)
             {
                 ShowUnexpectedError();
-                _ = CommonUtility.ReportLog(e, nameof(UpdateUsernameAsync));
+                CommonUtility.ReportLog(e, nameof(UpdateUsernameAsync));
                 Interaction?.ShowGenericException(nameof(UpdateUsernameAsync), e);
                 return isSuccess;
             }
@@ -1443,7 +1443,7 @@ namespace DALVIREN.Core.ViewModels.SocialPost
             }
             catch (Exception e)
             {
-                _ = CommonUtility.ReportLog(e, nameof(UpdateProfileImageAsync));
+                CommonUtility.ReportLog(e, nameof(UpdateProfileImageAsync));
             }
         }
         /// <summary>
@@ -1483,7 +1483,7 @@ namespace DALVIREN.Core.ViewModels.SocialPost
             }
             catch (Exception e)
             {
-                _ = CommonUtility.ReportLog(e, nameof(UpdateProfileImageAsync));
+                CommonUtility.ReportLog(e, nameof(UpdateProfileImageAsync));
                 Interaction?.ShowGenericException(nameof(UpdateProfileImageAsync), e);
             }
         }
@@ -1505,7 +1505,7 @@ namespace DALVIREN.Core.ViewModels.SocialPost
             }
             catch (Exception e)
             {
-                _ = CommonUtility.ReportLog(e, nameof(UpdateProfileImageAsync));
+                CommonUtility.ReportLog(e, nameof(UpdateProfileImageAsync));
             }
             return isSuccess;
         }
@@ -1590,7 +1590,7 @@ namespace DALVIREN.Core.ViewModels.SocialPost
             }
             catch (Exception e)
             {
-                _ = CommonUtility.ReportLog(e, nameof(RegisterPostDetailHandlers));
+                CommonUtility.ReportLog(e, nameof(RegisterPostDetailHandlers));
             }
         }
         public void UnRegisterPostDetailHandlers(string postId)
@@ -1658,7 +1658,7 @@ namespace DALVIREN.Core.ViewModels.SocialPost
             }
             catch (Exception e)
             {
-                _ = CommonUtility.ReportLog(e, nameof(NewCommentReceived));
+                CommonUtility.ReportLog(e, nameof(NewCommentReceived));
                 return;
             }
         }

@@ -1,4 +1,5 @@
 using DALVIREN.Core.Configurations;
+using DALVIREN.Core.Extensions;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
 using Newtonsoft.Json.Linq;
@@ -82,7 +83,7 @@ namespace DALVIREN.Core.ViewModels.SocialPost
                             Interaction?.OnConnectedToWebSocket();
                         }
                     };
-                    _WebSocket.OnReconnecting += (sender, e) =>
+                    _WebSocket.OnReconnectAttempt += (sender, e) =>
                     {
                         DALVIRENLoger.WriteLine("Socket Reconnecting");
                     };

@@ -7,6 +7,7 @@ using DALVIREN.Core.Models;
 using DALVIREN.Core.Interface;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Services;
+using DALVIREN.Core.Configurations;
 using Newtonsoft.Json;
 using System.Net;
 using System.Diagnostics;
@@ -19,7 +20,7 @@ namespace DALVIREN.Services.NetworkManager
 {
     public class APIManager : IRestService
     {
-        public const string Liveurl = "https://www.residences.example";
+        public static readonly string Liveurl = DalvirenConfig.Host("https://www.residences.example");
 
 
         /// <summary>
@@ -32,11 +33,11 @@ namespace DALVIREN.Services.NetworkManager
             {
                 if(CopyWriteHelper.Instance().IsLangChinese)
                 {
-                    return "https://api.cn-lodging.example/lodging/odx/mobile/v1/";
+                    return DalvirenConfig.Host("https://api.cn-lodging.example") + "/lodging/odx/mobile/v1/";
                 }
                 else
                 {
-                    return "https://api.lodging.example/lodging/odx/mobile/v1/";
+                    return DalvirenConfig.Host("https://api.lodging.example") + "/lodging/odx/mobile/v1/";
                 }
             }
         }
@@ -47,11 +48,11 @@ namespace DALVIREN.Services.NetworkManager
             {
                 if(CopyWriteHelper.Instance().IsLangChinese)
                 {
-                    return "https://api.cn-lodging.example/lodging/odx/cprvgateway/";
+                    return DalvirenConfig.Host("https://api.cn-lodging.example") + "/lodging/odx/cprvgateway/";
                 }
                 else
                 {
-                    return "https://api.lodging.example/lodging/odx/cprvgateway/";
+                    return DalvirenConfig.Host("https://api.lodging.example") + "/lodging/odx/cprvgateway/";
                 }
             }
         }

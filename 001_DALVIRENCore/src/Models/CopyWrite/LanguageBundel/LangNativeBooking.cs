@@ -437,6 +437,9 @@ namespace DALVIREN.Core.Models.CopyWrite.LanguageBundel
         public string NB_Calendar_confirm_for_n_night { get; set; }
         public string NB_Calendar_select_date { get; set; }
         public string NB_Calendar_confirm { get; set; }
+        public string BMC_CheckInDateLabel { get; set; }
+        public string BMC_CheckOutDateLabel { get; set; }
+        public string BMC_WaitingForCheckIn { get; set; }
         public string NB_Property_Result_Minimum_stay_required_Error_msg { get; set; }
         public string NB_Calendar_nights_text { get; set; }
         public string NB_Calendar_night_text { get; set; }

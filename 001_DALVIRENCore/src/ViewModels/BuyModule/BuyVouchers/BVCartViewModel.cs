@@ -1,6 +1,6 @@
 using DALVIREN.Core.Configurations;
+using DALVIREN.Core.Extensions;
 using DALVIREN.Core.Helpers;
-using DALVIREN.Core.Messages;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Core.Models.Output;

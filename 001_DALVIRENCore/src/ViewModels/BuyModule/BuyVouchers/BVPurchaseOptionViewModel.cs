@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using DALVIREN.Core.Configurations;
 using DALVIREN.Core.Helpers;
-using DALVIREN.Core.Interactions;
 using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Core.Models.Output;
 using DALVIREN.Core.ViewModels.Base;

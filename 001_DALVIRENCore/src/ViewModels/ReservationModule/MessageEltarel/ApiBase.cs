@@ -31,8 +31,8 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
 
         internal const string api_update_username_encryptedid = "/api/userprofiles";
 
-        internal const string MainHost = "https://api.example/main";
-        internal const string ChatHost = "https://api.example/chat";
+        internal static readonly string MainHost = DalvirenConfig.Host("https://api.example") + "/main";
+        internal static readonly string ChatHost = DalvirenConfig.Host("https://api.example") + "/chat";
         internal const string memberId = "demo.user";
         internal static string token =
             "YOUR_TOKEN";
@@ -93,14 +93,14 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
         /// Sends no query parameters. The body is returned even for error status codes, and an
         /// exception returns an empty string, so callers cannot tell a failure from an empty reply.
         /// </summary>
-        protected async Task<string> DoPost(string url, Dictionary<string, string> headers, object messageBoard)
+        protected async Task<string> DoPost(string url, Dictionary<string, string> headers, object dataJson)
         {
             try
             {
                 var fullUrl = GetApiUrlString(url, null);
                 var temp = new Uri(fullUrl);
 
-                var json = JsonConvert.SerializeObject(messageBoard, Formatting.None);
+                var json = JsonConvert.SerializeObject(dataJson, Formatting.None);
                 var content = string.IsNullOrEmpty(json) ? null : new StringContent(json, System.Text.Encoding.UTF8, "application/json");
 
                 var httpClient = GetHttp(fullUrl);
@@ -120,7 +120,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
         /// GET variant; the body argument is never sent. The log tag is shared with the POST
         /// methods.
         /// </summary>
-        protected async Task<string> GetData(string url, Dictionary<string, string> headers, object messageBoard)
+        protected async Task<string> GetData(string url, Dictionary<string, string> headers = null, object data = null)
         {
             try
             {
@@ -172,7 +172,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
         /// Only this method appends parameters as a query string. A null result means a transport
         /// error, unparseable JSON, or a reply that is neither an object nor an array.
         /// </summary>
-        protected async Task<T> GetDataAsync<T>(string url, Dictionary<string, object> parameters, Dictionary<string, string> headers, object messageBoard)
+        protected async Task<T> GetDataAsync<T>(string url, Dictionary<string, object> parameters, Dictionary<string, string> headers = null, object messageBoard = null)
             where T : class
         {
             try

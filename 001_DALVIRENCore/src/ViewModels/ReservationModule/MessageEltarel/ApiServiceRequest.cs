@@ -1,7 +1,5 @@
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
-using DALVIREN.Core.Toolbox;
-using DALVIREN.Core.Toolbox.ExtensionMethods;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -16,11 +16,9 @@ using DALVIREN.Core.Extensions;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWrite;
-using DALVIREN.Core.Main.Event.Contents;
 using DALVIREN.Core.Services.AccountService;
 using DALVIREN.Core.Services.ReservationService;
 using DALVIREN.Core.ViewModels.Base;
-using DALVIREN.Core.Models.Configurations;
 using DALVIREN.Core.Models.MessageObmenex;
 using System.Runtime.Serialization;
 
@@ -260,7 +258,6 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
         {
             EnMessage enTestData = new EnMessage
             {
-                UserId = User.profile.memberId,
                 FullName = ObmenexUserData.ProfileDto.FullName,
                 Time = DateTime.Now,
                 Body = message ?? "hi " + User.profile.firstName,
@@ -309,7 +306,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
                 // nothing listening.
                 _WebSocket.OnConnected += WebSocket_Connected;
                 _WebSocket.OnDisconnected += WebSocket_Disconnected;
-                _WebSocket.OnReconnecting += WebSocket_Reconnecting;
+                _WebSocket.OnReconnectAttempt += WebSocket_Reconnecting;
 
                 _WebSocket.On(EVENT_AUTHENTICATE, WebSocket_Authentication);
                 _WebSocket.On(CONNECT_TICKET, WebSocket_ConnectTicket);
@@ -385,7 +382,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
                 {
                     return;
                 }
-                var response = JsonConvert.DeserializeObject<EnMessage>(obj?.GetValue(0)?.ToString());
+                var response = JsonConvert.DeserializeObject<EnMessage>(obj?.GetValue(0).ToString());
                 // Only an echo carrying this instance's ConnectionId marks the connection as
                 // ready. A null response throws here and lands in the empty catch.
                 if (ConnectionId.Equals(response.VerifyId))
@@ -458,7 +455,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
         {
             try
             {
-                var response = JsonConvert.DeserializeObject<EnMessage>(obj?.GetValue(0)?.ToString());
+                var response = JsonConvert.DeserializeObject<EnMessage>(obj?.GetValue(0).ToString());
                 EventNewMessage(response);
             }
             catch (Exception e)
@@ -471,7 +468,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
         {
             try
             {
-                var response = JsonConvert.DeserializeObject<UserStatus>(obj?.GetValue(0)?.ToString());
+                var response = JsonConvert.DeserializeObject<UserStatus>(obj?.GetValue(0).ToString());
                 EventUserUpdateStatus(response);
             }
             catch (Exception e)

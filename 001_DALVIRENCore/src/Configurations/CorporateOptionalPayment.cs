@@ -1,0 +1,7 @@
+namespace DALVIREN.Core.Configurations
+{
+    public enum CorporateOptionalPayment
+    {
+        YES
+    }
+}

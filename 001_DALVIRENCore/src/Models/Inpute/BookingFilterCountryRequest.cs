@@ -1,0 +1,11 @@
+using DALVIREN.Core.Models.Output;
+using Newtonsoft.Json;
+
+namespace DALVIREN.Core.Models.Inpute
+{
+    public class BookingFilterCountryRequest : BaseBookingModelRequest
+    {
+        [JsonProperty("countryCode")]
+        public string CountryCode { get; set; }
+    }
+}

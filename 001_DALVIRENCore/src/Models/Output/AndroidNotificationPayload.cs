@@ -1,0 +1,29 @@
+using Newtonsoft.Json;
+
+namespace DALVIREN.Core.Models.Output
+{
+    /// <summary>
+    /// Android push as the app hands it on: the system notification block and the "dalviren"
+    /// data payload.
+    /// </summary>
+    public class AndroidNotificationPayload
+    {
+        [JsonProperty("notification")]
+        public NotificationAlert Notification { get; set; }
+
+        [JsonProperty("dalviren")]
+        public NotificationPayload NotificationPayload { get; set; }
+    }
+
+    /// <summary>
+    /// The title and body the system shows.
+    /// </summary>
+    public class NotificationAlert
+    {
+        [JsonProperty("title")]
+        public string Title { get; set; }
+
+        [JsonProperty("body")]
+        public string Body { get; set; }
+    }
+}

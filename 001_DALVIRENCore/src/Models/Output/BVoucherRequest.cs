@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+using Newtonsoft.Json;
+
+namespace DALVIREN.Core.Models.Output
+{
+    public class BVoucherRequest
+    {
+        [JsonProperty("messageId")]
+        public string MessageId { get; set; }
+
+        [JsonProperty("memberId")]
+        public string MemberId { get; set; }
+
+        [JsonProperty("language")]
+        public string Language { get; set; }
+
+        [JsonProperty("currency")]
+        public string Currency { get; set; }
+
+        [JsonProperty("countryCode")]
+        public string CountryCode { get; set; }
+
+        [JsonProperty("voucherProgrammeCode")]
+        public List<string> VoucherProgrammeCode { get; set; }
+
+        [JsonProperty("startNumber")]
+        public int StartNumber { get; set; }
+
+        [JsonProperty("endNumber")]
+        public int EndNumber { get; set; }
+
+        [JsonIgnore]
+        public string Token { get; set; }
+    }
+}

@@ -1,0 +1,25 @@
+using Newtonsoft.Json;
+
+namespace DALVIREN.Core.Models.Output
+{
+    public class BookingAddOnQualifierPriceRequest : BaseBookingModelRequest
+    {
+        [JsonProperty("hotelCode")]
+        public string HotelCode { get; set; }
+
+        [JsonProperty("checkIn")]
+        public string CheckIn { get; set; }
+
+        [JsonProperty("checkOut")]
+        public string CheckOut { get; set; }
+
+        [JsonProperty("noOfRooms")]
+        public string NoOfRooms { get; set; }
+
+        [JsonProperty("bookingCurrency")]
+        public string BookingCurrency { get; set; }
+
+        [JsonProperty("exchangeRate")]
+        public string ExchangeRate { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace DALVIREN.Core.Models.Output
+{
+    public enum DemographiesAgeRange
+    {
+        BELOWTWELVEYEAR,
+        BELOWTWELVEMONTHS,
+        BELOWEIGHTEENYEARS,
+        SENIORCITIZENADULT
+    }
+}

@@ -1,0 +1,19 @@
+using Newtonsoft.Json;
+
+namespace DALVIREN.Core.Models.Output
+{
+    public class MaintainUpgradeTierRequest
+    {
+        [JsonProperty("messageId")]
+        public string MessageId { get; set; }
+
+        [JsonProperty("memberId")]
+        public string MemberId { get; set; }
+
+        [JsonProperty("currency")]
+        public string Currency { get; set; }
+
+        [JsonIgnore]
+        public string Token { get; set; }
+    }
+}

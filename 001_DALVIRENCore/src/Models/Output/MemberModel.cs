@@ -1,0 +1,10 @@
+using Newtonsoft.Json;
+
+namespace DALVIREN.Core.Models.Output
+{
+    public class MemberModel
+    {
+        [JsonProperty("id")]
+        public string id { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace DALVIREN.Core.Models.Output
+{
+    public class MobileGetBookingSearchDataRequest : BaseBookingModelRequest
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Newtonsoft.Json;
+
+namespace DALVIREN.Core.Models.Output
+{
+    public class NativeBookingReservationDetails
+    {
+    }
+}

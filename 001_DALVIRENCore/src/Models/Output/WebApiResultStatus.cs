@@ -1,0 +1,7 @@
+namespace DALVIREN.Core.Models.Output
+{
+    public enum WebApiResultStatus
+    {
+        SUCCESS
+    }
+}
