@@ -1,5 +1,5 @@
-// Stand-in for the Microsoft.AppCenter SDK (AppCenter and Crashes), which is not served here.
-// The user id and each tracked error are recorded in the log; nothing is ever sent.
+// Stand-in for the Microsoft.AppCenter SDK (AppCenter, Crashes and Analytics), which is not served here.
+// The user id, each tracked error and each tracked event are recorded in the log; nothing is ever sent.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -31,6 +31,21 @@ namespace Microsoft.AppCenter.Crashes
                 (properties == null ? "" : " {" + string.Join(", ", properties.Select(p => p.Key + "=" + p.Value)) + "}");
             lock (Log) Log.Add(line);
             Trace.WriteLine("AppCenter error (not sent): " + line);
+        }
+    }
+}
+
+namespace Microsoft.AppCenter.Analytics
+{
+    public static class Analytics
+    {
+        public static readonly List<string> Log = new List<string>();
+
+        public static void TrackEvent(string name, IDictionary<string, string> properties = null)
+        {
+            var line = name + (properties == null ? "" : " {" + string.Join(", ", properties.Select(p => p.Key + "=" + p.Value)) + "}");
+            lock (Log) Log.Add(line);
+            Trace.WriteLine("AppCenter event (not sent): " + line);
         }
     }
 }

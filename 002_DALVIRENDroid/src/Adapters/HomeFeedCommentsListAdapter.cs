@@ -8,7 +8,6 @@ using Android.Views;
 using Android.Widget;
 using FFImageLoading;
 using FFImageLoading.Svg.Platform;
-using FFImageLoading.Views;
 
 namespace DALVIREN.Droid.Adapters
 {

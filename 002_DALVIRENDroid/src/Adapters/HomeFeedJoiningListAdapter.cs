@@ -15,7 +15,6 @@ using Android.Support.V7.Widget;
 using Refractored.Controls;
 
 using FFImageLoading;
-using FFImageLoading.Views;
 using FFImageLoading.Work;
 
 using DALVIREN.Core.Models;

@@ -18,7 +18,6 @@ using DALVIREN.Droid.AndroidHelpers;
 using DALVIREN.Droid.CustomRenderers;
 using Refractored.Controls;
 using FFImageLoading;
-using FFImageLoading.Views;
 using FFImageLoading.Work;
 
 namespace DALVIREN.Droid.Adapters

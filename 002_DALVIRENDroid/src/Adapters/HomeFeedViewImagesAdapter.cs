@@ -7,7 +7,6 @@ using Android.Support.V4.View;
 using Android.Views;
 using Android.Widget;
 using FFImageLoading;
-using FFImageLoading.Views;
 using Java.Lang;
 using Object = Java.Lang.Object;
 

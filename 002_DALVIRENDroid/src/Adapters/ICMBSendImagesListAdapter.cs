@@ -6,8 +6,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using DALVIREN.Droid.Activities.Fragments.Reservations;
-using JC.Typeface;
-using MvvmCross.Forms.Presenters.Attributes;
 using Newtonsoft.Json.Linq;
 
 namespace DALVIREN.Droid.Adapters

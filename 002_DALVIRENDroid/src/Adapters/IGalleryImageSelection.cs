@@ -7,9 +7,6 @@ using DALVIREN.Core.Models;
 using DALVIREN.Core.ViewModels.SocialPost;
 using DALVIREN.Droid.Activities.CustomUI;
 using DALVIREN.Droid.Activities.CustomUI.Gif;
-using Bumptech.Glide;
-using JC.Typeface;
-using MvvmCross;
 
 
 namespace DALVIREN.Droid.Adapters

@@ -6,13 +6,10 @@ using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Views.Animations;
 using Android.Widget;
-using DalvirenBindingXamarin.ElementBinding.NativeBookingProperties;
-using Bumptech.Glide;
 using DALVIREN.Core.Configurations;
 using DALVIREN.Core.Interfaces;
 using DALVIREN.Core.Models.Output;
 using DALVIREN.Core.ViewModels;
-using Square.Picasso;
 using Object = Java.Lang.Object;
 
 namespace DALVIREN.Droid.Adapters

@@ -9,14 +9,6 @@ using DALVIREN.Core.Configurations;
 using DALVIREN.Core.Models.Output;
 using DALVIREN.Core.Util;
 using DALVIREN.Core.ViewModels;
-using DalvirenBindingXamarin.ElementBinding.NativeBookingProperties;
-using DalvirenBindingXamarin.ElementBinding.NativeBookingResults;
-using Bumptech.Glide;
-using Com.Daimajia.Slider.Library;
-using Com.Daimajia.Slider.Library.Indicators;
-using Com.Daimajia.Slider.Library.SliderTypes;
-using JC.Typeface;
-using Square.Picasso;
 
 namespace DALVIREN.Droid.Adapters
 {

@@ -9,8 +9,6 @@ using Android.Text;
 using Android.Views;
 using Android.Views.Animations;
 using Android.Widget;
-using DalvirenBindingXamarin.ElementBinding.NativeBookingResults;
-using Bumptech.Glide;
 using DALVIREN.Core.Configurations;
 using DALVIREN.Core.Interfaces;
 using DALVIREN.Core.Models.Output;
@@ -21,7 +19,6 @@ using DALVIREN.Droid.Activities.Fragments.NativeBooking.NativeBookingPropertyDet
 using DALVIREN.Droid.Adapters;
 using DALVIREN.Droid.CustomRenderers;
 using FFImageLoading;
-using FFImageLoading.Views;
 using Java.Lang;
 
 

@@ -4,10 +4,7 @@ using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Views.Animations;
 using Android.Widget;
-using Bumptech.Glide;
 using DALVIREN.Core.Models;
-using JC.Typeface;
-using MvvmCross;
 
 namespace DALVIREN.Droid.Adapters
 {

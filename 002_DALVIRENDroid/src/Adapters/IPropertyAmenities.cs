@@ -5,7 +5,6 @@ using Android.Views;
 using Android.Widget;
 using DALVIREN.Core.Util;
 using DALVIREN.Core.ViewModels;
-using JC.Typeface;
 using Xamarin.Essentials;
 
 namespace DALVIREN.Droid.Adapters

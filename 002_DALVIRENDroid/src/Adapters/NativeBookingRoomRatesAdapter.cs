@@ -22,7 +22,6 @@ using DALVIREN.Droid.LocalStorage;
 using DALVIREN.Droid.Providers;
 using DALVIREN.Droid.Utilities;
 using FFImageLoading;
-using FFImageLoading.Views;
 using Java.Interop;
 
 

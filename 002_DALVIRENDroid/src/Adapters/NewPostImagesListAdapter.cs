@@ -16,7 +16,6 @@ using Android.Support.V4.App;
 using Refractored.Controls;
 
 using FFImageLoading;
-using FFImageLoading.Views;
 using FFImageLoading.Work;
 
 using DALVIREN.Droid.CustomRenderers;

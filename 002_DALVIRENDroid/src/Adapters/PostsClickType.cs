@@ -7,8 +7,6 @@ using DALVIREN.Core.Models;
 using DALVIREN.Core.ViewModels.SocialPost;
 using DALVIREN.Droid.Activities.CustomUI;
 using DALVIREN.Droid.Activities.CustomUI.Gif;
-using Bumptech.Glide;
-using JC.Typeface;
 
 namespace DALVIREN.Droid.Adapters
 {

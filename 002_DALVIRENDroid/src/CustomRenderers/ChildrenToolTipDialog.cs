@@ -7,7 +7,6 @@ namespace DALVIREN.Droid.CustomRenderers
     using Android.Views;
     using Android.Widget;
     using DALVIREN.Core.Models.CopyWrite.LanguageBundel;
-    using DalvirenJpushLibrary.DialogFragment;
     using Java.Lang;
     /// <summary>
     /// Information-only popup for the children's policy. It has no buttons; only the cross closes

@@ -3,7 +3,6 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using DALVIREN.Core.Models;
-using JC.Typeface;
 
 
 namespace DALVIREN.Droid.CustomRenderers

@@ -8,7 +8,6 @@ using DALVIREN.Core.Util;
 using DALVIREN.Droid.Activities.Bases;
 using DALVIREN.Droid.ActivityHelpers;
 using DALVIREN.Droid.Dialogs.Bases;
-using JC.Typeface;
 
 
 namespace DALVIREN.Droid.CustomRenderers

@@ -7,7 +7,6 @@ using DALVIREN.Core.Configurations;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.ViewModels;
 using DALVIREN.Droid.Adapters;
-using JC.Typeface;
 
 namespace DALVIREN.Droid.CustomRenderers
 {

@@ -9,7 +9,6 @@ namespace DALVIREN.Droid.CustomRenderers
     using DALVIREN.Core.Models.CopyWrite;
     using DALVIREN.Core.Models.Request;
     using DALVIREN.Droid.Activities.Fragments.BuyVouchers;
-    using DalvirenJpushLibrary.DialogFragment;
     using Java.Lang;
 
     /// <summary>

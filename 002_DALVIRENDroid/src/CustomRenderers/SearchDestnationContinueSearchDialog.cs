@@ -8,7 +8,6 @@ namespace DALVIREN.Droid.CustomRenderers
     using Android.Widget;
     using DALVIREN.Core.Models.CopyWrite.LanguageBundel;
     using DALVIREN.Droid.Activities.Fragments.BuyVouchers;
-    using DalvirenJpushLibrary.DialogFragment;
     using Java.Lang;
     using System;
 

@@ -7,7 +7,6 @@ using DALVIREN.Core.Models.CopyWriteModels;
 using DALVIREN.Droid.CustomRenderers;
 using DALVIREN.Droid.Helpers;
 using Java.Lang;
-using PCLCrypto;
 using DALVIREN.Droid.Adapters;
 using Android.App;
 using Android.Content;

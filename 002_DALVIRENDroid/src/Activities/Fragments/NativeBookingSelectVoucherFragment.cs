@@ -20,7 +20,6 @@ using DALVIREN.Droid.CustomRenderers;
 using DALVIREN.Droid.Graphic;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
-using Refractored.Controls.CircleImageView.FFImg;
 using DALVIREN.Core.Models.CopyWrite.LanguageBundel;
 using Android.Support.V7.Widget;
 using DALVIREN.Core.ViewModels.BookModule;

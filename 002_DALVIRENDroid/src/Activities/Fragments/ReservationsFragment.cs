@@ -34,7 +34,6 @@ using DALVIREN.Droid.AndroidHelpers;
 using DALVIREN.Droid.Views.Reservations;
 using Com.Assaabloy.Mobilekeys.Api;
 using FFImageLoading;
-using FFImageLoading.Views;
 using Microsoft.AppCenter.Crashes;
 using Newtonsoft.Json;
 using System;

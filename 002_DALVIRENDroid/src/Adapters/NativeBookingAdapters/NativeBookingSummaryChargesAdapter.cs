@@ -14,7 +14,6 @@ using DALVIREN.Core.ViewModels.BookModule;
 using DALVIREN.Droid.BookModule.BookingFlow;
 using DALVIREN.Droid.CustomRenderers;
 using DALVIREN.Droid.Utilities;
-using Com.Android.DeskClock;
 
 namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
 {

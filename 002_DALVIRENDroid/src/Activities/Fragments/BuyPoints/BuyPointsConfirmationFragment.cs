@@ -9,7 +9,6 @@ using Android.Widget;
 using DALVIREN.Core.ViewModels.BuyModule;
 using DALVIREN.Droid.CustomRenderers;
 using DALVIREN.Droid.ViewCells.RideDetailsItemCells;
-using Com.Dgmltn.Models;
 using System;
 using System.IO;
 using System.Linq;

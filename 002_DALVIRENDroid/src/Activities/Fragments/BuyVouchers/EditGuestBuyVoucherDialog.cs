@@ -1,7 +1,6 @@
 using Android.Content;
 using Android.Views;
 using Android.Widget;
-using DefaultToolbar;
 using System;
 using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Droid.CustomRenderers;

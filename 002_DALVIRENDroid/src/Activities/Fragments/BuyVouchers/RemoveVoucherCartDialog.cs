@@ -2,7 +2,6 @@ using Android.Content;
 using Android.Service.Autofill;
 using Android.Views;
 using Android.Widget;
-using DefaultToolbar;
 using System;
 using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Droid.CustomRenderers;

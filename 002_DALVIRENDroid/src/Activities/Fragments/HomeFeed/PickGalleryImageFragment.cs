@@ -18,11 +18,7 @@ using DALVIREN.Core.Interfaces;
 
 using static Android.Support.V7.Widget.RecyclerView;
 using Java.Lang;
-using XamarinAndroidImageCropper;
-using Plugin.Media.Abstractions;
-using Plugin.Media;
 using DALVIREN.Core.Models.CopyWriteModels;
-using Com.Android.DeskClock;
 using Android.Database;
 using Android.Graphics;
 

@@ -5,7 +5,6 @@ using DALVIREN.Core.Models.Output;
 using DALVIREN.Core.ViewModels;
 using DALVIREN.Droid.AndroidHelpers;
 using DALVIREN.Droid.Helpers;
-using DroidUTP.Helper;
 using Org.Json;
 
 namespace DALVIREN.Droid.Activities.Fragments.LearnMore

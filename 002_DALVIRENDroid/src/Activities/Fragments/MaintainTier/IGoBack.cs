@@ -1,6 +1,5 @@
 using Android.OS;
 using Android.Views;
-using DroidUTP.Helper;
 using Org.Json;
 
 namespace DALVIREN.Droid.Activities.Fragments.MaintainTier

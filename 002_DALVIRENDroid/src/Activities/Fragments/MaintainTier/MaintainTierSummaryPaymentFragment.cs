@@ -19,7 +19,6 @@ using DalvirenProgressIndicator = DALVIREN.Droid.CustomRenderers.DalvirenProgres
 using DalvirenSuccessDialog = DALVIREN.Droid.CustomRenderers.DalvirenSuccessDialog;
 using DalvirenCustomButton = DALVIREN.Droid.CustomRenderers.DalvirenCustomButton;
 using DALVIREN.Core.Helpers;
-using AndroidLoggerSystem;
 using System.Linq;
 using Android.Content;
 

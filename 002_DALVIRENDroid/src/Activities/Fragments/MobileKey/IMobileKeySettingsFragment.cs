@@ -5,7 +5,6 @@ using Android.Support.V7.Widget;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Interfaces;
 using Xamarin.Essentials;
-using MvvmCross.Platform;
 using DALVIREN.Core.Util;
 using DALVIREN.Droid.Activities.CustomUI.NpaGridLayoutManager;
 using DALVIREN.Droid.Adapters;

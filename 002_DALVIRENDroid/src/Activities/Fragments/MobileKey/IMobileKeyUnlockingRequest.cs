@@ -8,7 +8,6 @@ using DALVIREN.Core.Util;
 using DALVIREN.Core.ViewModels;
 using DALVIREN.Droid.Activities.ButlerServices.MobileKey;
 using DALVIREN.Droid.Dialogs.Globals;
-using Com.Airbnb.Lottie;
 
 namespace DALVIREN.Droid.Activities.Fragments.MobileKey
 {

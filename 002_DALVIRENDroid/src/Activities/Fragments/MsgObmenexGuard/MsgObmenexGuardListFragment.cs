@@ -13,7 +13,6 @@ using Android.Views;
 using Android.Widget;
 using System.Collections.Generic;
 
-using VoloAndroid;
 
 namespace DALVIREN.Droid.Activities.Fragments.MsgObmenexGuard
 {

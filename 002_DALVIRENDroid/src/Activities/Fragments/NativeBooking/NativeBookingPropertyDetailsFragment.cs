@@ -17,7 +17,6 @@ using DALVIREN.Droid.Adapters;
 using DALVIREN.Droid.CustomRenderers;
 using FFImageLoading.Svg.Platform;
 using Java.Lang;
-using Mobile.Library;
 using Newtonsoft.Json;
 
 namespace DALVIREN.Droid.Activities.Fragments.NativeBooking

@@ -21,7 +21,6 @@ using DALVIREN.Droid.CustomRenderers;
 using DALVIREN.Droid.Helpers;
 using DALVIREN.Droid.LocalStorage;
 using FFImageLoading;
-using FFImageLoading.Transformations;
 using FFImageLoading.Work;
 using Java.Lang;
 

@@ -13,7 +13,6 @@ using DALVIREN.Core.ViewModels.BookModule;
 using DALVIREN.Droid.Adapters;
 using DALVIREN.Droid.CustomRenderers;
 using Java.Interop;
-using SAVVI.Location.Droid;
 using Android.Support.Design.Widget;
 using Android.Support.V7.Widget;
 using DALVIREN.Core.WebControllers;

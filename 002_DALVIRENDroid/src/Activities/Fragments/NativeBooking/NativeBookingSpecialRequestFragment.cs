@@ -9,7 +9,6 @@ using Android.Views;
 using Android.Widget;
 using DALVIREN.Core.ViewModels.BookModule;
 using Refractored.Controls;
-using SAVVI.Location.Droid;
 using Android.Text;
 using Android.Text.Style;
 using DALVIREN.Core.Configurations;

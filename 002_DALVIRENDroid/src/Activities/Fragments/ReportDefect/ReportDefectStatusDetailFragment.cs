@@ -13,8 +13,6 @@ using Android.Support.V4.App;
 using Android.Util;
 using Refractored.Controls;
 using FFImageLoading;
-using FFImageLoading.Views;
-using FFImageLoading.Transformations;
 using DALVIREN.Core.Helpers;
 
 namespace DALVIREN.Droid.Activities.Fragments.ReportDefect

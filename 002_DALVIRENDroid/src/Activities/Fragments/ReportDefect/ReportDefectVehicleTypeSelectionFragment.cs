@@ -9,7 +9,6 @@ using DALVIREN.Core.Util;
 using DALVIREN.Droid.Activities.Bases;
 using DALVIREN.Droid.Activities.CustomUI.NpaGridLayoutManager;
 using DALVIREN.Droid.Adapters;
-using Bumptech.Glide;
 
 namespace DALVIREN.Droid.Activities.Fragments.ReportDefect
 {

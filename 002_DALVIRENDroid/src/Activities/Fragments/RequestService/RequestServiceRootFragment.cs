@@ -13,7 +13,6 @@ using DALVIREN.Core.Models.Output;
 using DALVIREN.Core.ViewModels.RequestServiceModule;
 using DALVIREN.Droid.Adapters;
 using DALVIREN.Droid.CustomRenderers;
-using DroidLibMobileKey.Onboarding.Fragments;
 using System;
 using static DALVIREN.Core.Models.CopyWriteModels.LangModel;
 

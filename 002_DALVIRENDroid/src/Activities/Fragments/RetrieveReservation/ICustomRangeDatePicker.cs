@@ -7,11 +7,6 @@ using DALVIREN.Droid.ActivityHelpers;
 using DALVIREN.Droid.AndroidHelpers;
 using DALVIREN.Droid.Dialogs.Helpers;
 using Java.Util;
-using Mig.Tooltip.Core;
-using Mig.Tooltip.Locations;
-using Mig.Tooltip.Positions;
-using MvvmCross;
-using SmoothDateRangePickerLibrary;
 using Xamarin.Essentials;
 
 namespace DALVIREN.Droid.Activities.Fragments.RetrieveReservation

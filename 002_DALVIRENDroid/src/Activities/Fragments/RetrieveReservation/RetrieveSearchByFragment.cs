@@ -16,7 +16,6 @@ using Fragment = Android.Support.V4.App.Fragment;
 using Newtonsoft.Json;
 using DALVIREN.Core.Helpers;
 using Android.Graphics;
-using DroidSafflokBinding;
 using Java.Util;
 using DALVIREN.Droid.LocalStorage;
 using DALVIREN.Core.ViewModels.ReservationModule;

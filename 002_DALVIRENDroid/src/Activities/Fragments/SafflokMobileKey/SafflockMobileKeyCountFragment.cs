@@ -24,9 +24,6 @@ using DALVIREN.Droid.CustomRenderers;
 using DALVIREN.Droid.Helpers;
 using DALVIREN.Droid.LegacyPages.MobileKeyAssaAbloy;
 using DALVIREN.Droid.Services;
-using DroidMobileKeyLib;
-using DroidMobileKeyLib.Helpers;
-using DroidMobileKeyLib.MobileKeyObjects;
 using Xamarin.Essentials;
 
 namespace DALVIREN.Droid.Activities.Fragments.SafflokMobileKey

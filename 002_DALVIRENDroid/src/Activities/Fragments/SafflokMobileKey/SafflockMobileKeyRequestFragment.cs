@@ -27,7 +27,6 @@ using Android.Widget;
 using DALVIREN.Core.ViewModels.DashboardModule;
 using Com.Legic.Mobile.Sdk.Api.Exception;
 using Com.Legic.Mobile.Sdk.Api.Types;
-using Em.Agentsdk.Api.Entity;
 using Xamarin.Essentials;
 using Android.Graphics;
 using DALVIREN.Droid.Activities.SafflockKey;

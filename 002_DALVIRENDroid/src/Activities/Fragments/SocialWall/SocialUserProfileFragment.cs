@@ -17,7 +17,6 @@ using DALVIREN.Droid.Activities.Fragments.HomeFeed;
 using DALVIREN.Droid.AndroidHelpers;
 using DALVIREN.Droid.CustomRenderers;
 using DALVIREN.Droid.LocalStorage;
-using Naxam.Controls.SwipeMenu;
 using Plugin.CurrentActivity;
 using System;
 using System.Threading.Tasks;

@@ -16,8 +16,6 @@ using DALVIREN.Droid.Controls.Snackbar_Library;
 using DALVIREN.Droid.CustomRenderers;
 using DALVIREN.Droid.Dialogs;
 using DALVIREN.Droid.NativeBooking;
-using DalvirenScreenViewLibrary;
-using Bumptech.Glide;
 using DALVIREN.Core.ViewModels.BookModule;
 
 using DALVIREN.Core.Utilities;

@@ -1,0 +1,237 @@
+// Stand-in for the ASSA ABLOY Mobile Keys SDK (Com.Assaabloy.Mobilekeys.Api): it answers as a phone with no lock in
+// reach and no credential server would. The SDK starts, the endpoint is never set up, there are no keys, and setup,
+// update and unregister fail with the SDK's error through their callbacks, which come later on the main thread.
+using System.Collections.Generic;
+using Android.App;
+using Android.OS;
+using Com.Assaabloy.Mobilekeys.Api.Ble;
+using Com.Assaabloy.Mobilekeys.Api.Hce;
+
+namespace Com.Assaabloy.Mobilekeys.Api
+{
+    public interface IMobileKeysCallback
+    {
+        void HandleMobileKeysTransactionCompleted();
+        void HandleMobileKeysTransactionFailed(MobileKeysException exception);
+    }
+
+    public interface IMobileKeys
+    {
+        bool IsEndpointSetupComplete { get; }
+        EndpointInfo EndpointInfo { get; }
+        IList<MobileKey> ListMobileKeys();
+        void ApplicationStartup(IMobileKeysCallback callback, params ApplicationProperty[] properties);
+        void EndpointSetup(IMobileKeysCallback callback, string invitationCode, EndpointSetupConfiguration configuration);
+        void EndpointUpdate(IMobileKeysCallback callback);
+        void UnregisterEndpoint(IMobileKeysCallback callback);
+    }
+
+    public sealed class MobileKeysApiErrorCode : Java.Lang.Enum
+    {
+        public static readonly MobileKeysApiErrorCode EndpointNotSetup = new MobileKeysApiErrorCode("ENDPOINT_NOT_SETUP", 0);
+        public static readonly MobileKeysApiErrorCode ServerUnreachable = new MobileKeysApiErrorCode("SERVER_UNREACHABLE", 1);
+
+        readonly string name;
+        readonly int ordinal;
+
+        MobileKeysApiErrorCode(string name, int ordinal)
+        {
+            this.name = name;
+            this.ordinal = ordinal;
+        }
+
+        public override string Name() => name;
+
+        public override int Ordinal() => ordinal;
+
+        public override string ToString() => name;
+    }
+
+    public class MobileKeysException : Java.Lang.Exception
+    {
+        public MobileKeysException(MobileKeysApiErrorCode errorCode, string message) : base(message)
+        {
+            ErrorCode = errorCode;
+        }
+
+        public MobileKeysApiErrorCode ErrorCode { get; }
+
+        public string CauseMessage => Message;
+    }
+
+    public sealed class TransactionCompletedCause : Java.Lang.Object
+    {
+        TransactionCompletedCause()
+        {
+        }
+    }
+
+    public sealed class TransactionFailedCause : Java.Lang.Object
+    {
+        TransactionFailedCause()
+        {
+        }
+    }
+
+    public sealed class ReaderConnectionInfoType : Java.Lang.Object
+    {
+        ReaderConnectionInfoType()
+        {
+        }
+    }
+
+    public class ApplicationProperty : Java.Lang.Object
+    {
+    }
+
+    public class KeyIdentifier : Java.Lang.Object
+    {
+        readonly string value;
+
+        public KeyIdentifier(string value)
+        {
+            this.value = value;
+        }
+
+        public string Value() => value;
+    }
+
+    public class MobileKey : Java.Lang.Object
+    {
+        public KeyIdentifier Identifier { get; set; }
+        public bool IsActivated { get; set; }
+        public string ExternalId { get; set; }
+        public string Label { get; set; }
+        public string Type { get; set; }
+        public string Issuer { get; set; }
+        public string CardNumber { get; set; }
+        public Java.Util.Calendar BeginDate { get; set; }
+        public Java.Util.Calendar EndDate { get; set; }
+        public string ConfigurationURL { get; set; }
+        public string ReadbackURL { get; set; }
+    }
+
+    public class EndpointInfo : Java.Lang.Object
+    {
+        public int SeosId { get; set; }
+        public string Server { get; set; }
+        public string MobileKeysAPIVersion { get; set; }
+        public string EndpointAppVersion { get; set; }
+        public Java.Util.Calendar LastServerSyncDate { get; set; }
+        public bool IsPersonalized { get; set; }
+    }
+
+    public class EndpointSetupConfiguration : Java.Lang.Object
+    {
+        EndpointSetupConfiguration()
+        {
+        }
+
+        public class Builder : Java.Lang.Object
+        {
+            public EndpointSetupConfiguration Build() => new EndpointSetupConfiguration();
+        }
+    }
+
+    public class ApiConfiguration : Java.Lang.Object
+    {
+        ApiConfiguration()
+        {
+        }
+
+        public string ApplicationId { get; private set; }
+        public string ApplicationDescription { get; private set; }
+        public NfcConfiguration NfcParameters { get; private set; }
+
+        public class Builder : Java.Lang.Object
+        {
+            readonly ApiConfiguration configuration = new ApiConfiguration();
+
+            public Builder SetApplicationId(string applicationId)
+            {
+                configuration.ApplicationId = applicationId;
+                return this;
+            }
+
+            public Builder SetApplicationDescription(string description)
+            {
+                configuration.ApplicationDescription = description;
+                return this;
+            }
+
+            public Builder SetNfcParameters(NfcConfiguration nfcConfiguration)
+            {
+                configuration.NfcParameters = nfcConfiguration;
+                return this;
+            }
+
+            public ApiConfiguration Build() => configuration;
+        }
+    }
+
+    public class MobileKeysApi : Java.Lang.Object
+    {
+        public static MobileKeysApi Instance { get; } = new MobileKeysApi();
+
+        readonly ReaderConnectionController readerConnectionController = new ReaderConnectionController();
+
+        MobileKeysApi()
+        {
+        }
+
+        public bool IsInitialized { get; private set; }
+
+        public ApiConfiguration Configuration { get; private set; }
+
+        public IMobileKeys MobileKeys { get; } = new NoLockMobileKeys();
+
+        public IReaderConnectionController ReaderConnectionController => readerConnectionController;
+
+        public void Initialize(Application application, ApiConfiguration configuration, ScanConfiguration scanConfiguration)
+        {
+            Configuration = configuration;
+            readerConnectionController.ScanConfiguration = scanConfiguration;
+            IsInitialized = true;
+        }
+
+        // The SDK answers on the main thread after the call has returned.
+        internal static void Later(System.Action action)
+        {
+            new Handler(Looper.MainLooper).PostDelayed(action, 1);
+        }
+    }
+
+    class NoLockMobileKeys : IMobileKeys
+    {
+        public bool IsEndpointSetupComplete => false;
+
+        public EndpointInfo EndpointInfo => null;
+
+        public IList<MobileKey> ListMobileKeys() => new List<MobileKey>();
+
+        public void ApplicationStartup(IMobileKeysCallback callback, params ApplicationProperty[] properties)
+        {
+            MobileKeysApi.Later(() => callback?.HandleMobileKeysTransactionCompleted());
+        }
+
+        public void EndpointSetup(IMobileKeysCallback callback, string invitationCode, EndpointSetupConfiguration configuration)
+        {
+            Fail(callback, MobileKeysApiErrorCode.ServerUnreachable, "The Mobile Keys server is not available");
+        }
+
+        public void EndpointUpdate(IMobileKeysCallback callback)
+        {
+            Fail(callback, MobileKeysApiErrorCode.EndpointNotSetup, "The endpoint is not set up");
+        }
+
+        public void UnregisterEndpoint(IMobileKeysCallback callback)
+        {
+            Fail(callback, MobileKeysApiErrorCode.EndpointNotSetup, "The endpoint is not set up");
+        }
+
+        static void Fail(IMobileKeysCallback callback, MobileKeysApiErrorCode code, string message)
+        {
+            MobileKeysApi.Later(() => callback?.HandleMobileKeysTransactionFailed(new MobileKeysException(code, message)));
+        }
+    }
+}
