@@ -1,3 +1,4 @@
+using Android.Runtime;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;

@@ -16,7 +16,6 @@ using Android.Graphics.Drawables;
 using DALVIREN.Droid.CustomViews;
 using DALVIREN.Droid.AndroidHelpers;
 using DALVIREN.Core.ViewModels;
-using Android.Telephony;
 using Schedule = DALVIREN.Core.Models.Schedule;
 
 namespace DALVIREN.Droid.Adapters

@@ -4,7 +4,6 @@ using Android.Graphics;
 using Android.Runtime;
 using Android.Support.V7.Widget;
 using Android.Views;
-using Android.Views.Animations;
 using Android.Widget;
 using DALVIREN.Core.Configurations;
 using DALVIREN.Core.Interfaces;

@@ -1,13 +1,11 @@
 using System.Collections.Generic;
 using Android.Content;
 using Android.Graphics;
-using Android.Media;
 using Android.Support.V4.App;
 using Android.Support.V4.View;
 using Android.Support.V7.Widget;
 using Android.Text;
 using Android.Views;
-using Android.Views.Animations;
 using Android.Widget;
 using DALVIREN.Core.Configurations;
 using DALVIREN.Core.Interfaces;

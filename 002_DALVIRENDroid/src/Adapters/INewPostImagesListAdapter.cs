@@ -2,7 +2,6 @@ using System;
 using Android.Content;
 using Android.Support.V7.Widget;
 using Android.Views;
-using Android.Views.Animations;
 using Android.Widget;
 using DALVIREN.Core.Models;
 

@@ -17,7 +17,6 @@ using Android.Support.V4.App;
 using Android.Graphics;
 using System.Threading;
 using DALVIREN.Core.Helpers;
-using static Android.Provider.Settings;
 using Java.Lang;
 using DALVIREN.Core;
 using Microsoft.AppCenter.Crashes;

@@ -19,7 +19,6 @@ using Android.Widget;
 using DALVIREN.Droid.LocalStorage;
 using Newtonsoft.Json;
 using DALVIREN.Droid.PlatformHelper.DALVIRENAnalytics;
-using Android.Graphics.Fonts;
 
 namespace DALVIREN.Droid.Activities.Fragments
 {

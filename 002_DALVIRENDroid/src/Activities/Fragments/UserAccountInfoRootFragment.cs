@@ -6,7 +6,6 @@ using Android.Runtime;
 using Android.Support.V4.App;
 using Android.Text;
 using Android.Text.Method;
-using Android.Text.Util;
 using Android.Views;
 using Android.Widget;
 using DALVIREN.Core.Configurations;

@@ -1,5 +1,4 @@
 using Android.Content;
-using Android.Service.Autofill;
 using Android.Views;
 using Android.Widget;
 using System;

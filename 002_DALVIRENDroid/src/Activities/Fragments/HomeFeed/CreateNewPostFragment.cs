@@ -504,13 +504,13 @@ namespace DALVIREN.Droid.Activities.Fragments.HomeFeed
         #endregion
 
         #region ActivityResult
-        public override void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data)
+        public override void OnActivityResult(int requestCode, int resultCode, Intent data)
         {
             base.OnActivityResult(requestCode, resultCode, data);
 
             // REQUEST_CAMERA is also used as a permission request code. Permission results arrive
             // separately in OnRequestPermissionsResult, so the two uses do not collide.
-            if (requestCode == REQUEST_CAMERA && resultCode == Result.Ok)
+            if (requestCode == REQUEST_CAMERA && resultCode == (int)Result.Ok)
             {
                 ProcessCameraImage();
             }

@@ -1,3 +1,4 @@
+using Android;
 using System;
 using System.Collections.Generic;
 using System.IO;

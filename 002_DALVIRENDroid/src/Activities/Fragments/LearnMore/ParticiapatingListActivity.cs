@@ -1,3 +1,4 @@
+using Android.Views.Accessibility;
 using System;
 using System.Collections.Generic;
 using System.Threading;

@@ -2,7 +2,6 @@ using Android.Graphics;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using AndroidX.Core.Content;
 using Com.Assaabloy.Mobilekeys.Api;
 using DALVIREN.Core.Configurations;
 using DALVIREN.Core.Interfaces;

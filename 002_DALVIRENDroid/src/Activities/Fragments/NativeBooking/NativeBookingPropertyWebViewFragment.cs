@@ -1,3 +1,4 @@
+using Fragment = Android.Support.V4.App.Fragment;
 using Android.App;
 using Android.Content;
 using Android.OS;

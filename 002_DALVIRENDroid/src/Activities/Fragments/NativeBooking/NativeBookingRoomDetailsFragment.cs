@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Android.Content;
 using Android.Graphics;
 using Android.Graphics.Drawables;
-using Android.Graphics.Drawables.Shapes;
 using Android.OS;
 using Android.Support.Design.Widget;
 using Android.Support.V4.App;
@@ -28,7 +27,6 @@ using FFImageLoading;
 using FFImageLoading.Svg.Platform;
 using Newtonsoft.Json;
 using static Android.Resource;
-using static Android.Text.Method.TextKeyListener;
 using Color = Android.Graphics.Color;
 using Fragment = Android.Support.V4.App.Fragment;
 

@@ -1,7 +1,6 @@
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using AndroidX.RecyclerView.Widget;
 using DALVIREN.Core.Configurations;
 using DALVIREN.Core.Models.FridayAPI;
 using DALVIREN.Core.Models.Output;

@@ -7,7 +7,6 @@ namespace DALVIREN.Droid.Activities.Fragments.RequestService {
 	using Android.Net;
 	using Android.OS;
 	using Android.Support.V4.App;
-	using Android.Support.V4.Content.Res;
 	using Android.Text;
 	using Android.Text.Style;
 	using Android.Views;

@@ -1,3 +1,4 @@
+using Calendar = Java.Util.Calendar;
 using System;
 using System.Globalization;
 using Android.App;

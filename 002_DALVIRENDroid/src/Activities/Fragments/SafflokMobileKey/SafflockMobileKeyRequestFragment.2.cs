@@ -1,7 +1,6 @@
 using System;
 using Android.OS;
 using Android.Views;
-using AndroidX.CoordinatorLayout.Widget;
 using DALVIREN.Core.Interfaces;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.FridayAPI;

@@ -3,7 +3,6 @@ using Android.Content;
 using Android.Graphics;
 using Android.OS;
 using Android.Runtime;
-using Android.Support.Media;
 using Android.Text;
 using Android.Util;
 using Android.Views;

@@ -9,7 +9,6 @@ using Android.Graphics;
 using Android.Text;
 using Android.Content;
 using DALVIREN.Droid.Activities.Fragments.LearnMore;
-using Android.Views.Animations;
 using DALVIREN.Droid.Activities.Fragments.Dashboard;
 using DALVIREN.Core.Configurations;
 using DALVIREN.Core.Helpers;

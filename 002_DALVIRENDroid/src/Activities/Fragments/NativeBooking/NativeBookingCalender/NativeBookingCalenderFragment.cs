@@ -1,3 +1,4 @@
+using Calendar = Java.Util.Calendar;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -14,7 +15,6 @@ using Android.Graphics.Drawables;
 using Android.Icu.Text;
 using Android.OS;
 using Android.Runtime;
-using Android.Support.Graphics.Drawable;
 using Android.Support.V4.App;
 using Android.Support.V4.Content;
 using Android.Support.V4.Graphics.Drawable;
@@ -428,7 +428,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking.NativeBookingCalende
                 }
                 FragmentTransaction ts = Activity.SupportFragmentManager.BeginTransaction();
                 ts.Add(containerViewId, new NativeBookingSearchListFragment(containerViewId, nativebookingviewmodel, nativebookingpref, filterdestination, displaydestination, item, false, false, null));
-                ts.SetTransition((int)FragmentTransit.FragmentOpen);
+                ts.SetTransition((int)Android.App.FragmentTransit.FragmentOpen);
                 ts.AddToBackStack(null);
                 ts.Commit();
             }
