@@ -48,7 +48,11 @@ namespace DalvirenServer
             return MemberById(entry.MemberId);
         }
 
-        public void RevokeToken(string token) => tokens.Remove(token);
+        public void RevokeToken(string token)
+        {
+            if (token != null)
+                tokens.Remove(token);
+        }
 
         /// <summary>Makes a token expire now (what time does to it).</summary>
         public void ExpireToken(string token)

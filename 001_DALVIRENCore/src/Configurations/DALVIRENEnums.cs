@@ -145,7 +145,12 @@ namespace DALVIREN.Core.Configurations
         ClearAll,
         SynchroniseAll,
         RemovingInvalidKeys,
-        MobileKeyStatus
+        MobileKeyStatus,
+        InitOpenCommand,
+        InitOpenCommandCallFailed,
+        RespondOpenCommandPayload,
+        RespondOpenCommandCallOpenSuccess,
+        RespondOpenCommandCallFailed
     }
 
     public enum MobileKeyState

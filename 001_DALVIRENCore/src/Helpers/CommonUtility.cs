@@ -1168,12 +1168,10 @@ namespace DALVIREN.Core.Helpers
                 // The certificate resource is read as text and turned back into ASCII bytes, so it
                 // must be a PEM or other ASCII encoding.
                 var cert = new X509Certificate2(Encoding.ASCII.GetBytes(pubKeyPath));
-                // The cast throws InvalidCastException if the platform exposes the key as a
-                // different RSA type.
-                RSACryptoServiceProvider publicKey = (RSACryptoServiceProvider)cert.PublicKey.Key;
+                RSA publicKey = cert.GetRSAPublicKey();
                 // The card text is ASCII-encoded, so any non-ASCII character becomes '?'.
                 byte[] dataToBeEncypt = Encoding.ASCII.GetBytes(cardInfo);
-                return Convert.ToBase64String(publicKey.Encrypt(dataToBeEncypt, false));
+                return Convert.ToBase64String(publicKey.Encrypt(dataToBeEncypt, RSAEncryptionPadding.Pkcs1));
             }
 
             // Reached only when no matching certificate resource is embedded.

@@ -131,8 +131,7 @@ namespace DALVIREN.Core.Services.AccountService
                         DALVIRENLoger.Write("****************************** Got 401, refreshing Token now");
                         retry++;
                         await AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, GET_POINTS_PURCHASE);
-                        // On retry the request keeps its original Token. If the token refresh
-                        // changed the user token, that change does not reach this request object.
+                        requestObject.Token = AppSingletonHelper.Current?.User?.token;
                         result = await GetPointsPurchasedAsync(requestObject, retry);
                     }
                 }
@@ -170,6 +169,7 @@ namespace DALVIREN.Core.Services.AccountService
                         DALVIRENLoger.Write("****************************** Got 401, refreshing Token now");
                         retry++;
                         await AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, PURCHASE_POINTS);
+                        requestObject.Token = AppSingletonHelper.Current?.User?.token;
                         result = await PurchasePointsAsync(requestObject, retry);
                     }
                 }
@@ -255,6 +255,7 @@ namespace DALVIREN.Core.Services.AccountService
                     DALVIRENLoger.Write("****************************** Got 401, refreshing Token now");
                     retry++;
                     await AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, DOWNLOAD_RECEIPT_PDF);
+                    requestObject.Token = AppSingletonHelper.Current?.User?.token;
                     result = await DownloadReceiptPDFAsync(requestObject, retry);
                 }
             }
@@ -328,6 +329,7 @@ namespace DALVIREN.Core.Services.AccountService
                     DALVIRENLoger.Write("****************************** Got 401, refreshing Token now");
                     retry++;
                     await AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, GET_PURCHASE_POINT_DETAILS_LIST);
+                    request.Token = AppSingletonHelper.Current?.User?.token;
                     result = await GetPurcahsePoitnsDetailsAysnc(request, retry);
                 }
             }
@@ -378,6 +380,7 @@ namespace DALVIREN.Core.Services.AccountService
                     DALVIRENLoger.Write("****************************** Got 401, refreshing Token now");
                     retry++;
                     await AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, GET_FEATURED_VOUCHER);
+                    requestObject.Token = AppSingletonHelper.Current?.User?.token;
                     result = await GetFeatureVouchersAynsc(requestObject, retry);
                 }
             }
@@ -402,6 +405,7 @@ namespace DALVIREN.Core.Services.AccountService
                     DALVIRENLoger.Write("****************************** Got 401, refreshing Token now");
                     retry++;
                     await AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, SEARCH_VOUCHER);
+                    requestObject.Token = AppSingletonHelper.Current?.User?.token;
                     result = await SearchVoucherAsync(requestObject, retry);
                 }
             }
@@ -426,6 +430,7 @@ namespace DALVIREN.Core.Services.AccountService
                     DALVIRENLoger.Write("****************************** Got 401, refreshing Token now");
                     retry++;
                     await AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, GET_VOUCHER_META_DATA);
+                    requestObject.Token = AppSingletonHelper.Current?.User?.token;
                     result = await GetVoucherMetaDataAsync(requestObject, retry);
                 }
             }
@@ -450,6 +455,7 @@ namespace DALVIREN.Core.Services.AccountService
                     DALVIRENLoger.Write("****************************** Got 401, refreshing Token now");
                     retry++;
                     await AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, GET_VOUCHER_DETAIL);
+                    requestObject.Token = AppSingletonHelper.Current?.User?.token;
                     result = await GetVoucherDetailsAsync(requestObject, retry);
                 }
             }
@@ -474,6 +480,7 @@ namespace DALVIREN.Core.Services.AccountService
                     DALVIRENLoger.Write("****************************** Got 401, refreshing Token now");
                     retry++;
                     await AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, RESERVE_PURCHASE_VOUCHER);
+                    requestObject.Token = AppSingletonHelper.Current?.User?.token;
                     result = await ReservePurchaseVoucherAsync(requestObject, retry);
                 }
             }
@@ -497,6 +504,7 @@ namespace DALVIREN.Core.Services.AccountService
                     DALVIRENLoger.Write("****************************** Got 401, refreshing Token now");
                     retry++;
                     await AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, DOWNLOAD_RECEIPT_VOUCHER);
+                    requestObject.Token = AppSingletonHelper.Current?.User?.token;
                     result = await DownloadVoucherReceiptAsync(requestObject, retry);
                 }
             }
@@ -521,6 +529,7 @@ namespace DALVIREN.Core.Services.AccountService
                     DALVIRENLoger.Write("****************************** Got 401, refreshing Token now");
                     retry++;
                     await AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, VALIDATE_VOUCHER);
+                    requestObject.Token = AppSingletonHelper.Current?.User?.token;
                     result = await ValidateVouchersAynsc(requestObject, retry);
                 }
             }
@@ -545,6 +554,7 @@ namespace DALVIREN.Core.Services.AccountService
                     DALVIRENLoger.Write("****************************** Got 401, refreshing Token now");
                     retry++;
                     await AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, LINK_VOUCHER);
+                    requestObject.Token = AppSingletonHelper.Current?.User?.token;
                     result = await LinkVouchersAynsc(requestObject, retry);
                 }
             }
@@ -569,6 +579,7 @@ namespace DALVIREN.Core.Services.AccountService
                     DALVIRENLoger.Write("****************************** Got 401, refreshing Token now");
                     retry++;
                     await AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, LIST_REDEEMABLE_VOUCHER);
+                    requestObject.Token = AppSingletonHelper.Current?.User?.token;
                     result = await ListVouchersAynsc(requestObject, retry);
                 }
             }
@@ -593,6 +604,7 @@ namespace DALVIREN.Core.Services.AccountService
                     DALVIRENLoger.Write("****************************** Got 401, refreshing Token now");
                     retry++;
                     await AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, MAINTAIN_UPGRADE_TIER);
+                    requestObject.Token = AppSingletonHelper.Current?.User?.token;
                     result = await MaintainUpgradeTierInfo(requestObject, retry);
                 }
             }

@@ -93,6 +93,7 @@ namespace DALVIREN.Core.Services.BookingService
                 // The recursive call regenerates MessageId and re-serialises the input. The
                 // retried request therefore carries a new id and signature, and its result
                 // replaces the unauthorised one.
+                input.Token = Helpers.AppSingletonHelper.Current?.User?.token;
                 dalvirenResult = await GetBookingSearchList(input, retry);
             }
 
@@ -125,6 +126,7 @@ namespace DALVIREN.Core.Services.BookingService
                 Helpers.DALVIRENLoger.Write("****************************** Got 401, refreshing Token now", false);
                 retry++;
                 await Helpers.AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, BOOKING_SEARCH_RESULT);
+                input.Token = Helpers.AppSingletonHelper.Current?.User?.token;
                 dalvirenResult = await GetBookingSearchResult(input, retry);
             }
 
@@ -156,6 +158,7 @@ namespace DALVIREN.Core.Services.BookingService
                 Helpers.DALVIRENLoger.Write("****************************** Got 401, refreshing Token now", false);
                 retry++;
                 await Helpers.AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, FILTER_CITY_CACHE);
+                input.Token = Helpers.AppSingletonHelper.Current?.User?.token;
                 dalvirenResult = await FilterCityCache(input, retry);
             }
 
@@ -186,6 +189,7 @@ namespace DALVIREN.Core.Services.BookingService
                 Helpers.DALVIRENLoger.Write("****************************** Got 401, refreshing Token now", false);
                 retry++;
                 await Helpers.AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, FILTER_COUNTRY_CACHE);
+                input.Token = Helpers.AppSingletonHelper.Current?.User?.token;
                 dalvirenResult = await FilterCountryCache(input, retry);
             }
 
@@ -216,6 +220,7 @@ namespace DALVIREN.Core.Services.BookingService
                 Helpers.DALVIRENLoger.Write("****************************** Got 401, refreshing Token now", false);
                 retry++;
                 await Helpers.AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, BOOKING_PROPERTY_LIST);
+                input.Token = Helpers.AppSingletonHelper.Current?.User?.token;
                 dalvirenResult = await BookingPropertyList(input, retry);
             }
 
@@ -246,6 +251,7 @@ namespace DALVIREN.Core.Services.BookingService
                 Helpers.DALVIRENLoger.Write("****************************** Got 401, refreshing Token now", false);
                 retry++;
                 await Helpers.AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, FILTER_PROPERTY_CACHE);
+                input.Token = Helpers.AppSingletonHelper.Current?.User?.token;
                 dalvirenResult = await FilterPropertyCache(input, retry);
             }
 
@@ -404,6 +410,7 @@ namespace DALVIREN.Core.Services.BookingService
                 Helpers.DALVIRENLoger.Write("****************************** Got 401, refreshing Token now", false);
                 retry++;
                 await Helpers.AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, BOOKING_ADD_ONS_LIST);
+                input.Token = Helpers.AppSingletonHelper.Current?.User?.token;
                 dalvirenResult = await GetNativeBookingAddOns(input, retry);
             }
 
@@ -435,6 +442,7 @@ namespace DALVIREN.Core.Services.BookingService
                 await Helpers.AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, INITIATE_RESERVATION);
                 // The recursive retry keeps input.MessageId as set by the caller, because this
                 // method never overwrites it.
+                input.Token = Helpers.AppSingletonHelper.Current?.User?.token;
                 dalvirenResult = await NativeBookingInitiateReservation(input, retry);
             }
 
@@ -465,6 +473,7 @@ namespace DALVIREN.Core.Services.BookingService
                 await Helpers.AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, MODIFY_RESERVATION);
                 // The recursive retry keeps input.MessageId as set by the caller, because this
                 // method never overwrites it.
+                input.Token = Helpers.AppSingletonHelper.Current?.User?.token;
                 dalvirenResult = await NativeBookingModifyReservation(input, retry);
             }
 
@@ -497,6 +506,7 @@ namespace DALVIREN.Core.Services.BookingService
                 Helpers.DALVIRENLoger.Write("****************************** Got 401, refreshing Token now", false);
                 retry++;
                 await Helpers.AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, CONFIRM_RESERVATION);
+                input.Token = Helpers.AppSingletonHelper.Current?.User?.token;
                 dalvirenResult = await NativeBookingConfirmReservation(input, retry);
             }
 
@@ -526,6 +536,7 @@ namespace DALVIREN.Core.Services.BookingService
                 Helpers.DALVIRENLoger.Write("****************************** Got 401, refreshing Token now", false);
                 retry++;
                 await Helpers.AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, PRICE_DISTRIBUTION);
+                input.Token = Helpers.AppSingletonHelper.Current?.User?.token;
                 dalvirenResult = await PriceDistribution(input, retry);
             }
 
@@ -555,6 +566,7 @@ namespace DALVIREN.Core.Services.BookingService
                 Helpers.DALVIRENLoger.Write("****************************** Got 401, refreshing Token now", false);
                 retry++;
                 await Helpers.AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, BOOKING_CART);
+                input.Token = Helpers.AppSingletonHelper.Current?.User?.token;
                 dalvirenResult = await NativeBookingCart(input, retry);
             }
 
@@ -584,6 +596,7 @@ namespace DALVIREN.Core.Services.BookingService
                 Helpers.DALVIRENLoger.Write("****************************** Got 401, refreshing Token now", false);
                 retry++;
                 await Helpers.AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, CHECK_CODE_PREFIX);
+                input.Token = Helpers.AppSingletonHelper.Current?.User?.token;
                 dalvirenResult = await CheckCodePrefix(input, retry);
             }
 
@@ -616,6 +629,7 @@ namespace DALVIREN.Core.Services.BookingService
                 Helpers.DALVIRENLoger.Write("****************************** Got 401, refreshing Token now", false);
                 retry++;
                 await Helpers.AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, GET_VOUCHER_DETAIL);
+                requestObject.Token = Helpers.AppSingletonHelper.Current?.User?.token;
                 dalvirenResult = await GetVoucherDetailsAsync(requestObject, retry);
             }
 
@@ -648,6 +662,7 @@ namespace DALVIREN.Core.Services.BookingService
                 Helpers.DALVIRENLoger.Write("****************************** Got 401, refreshing Token now", false);
                 retry++;
                 await Helpers.AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, LIST_REDEEMABLE_VOUCHER);
+                requestObject.Token = Helpers.AppSingletonHelper.Current?.User?.token;
                 dalvirenResult = await ListVouchersAynsc(requestObject, retry);
             }
 
@@ -681,6 +696,7 @@ namespace DALVIREN.Core.Services.BookingService
                 Helpers.DALVIRENLoger.Write("****************************** Got 401, refreshing Token now", false);
                 retry++;
                 await Helpers.AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, VALIDATE_VOUCHER);
+                requestObject.Token = Helpers.AppSingletonHelper.Current?.User?.token;
                 dalvirenResult = await ValidateVouchersAynsc(requestObject, retry);
             }
 
@@ -714,6 +730,7 @@ namespace DALVIREN.Core.Services.BookingService
                 Helpers.DALVIRENLoger.Write("****************************** Got 401, refreshing Token now", false);
                 retry++;
                 await Helpers.AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, LINK_VOUCHER);
+                requestObject.Token = Helpers.AppSingletonHelper.Current?.User?.token;
                 dalvirenResult = await LinkVouchersAynsc(requestObject, retry);
             }
 
@@ -746,6 +763,7 @@ namespace DALVIREN.Core.Services.BookingService
                 Helpers.DALVIRENLoger.Write("****************************** Got 401, refreshing Token now", false);
                 retry++;
                 await Helpers.AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, VALIDATE_PROMOTION_BIN);
+                requestObject.Token = Helpers.AppSingletonHelper.Current?.User?.token;
                 dalvirenResult = await ValidatePromotionCodeForCCbin(requestObject, retry);
             }
 
@@ -778,6 +796,7 @@ namespace DALVIREN.Core.Services.BookingService
                 Helpers.DALVIRENLoger.Write("****************************** Got 401, refreshing Token now", false);
                 retry++;
                 await Helpers.AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, VALIDATE_MODIFIED_DETAILS);
+                requestObject.Token = Helpers.AppSingletonHelper.Current?.User?.token;
                 dalvirenResult = await GetModifiedBookingDetails(requestObject, retry);
             }
 
@@ -809,6 +828,7 @@ namespace DALVIREN.Core.Services.BookingService
                 Helpers.DALVIRENLoger.Write("****************************** Got 401, refreshing Token now", false);
                 retry++;
                 await Helpers.AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, PERSONAL_DATA_PROTECTION);
+                input.Token = Helpers.AppSingletonHelper.Current?.User?.token;
                 dalvirenResult = await PersonalDataProtection(input, retry);
             }
 
@@ -843,6 +863,7 @@ namespace DALVIREN.Core.Services.BookingService
                 Helpers.DALVIRENLoger.Write("****************************** Got 401, refreshing Token now", false);
                 retry++;
                 await Helpers.AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, ROOM_OCCUPANCY_SUMMARY);
+                input.Token = Helpers.AppSingletonHelper.Current?.User?.token;
                 dalvirenResult = await GetRoomOccupancySummaryBreakDown(input, retry);
             }
 
@@ -866,6 +887,7 @@ namespace DALVIREN.Core.Services.BookingService
                 Helpers.DALVIRENLoger.Write("****************************** Got 401, refreshing Token now", false);
                 retry++;
                 await Helpers.AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, BOOKING_SEARCH_DATA);
+                input.Token = Helpers.AppSingletonHelper.Current?.User?.token;
                 dalvirenResult = await MobileGetBookingSearchDataAPI(input, retry);
             }
 
@@ -889,6 +911,7 @@ namespace DALVIREN.Core.Services.BookingService
                 Helpers.DALVIRENLoger.Write("****************************** Got 401, refreshing Token now", false);
                 retry++;
                 await Helpers.AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, ADD_ON_QUALIFIER_PRICE);
+                input.Token = Helpers.AppSingletonHelper.Current?.User?.token;
                 dalvirenResult = await GetAddOnQualifierPriceAPI(input, retry);
             }
 

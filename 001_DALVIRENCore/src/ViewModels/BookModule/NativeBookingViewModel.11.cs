@@ -231,6 +231,9 @@ namespace DALVIREN.Core.ViewModels.BookModule
         {
             DALVIRENLoger.WriteLine($"ConfirmReservation order {CurrentOrderId} transaction {TransactionId}", false);
             var request = new NativeBookingConfirmReservationRequest();
+            request.MemberId = User?.profile?.memberId ?? string.Empty;
+            request.OrderId = CurrentOrderId;
+            request.TransactionId = TransactionId;
             request.Token = User?.token;
             var result = await Service.NativeBookingConfirmReservation(request);
             if (result != null && result.IsSuccess)

@@ -68,7 +68,7 @@ namespace DALVIREN.Core.ViewModels.PlannedMessage
                     parms.Reservations = new List<ReservationDetail>();
                     parms.Token = User.token;
                     var reservations = PreferenceDataHelper.Instance.GetUpcomingReservations();
-                    foreach (var reservation in reservations)
+                    foreach (var reservation in reservations ?? new List<Models.Reservation>())
                     {
                         parms.Reservations.Add(new ReservationDetail
                         {

@@ -1346,8 +1346,8 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
                 bool isSuccess = false;
                 try
                 {
-                    Models.MessageObmenex.Content user = AppSingletonHelper.Current.ObmenexUserData;
                     bool isLoginSuccess = await DoObmenexLogin();
+                    Models.MessageObmenex.Content user = AppSingletonHelper.Current.ObmenexUserData;
 
                     if (isLoginSuccess && ReservationService != null)
                     {

@@ -239,7 +239,7 @@ namespace DALVIREN.Core.ViewModels.SocialPost
         {
             if (_WebSocket?.Connected ?? false)
             {
-                _WebSocket?.EmitAsync(evenName, JObject.Parse(keyValuePairs.ToJson()));
+                _WebSocket?.EmitAsync(evenName, System.Text.Json.JsonDocument.Parse(keyValuePairs.ToJson()).RootElement);
             }
         }
 

@@ -272,11 +272,11 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
 
         #region handle events from server
 
-        public JObject ToJsonObject(object input)
+        public System.Text.Json.JsonElement ToJsonObject(object input)
         {
             // The payload is serialized and then parsed back so the emitted object carries the
             // names from the type's JSON or DataContract attributes, not its C# member names.
-            return JObject.Parse(JsonConvert.SerializeObject(input));
+            return System.Text.Json.JsonDocument.Parse(JsonConvert.SerializeObject(input)).RootElement;
         }
 
         public async void OpenWebSocketConnection()
