@@ -194,10 +194,10 @@ namespace DalvirenServer
 
         public static decimal Total(this ServerStore store, Reservation r) => r.TotalAmount + store.OtherCharges(r);
 
-        /// <summary>Paid before the stay (seeded), by points at booking, and by the settled payment orders naming the stay.</summary>
-        public static decimal Paid(this ServerStore store, Reservation r) => r.Stay.AmountPaid + (decimal)r.AmountRedeemed
-            + (decimal)store.PaymentOrders.Where(o => o.Kind == "reservation" && o.Settled && o.ConfirmationNumbers?.Contains(r.ConfirmationNumber) == true)
-                .Sum(o => (o.Amount + ServerStore.ToDouble(o.PointsRedeemed) * store.Booking.DollarPerPoint) / o.ConfirmationNumbers.Count);
+        /// <summary>Paid before the stay (seeded), and by the paid orders naming the stay (money and points).</summary>
+        public static decimal Paid(this ServerStore store, Reservation r) => r.Stay.AmountPaid
+            + (decimal)store.PaymentOrders.Where(o => o.Kind == "reservation" && o.Paid && o.ConfirmationNumbers?.Contains(r.ConfirmationNumber) == true)
+                .Sum(o => (o.Amount + ServerStore.ToDouble(o.PointsRedeemed) * store.Booking.DollarPerPoint * store.Rate("SGD", store.PropertyOf(r).Currency)) / o.ConfirmationNumbers.Count);
 
         public static decimal Due(this ServerStore store, Reservation r) => store.Total(r) - store.Paid(r);
 

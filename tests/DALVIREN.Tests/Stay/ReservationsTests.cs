@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
 using System.Threading.Tasks;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.ViewModels.ReservationModule;
@@ -26,6 +27,7 @@ namespace DALVIREN.Tests.Stay
             Assert.Equal(new[] { "DV10002", "DV10005" }, active.LstReservations.SelectMany(g => g).Select(r => r.ConfirmationNumber).Where(c => c.StartsWith("DV")).OrderBy(x => x));
             Assert.Equal("1203", active.Current("DV10003").RoomNumber);
             Assert.Equal(BubbleType.RegisterFormBubble, active.Upcoming("DV10002").ReservationBubble);
+            Assert.True((await active.GetPropertDetails("SGCEN")).PropertyDetails.IsMobileKeyEnabled);
 
             var past = new PastReservationsViewModel(null);
             await past.GetReservations(forceRefresh: true);
@@ -72,6 +74,20 @@ namespace DALVIREN.Tests.Stay
         }
 
         [Fact]
+        public async Task FeedbackLinkOpensTheStaysPageAndKeepsTheFeedback()
+        {
+            var active = await StaySession.Reservations();
+            var url = active.GetFeedBackUrl(active.Current("DV10003"));
+
+            using var http = new HttpClient();
+            Assert.Contains("Room 1203", await http.GetStringAsync(url));
+            var sent = await http.PostAsync(url, new FormUrlEncodedContent(new Dictionary<string, string> { ["feedback"] = "Lovely stay" }));
+            Assert.True(sent.IsSuccessStatusCode);
+            Assert.Equal("Lovely stay", fixture.Stay("DV10003").Stay.Feedback);
+            Assert.False((await http.GetAsync(url.Replace("xs_app=pulse", "xs_app=other"))).IsSuccessStatusCode);
+        }
+
+        [Fact]
         public async Task GoGreenIsEstimatedThenAccepted()
         {
             var active = await StaySession.Reservations();
@@ -98,7 +114,7 @@ namespace DALVIREN.Tests.Stay
         }
 
         [Fact]
-        public async Task CheckoutEndsAPaidStayAndAsksForWhatIsDue()
+        public async Task CheckoutEndsAPaidStayAndWaitsForThePaymentOfWhatIsDue()
         {
             var active = await StaySession.Reservations();
 
@@ -110,6 +126,16 @@ namespace DALVIREN.Tests.Stay
             Assert.Equal("paymentDue", due.Status);
             Assert.Equal(NavigationScreen.PaymentScreen, due.NextScreen);
             Assert.Equal("current", fixture.Stay("DV10004").Status);
+
+            // Paying the bill: the gateway's page takes no money, so the stay stays open until the order is paid.
+            var payment = new ReservationPaymentViewmodel(due.ReservationCharges);
+            var order = await payment.GetPaymentUrl();
+            Assert.False(string.IsNullOrEmpty(order.PaymentURL));
+            Assert.Null(await payment.ProcessCheckout());
+            Assert.True(fixture.Store.MarkPaid(order.OrderId));
+            Assert.Equal("0", (await payment.GetTransactionStatus(string.Empty)).ResponseCode);
+            Assert.True((await payment.ProcessCheckout()).ShowCheckoutSuccessAlert);
+            Assert.Equal("past", fixture.Stay("DV10004").Status);
 
             var paid = await active.HandleCheckOutClick(active.Current("DV10003"));
             Assert.True(paid.ShowCheckoutSuccessAlert);

@@ -17,14 +17,15 @@ namespace DALVIREN.Tests.Stay
     {
         /// <summary>
         /// Lets the key requests the app made in the background for the last test end, then starts with a phone
-        /// and an app that hold no key yet.
+        /// and an app that hold no key and no stay yet.
         /// </summary>
         public static UserInfo SignIn(ServerFixture fixture, string memberId = "100001")
         {
             for (int i = 0; i < 100 && DalvirenConfig.AutoMobileKeyInProgress; i++)
                 System.Threading.Thread.Sleep(100);
             Phone.Current.Invitation = null;
-            foreach (var key in new[] { "deviceMobilekey", LocalStorageHelper.GetEndPointKey(memberId), LocalStorageHelper.GetSaflokEndPointKey(memberId), LocalStorageHelper.GetRemovedKeysCachekey(memberId) })
+            foreach (var key in new[] { "deviceMobilekey", LocalStorageHelper.GetEndPointKey(memberId), LocalStorageHelper.GetSaflokEndPointKey(memberId), LocalStorageHelper.GetRemovedKeysCachekey(memberId),
+                LocalStorageHelper.UpcomingReservationsKey, LocalStorageHelper.GetRetriveResevationKey(memberId) })
                 PreferenceDataHelper.Instance.RemoveStringFor(key);
             AppConfigHelper.RegisterSingleton(null, "1.0", "Android");
             var m = fixture.Store.MemberById(memberId);
