@@ -684,6 +684,12 @@ namespace Android.App
 
 			public Builder SetCancelable (bool cancelable) { content.Cancelable = cancelable; return this; }
 
+			public Builder SetTitle (string title) { content.Title = title; return this; }
+
+			public Builder SetMessage (string message) { content.Message = message; return this; }
+
+			public Builder SetPositiveButton (string text, EventHandler<DialogClickEventArgs> handler) { content.Buttons [(int) DialogButtonType.Positive] = (text, handler); return this; }
+
 			public AlertDialog Create ()
 			{
 				var dialog = new AlertDialog (context);
@@ -858,6 +864,7 @@ namespace Android.App
 
 		public string Id { get; }
 		public string Name { get; }
+		public string Description { get; set; }
 	}
 
 	[Register ("android/app/Notification", DoNotGenerateAcw = true)]

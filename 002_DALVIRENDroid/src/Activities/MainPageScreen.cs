@@ -8,7 +8,6 @@ using Android.Widget;
 using System;
 using System.Threading.Tasks;
 using DALVIREN.Core.Helpers;
-using DALVIREN.Core.Interfaces;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Droid.CustomRenderers;
@@ -49,7 +48,7 @@ namespace DALVIREN.Droid.Activities
             }   
             SetContentView(Resource.Layout.SignInPage);
 
-            App.Lib.AdobeAnalytics.GetInstance().TrackScreen(AnalyticsScreens.PWACreateAccountAndSigninPage);
+            AdobeAnalytics.GetInstance().TrackScreen(AdobeAnalytics.ScreenNames.PWACreateAccountAndSigninPage);
 
             langAppEntry = (LangAppEntryScreen)DALVIRENApplication.Current.LanguageHelper.getLanguageData(new LangAppEntryScreen());
             ChangeStatusBarColor();
@@ -146,7 +145,7 @@ namespace DALVIREN.Droid.Activities
         
         private void SignInClicked(object sender, EventArgs args)
         {                        
-            GuestAnalytics.GetAnalyticsInstance().TrackGenericCTAScreen("Sign In", CTAEvent.OpenScreen);
+            GuestAnalytics.GetAnalyticsInstance().TrackGenericCTAScreen("Sign In", AdobeAnalytics.ScreenNames.OpenScreen);
             
             StartActivity(new Intent(Android.App.Application.Context, typeof(SignInPageScreen)));
 
@@ -162,7 +161,7 @@ namespace DALVIREN.Droid.Activities
             DalvirenProgressIndicator.Instance.ShowProgressIndicator(this, true);
             await AppConfigHelper.Current?.GetMarketingConsent();
             DalvirenProgressIndicator.Instance.StopLoader();            
-            GuestAnalytics.GetAnalyticsInstance().TrackGenericCTAScreen("Create Account", CTAEvent.OpenScreen);                
+            GuestAnalytics.GetAnalyticsInstance().TrackGenericCTAScreen("Create Account", AdobeAnalytics.ScreenNames.OpenScreen);                
             StartActivity(new Intent(Android.App.Application.Context, typeof(CreateAccountScreen)));
       
         }
@@ -173,7 +172,7 @@ namespace DALVIREN.Droid.Activities
         /// </summary>
         private async void MovetoDashBoard(object sender, EventArgs args)
         {
-            GuestAnalytics.GetAnalyticsInstance().TrackGenericCTAScreen("Continue as Guest", CTAEvent.OpenScreen);
+            GuestAnalytics.GetAnalyticsInstance().TrackGenericCTAScreen("Continue as Guest", AdobeAnalytics.ScreenNames.OpenScreen);
             StartActivity(new Intent(Android.App.Application.Context, typeof(DashboardActivity)));
          
         }

@@ -17,11 +17,7 @@ using DALVIREN.Core.Configurations;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWriteModels;
-using DALVIREN.Core.Models.Mdm;
-using DALVIREN.Core.Models.V1;
-using DALVIREN.Droid.BDK;
 using DALVIREN.Droid.CustomRenderers;
-using DALVIREN.Droid.Fragment;
 using DALVIREN.Droid.LocalStorage;
 
 using Xamarin.Essentials;

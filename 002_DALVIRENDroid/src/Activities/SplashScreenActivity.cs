@@ -9,19 +9,15 @@ using Android.Views;
 using Android.Widget;
 using Com.Appsflyer;
 using DALVIREN.Core.Configurations;
-using DALVIREN.Core.EventListeners;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
-using DALVIREN.Core.Utilities;
 using DALVIREN.Droid.CustomRenderers;
 using DALVIREN.Droid.LocalStorage;
 using DALVIREN.Droid.MobileKeys;
-using DALVIREN.Droid.Properties;
 using Firebase.Messaging;
 using Java.IO;
 using System;
 using System.Threading.Tasks;
-using static DALVIREN.Core.Configurations.DALVIREN_Constants;
 using static Android.Content.Intent;
 
 namespace DALVIREN.Droid.Activities

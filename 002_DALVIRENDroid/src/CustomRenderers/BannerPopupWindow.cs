@@ -107,11 +107,11 @@ namespace DALVIREN.Droid.CustomRenderers
             DontShowTextView.Text = lang.Planned_message_Warning_msg;
 
             // Any message type other than maintenance or outage gets the general icon.
-            if (_PlannedMessageResponse.MessageType == Core.Configurations.PlannedMessageType.Maintainance)
+            if (_PlannedMessageResponse.MessageType == Core.Configurations.PlannedMessageType.Planned)
             {
                 maintainanceImageView.SetImageResource(Resource.Drawable.popup_icon_maintainance);
             }
-            else if (_PlannedMessageResponse.MessageType == Core.Configurations.PlannedMessageType.OutageMessage)
+            else if (_PlannedMessageResponse.MessageType == Core.Configurations.PlannedMessageType.Outage)
             {
                 maintainanceImageView.SetImageResource(Resource.Drawable.popup_icon_outage);
             }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DALVIREN.Core.Util.Logger;
 using DALVIREN.Core.ViewModels;
 using Xamarin.Essentials;
 

@@ -103,7 +103,7 @@ namespace DALVIREN.Droid.Activities.Fragments
             {
                 try
                 {
-                    AdobeAnalytics.GetInstance().TrackScreen((int)Core.Models.CopyWriteModels.AdobeMarketingCopies.AccountView);
+                    AdobeAnalytics.GetInstance().TrackScreen(AdobeAnalytics.ScreenNames.AccountView);
 
                     UpdateStatusBarBackground();
                     UpdateDashboardData();

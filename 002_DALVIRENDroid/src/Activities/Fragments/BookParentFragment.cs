@@ -1,6 +1,5 @@
 using System;
 using DALVIREN.Droid.CustomRenderers;
-using DALVIREN.Droid.Helpers;
 using Android.OS;
 using Android.Views;
 using Android.Widget;

@@ -10,28 +10,14 @@ using Android.Support.V4.Widget;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using DALVIREN.Core.Interfaces;
 using DALVIREN.Core.Models;
-using DALVIREN.Core.Models.AccessMobileKey;
 using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Core.Models.CopyWriteModels;
-using DALVIREN.Core.Models.HomePageDetails;
 using DALVIREN.Core.Models.Inpute;
 using DALVIREN.Core.Models.Output;
-using DALVIREN.Core.Models.ReservationDetails;
-using DALVIREN.Core.Models.Reservations;
-using DALVIREN.Core.UploadServices.Request.Input;
-using DALVIREN.Core.UploadServices.Request.Output;
 using DALVIREN.Core.ViewModels.AccountModule;
-using DALVIREN.Core.ViewModels.DefectModule.Input;
-using DALVIREN.Core.ViewModels.Reservation.Output;
-using DALVIREN.Core.ViewModels.Reservations;
-using DALVIREN.Core.ViewModels.Reservations.Output;
-using DALVIREN.Core.ViewModels.RequestModule;
 using DALVIREN.Core.ViewModels.ReservationModule;
-using DALVIREN.Droid.ActivityRequestCodes;
 using DALVIREN.Droid.AndroidHelpers;
-using DALVIREN.Droid.Views.Reservations;
 using Com.Assaabloy.Mobilekeys.Api;
 using FFImageLoading;
 using Microsoft.AppCenter.Crashes;
@@ -44,9 +30,7 @@ using AdapterView = Android.Widget.AdapterView;
 using Color = Android.Graphics.Color;
 using CustomProgresIndicator = DALVIREN.Droid.CustomRenderers.DalvirenProgressIndicator;
 using Fragment = Android.Support.V4.App.Fragment;
-using ReportDefectFragment = DALVIREN.Droid.Fragments.ReportDefectFragment;
 using Resource = DALVIREN.Droid.Resource;
-using Service = DALVIREN.Core.Models.ReservationDetails.Service;
 using TabLayout = Android.Support.Design.Widget.TabLayout;
 
 namespace DALVIREN.Droid.Activities.Fragments
@@ -1106,34 +1090,34 @@ namespace DALVIREN.Droid.Activities.Fragments
                 {
                     if (tabLayout?.SelectedTabPosition == 1)
                     {
-                        AdobeAnalytics.GetInstance().TrackScreen(Core.Configurations.Pages.RESERVATIONS_UPCOMING);
+                        AdobeAnalytics.GetInstance().TrackScreen(AdobeAnalytics.ScreenNames.RESERVATIONS_UPCOMING);
                     }
                     else if (tabLayout?.SelectedTabPosition == 2)
                     {
-                        AdobeAnalytics.GetInstance().TrackScreen(Core.Configurations.Pages.RESERVATIONS_PAST);
+                        AdobeAnalytics.GetInstance().TrackScreen(AdobeAnalytics.ScreenNames.RESERVATIONS_PAST);
                     }
                     else if (tabLayout?.SelectedTabPosition == 3)
                     {
-                        AdobeAnalytics.GetInstance().TrackScreen(Core.Configurations.Pages.RESERVATIONS_CANCELLED);
+                        AdobeAnalytics.GetInstance().TrackScreen(AdobeAnalytics.ScreenNames.RESERVATIONS_CANCELLED);
                     }
                     else
                     {
-                        AdobeAnalytics.GetInstance().TrackScreen(Core.Configurations.Pages.RESERVATIONS_CURRENT);
+                        AdobeAnalytics.GetInstance().TrackScreen(AdobeAnalytics.ScreenNames.RESERVATIONS_CURRENT);
                     }
                 }
                 else
                 {
                     if (tabLayout?.SelectedTabPosition == 0)
                     {
-                        AdobeAnalytics.GetInstance().TrackScreen(Core.Configurations.Pages.RESERVATIONS_UPCOMING);
+                        AdobeAnalytics.GetInstance().TrackScreen(AdobeAnalytics.ScreenNames.RESERVATIONS_UPCOMING);
                     }
                     else if (tabLayout?.SelectedTabPosition == 1)
                     {
-                        AdobeAnalytics.GetInstance().TrackScreen(Core.Configurations.Pages.RESERVATIONS_PAST);
+                        AdobeAnalytics.GetInstance().TrackScreen(AdobeAnalytics.ScreenNames.RESERVATIONS_PAST);
                     }
                     else if (tabLayout?.SelectedTabPosition == 2)
                     {
-                        AdobeAnalytics.GetInstance().TrackScreen(Core.Configurations.Pages.RESERVATIONS_CANCELLED);
+                        AdobeAnalytics.GetInstance().TrackScreen(AdobeAnalytics.ScreenNames.RESERVATIONS_CANCELLED);
                     }
                 }
             }

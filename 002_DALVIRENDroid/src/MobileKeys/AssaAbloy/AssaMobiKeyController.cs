@@ -3,15 +3,11 @@ using Android.Content;
 using Android.OS;
 using Com.Assaabloy.Mobilekeys.Api;
 using Com.Assaabloy.Mobilekeys.Api.Ble;
-using DALVIREN.Core.Util;
-using DALVIREN.Core.Util.Logger;
 using DALVIREN.Droid.Activities.Fragments.MobileKeyNative;
-using DALVIREN.Core.Interfaces;
 using Java.Util;
 using Android.Util;
 using Android.Widget;
 using DALVIREN.Core.Models.Output;
-using DALVIREN.Core.Resolver;
 using Org.Json;
 using Xamarin.Essentials;
 

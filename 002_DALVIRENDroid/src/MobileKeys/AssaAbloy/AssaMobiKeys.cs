@@ -14,7 +14,7 @@ namespace DALVIREN.Droid.MobileKeys.AssaAbloy
     /// Manages the key lifecycle: endpoint setup with an invitation code, key sync, key listing and
     /// reader scanning. Nothing works until SetupApi has been called.
     /// </summary>
-    public class AssaMobiKeys : Java.Lang.Object, IAssaMobiKey
+    public class AssaMobiKeys : Java.Lang.Object, IAssaMobiKey, IMobileKeysCallback
     {
         private IAssaMobiKeyApi apiManager;
 

@@ -4,13 +4,10 @@ using Android.Views;
 using Android.Widget;
 using Com.Assaabloy.Mobilekeys.Api;
 using DALVIREN.Core.Configurations;
-using DALVIREN.Core.Interfaces;
-using DALVIREN.Core.Models.FridayAPI;
 using DALVIREN.Core.ViewModels;
 using Com.Assaabloy.Mobilekeys.Api.Ble;
 using static Com.Assaabloy.Mobilekeys.Api.TransactionCompletedCause;
 using static Com.Assaabloy.Mobilekeys.Api.TransactionFailedCause;
-using DALVIREN.Droid.Dialogs.Globals;
 
 namespace DALVIREN.Droid.Activities.Fragments.MobileKeyNative
 {
