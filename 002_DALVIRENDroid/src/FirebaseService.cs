@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using DALVIREN.Core.Configurations;
-using DALVIREN.Core.Constant;
 using DALVIREN.Core.Helpers;
-using DALVIREN.Core.Models.Input;
 using DALVIREN.Core.Models.Output;
 using DALVIREN.Core.ViewModels.AccountModule;
 using Android.App;

@@ -51,7 +51,9 @@ namespace DALVIREN.Core.Configurations
         PerPersonPerNight,
         PerPersonPerStay,
         PerPerson,
-        FlatFee
+        FlatFee,
+        OneTimePerBooking = PerStay,
+        OneItemPerBooking = FlatFee
     }
 
     /// <summary>
@@ -79,7 +81,11 @@ namespace DALVIREN.Core.Configurations
     {
         AllPost,
         MyActivity,
-        Comment
+        Comment,
+        // The names the social wall tabs use.
+        AllPosts = AllPost,
+        OtherPosts = AllPost,
+        ActivityForYou = MyActivity
     }
 
     public enum FilterCategories
@@ -109,7 +115,29 @@ namespace DALVIREN.Core.Configurations
         Guest = GuestLogin,
         Others = GuestLogin,
         PreRegisteredUser = GuestLogin,
-        UnRegisteredUser = GuestLogin
+        UnRegisteredUser = GuestLogin,
+        // The names the buy screens use for a guest and for a signed-in member.
+        NoLogin = GuestLogin,
+        NonLogged = GuestLogin,
+        NonLoggedIn = GuestLogin,
+        None = GuestLogin,
+        Member = RegisteredUser,
+        MemberLogin = RegisteredUser,
+        SocialLogin = RegisteredUser,
+        // The names the booking screens use for a guest and for a signed-in member.
+        Anonymous = GuestLogin,
+        GUEST = GuestLogin,
+        GuestUser = GuestLogin,
+        NotLogin = GuestLogin,
+        MemberUser = RegisteredUser,
+        LoginState = RegisteredUser,
+        // Sign-in kinds the booking screens tell apart only for their padding.
+        DALVIREN = 2,
+        Facebook = 3,
+        Online = 4,
+        QuickBookNativeBooking = 5,
+        RGG = 6,
+        SingleSignOn = 7
     }
 
     public enum MediaChoice
@@ -150,7 +178,20 @@ namespace DALVIREN.Core.Configurations
         InitOpenCommandCallFailed,
         RespondOpenCommandPayload,
         RespondOpenCommandCallOpenSuccess,
-        RespondOpenCommandCallFailed
+        RespondOpenCommandCallFailed,
+        ApiSetupEndPointSuccess,
+        EndPointResponseCarrierAssigned,
+        UpdateEndPointSuccess,
+        UpdateEndPointFailed,
+        Retry_on_Set_timer,
+        OnStopMobileKey,
+        // The names the key screens use when they log that a page was shown or left.
+        UnlockingFragment = EnteredMobileKeyPage,
+        MOBILEKEY_APPWENTINTOSETTINGS = EnteredMobileKeySettingsPage,
+        SafflockKeySettingsPageLoaded = EnteredMobileKeySettingsPage,
+        KeyCount = EnteredKeyListingPage,
+        Key_Count_Screen = EnteredKeyListingPage,
+        ViewClose = OnStopMobileKey
     }
 
     public enum MobileKeyState
@@ -169,7 +210,12 @@ namespace DALVIREN.Core.Configurations
     {
         Get = 0,
         Add = 1,
-        Delete = 2
+        Delete = 2,
+        ShoppingCartOp = Get,
+        REMOVE = Delete,
+        Remove = Delete,
+        RemoveAll = Delete,
+        ClearCartItems = Delete
     }
 
     /// <summary>
@@ -183,7 +229,16 @@ namespace DALVIREN.Core.Configurations
         Promotion = 1,
         TravelAgent = 2,
         Staff = 3,
-        Voucher = 4
+        Voucher = 4,
+        Null = None,
+        none = None,
+        Empty = None,
+        CorporateCode = Corporate,
+        CDP = Corporate,
+        PromotionalCode = Promotion,
+        Promo = Promotion,
+        FFP = Promotion,
+        VoucherCode = Voucher
     }
 
     public enum NativeBookingErrorScreen
@@ -195,7 +250,14 @@ namespace DALVIREN.Core.Configurations
         GuestAndRoomsError,
         DestinationError,
         GuestError,
-        RoomError
+        RoomError,
+        Search = ActionSheetError,
+        NativeCodeErrorScree = CodeSectionError,
+        DataAndTimeScreen = SearchCriteriaCalendarError,
+        RoomsAndGuestScreen = GuestAndRoomsError,
+        VoucherDestinationErrorScreen = DestinationError,
+        VoucherMaxAdultsErrorScreen = GuestError,
+        VoucherRoomsandNightsErrorScreen = RoomError
     }
 
     public enum NativeBookingJourneyType
@@ -203,20 +265,42 @@ namespace DALVIREN.Core.Configurations
         Normal,
         BookingFromManageReservation,
         BookingFromOffers,
-        BookingFromVouchers
+        BookingFromVouchers,
+        // The names the offer and voucher screens use.
+        Offer = BookingFromOffers,
+        FromVoucher = BookingFromVouchers,
+        // The names the booking screens use.
+        Default = Normal,
+        DirectBooking = Normal,
+        ManageReservation = BookingFromManageReservation,
+        ModifyBooking = BookingFromManageReservation,
+        ModifyAndConfirmReservation = BookingFromManageReservation,
+        ChangeDates = BookingFromManageReservation,
+        UpSell = BookingFromManageReservation,
+        OFFERS = BookingFromOffers,
+        DealsFlow = BookingFromOffers,
+        Voucher = BookingFromVouchers,
+        Deeplinking,
+        FlexibleVoucher,
+        PreDefinedVoucher,
+        PostReservation,
+        PostReservationAndVoucher
     }
 
     public enum NativeBookingRatePlanPaymentType
     {
         Guaranteed,
-        Prepaid
+        Prepaid,
+        PayNow = Prepaid
     }
 
     public enum NativeBookingRoomErrorType
     {
         None,
         RoomNoLongerAvailable,
-        RoomRateUpdated
+        RoomRateUpdated,
+        Extended_Stay_Not_Available,
+        Monthly_Not_Available
     }
 
     /// <summary>
@@ -235,14 +319,23 @@ namespace DALVIREN.Core.Configurations
     {
         NP, // Normal price
         NB, // Hidden price
-        NE  // Special offer
+        NE, // Special offer
+        ARB4MDSingle,
+        ASP4ReturnSingle
     }
 
     public enum NativeBookingSearchDestination
     {
         CountryDestination,
         CityDestination,
-        PropertyDestination
+        PropertyDestination,
+        COUNTRY = CountryDestination,
+        CITY = CityDestination,
+        HOTEL = PropertyDestination,
+        Address = PropertyDestination,
+        address = PropertyDestination,
+        ManageReservationSingleProperty = PropertyDestination,
+        OffersSelected
     }
 
     /// <summary> Notification are grouped by the screen it will be directed at. </summary>
@@ -256,7 +349,18 @@ namespace DALVIREN.Core.Configurations
         PreArrivalProcess,      // Corresponds to all notifications regarding pre-arrival process directed at PreArrivalFlowProcessPage
         PersonalChat,           // Corresponds to personal chat notification
         SocialWall,              // Corresponds to social wall notification
-        GuestSatisfactionSurvey
+        GuestSatisfactionSurvey,
+        // The names the push receivers use for the same screens.
+        Checkout = CurrentReservation,
+        Calendar = UpcomingDetails,
+        UpComingBooking = UpcomingDetails,
+        ServiceRequest = RequestService,
+        DefectDetails = ReportDefect,
+        PreArrival = PreArrivalProcess,
+        OBMENEXChat = PersonalChat,
+        ObmenexLtChat = PersonalChat,
+        CampaignAlert = SocialWall,
+        GuestSurvey = GuestSatisfactionSurvey
     }
 
     /// <summary>
@@ -278,6 +382,34 @@ namespace DALVIREN.Core.Configurations
         SocialWallDeleteComment,
         SafflokRegistrationFailure,
         SafflokIssueKeyFailure,
-        SafflokKeyExistSdkSuccess
+        SafflokKeyExistSdkSuccess,
+        AppliedLike,
+        RemovedLike,
+        // Someone liked or commented on the member's post; opens the social wall.
+        DalvirenSocialLikeFeed,
+        DalvirenSocialCommentFeed,
+        // The names the notification list uses: CS and RWD open their web page, the others their
+        // screen.
+        CS = GuestSatisfactionSurvey,
+        RWD = PreArrivalProcess,
+        Upcoming = CheckInAlert,
+        Current = CheckOutAlert,
+        Defect = ReportDefect,
+        Service = RequestService,
+        // The names the social wall uses for the delete messages.
+        PostDeleted = SocialWallDeletePost,
+        AllCommentDeleted = SocialWallDeleteComment,
+        // The names the local notifications (reminders and Saflok key status) use; their payload
+        // Type carries the same numbers.
+        ChekOutAlert = CheckOutAlert,
+        PreCheckInAlert = CheckInAlert,
+        PreArrivalRequest = PreArrivalProcess,
+        BackgroundSaflockError = SafflokRegistrationFailure,
+        BackgroundSaflockLoading = SafflokIssueKeyFailure,
+        BackgroundSaflockSuccess = SafflokKeyExistSdkSuccess,
+        // The names the reservation screens use: a stay about to start opens its details, a stay
+        // in progress the current-stay screen.
+        GetReservation = CheckInAlert,
+        CurrentReservation = CheckOutAlert
     }
 }

@@ -23,12 +23,27 @@ namespace DALVIREN.Core.Configurations
         CityZToA = 5,
         TotalStay = 6,
         PerNight = 7,
+        Property_Name_AZ = PropertyNameAToZ,
+        Property_Name_ZA = PropertyNameZToA,
+        Lowest_Rate = LowestRate,
+        Price_Low_To_High = LowestRate,
+        Highest_Rate = HighestRate,
+        Price_High_To_Low = HighestRate,
+        City_Name_AZ = CityAToZ,
+        City_Name_ZA = CityZToA,
+        Total_Stay = TotalStay,
+        PriceForStay = TotalStay,
+        PriceAscending = TotalStay,
+        LowestTotalStayPrice = TotalStay,
+        Per_Night = PerNight,
+        NightlyRates = PerNight
     }
 
     public enum PropertyListType
     {
         Grouped,
-        Normal
+        Normal,
+        CityLatestBookingsWithSections = Grouped
     }
 
     /// <summary>
@@ -105,7 +120,12 @@ namespace DALVIREN.Core.Configurations
         Past,
         Cancelled,
         Upcoming,
-        Current
+        Current,
+        // A stay looked up from the member's points history by its confirmation number.
+        Rci,
+        // The names the app's reservation screens use.
+        UpComing = Upcoming,
+        STAY = Current
     }
 
     public enum ResponseStatus
@@ -118,7 +138,10 @@ namespace DALVIREN.Core.Configurations
     {
         BedType,
         RoomLocation,
-        SmokingPreference
+        SmokingPreference,
+        // The names of the member's preference fields.
+        SelectedRoomLocation = RoomLocation,
+        SelectedSmokingPreference = SmokingPreference
     }
 
     /// <summary>
@@ -129,7 +152,10 @@ namespace DALVIREN.Core.Configurations
         login,
         logout,
         mute,
-        unmute
+        unmute,
+        // The push-notification switch: on registers the device again, off mutes it.
+        JPNotificationRegister = unmute,
+        JPNotificationDeRegister = mute
     }
 
     /// <summary>
@@ -140,7 +166,8 @@ namespace DALVIREN.Core.Configurations
         APNS,
         FCM,
         Baidu,
-        JPUSH
+        JPUSH,
+        JPush = JPUSH
     }
 
     /// <summary>
@@ -158,6 +185,8 @@ namespace DALVIREN.Core.Configurations
     public enum VoucherType
     {
         Active,
-        Past
+        Past,
+        // No voucher tab chosen (set while redeeming).
+        None
     }
 }

@@ -16,6 +16,10 @@ namespace ConsoleApp
         DinnersClub,
         Maestro,
         CarteBlanche,
-        Discover
+        Discover,
+        AmericanExpress = Amex,
+        JCB = Jcb,
+        UnionPay = ChinaUnionPay,
+        Diners = DinnersClub
     }
 }

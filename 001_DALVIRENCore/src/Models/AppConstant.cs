@@ -37,7 +37,10 @@ namespace DALVIREN.Core.Models
         [EnumMember(Value = ("INPROGRESS"))]
         INPROGRESS,
         [EnumMember(Value = ("CLOSED"))]
-        CLOSED
+        CLOSED,
+        // The names the messaging screens use: a new request has no staff yet, a closed one is resolved.
+        Pending = NEW,
+        Resolved = CLOSED
     }
 
     public enum MobileKeyAction
@@ -100,7 +103,9 @@ namespace DALVIREN.Core.Models
         [EnumMember(Value = ("Video"))]
         Video,
         [EnumMember(Value = ("Event"))]
-        Event
+        Event,
+        // The name the chat list uses for an event line (someone joined, the request closed).
+        ActionMessage = Event
     }
 
     /// <summary>

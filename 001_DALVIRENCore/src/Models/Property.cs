@@ -5,7 +5,7 @@ namespace DALVIREN.Core.Models
     public class Property
     {
         [JsonProperty("Hotel_Code")]
-        public long HotelCode { get; set; }
+        public string HotelCode { get; set; }
 
         /// <summary>
         /// Chooses the name by the current language code, with English for any other code. Unlike

@@ -5,13 +5,8 @@ using Android.Widget;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Core.Models.Output;
-using DALVIREN.Core.Utility;
 using DALVIREN.Core.ViewModels;
-using DALVIREN.Droid.Activities.Fragments.ReserveAdventure;
 using DALVIREN.Droid.AndroidHelpers;
-using DALVIREN.Droid.Fonts;
-using DALVIREN.Droid.Resources.Languages;
-using DALVIREN.Droid.Utility;
 using System;
 using System.Collections.Generic;
 
@@ -33,7 +28,7 @@ namespace DALVIREN.Droid.Adapters
         /// <summary>
         /// Passing true for otherPaymentSummary turns off the default-card tick and red border.
         /// </summary>
-        public BuyPointsPaymentAdapter(Context context, List<CreditCard> dataList, LangBuyPoint langReservation1, bool otherPaymentSummary)
+        public BuyPointsPaymentAdapter(Context context, List<CreditCard> dataList, LangBuyPoint langReservation1 = null, bool otherPaymentSummary = false)
         {
             PaymentList = dataList;
             mContext = context;

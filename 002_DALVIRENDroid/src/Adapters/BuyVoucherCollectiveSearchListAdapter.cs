@@ -5,14 +5,11 @@ using Android.Widget;
 using Android.Graphics;
 using Android.Views;
 using Android.Runtime;
-using DALVIREN.Droid.BuyVoucher;
 using DALVIREN.Core.Models.Inpute;
 using DALVIREN.Droid.CustomRenderers;
-using DALVIREN.Core.ViewModels.BuyVoucherModule;
 using Android.Text;
 using static Android.Widget.TextView;
 using Android.Text.Style;
-using DALVIREN.Core.Models.BuyVoucher;
 
 namespace DALVIREN.Droid.Adapters
 {

@@ -5,7 +5,6 @@ using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Core.Models.Output;
 using DALVIREN.Droid.Activities.Fragments.BuyVouchers;
 using DALVIREN.Droid.AndroidHelpers;
-using DALVIREN.Droid.Resources.Languages;
 using System;
 using System.Collections.Generic;
 

@@ -5,10 +5,8 @@ using Android.Widget;
 using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Core.Models.Output;
 using DALVIREN.Core.ViewModels.BuyModule;
-using DALVIREN.Droid.Activities.Fragments.ReserveAdventure;
 using DALVIREN.Droid.AndroidHelpers;
 using DALVIREN.Droid.CustomRenderers;
-using DALVIREN.Droid.Resources.Languages;
 using System;
 using System.Collections.Generic;
 

@@ -9,14 +9,11 @@ using Android.Widget;
 using Android.Support.V7.Widget;
 using Android.Support.V7.Widget.Helper;
 using FFImageLoading;
-using DALVIREN.Droid.Fragments;
 using Android.Graphics;
 using DALVIREN.Core.Models;
 using Android.Graphics.Drawables;
-using DALVIREN.Droid.CustomViews;
 using DALVIREN.Droid.AndroidHelpers;
 using DALVIREN.Core.ViewModels;
-using Schedule = DALVIREN.Core.Models.Schedule;
 
 namespace DALVIREN.Droid.Adapters
 {

@@ -5,8 +5,6 @@ using Android.Views;
 using Android.Widget;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.ViewModels.SocialPost;
-using DALVIREN.Droid.Activities.CustomUI;
-using DALVIREN.Droid.Activities.CustomUI.Gif;
 
 
 namespace DALVIREN.Droid.Adapters

@@ -6,7 +6,6 @@ using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
 using DALVIREN.Core.Configurations;
-using DALVIREN.Core.Interfaces;
 using DALVIREN.Core.Models.Output;
 using DALVIREN.Core.ViewModels;
 using Object = Java.Lang.Object;

@@ -7,7 +7,6 @@ using Android.Views;
 using Android.Widget;
 using DALVIREN.Core.Configurations;
 using DALVIREN.Core.Models.Output;
-using DALVIREN.Core.Util;
 using DALVIREN.Core.ViewModels;
 
 namespace DALVIREN.Droid.Adapters

@@ -3,7 +3,6 @@ using Android.Runtime;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
-using DALVIREN.Core.Util;
 using DALVIREN.Core.ViewModels;
 using Xamarin.Essentials;
 

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using Android.Support.V7.Widget;
 using Android.Views;
 using DALVIREN.Core.Models;
-using DALVIREN.Droid.ControlInterface;
 using DALVIREN.Droid.CustomRenderers;
-using DALVIREN.Droid.Utils;
 using DALVIREN.Droid.Activities.Fragments.IntererstPreference;
 
 namespace DALVIREN.Droid.Adapters

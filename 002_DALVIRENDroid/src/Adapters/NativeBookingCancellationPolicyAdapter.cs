@@ -9,7 +9,6 @@ using Android.Views;
 using Android.Widget;
 using DALVIREN.Core.Configurations;
 using DALVIREN.Core.Models.Output;
-using DALVIREN.Core.Utilities;
 using DALVIREN.Core.ViewModels.BookModule;
 using DALVIREN.Droid.CustomRenderers;
 

@@ -7,8 +7,6 @@ using Android.Support.V7.Widget;
 using Android.Support.V7.Widget.Helper;
 using Android.Views;
 using DALVIREN.Core.Configurations;
-using DALVIREN.Core.Models.CopyWrite.GlobalFilter;
-using DALVIREN.Core.Models.Input;
 using DALVIREN.Core.Models.Output;
 using DALVIREN.Core.ViewModels.BookModule;
 using DALVIREN.Droid.CustomRenderers;

@@ -12,7 +12,6 @@ using Android.Widget;
 using DALVIREN.Core;
 using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Core.Models.CopyWrite.LanguageBundel;
-using DALVIREN.Core.Models.Navigation;
 using DALVIREN.Core.Models.Output;
 using DALVIREN.Core.ViewModels;
 using DALVIREN.Droid.CustomRenderers;

@@ -10,7 +10,6 @@ using Android.Support.V7.Widget;
 using Android.Text.Style;
 using Android.Views;
 using Android.Widget;
-using DALVIREN.Core.Utilities;
 using DALVIREN.Droid.AndroidHelpers;
 using Newtonsoft.Json;
 using static FFImageLoading.Config.Configuration;

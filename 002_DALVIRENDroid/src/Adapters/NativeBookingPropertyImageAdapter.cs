@@ -11,11 +11,9 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using DALVIREN.Core.Models.Output;
-using DALVIREN.Core.Utilities;
 using DALVIREN.Droid.AndroidHelpers;
 using Fragment = Android.Support.V4.App.Fragment;
 using Uri = Android.Net.Uri;
-using DALVIREN.Droid.CustomViews;
 
 namespace DALVIREN.Droid.Adapters
 {

@@ -11,16 +11,10 @@ using Android.Views;
 using Android.Widget;
 using DALVIREN.Core.Configurations;
 using DALVIREN.Core.Models.Output;
-using DALVIREN.Core.Utilities;
 using DALVIREN.Core.ViewModels.BookModule;
-using DALVIREN.Core.Webservices;
-using DALVIREN.Droid.Activities.Fragments.BookingModule;
 using DALVIREN.Droid.Activities.Fragments.NativeBooking;
 using DALVIREN.Droid.CustomRenderers;
-using DALVIREN.Droid.Helpers;
 using DALVIREN.Droid.LocalStorage;
-using DALVIREN.Droid.Providers;
-using DALVIREN.Droid.Utilities;
 using FFImageLoading;
 using Java.Interop;
 

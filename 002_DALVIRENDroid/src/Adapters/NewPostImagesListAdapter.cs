@@ -21,7 +21,6 @@ using FFImageLoading.Work;
 using DALVIREN.Droid.CustomRenderers;
 using DALVIREN.Core.Models;
 
-using DALVIREN.Core.Utilities;
 
 using Android.Net;
 

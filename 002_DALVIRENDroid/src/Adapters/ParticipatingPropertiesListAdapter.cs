@@ -6,7 +6,6 @@ using DALVIREN.Core.Models.Output;
 using Android.Support.V7.Widget;
 using System.Collections.Generic;
 using DALVIREN.Core.Models.CopyWrite;
-using DALVIREN.Droid.Resources.CustomRenderers;
 using DALVIREN.Droid.CustomRenderers;
 using Android.Views.InputMethods;
 

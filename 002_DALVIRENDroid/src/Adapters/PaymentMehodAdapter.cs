@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Android.Content;
 using Android.Views;
 using Android.Widget;
-using DALVIREN.Core.Constants;
 using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Core.Models.Output;
 using DALVIREN.Droid.Activities.Fragments;

@@ -7,7 +7,6 @@ using Android.Views;
 using Android.Widget;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWrite;
-using DALVIREN.Core.Utilities;
 using DALVIREN.Droid.CustomRenderers;
 using System;
 using System.Collections.Generic;

@@ -6,8 +6,6 @@ using DALVIREN.Droid.CustomRenderers;
 using Android.Support.V7.Widget;
 using System.Collections.Generic;
 using DALVIREN.Core.Models.CopyWrite;
-using DALVIREN.Core.Util;
-using DALVIREN.Core.Util.Interfaces;
 using DALVIREN.Core.ViewModels.RequestServiceModule;
 
 namespace DALVIREN.Droid.Adapters

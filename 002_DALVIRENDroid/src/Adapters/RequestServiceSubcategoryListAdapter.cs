@@ -8,8 +8,6 @@ using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Core.Models.Inpute;
 using DALVIREN.Core.ViewModels.RequestServiceModule;
 using System.Timers;
-using DALVIREN.Core.Util.Interfaces;
-using DALVIREN.Core.Util;
 using DALVIREN.Droid.Activities.Fragments.RequestService;
 using System.Globalization;
 using DALVIREN.Core.Helpers;

@@ -2,7 +2,6 @@ using Android.Support.V4.App;
 using Android.Support.V4.View;
 using DALVIREN.Core.Models;
 using DALVIREN.Droid.Activities.Fragments.HomeFeed;
-using DALVIREN.Droid.Resources.Languages;
 using Java.Lang;
 using System;
 using System.Collections.Generic;

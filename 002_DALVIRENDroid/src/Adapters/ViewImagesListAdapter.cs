@@ -6,9 +6,7 @@ using System;
 using System.Collections.Generic;
 using Android.Widget;
 using DALVIREN.Core.Models.Output;
-using DALVIREN.Droid.Activities.Fragments.PostComments;
 using Android.Support.V4.Content;
-using DALVIREN.Core.ViewModels.SocialWall;
 using DALVIREN.Droid.AndroidHelpers;
 
 namespace DALVIREN.Droid.Adapters

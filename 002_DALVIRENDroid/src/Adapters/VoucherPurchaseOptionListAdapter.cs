@@ -1,4 +1,3 @@
-using DALVIREN.Core.Models.Voucher;
 
 namespace DALVIREN.Droid.Adapters
 {

@@ -10,7 +10,6 @@ using Java.Lang;
 using System;
 using System.Collections.Generic;
 using DALVIREN.Core.Helpers;
-using DALVIREN.Core.ApplicationClasses;
 
 namespace DALVIREN.Droid.AndroidHelpers
 {

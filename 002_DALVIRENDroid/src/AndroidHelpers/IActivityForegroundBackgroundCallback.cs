@@ -1,8 +1,4 @@
-using DALVIREN.Core.Interfaces;
-using DALVIREN.Core.Util;
-using DALVIREN.Core.ViewModels.Registration;
 using DALVIREN.Core.ViewModels;
-using DALVIREN.Core.ViewModels.Location;
 using Xamarin.Essentials;
 
 namespace DALVIREN.Droid.AndroidHelpers

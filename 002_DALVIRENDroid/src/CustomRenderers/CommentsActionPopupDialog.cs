@@ -35,7 +35,7 @@ namespace DALVIREN.Droid.CustomRenderers
         EnMessageComment SelectedCommentMessage;
         LangSocialWall langSocialWall;
 
-        public CommentsActionPopupDialog(LangSocialWall language,Context context, CommentsActionDilaogInterface profileInterface, Boolean HideRemoveButton1, EnMessageItem enMessageItem, List<PostItemMoreOption> moreOptionsList, EnMessageComment enMessageComment)
+        public CommentsActionPopupDialog(LangSocialWall language,Context context, CommentsActionDilaogInterface profileInterface, Boolean HideRemoveButton1, EnMessageItem enMessageItem, List<PostItemMoreOption> moreOptionsList, EnMessageComment enMessageComment = null)
         {
             langSocialWall = language;
             popupDialog = new DalvirenBaseDialog(context);

@@ -4,10 +4,6 @@ using Android.Graphics;
 using Android.OS;
 using Android.Util;
 using Android.Views;
-using DALVIREN.Core.Util;
-using DALVIREN.Droid.Activities.Bases;
-using DALVIREN.Droid.ActivityHelpers;
-using DALVIREN.Droid.Dialogs.Bases;
 
 
 namespace DALVIREN.Droid.CustomRenderers

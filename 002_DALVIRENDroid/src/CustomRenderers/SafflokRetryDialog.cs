@@ -7,7 +7,6 @@ namespace DALVIREN.Droid.CustomRenderers
     using Android.Views;
     using Android.Widget;
     using DALVIREN.Core.Models.CopyWrite;
-    using DALVIREN.Core.Models.Request;
     using DALVIREN.Droid.Activities.Fragments.BuyVouchers;
     using Java.Lang;
 

@@ -3,10 +3,6 @@ using Android.Content;
 using Android.Graphics;
 using Android.OS;
 using Android.Views;
-using DALVIREN.Core.Util;
-using DALVIREN.Droid.Activities.Bases;
-using DALVIREN.Droid.ActivityHelpers;
-using DALVIREN.Droid.Dialogs.Bases;
 
 namespace DALVIREN.Droid.CustomRenderers
 {

@@ -9,7 +9,6 @@ using CN.Jpush.Android.Api;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using DALVIREN.Core.Helpers;
-using DALVIREN.Core.ViewModels.HomeModule;
 using Android.OS;
 using DALVIREN.Droid.Activities;
 

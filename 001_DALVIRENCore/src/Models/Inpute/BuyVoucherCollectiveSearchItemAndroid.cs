@@ -15,5 +15,16 @@ namespace DALVIREN.Core.Models.Inpute
         /// Plain int with no range enforced here.
         /// </summary>
         public int DisplaySection { get; set; }
+
+        /// <summary>
+        /// The group a row of the combined search list belongs to; section titles are drawn plain.
+        /// </summary>
+        public enum ItemSection
+        {
+            Country,
+            City,
+            Property,
+            SectionTitle = 500
+        }
     }
 }

@@ -9,7 +9,11 @@ namespace DALVIREN.Core.Models.MessageObmenex
         MutePostNotification,
         PinPost,
         Delete,
-        Report
+        Report,
+        // The names the comment action dialog uses.
+        MessageItem = Report,
+        Deletemessage = Delete,
+        Mutenotification = MutePostNotification
     }
     /// <summary>
     /// The EnumMember strings "post" and "comment" only take effect with a converter that reads
@@ -20,6 +24,8 @@ namespace DALVIREN.Core.Models.MessageObmenex
         [EnumMember(Value = ("post"))]
         Post,
         [EnumMember(Value = ("comment"))]
-        Comment
+        Comment,
+        POST = Post,
+        Report_Comment = Comment
     }
 }

@@ -127,5 +127,10 @@ namespace DALVIREN.Core.Models.Output
         public string DisplayChildTotalPricePrefCurr { get; set; }
 
         public string DisplayAddOnLineItemAmountPropertyCurrency { get; set; }
+
+        [JsonProperty("image")]
+        public string Image { get; set; }
+
+        public string DisplayAirportTansferListItemSubTitle { get; set; }
     }
 }

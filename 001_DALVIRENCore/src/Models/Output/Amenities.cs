@@ -6,5 +6,13 @@ namespace DALVIREN.Core.Models.Output
     {
         [JsonProperty("featuredAmenities")]
         public string FeaturedAmenities { get; set; }
+
+        [JsonProperty("name")]
+        public string Name { get; set; }
+
+        [JsonProperty("facilityIcon")]
+        public string FacilityIcon { get; set; }
+
+        public string DisplayAmenityName { get; set; }
     }
 }

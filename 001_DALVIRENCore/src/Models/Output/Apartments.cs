@@ -63,5 +63,14 @@ namespace DALVIREN.Core.Models.Output
         public string DisplayBrandlogo { get; set; }
 
         public string DisplayLowestAvailableRate { get; set; }
+
+        [JsonProperty("bedType")]
+        public string BedType { get; set; }
+
+        [JsonProperty("dimension")]
+        public string Dimension { get; set; }
+
+        [JsonProperty("maxPersonInRoom")]
+        public string MaxPersonInRoom { get; set; }
     }
 }

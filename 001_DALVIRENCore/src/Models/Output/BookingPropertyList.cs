@@ -123,12 +123,66 @@ namespace DALVIREN.Core.Models.Output
         public string DisplayPerNightRatePrefCurr { get; set; }
 
         public string DisplayTotalStayRatePrefCurr { get; set; }
+
+        [JsonProperty("descriptionTitle")]
+        public string DescriptionTitle { get; set; }
+
+        [JsonProperty("address")]
+        public string Address { get; set; }
+
+        [JsonProperty("phone")]
+        public string Phone { get; set; }
+
+        [JsonProperty("email")]
+        public string Email { get; set; }
+
+        [JsonProperty("checkInTime")]
+        public string CheckInTime { get; set; }
+
+        [JsonProperty("checkOutTime")]
+        public string CheckOutTime { get; set; }
+
+        [JsonProperty("externalBookingURL")]
+        public string ExternalBookingURL { get; set; }
+
+        [JsonProperty("isFeatured")]
+        public bool IsFeatured { get; set; }
+
+        [JsonProperty("sustainability")]
+        public bool Sustainability { get; set; }
+
+        [JsonProperty("susstainable")]
+        public Sustainable Susstainable { get; set; }
+
+        [JsonProperty("location")]
+        public PropertyLocation Location { get; set; }
+
+        [JsonProperty("staffLanguages")]
+        public StaffLanguages StaffLanguages { get; set; }
+
+        [JsonProperty("supportedCards")]
+        public SupportedCards SupportedCards { get; set; }
+
+        [JsonProperty("listOfAwards")]
+        public List<ListOfAwards> ListOfAwards { get; set; }
+
+        [JsonProperty("announcements")]
+        public List<Announcements> Announcements { get; set; }
+
+        public int DisplayRowType { get; set; }
+
+        public string DisplaySectionHeaderName { get; set; }
     }
 
     public class PropertyFacilities
     {
         [JsonProperty("facilityDetails")]
         public List<FacilityDetails> FacilityDetails { get; set; }
+
+        [JsonProperty("facilityGroup")]
+        public List<FacilityGroup> FacilityGroup { get; set; }
+
+        public List<FacilityGroup> DisplayFeaturedFacilityGroup { get; set; }
     }
 
     public class FacilityDetails
@@ -141,5 +195,74 @@ namespace DALVIREN.Core.Models.Output
 
         [JsonProperty("thumbnailImage")]
         public string ThumbnailImage { get; set; }
+
+        [JsonProperty("location")]
+        public string Location { get; set; }
+
+        [JsonProperty("operatingHours")]
+        public string OperatingHours { get; set; }
+    }
+
+    public class PropertyLocation
+    {
+        [JsonProperty("latitude")]
+        public string Latitude { get; set; }
+
+        [JsonProperty("longitude")]
+        public string Longitude { get; set; }
+
+        [JsonProperty("mapImage")]
+        public string MapImage { get; set; }
+
+        [JsonProperty("gettingToProperty")]
+        public LocationDescription GettingToProperty { get; set; }
+
+        [JsonProperty("airportTransfer")]
+        public LocationDescription AirportTransfer { get; set; }
+
+        [JsonProperty("publicTransport")]
+        public LocationDescription PublicTransport { get; set; }
+
+        public string DisplayMapImage { get; set; }
+    }
+
+    public class LocationDescription
+    {
+        [JsonProperty("title")]
+        public string Title { get; set; }
+
+        [JsonProperty("description")]
+        public string Description { get; set; }
+
+        public string DisplayDescription { get; set; }
+    }
+
+    public class StaffLanguages
+    {
+        [JsonProperty("languages")]
+        public List<string> Languages { get; set; }
+
+        public string DisplayStaffLanguages { get; set; }
+    }
+
+    public class Sustainable
+    {
+        [JsonProperty("sustainableItems")]
+        public List<SustainableItem> SustainableItems { get; set; }
+    }
+
+    public class SustainableItem
+    {
+        [JsonProperty("label")]
+        public string Label { get; set; }
+
+        [JsonProperty("icon")]
+        public string Icon { get; set; }
+
+        [JsonProperty("tooltip")]
+        public string Tooltip { get; set; }
+
+        [JsonProperty("openNewTab")]
+        public bool OpenNewTab { get; set; }
     }
 }

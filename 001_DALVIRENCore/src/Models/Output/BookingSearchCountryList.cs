@@ -12,5 +12,8 @@ namespace DALVIREN.Core.Models.Output
 
         [JsonProperty("countryNameEn")]
         public string CountryNameEn { get; set; }
+
+        [JsonProperty("childAge")]
+        public string ChildAge { get; set; }
     }
 }

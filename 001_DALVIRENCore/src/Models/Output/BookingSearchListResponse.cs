@@ -50,5 +50,9 @@ namespace DALVIREN.Core.Models.Output
 
         [JsonProperty("maxNoOfChild")]
         public string MaxNoOfChild { get; set; }
+
+        public string CheckInDisplayDate { get; set; }
+
+        public string CheckOutDisplayDate { get; set; }
     }
 }

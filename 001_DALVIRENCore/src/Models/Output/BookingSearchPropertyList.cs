@@ -21,5 +21,8 @@ namespace DALVIREN.Core.Models.Output
 
         [JsonProperty("childAge")]
         public string ChildAge { get; set; }
+
+        [JsonProperty("externalBookingURL")]
+        public string ExternalBookingURL { get; set; }
     }
 }

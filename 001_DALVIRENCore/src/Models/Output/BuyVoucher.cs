@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
+using DALVIREN.Core.Helpers;
 using Newtonsoft.Json;
 
 namespace DALVIREN.Core.Models.Output
@@ -89,5 +92,36 @@ namespace DALVIREN.Core.Models.Output
         /// </summary>
         [JsonIgnore]
         public double CalculatedPreferredPrice => PreferredCurrencyPromoPrice > 0 ? PreferredCurrencyPromoPrice : PreferredCurrencyBasePrice;
+
+        /// <summary>
+        /// A voucher with no stock left is sold out and cannot be selected.
+        /// </summary>
+        [JsonIgnore]
+        public bool IsSelectVoucherEnabled => Inventory > 0;
+
+        /// <summary>
+        /// The price paid in the member's currency with its code, e.g. "CNY235.00".
+        /// </summary>
+        public string GetCalculatedPreferredPrice(string currency)
+        {
+            return CommonUtility.GetAmountStringWithCurrency(CalculatedPreferredPrice.ToString(CultureInfo.InvariantCulture), currency);
+        }
+
+        /// <summary>
+        /// The base price in the member's currency with its code (the struck-out price of a promotion).
+        /// </summary>
+        public string GetCalculatedPreferredBasePrice(string currency)
+        {
+            return CommonUtility.GetAmountStringWithCurrency(PreferredCurrencyBasePrice.ToString(CultureInfo.InvariantCulture), currency);
+        }
+
+        /// <summary>
+        /// Whether the low-stock line shows (stock left but no more than one purchase can take) and its text.
+        /// </summary>
+        public Tuple<bool, string> GetRemainingCount(string onlyLeftText)
+        {
+            bool show = Inventory > 0 && Inventory <= VoucherCap;
+            return Tuple.Create(show, show ? $"{onlyLeftText} {Inventory}" : string.Empty);
+        }
     }
 }

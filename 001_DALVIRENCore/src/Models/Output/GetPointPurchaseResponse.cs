@@ -10,5 +10,11 @@ namespace DALVIREN.Core.Models.Output
     {
         [JsonProperty("pointsPurchase")]
         public List<PointDetails> Pointspurchase { get; set; }
+
+        /// <summary>
+        /// The programme the packages are sold under, when the answer names one for all of them.
+        /// </summary>
+        [JsonProperty("programmeCode")]
+        public string ProgrammeCode { get; set; }
     }
 }

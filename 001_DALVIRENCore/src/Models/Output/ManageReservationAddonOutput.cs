@@ -39,5 +39,17 @@ namespace DALVIREN.Core.Models.Output
 
         [JsonProperty("displayText")]
         public string DisplayText { get; set; }
+
+        [JsonProperty("addOnDescription")]
+        public string AddOnDescription { get; set; }
+
+        [JsonProperty("airportTransferGroupingKey")]
+        public string AirportTransferGroupingKey { get; set; }
+
+        [JsonProperty("flightNumber")]
+        public string FlightNumber { get; set; }
+
+        [JsonProperty("arrivalTime")]
+        public string ArrivalTime { get; set; }
     }
 }

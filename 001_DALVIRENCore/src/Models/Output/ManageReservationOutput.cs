@@ -67,5 +67,74 @@ namespace DALVIREN.Core.Models.Output
 
         [JsonProperty("displayAddOnOutputList")]
         public List<ManageReservationAddonOutput> DisplayAddOnOutputList { get; set; }
+
+        [JsonProperty("addonOutputList")]
+        public List<ManageReservationAddonOutput> AddonOutputList { get; set; }
+
+        [JsonProperty("ratePlanName")]
+        public string RatePlanName { get; set; }
+
+        [JsonProperty("roomNumber")]
+        public string RoomNumber { get; set; }
+
+        [JsonProperty("maxOccupancy")]
+        public string MaxOccupancy { get; set; }
+
+        [JsonProperty("checkInDate")]
+        public string CheckInDate { get; set; }
+
+        [JsonProperty("checkOutDate")]
+        public string CheckOutDate { get; set; }
+
+        [JsonProperty("totalStayRate")]
+        public string TotalStayRate { get; set; }
+
+        [JsonProperty("totalTax")]
+        public string TotalTax { get; set; }
+
+        [JsonProperty("addOnAmount")]
+        public double AddOnAmount { get; set; }
+
+        [JsonProperty("amountRedeemed")]
+        public double AmountRedeemed { get; set; }
+
+        [JsonProperty("outstandingAmount")]
+        public double OutstandingAmount { get; set; }
+
+        [JsonProperty("outstandingAmountPrefCurr")]
+        public double OutstandingAmountPrefCurr { get; set; }
+
+        [JsonProperty("isCancellable")]
+        public bool IsCancellable { get; set; }
+
+        [JsonProperty("isModifiable")]
+        public bool IsModifiable { get; set; }
+
+        [JsonProperty("displayCancellationPolicy")]
+        public string DisplayCancellationPolicy { get; set; }
+
+        [JsonProperty("reservationType")]
+        public string ReservationType { get; set; }
+
+        [JsonProperty("earnedPoints")]
+        public string EarnedPoints { get; set; }
+
+        [JsonProperty("bonusPointsRedeemed")]
+        public string BonusPointsRedeemed { get; set; }
+
+        [JsonProperty("bonusAmountRedeemed")]
+        public string BonusAmountRedeemed { get; set; }
+
+        [JsonProperty("voucherTitle")]
+        public string VoucherTitle { get; set; }
+
+        [JsonProperty("voucherCategory")]
+        public string VoucherCategory { get; set; }
+
+        [JsonProperty("isVoucherExpired")]
+        public bool IsVoucherExpired { get; set; }
+
+        [JsonProperty("cardInformation")]
+        public CardInformation CardInformation { get; set; }
     }
 }

@@ -13,5 +13,8 @@ namespace DALVIREN.Core.Models.Output
         public string DisplayDate { get; set; }
 
         public string DisplayPriceWithTaxAndFee { get; set; }
+
+        [JsonProperty("price")]
+        public string Price { get; set; }
     }
 }

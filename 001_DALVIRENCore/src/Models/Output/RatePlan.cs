@@ -179,6 +179,21 @@ namespace DALVIREN.Core.Models.Output
         public NativeBookingRoomErrorType RoomErrorType { get; set; }
 
         public string BookingCancellationRoomErrorMsg { get; set; }
+
+        [JsonProperty("ratePlanTemplateName")]
+        public string RatePlanTemplateName { get; set; }
+
+        [JsonProperty("guaranteeDescription")]
+        public string GuaranteeDescription { get; set; }
+
+        [JsonProperty("cancellationDescription")]
+        public string CancellationDescription { get; set; }
+
+        public string ConfirmationNumber { get; set; }
+
+        public bool IsCartRoomAvailable { get; set; } = true;
+
+        public string DisplayTotalRoomAmount { get; set; }
     }
 
     public class Taxes
@@ -190,5 +205,8 @@ namespace DALVIREN.Core.Models.Output
         public string TaxAmount { get; set; }
 
         public string CalculatedTaxAmount { get; set; }
+
+        [JsonProperty("taxDescription")]
+        public string TaxDescription { get; set; }
     }
 }

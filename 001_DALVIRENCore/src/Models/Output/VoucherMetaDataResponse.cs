@@ -61,6 +61,9 @@ namespace DALVIREN.Core.Models.Output
 
         [JsonProperty("countryName")]
         public string CountryName { get; set; }
+
+        [JsonIgnore]
+        public bool IsSelected { get; set; }
     }
 
     public class VoucherProperty
@@ -70,5 +73,8 @@ namespace DALVIREN.Core.Models.Output
 
         [JsonProperty("propertyName")]
         public string PropertyName { get; set; }
+
+        [JsonIgnore]
+        public bool IsSelected { get; set; }
     }
 }

@@ -39,7 +39,7 @@ namespace DALVIREN.Core.ViewModels.AccountModule
         #endregion
 
         #region Constructors
-        public PreferenceViewModel(IViewModelInteraction interaction)
+        public PreferenceViewModel(IViewModelInteraction interaction = null)
         {
             ViewInteraction = interaction;
             // Starts from the locally stored preference, so the screen shows saved values before

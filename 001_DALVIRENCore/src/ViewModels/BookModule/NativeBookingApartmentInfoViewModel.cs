@@ -39,6 +39,16 @@ namespace DALVIREN.Core.ViewModels.BookModule
         public Dictionary<FilterCategories, List<string>> DestinationFilteredList { get; set; }
         public List<KeyValuePair<FilterCategories, string>> SelectedFilters { get; set; } = new List<KeyValuePair<FilterCategories, string>>();
 
+        /// <summary>
+        /// The filter choices changed on the filter screen since it was opened (or last applied).
+        /// </summary>
+        public List<KeyValuePair<FilterCategories, string>> SelectedBeforeApplyFilters { get; set; } = new List<KeyValuePair<FilterCategories, string>>();
+
+        /// <summary>
+        /// The room counts the room sheet offers for one rate, then the remove entry.
+        /// </summary>
+        public List<string> RoomSelectionOptions { get; set; } = new List<string>();
+
         public PropertyListSortingOptions? SelectedSortOptionForRooms { get; set; }
         public PropertyListSortingOptions SelectedStaySortOptionForRooms { get; set; } = PropertyListSortingOptions.TotalStay;
 
@@ -186,6 +196,178 @@ namespace DALVIREN.Core.ViewModels.BookModule
             }
             ReloadSelectedRooms();
         }
+        /// <summary>
+        /// Back to a property with no room chosen, no filter and the default sort.
+        /// </summary>
+        public void ResetApartmentInfo()
+        {
+            ViewSelectedRooms = new List<KeyValuePair<Apartments, RatePlan>>();
+            BookingCartResponse = null;
+            SelectedFilters.Clear();
+            SelectedBeforeApplyFilters.Clear();
+            FilteredApartmentsList = null;
+            SelectedSortOptionForRooms = null;
+            SelectedStaySortOptionForRooms = PropertyListSortingOptions.TotalStay;
+            ReloadSelectedRooms();
+        }
+
+        static int RoomCount(RatePlan rate)
+        {
+            return string.IsNullOrEmpty(rate?.SelectedRoomsCount) ? 0 : Convert.ToInt32(rate.SelectedRoomsCount, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Rooms of the apartment chosen under its other rates.
+        /// </summary>
+        int RoomsOfApartmentInOtherRates(Apartments apartment, RatePlan rate)
+        {
+            return ViewSelectedRooms.Where(item => item.Key.ApartmentType == apartment.ApartmentType && item.Value.RatePlanCode != rate.RatePlanCode).Sum(item => RoomCount(item.Value));
+        }
+
+        /// <summary>
+        /// Adds or updates the rate with its SelectedRoomsCount; removing drops the rate, or one of
+        /// its rooms when a single room is removed.
+        /// </summary>
+        public void HandleRoomSelection(Apartments apartment, RatePlan ratePlan, bool IsRemove, bool isRemoveOnGuestUser = false)
+        {
+            int index = ViewSelectedRooms.FindIndex(item => item.Key.ApartmentType == apartment.ApartmentType && item.Value.RatePlanCode == ratePlan.RatePlanCode);
+            if (IsRemove)
+            {
+                if (index >= 0)
+                {
+                    var selectedRate = ViewSelectedRooms[index].Value;
+                    int count = isRemoveOnGuestUser ? RoomCount(selectedRate) - 1 : 0;
+                    selectedRate.SelectedRoomsCount = Math.Max(count, 0).ToString(CultureInfo.InvariantCulture);
+                    if (count <= 0)
+                    {
+                        ViewSelectedRooms.RemoveAt(index);
+                        ratePlan.SelectedRoomsCount = "0";
+                    }
+                }
+            }
+            else if (index >= 0)
+            {
+                ViewSelectedRooms[index] = new KeyValuePair<Apartments, RatePlan>(apartment, ratePlan);
+            }
+            else
+            {
+                ViewSelectedRooms.Add(new KeyValuePair<Apartments, RatePlan>(apartment, ratePlan));
+            }
+            ReloadSelectedRooms();
+        }
+
+        /// <summary>
+        /// The counts the apartment still has rooms for, up to the rooms a booking may hold, then
+        /// the remove entry.
+        /// </summary>
+        public void HandleRoomSelectionOptionList(Apartments apartment)
+        {
+            int unitsLeft = string.IsNullOrEmpty(apartment?.NoOfUnitRemaining) ? MaxNoOfApartment : Convert.ToInt32(apartment.NoOfUnitRemaining, CultureInfo.InvariantCulture);
+            RoomSelectionOptions = new List<string>();
+            for (int count = 1; count <= Math.Min(unitsLeft, Math.Max(MaxNoOfApartment, 1)); count++)
+            {
+                RoomSelectionOptions.Add(count.ToString(CultureInfo.InvariantCulture));
+            }
+            RoomSelectionOptions.Add(Language.NB_Appartment_List_Remove_Selected_Rooms);
+        }
+
+        /// <summary>
+        /// True when the apartment has no room left for another rate.
+        /// </summary>
+        public bool CheckMaxRatesCanSelectForRoom(Apartments apartment, RatePlan rate)
+        {
+            if (string.IsNullOrEmpty(apartment?.NoOfUnitRemaining))
+            {
+                return false;
+            }
+            return RoomsOfApartmentInOtherRates(apartment, rate) >= Convert.ToInt32(apartment.NoOfUnitRemaining, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Item1: the apartment has fewer rooms left than asked for; Item2: the booking would hold
+        /// more rooms than allowed.
+        /// </summary>
+        public Tuple<bool, bool> CheckTotalAllowedRoomsSelection(Apartments apartment, RatePlan rate, string roomcount)
+        {
+            int count = Convert.ToInt32(roomcount, CultureInfo.InvariantCulture);
+            bool isMoreThanLeft = !string.IsNullOrEmpty(apartment?.NoOfUnitRemaining)
+                && RoomsOfApartmentInOtherRates(apartment, rate) + count > Convert.ToInt32(apartment.NoOfUnitRemaining, CultureInfo.InvariantCulture);
+            int otherRooms = ViewSelectedRooms.Where(item => !(item.Key.ApartmentType == apartment.ApartmentType && item.Value.RatePlanCode == rate.RatePlanCode)).Sum(item => RoomCount(item.Value));
+            bool isMoreThanAllowed = otherRooms + count > Math.Max(MaxNoOfApartment, 1);
+            return new Tuple<bool, bool>(isMoreThanLeft, isMoreThanAllowed);
+        }
+
+        /// <summary>
+        /// True when the chosen rooms sleep fewer guests than the search asked for.
+        /// </summary>
+        public bool CheckMaxAllowedPersons()
+        {
+            int guests = BaseNativeBookingViewModel.SelectedNoOfAdults + BaseNativeBookingViewModel.SelectedNoOfChildren;
+            return DisplaySelectedRoomsList.Sum(item => item.Key.MaxOccupancy) < guests;
+        }
+        #endregion
+
+        #region Sorting
+        public Dictionary<PropertyListSortingOptions, bool> GetSortingOptionsList()
+        {
+            return new Dictionary<PropertyListSortingOptions, bool>
+            {
+                { PropertyListSortingOptions.Lowest_Rate, SelectedSortOptionForRooms == PropertyListSortingOptions.Lowest_Rate },
+                { PropertyListSortingOptions.Highest_Rate, SelectedSortOptionForRooms == PropertyListSortingOptions.Highest_Rate }
+            };
+        }
+
+        public Dictionary<PropertyListSortingOptions, bool> GetTotalStayOptionsList()
+        {
+            return new Dictionary<PropertyListSortingOptions, bool>
+            {
+                { PropertyListSortingOptions.Total_Stay, SelectedStaySortOptionForRooms == PropertyListSortingOptions.Total_Stay },
+                { PropertyListSortingOptions.Per_Night, SelectedStaySortOptionForRooms == PropertyListSortingOptions.Per_Night }
+            };
+        }
+
+        public string DisplayApartmentSelectedStayOption()
+        {
+            return SelectedStaySortOptionForRooms == PropertyListSortingOptions.PerNight ? Language.NB_Room_Rates_per_night : Language.NB_Room_Rates_total_stay;
+        }
+
+        double LowestRate(Apartments apartment)
+        {
+            return apartment.RatePlan?.Count > 0
+                ? apartment.RatePlan.Min(rate => (SelectedStaySortOptionForRooms == PropertyListSortingOptions.PerNight ? rate.PerNightRatePrefCurr : rate.TotalStayRatePrefCurr).ToDouble())
+                : double.MaxValue;
+        }
+
+        /// <summary>
+        /// Sorts the rooms of the property by their lowest rate, in the chosen direction.
+        /// </summary>
+        public void SortingApartmentList()
+        {
+            var apartments = BookingSearchResultResponse?.PropertyList?.FirstOrDefault()?.Apartments;
+            if (apartments == null || SelectedSortOptionForRooms == null)
+            {
+                return;
+            }
+            var sorted = SelectedSortOptionForRooms == PropertyListSortingOptions.HighestRate
+                ? apartments.OrderByDescending(LowestRate).ToList()
+                : apartments.OrderBy(LowestRate).ToList();
+            BookingSearchResultResponse.PropertyList[0].Apartments = sorted;
+        }
+
+        /// <summary>
+        /// Each room shows its lowest rate for the stay or per night, as chosen.
+        /// </summary>
+        public void DisplayLowestAvailableRateForRoom()
+        {
+            foreach (var apartment in BookingSearchResultResponse?.PropertyList?.FirstOrDefault()?.Apartments ?? new List<Apartments>())
+            {
+                var rate = apartment.RatePlan?.OrderBy(item => (SelectedStaySortOptionForRooms == PropertyListSortingOptions.PerNight ? item.PerNightRatePrefCurr : item.TotalStayRatePrefCurr).ToDouble()).FirstOrDefault();
+                if (rate != null)
+                {
+                    apartment.DisplayLowestAvailableRate = SelectedStaySortOptionForRooms == PropertyListSortingOptions.PerNight ? rate.DisplayPerNightRatePrefCurr : rate.DisplayTotalStayRatePrefCurr;
+                }
+            }
+        }
         #endregion
 
         #region Filters
@@ -213,6 +395,57 @@ namespace DALVIREN.Core.ViewModels.BookModule
                 default:
                     return true;
             }
+        }
+
+        public void HandleFiltersSelection(FilterCategories category, string value, bool IsSelected)
+        {
+            var filter = new KeyValuePair<FilterCategories, string>(category, value);
+            SelectedFilters.Remove(filter);
+            if (IsSelected)
+            {
+                SelectedFilters.Add(filter);
+            }
+            SelectedBeforeApplyFilters.Add(filter);
+        }
+
+        public void HandleClearAllSelection()
+        {
+            SelectedBeforeApplyFilters.AddRange(SelectedFilters);
+            SelectedFilters.Clear();
+        }
+
+        /// <summary>
+        /// The choices are kept; the screen that lists the rooms filters with them.
+        /// </summary>
+        public void HandleApplyFilter()
+        {
+            SelectedBeforeApplyFilters.Clear();
+        }
+
+        public bool IsApplyButtonEnabled()
+        {
+            return SelectedBeforeApplyFilters.Count > 0;
+        }
+
+        public bool IsClearAllButtonEnabled()
+        {
+            return SelectedFilters.Count > 0;
+        }
+
+        public bool IsFilterCategoryPresentInSelectedList(FilterCategories category, string value)
+        {
+            return SelectedFilters.Contains(new KeyValuePair<FilterCategories, string>(category, value));
+        }
+
+        public string GetCurrentFilterSelectedCount(FilterCategories category)
+        {
+            int count = SelectedFilters.Count(filter => filter.Key == category);
+            return count > 0 ? count.ToString(CultureInfo.InvariantCulture) : string.Empty;
+        }
+
+        public string GetSelectedFilterCount()
+        {
+            return SelectedFilters.Count > 0 ? string.Format(Language.NB_Search_Confirmation_Filter_applied_text, SelectedFilters.Count) : string.Empty;
         }
         #endregion
     }

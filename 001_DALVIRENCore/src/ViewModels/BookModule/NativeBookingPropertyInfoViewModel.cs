@@ -31,6 +31,11 @@ namespace DALVIREN.Core.ViewModels.BookModule
         public Dictionary<FilterCategories, List<string>> DestinationFilteredList { get; set; }
         public List<KeyValuePair<FilterCategories, string>> SelectedFilters { get; set; } = new List<KeyValuePair<FilterCategories, string>>();
 
+        /// <summary>
+        /// The filter choices changed on the filter screen since it was opened (or last applied).
+        /// </summary>
+        public List<KeyValuePair<FilterCategories, string>> SelectedBeforeApplyFilters { get; set; } = new List<KeyValuePair<FilterCategories, string>>();
+
         public PropertyListSortingOptions? SelectedSortOption { get; set; }
         public PropertyListSortingOptions SelectedStaySortOption { get; set; } = PropertyListSortingOptions.TotalStay;
 
@@ -62,7 +67,8 @@ namespace DALVIREN.Core.ViewModels.BookModule
         public void ProcessPropertyList(bool IsFiltered)
         {
             var properties = (IsFiltered ? FilteredPropertyList : BookingPropertyListResponse?.PropertyList) ?? new List<BookingPropertyList>();
-            GroupedPropertyList = properties.GroupBy(property => property.City).OrderBy(group => group.Key)
+            var groups = properties.GroupBy(property => property.City);
+            GroupedPropertyList = (SelectedSortOption == PropertyListSortingOptions.CityZToA ? groups.OrderByDescending(group => group.Key) : groups.OrderBy(group => group.Key))
                 .Select(group => new BookingPropertyListKeyValue { Key = group.Key, Value = group.ToList() }).ToList();
         }
 
@@ -112,8 +118,8 @@ namespace DALVIREN.Core.ViewModels.BookModule
         public void FilterBookingPropertyList(bool IsForSelectedProperty)
         {
             var properties = BookingPropertyListResponse?.PropertyList ?? new List<BookingPropertyList>();
-            FilteredPropertyList = properties.Where(property => SelectedFilters.GroupBy(filter => filter.Key)
-                .All(category => category.Any(filter => IsPropertyInFilter(property, filter.Key, filter.Value)))).ToList();
+            FilteredPropertyList = SortPropertyList(properties.Where(property => SelectedFilters.GroupBy(filter => filter.Key)
+                .All(category => category.Any(filter => IsPropertyInFilter(property, filter.Key, filter.Value)))));
             if (IsForSelectedProperty)
             {
                 ProcessPropertyListForSelectedProperty(true);
@@ -140,6 +146,123 @@ namespace DALVIREN.Core.ViewModels.BookModule
                     return property.RateType?.Contains(value) == true;
                 default:
                     return true;
+            }
+        }
+
+        public void HandleFiltersSelection(FilterCategories category, string value, bool IsSelected)
+        {
+            var filter = new KeyValuePair<FilterCategories, string>(category, value);
+            SelectedFilters.Remove(filter);
+            if (IsSelected)
+            {
+                SelectedFilters.Add(filter);
+            }
+            SelectedBeforeApplyFilters.Add(filter);
+        }
+
+        public void HandleClearAllSelection()
+        {
+            SelectedBeforeApplyFilters.AddRange(SelectedFilters);
+            SelectedFilters.Clear();
+        }
+
+        /// <summary>
+        /// The choices are kept; the screen that lists the properties filters with them.
+        /// </summary>
+        public void HandleApplyFilter()
+        {
+            SelectedBeforeApplyFilters.Clear();
+        }
+
+        public bool IsApplyButtonEnabled()
+        {
+            return SelectedBeforeApplyFilters.Count > 0;
+        }
+
+        public bool IsClearAllButtonEnabled()
+        {
+            return SelectedFilters.Count > 0;
+        }
+
+        public bool IsFilterCategoryPresentInSelectedList(FilterCategories category, string value)
+        {
+            return SelectedFilters.Contains(new KeyValuePair<FilterCategories, string>(category, value));
+        }
+
+        public string GetCurrentFilterSelectedCount(FilterCategories category)
+        {
+            int count = SelectedFilters.Count(filter => filter.Key == category);
+            return count > 0 ? count.ToString(System.Globalization.CultureInfo.InvariantCulture) : string.Empty;
+        }
+
+        public string GetSelectedFilterCount()
+        {
+            return SelectedFilters.Count > 0 ? string.Format(Language.NB_Search_Confirmation_Filter_applied_text, SelectedFilters.Count) : string.Empty;
+        }
+        #endregion
+
+        #region Sorting
+        /// <summary>
+        /// City sorts are offered for a country, where the list is grouped by city.
+        /// </summary>
+        public Dictionary<PropertyListSortingOptions, bool> GetSortingOptionsList()
+        {
+            var options = new Dictionary<PropertyListSortingOptions, bool>
+            {
+                { PropertyListSortingOptions.Property_Name_AZ, SelectedSortOption == PropertyListSortingOptions.Property_Name_AZ },
+                { PropertyListSortingOptions.Property_Name_ZA, SelectedSortOption == PropertyListSortingOptions.Property_Name_ZA },
+                { PropertyListSortingOptions.Lowest_Rate, SelectedSortOption == PropertyListSortingOptions.Lowest_Rate },
+                { PropertyListSortingOptions.Highest_Rate, SelectedSortOption == PropertyListSortingOptions.Highest_Rate }
+            };
+            if (SelectedDestinationType == NativeBookingSearchDestination.CountryDestination)
+            {
+                options.Add(PropertyListSortingOptions.City_Name_AZ, SelectedSortOption == PropertyListSortingOptions.City_Name_AZ);
+                options.Add(PropertyListSortingOptions.City_Name_ZA, SelectedSortOption == PropertyListSortingOptions.City_Name_ZA);
+            }
+            return options;
+        }
+
+        public Dictionary<PropertyListSortingOptions, bool> GetTotalStayOptionsList()
+        {
+            return new Dictionary<PropertyListSortingOptions, bool>
+            {
+                { PropertyListSortingOptions.Total_Stay, SelectedStaySortOption == PropertyListSortingOptions.Total_Stay },
+                { PropertyListSortingOptions.Per_Night, SelectedStaySortOption == PropertyListSortingOptions.Per_Night }
+            };
+        }
+
+        public string DisplaySelectedStayOption()
+        {
+            return SelectedStaySortOption == PropertyListSortingOptions.PerNight ? Language.NB_Property_Result_Per_Night : Language.NB_Property_Result_Total_Stay;
+        }
+
+        /// <summary>
+        /// Orders the properties by the chosen sort; rates compare in the member's currency, for
+        /// the stay or per night as shown, and properties without a rate go last.
+        /// </summary>
+        List<BookingPropertyList> SortPropertyList(IEnumerable<BookingPropertyList> properties)
+        {
+            System.Func<BookingPropertyList, double> rate = property =>
+            {
+                double value = (SelectedStaySortOption == PropertyListSortingOptions.PerNight ? property.PerNightRatePrefCurr : property.TotalStayRatePrefCurr).ToDouble();
+                return value > 0 ? value : double.MaxValue;
+            };
+            switch (SelectedSortOption)
+            {
+                case PropertyListSortingOptions.PropertyNameAToZ:
+                    return properties.OrderBy(property => property.PropertyName).ToList();
+                case PropertyListSortingOptions.PropertyNameZToA:
+                    return properties.OrderByDescending(property => property.PropertyName).ToList();
+                case PropertyListSortingOptions.LowestRate:
+                    return properties.OrderBy(rate).ToList();
+                case PropertyListSortingOptions.HighestRate:
+                    return properties.OrderByDescending(property => rate(property) == double.MaxValue ? -1 : rate(property)).ToList();
+                case PropertyListSortingOptions.CityAToZ:
+                    return properties.OrderBy(property => property.City).ToList();
+                case PropertyListSortingOptions.CityZToA:
+                    return properties.OrderByDescending(property => property.City).ToList();
+                default:
+                    return properties.ToList();
             }
         }
         #endregion

@@ -227,7 +227,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
             PaymentInfoModel.IntiateReservationResponse.CopyPropertiesFrom(PaymentInfoModel.ModifyReservationResponse);
         }
 
-        async Task<bool> ConfirmReservation(string TransactionId)
+        public async Task<bool> ConfirmReservation(string TransactionId)
         {
             DALVIRENLoger.WriteLine($"ConfirmReservation order {CurrentOrderId} transaction {TransactionId}", false);
             var request = new NativeBookingConfirmReservationRequest();

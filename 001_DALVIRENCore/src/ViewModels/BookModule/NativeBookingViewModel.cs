@@ -247,6 +247,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
                     if (BookingSearchListResponse != null)
                     {
                         BookingSearchListResponse?.InitMasterList();
+                        SetDefaultDisplayDates();
                         ApartmentInfoModel.SetMaxNoOfApartment();
                     }
                 }

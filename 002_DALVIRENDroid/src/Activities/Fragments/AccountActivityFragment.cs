@@ -13,10 +13,8 @@ using Android.Views;
 using Android.Widget;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
-using DALVIREN.Droid.Activities.Dialog;
 using DALVIREN.Droid.Adapters;
 using DALVIREN.Droid.LocalStorage;
-using DALVIREN.Droid.Models;
 using Newtonsoft.Json;
 using Android.Support.V7.App;
 using DALVIREN.Droid.CustomRenderers;
@@ -73,7 +71,7 @@ namespace DALVIREN.Droid.Activities.Fragments
         {
             View view = inflater.Inflate(Resource.Layout.fragment_account_activity, null);
             langAccountActivity = (LangAccountActivity)DALVIRENApplication.Current.LanguageHelper.getLanguageData(new LangAccountActivity());
-            AdobeAnalytics.GetInstance().TrackScreen((int)Core.Models.CopyWriteModels.AdobeMarketingCopies.AccountActivity);
+            AdobeAnalytics.GetInstance().TrackScreen(AdobeAnalytics.ScreenNames.AccountActivity);
             ChangeStatusBarColor();
             InitializeViews(view);
             InitializeData();

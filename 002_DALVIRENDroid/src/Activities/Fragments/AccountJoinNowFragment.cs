@@ -212,15 +212,15 @@ namespace DALVIREN.Droid.Activities.Fragments
             {
                 if (this.ScreenType == 1 )
                 {
-                    AdobeAnalytics.GetInstance().TrackScreen((int)AdobeScreenNames.Vouchers);
+                    AdobeAnalytics.GetInstance().TrackScreen(AdobeAnalytics.ScreenNames.Vouchers);
                 }
                 else if (this.ScreenType == 2)
                 {
-                    AdobeAnalytics.GetInstance().TrackScreen((int)AdobeScreenNames.Points);
+                    AdobeAnalytics.GetInstance().TrackScreen(AdobeAnalytics.ScreenNames.Points);
                 }
                 else
                 {
-                    AdobeAnalytics.GetInstance().TrackScreen((int)AdobeScreenNames.Vouchers);
+                    AdobeAnalytics.GetInstance().TrackScreen(AdobeAnalytics.ScreenNames.Vouchers);
                 }
                 
             }

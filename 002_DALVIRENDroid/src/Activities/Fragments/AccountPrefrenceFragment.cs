@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using DALVIREN.Core.Analytics;
 using DALVIREN.Core.Configurations;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWrite;
-using DALVIREN.Core.Models.PreferenceModel;
 using DALVIREN.Core.Services.Core;
 using DALVIREN.Core.ViewModels.AccountModule;
 using DALVIREN.Droid.CustomRenderers;
@@ -122,7 +120,7 @@ namespace DALVIREN.Droid.Activities.Fragments
             // Replaces any view model built in the constructor, so the screen always reflects the
             // current stored preference.
             preferenceViewModel = new PreferenceViewModel();
-            AdobeAnalytics.GetInstance().TrackScreen((int)ScreenNames.personal_preference);
+            AdobeAnalytics.GetInstance().TrackScreen(AdobeAnalytics.ScreenNames.personal_preference);
             ChangeStatusBarColor();
             InitializeViews(view);
             InitializeData();

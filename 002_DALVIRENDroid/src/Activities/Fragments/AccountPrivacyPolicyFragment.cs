@@ -5,7 +5,6 @@ using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Droid.Adapters;
 using DALVIREN.Droid.CustomRenderers;
 using DALVIREN.Droid.LocalStorage;
-using DALVIREN.Droid.Utils;
 using Android.Content;
 using Android.Graphics;
 using Android.OS;
@@ -20,7 +19,6 @@ using Android.Widget;
 using Java.Lang;
 using Android.Provider;
 using Java.Util;
-using DALVIREN.Droid.Graphic;
 using static Android.Widget.RelativeLayout;
 
 namespace DALVIREN.Droid.Activities.Fragments

@@ -1,14 +1,12 @@
 using System;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
-using DALVIREN.Core.Models.Booking;
 using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Core.Models.DataModel;
 using DALVIREN.Core.Models.Output;
 using DALVIREN.Core.Services;
 using DALVIREN.Core.ViewModels.Base;
 using DALVIREN.Core.ViewModels.BookModule;
-using DALVIREN.Core.AppCenterAnalytics;
 using DALVIREN.Core.ViewModels.BuyModule;
 using DALVIREN.Droid.Activities.Fragments.BuyPoints;
 using DALVIREN.Droid.Activities.Fragments.BuyVouchers;
@@ -182,7 +180,7 @@ namespace DALVIREN.Droid.Activities.Fragments
             {
                 try
                 {
-                    AdobeAnalytics.GetInstance().TrackScreen((int)ScreenType.dashboard);
+                    AdobeAnalytics.GetInstance().TrackScreen((int)AdobeAnalytics.ScreenNames.dashboard);
                     localStorage = LocalStorageUtility.GetInstance();
                     UpdateAfterForegrounded();
                 }
@@ -306,7 +304,7 @@ namespace DALVIREN.Droid.Activities.Fragments
             FragmentTransaction transaction = Activity.SupportFragmentManager.BeginTransaction();
             // Add, not Replace, keeps this fragment alive under the search screen, and the back
             // stack entry lets Back return here.
-            transaction.Add(Resource.Id.fragmentContainer, new NativeBookingSearchDestinationFragment(Resource.Id.fragmentContainer, false, this));
+            transaction.Add(Resource.Id.fragmentContainer, new NativeBookingSearchDestinationFragment(Resource.Id.fragmentContainer, false, this, true));
             transaction.SetTransition(FragmentTransaction.TransitFragmentOpen);
             transaction.AddToBackStack(null);
             transaction.Commit();

@@ -5,7 +5,6 @@ using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Core.Models.CopyWriteModels;
 using DALVIREN.Droid.CustomRenderers;
-using DALVIREN.Droid.Helpers;
 using Java.Lang;
 using DALVIREN.Droid.Adapters;
 using Android.App;
@@ -65,7 +64,7 @@ namespace DALVIREN.Droid.Activities.Fragments
             View view = inflater.Inflate(Resource.Layout.fragment_currency_list, null);
             langAccountPreference = (LangAccountPreferenceModel)DALVIRENApplication.Current.LanguageHelper.getLanguageData(new LangAccountPreferenceModel());
 
-            AdobeAnalytics.GetInstance().TrackScreen(Screens.CHANEL_SELECTION);
+            AdobeAnalytics.GetInstance().TrackScreen(AdobeAnalytics.ScreenNames.CHANEL_SELECTION);
             ChangeStatusBarColor();
             InitializeViews(view);
             InitializeData();

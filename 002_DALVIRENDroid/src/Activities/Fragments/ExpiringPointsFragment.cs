@@ -12,7 +12,6 @@ using DALVIREN.Droid.Adapters;
 using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Droid.CustomRenderers;
 using System;
-using DALVIREN.Core.Interfaces.UI;
 
 namespace DALVIREN.Droid.Activities.Fragments
 {
@@ -50,7 +49,7 @@ namespace DALVIREN.Droid.Activities.Fragments
             langDashboard = (LangDashboard)DALVIRENApplication.Current.LanguageHelper.getLanguageData(new LangDashboard());
             // Counts a screen view each time the view is created, including when returning from
             // the back stack.
-            AdobeAnalytics.GetInstance().TrackScreen((int)AdobeScreen.DashboardMembershipExpiringPoints);
+            AdobeAnalytics.GetInstance().TrackScreen(AdobeAnalytics.ScreenNames.DashboardMembershipExpiringPoints);
             ChangeStatusBarColor();
             InitializeViews(view);
             InitializeData();

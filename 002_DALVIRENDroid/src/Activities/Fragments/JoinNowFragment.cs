@@ -8,11 +8,9 @@ using DALVIREN.Droid.CustomRenderers;
 using Android.Support.V4.App;
 using DALVIREN.Droid.Activities.Fragments.BuyPoints;
 using Android.Graphics;
-using DALVIREN.Droid.Activities.Fragments.Calendar;
 using DALVIREN.Droid.Activities.Fragments.BuyVouchers;
 using DALVIREN.Core.Helpers;
 using Microsoft.AppCenter.Crashes;
-using DALVIREN.Droid.Helpers;
 
 namespace DALVIREN.Droid.Activities.Fragments
 {

@@ -14,7 +14,6 @@ using Android.Widget;
 using DALVIREN.Core.Configurations;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
-using DALVIREN.Core.Models.DALVIRENGuestFinder;
 using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Droid.Adapters;
 using DALVIREN.Droid.CustomRenderers;

@@ -6,7 +6,6 @@ using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using DALVIREN.Core.Localize;
 
 namespace DALVIREN.Droid.Activities.Fragments
 {

@@ -17,14 +17,12 @@ using DALVIREN.Droid.Activities.Fragments.NativeBooking;
 using DALVIREN.Droid.Activities.Fragments.Registration;
 using DALVIREN.Droid.Adapters;
 using DALVIREN.Droid.CustomRenderers;
-using DALVIREN.Droid.Graphic;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWrite.LanguageBundel;
 using Android.Support.V7.Widget;
 using DALVIREN.Core.ViewModels.BookModule;
 using DALVIREN.Core.ViewModels.Base;
-using DALVIREN.Droid.Fragments;
 using DALVIREN.Core.ViewModels.AccountModule;
 
 
@@ -145,7 +143,7 @@ namespace DALVIREN.Droid.Activities.Fragments
                 DalvirenProgressIndicator.Instance.ShowProgressIndicator(this.Activity, true);
             });
             string voucherCode = EditTextEnterVoucherCode.Text.Trim();
-            var result = await nativebookingviewmodel.VoucherInfoModel.ValidateRedeemableVoucherAsync(voucherCode, encryptRequest: true);
+            var result = await nativebookingviewmodel.VoucherInfoModel.ValidateRedeemableVoucherAsync(voucherCode, true);
             
             Activity.RunOnUiThread(() =>
             {
@@ -343,7 +341,7 @@ namespace DALVIREN.Droid.Activities.Fragments
         /// </summary>
         private async void IneligibleVoucherAction(RedeemVoucher result)
         {
-            var response = await nativebookingviewmodel.VoucherInfoModel.LinkRedeemableVoucherAsync(result, encryptRequest: true);
+            var response = await nativebookingviewmodel.VoucherInfoModel.LinkRedeemableVoucherAsync(result, true);
             if (response)
             {
                 ShowVoucherAddedPopup(result, null);
@@ -375,7 +373,7 @@ namespace DALVIREN.Droid.Activities.Fragments
         /// </summary>
         private async void ConfirmVoucherAction(RedeemVoucher result)
         {
-            var response = await nativebookingviewmodel.VoucherInfoModel.LinkRedeemableVoucherAsync(result, encryptRequest: true);
+            var response = await nativebookingviewmodel.VoucherInfoModel.LinkRedeemableVoucherAsync(result, true);
             if (response)
             {
                 VoucherSelected(result);

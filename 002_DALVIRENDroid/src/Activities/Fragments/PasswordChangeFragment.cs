@@ -12,7 +12,6 @@ using Android.Views;
 using Android.Widget;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
-using DALVIREN.Core.Models.DALVIRENPay;
 using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Droid.CustomRenderers;
 using DALVIREN.Droid.LocalStorage;

@@ -12,24 +12,16 @@ using Android.Graphics;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using DALVIREN.Core.Controllers;
 using DALVIREN.Core.Extensions;
 using DALVIREN.Core.Helpers;
-using DALVIREN.Core.Managers;
 using DALVIREN.Core.Models.Output;
-using DALVIREN.Core.Models.WatchList;
-using DALVIREN.Core.Utilities;
-using DALVIREN.Core.Utilities.EDD;
 using DALVIREN.Core.ViewModels.Base;
 using DALVIREN.Core.ViewModels;
 using DALVIREN.Droid.Adapters;
-using DALVIREN.Droid.Gestures;
-using DALVIREN.Droid.Gestures.Listeners;
 using Android.Text;
 using DALVIREN.Core.Models.CopyWrite;
 using Android.Text.Method;
 using Android.Content.PM;
-using DALVIREN.Core.Models.Account;
 using Android.Graphics.Drawables;
 using Android.Text.Style;
 using DALVIREN.Core.ViewModels.AccountModule;
@@ -37,7 +29,6 @@ using System.Net.Http;
 using Java.Lang;
 using static Android.Support.V4.Widget.SwipeRefreshLayout;
 using DALVIREN.Core.Configurations;
-using DALVIREN.Core.Localize;
 
 namespace DALVIREN.Droid.Activities.Fragments
 {
@@ -82,7 +73,7 @@ namespace DALVIREN.Droid.Activities.Fragments
             creditCardsViewModel = new CreditCardsViewModel(null);
             langdashboard = creditCardsViewModel.Language;
             mLayoutManager = new LinearLayoutManager(Activity);
-            AdobeAnalytics.GetInstance().TrackScreen((int)AdobeScreens.PaymentMethod);
+            AdobeAnalytics.GetInstance().TrackScreen(AdobeAnalytics.ScreenNames.PaymentMethod);
             ChangeStatusBarColor();
             InitializeView(view);
             SetCopyrightLanguage();

@@ -7,14 +7,11 @@ using Android.OS;
 using Android.Text;
 using Android.Views;
 using Android.Widget;
-using DALVIREN.Core.Constants;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Core.Models.CopyWriteModels;
-using DALVIREN.Core.ServiceRequests.Models;
 using DALVIREN.Core.ViewModels.ReservationModule;
-using DALVIREN.Droid.Activities.ReservationModule;
 using DALVIREN.Droid.CustomRenderers;
 using DALVIREN.Droid.LocalStorage;
 using DALVIREN.Droid.PlatformHelper.DALVIRENAnalytics;
@@ -80,7 +77,7 @@ namespace DALVIREN.Droid.Activities.Fragments
             localStorage = LocalStorageUtility.GetInstance();
             userProfile = localStorage.GetuserProfile();
             langAccountDetails = (LangAccountDetails)DALVIRENApplication.Current.LanguageHelper.getLanguageData(new LangAccountDetails());
-            AdobeAnalytics.GetInstance().TrackScreen((int)AnalyticsScreenNames.PersonalInfoScreen);
+            AdobeAnalytics.GetInstance().TrackScreen(AdobeAnalytics.ScreenNames.PersonalInfoScreen);
             ChangeStatusBarColor();
             InitializeViews(mView);
             InitializeData();
@@ -661,7 +658,7 @@ namespace DALVIREN.Droid.Activities.Fragments
             DalvirenResult result = await DALVIRENApplication.Current.RestService.DeactivateAccount(model, localStorage.GetUserToken());
             if (result.IsSuccess)
             {
-                GuestAnalytics.GetAnalyticsInstance().TrackGenericCTAScreen("Deactivate my account", (int)DALVIREN.Core.Constants.AnalyticsScreenNames.PersonalInfoScreen);
+                GuestAnalytics.GetAnalyticsInstance().TrackGenericCTAScreen("Deactivate my account", AdobeAnalytics.ScreenNames.PersonalInfoScreen);
                 Activity.RunOnUiThread(() =>
                 {
                     if (progressDialog.IsShowing)

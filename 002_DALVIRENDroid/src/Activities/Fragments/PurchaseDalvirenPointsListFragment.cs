@@ -3,12 +3,10 @@ using Android.OS;
 using Android.Views;
 using DALVIREN.Core.ViewModels.AccountModule;
 using Android.Support.V7.Widget;
-using DALVIREN.Core.Interfaces;
 using DALVIREN.Droid.Adapters;
 using DALVIREN.Droid.CustomRenderers;
 using Android.Widget;
 using DALVIREN.Core.ViewModels.Base;
-using DALVIREN.Droid.Activities.Fragments.PurchsePoints;
 using Android.Support.V4.App;
 
 namespace DALVIREN.Droid.Activities.Fragments

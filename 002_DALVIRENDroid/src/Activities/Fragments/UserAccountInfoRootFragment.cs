@@ -12,7 +12,6 @@ using DALVIREN.Core.Configurations;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.ViewModels;
 using DALVIREN.Core.ViewModels.AccountModule;
-using DALVIREN.Droid.Helpers;
 using DALVIREN.Droid.LocalStorage;
 using DALVIREN.Droid.PlatformHelper;
 using DALVIREN.Droid.PlatformHelper.DALVIRENAnalytics;
@@ -25,14 +24,11 @@ using DALVIREN.Core.Models.CopyWriteModels;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using DALVIREN.Core.Models.Logging;
 using Android.Graphics.Drawables;
 using View = Android.Views.View;
 using TextView = Android.Widget.TextView;
-using static DALVIREN.Core.Models.Enum;
 using DALVIREN.Droid.CustomRenderers;
 using static DALVIREN.Droid.PlatformHelper.DALVIRENAnalytics.GuestAnalytics;
-using DALVIREN.Core.Models.Accounts;
 
 namespace DALVIREN.Droid.Activities.Fragments
 {
@@ -74,7 +70,7 @@ namespace DALVIREN.Droid.Activities.Fragments
             this.offers = StoredPref.offers;
             this.langAccountDetails = (LangAccountDetails)DALVIRENApplication.Current.LanguageHelper.
                             getLanguageData(new LangAccountDetails());
-            AdobeAnalytics.GetInstance().TrackScreen((int)Screens.MemberInformation);
+            AdobeAnalytics.GetInstance().TrackScreen(AdobeAnalytics.ScreenNames.MemberInformation);
             ChangeStatusBarColor();
             InitializeViews(view);
             InitializeData();
@@ -384,7 +380,7 @@ namespace DALVIREN.Droid.Activities.Fragments
         private void LogoutOnClick()
         {
             this.Activity.Finish();
-            GuestAnalytics.GetAnalyticsInstance().TrackGenericCTAScreen("Log Out", (int)Screens.MemberInformation);
+            GuestAnalytics.GetAnalyticsInstance().TrackGenericCTAScreen("Log Out", AdobeAnalytics.ScreenNames.MemberInformation);
             DALVIRENApplication.Current.LogoutApplication();
             CallTokenApi();
         }
@@ -405,7 +401,7 @@ namespace DALVIREN.Droid.Activities.Fragments
             var nn = LocalStorageUtility.GetInstance().GetFirebaseDeviceToken(DashboardActivity.JPUSH_TOKEN_TYPE_KEY);
             if (!string.IsNullOrEmpty(nn))
             {
-                await DalvirenNotificationManager.Instance.RegisterOrDeResigsterDevice(nn);
+                await DalvirenNotificationManager.Instance.RegisterOrDeResigsterDevice(nn, PlatformType.Android, RegisterDeviceType.logout, ServiceProvider.JPush);
             }
         }
 

@@ -18,7 +18,6 @@ using DALVIREN.Core.ViewModels.AccountModule;
 using DALVIREN.Droid.Activities.Fragments.Vouchers;
 using DALVIREN.Droid.Adapters;
 using DALVIREN.Droid.CustomRenderers;
-using DALVIREN.Droid.Helpers;
 using Fragment = Android.Support.V4.App.Fragment;
 
 namespace DALVIREN.Droid.Activities.Fragments

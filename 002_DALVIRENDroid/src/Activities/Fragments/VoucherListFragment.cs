@@ -11,7 +11,6 @@ using DALVIREN.Core.Models;
 using DALVIREN.Core.ViewModels.AccountModule;
 using DALVIREN.Droid.Adapters;
 using DALVIREN.Droid.CustomRenderers;
-using DALVIREN.Droid.Helpers;
 using Fragment = Android.Support.V4.App.Fragment;
 
 namespace DALVIREN.Droid.Activities.Fragments
@@ -54,11 +53,11 @@ namespace DALVIREN.Droid.Activities.Fragments
 			// Analytics reports depend on these exact pairings.
 			if(_VoucherType.Equals(VoucherType.Active))
 			{
-				AdobeAnalytics.GetInstance().TrackScreen(TrackScreenType.VoucherListPast);
+				AdobeAnalytics.GetInstance().TrackScreen(AdobeAnalytics.ScreenNames.VoucherListPast);
 			}
 			else if (_VoucherType.Equals(VoucherType.Past))
 			{
-				AdobeAnalytics.GetInstance().TrackScreen(TrackScreenType.VoucherListUpComing);
+				AdobeAnalytics.GetInstance().TrackScreen(AdobeAnalytics.ScreenNames.VoucherListUpComing);
 			}
 
 			// The views are looked up before InitializeViews, which reads them to choose between

@@ -9,11 +9,8 @@ using Android.Text.Style;
 using Android.Views;
 using Android.Widget;
 using DALVIREN.Core.Models.Output;
-using DALVIREN.Core.Utility;
 using DALVIREN.Core.ViewModels.BookModule;
-using DALVIREN.Droid.BookModule.BookingFlow;
 using DALVIREN.Droid.CustomRenderers;
-using DALVIREN.Droid.Utilities;
 
 namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
 {

@@ -8,7 +8,6 @@ using Android.Views;
 using Android.Widget;
 using DALVIREN.Core.ViewModels.BuyModule;
 using DALVIREN.Droid.CustomRenderers;
-using DALVIREN.Droid.ViewCells.RideDetailsItemCells;
 using System;
 using System.IO;
 using System.Linq;

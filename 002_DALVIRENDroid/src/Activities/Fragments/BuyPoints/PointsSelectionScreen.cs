@@ -78,9 +78,9 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
             // while that list is unchanged.
             var pointPurchase = _pointsResponse?.Pointspurchase[position];
             buyPointViewModel.SelectedPoints = pointPurchase;
-            // The programme code sits on the response rather than on each package, so it is copied
-            // onto the chosen package here.
-            buyPointViewModel.SelectedPoints.ProgrammeCode = _pointsResponse?.ProgrammeCode;
+            // When the response names the programme code for all packages, it is copied onto the
+            // chosen package here; otherwise the package keeps its own.
+            buyPointViewModel.SelectedPoints.ProgrammeCode = _pointsResponse?.ProgrammeCode ?? pointPurchase.ProgrammeCode;
             OnBackClicked();
         }
 

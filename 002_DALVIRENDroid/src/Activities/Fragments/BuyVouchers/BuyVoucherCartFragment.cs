@@ -24,17 +24,13 @@ using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Core.Models.Output;
-using DALVIREN.Core.Models.Request;
 using DALVIREN.Core.Services;
-using DALVIREN.Core.ViewModels.BuyModule.BuyPoints;
 using DALVIREN.Core.ViewModels.BuyModule.BuyVouchers;
-using DALVIREN.Droid.Models;
 using DALVIREN.Core.Configurations;
 using Java.Lang;
 using Xamarin.Essentials;
 using Microsoft.AppCenter.Crashes;
 using Android.Support.V4.Widget;
-using DALVIREN.Core.Models.Response;
 using Plugin.CurrentActivity;
 
 namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
@@ -971,7 +967,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
         public void EditClickhandle(InCartVocuher selctedVoucher, int selectedposition)
         {
             FragmentTransaction ft = Activity.SupportFragmentManager.BeginTransaction();
-            ft.Add(ContainerViewId, new BuyVoucherSelectedVoucherDetailfragment(ContainerViewId, selctedVoucher, this));
+            ft.Add(ContainerViewId, new BuyVoucherSelectedVoucherDetailfragment(ContainerViewId, selctedVoucher, this, mListener));
             ft.AddToBackStack(null);
             ft.Commit();
         }

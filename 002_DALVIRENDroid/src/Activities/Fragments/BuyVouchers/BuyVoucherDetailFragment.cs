@@ -11,7 +11,6 @@ using FFImageLoading;
 using Android.Text;
 using DALVIREN.Core.Helpers;
 using Android.Support.V4.App;
-using DALVIREN.Core.Managers;
 using System.Collections.Generic;
 using Android.Webkit;
 using Android.Text.Method;

@@ -1,6 +1,4 @@
-using DALVIREN.Core.Models.BuyModule;
 using DALVIREN.Droid.Adapters;
-using DALVIREN.Droid.Helpers;
 using System;
 using FFImageLoading;
 using Android.Graphics;
@@ -10,9 +8,7 @@ using Android.Widget;
 using DALVIREN.Core.Models.Output;
 using DALVIREN.Core.ViewModels.BuyModule;
 using Android.Support.V7.Widget;
-using static DALVIREN.Core.Models.Output.VoucherList;
 using DALVIREN.Droid.CustomRenderers;
-using DALVIREN.Droid.Fragments;
 namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
 {
     public class BuyVoucherGalleryFragment : DalvirenBaseFragment

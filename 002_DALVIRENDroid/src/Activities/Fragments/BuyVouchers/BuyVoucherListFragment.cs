@@ -11,11 +11,8 @@ using Android.Widget;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models.Output;
 using DALVIREN.Core.ViewModels.BuyModule;
-using DALVIREN.Droid.Activities.Fragments.Account.Settings;
 using DALVIREN.Droid.Adapters;
-using DALVIREN.Droid.Adapters.Templates;
 using DALVIREN.Droid.CustomRenderers;
-using DALVIREN.Droid.Fragments.BuyVouchers;
 using Newtonsoft.Json;
 
 namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
@@ -106,7 +103,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
             UpdateCartAndDots();
             UpdateCartText();
             ChangeStatusBarColor();
-            (Activity as Account.DashboardActivity)?.HideTabBar();
+            (Activity as DashboardActivity)?.HideTabBar();
         }
 
         private void ChangeStatusBarColor()
@@ -261,7 +258,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
             // listener that the user has returned from the buy flow and shows the dashboard tab
             // bar again.
             mListener?.ComeBackFromBuyPoints();
-            (Activity as Account.DashboardActivity)?.ShowTabBar();
+            (Activity as DashboardActivity)?.ShowTabBar();
             base.OnStop();
         }
 

@@ -2,7 +2,6 @@ using System;
 using DALVIREN.Core.Configurations;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.ViewModels.SocialPost;
-using DALVIREN.Droid.Activities.Fragments.Base;
 using DALVIREN.Droid.Adapters;
 using DALVIREN.Droid.CustomRenderers;
 using Android.OS;

@@ -776,7 +776,7 @@ namespace DALVIREN.Droid.Activities.Fragments.HomeFeed
             var trans = Activity.SupportFragmentManager.BeginTransaction();
             // The report is always opened as a comment report. enMessageComment is passed as
             // given, including null.
-            var scrollScreen = new HomeFeedReportFragment(homeFeedViewModel, homeFeedViewModel.SelectedPost, ReportType.Report_Comment, enMessageComment);
+            var scrollScreen = new HomeFeedReportFragment(homeFeedViewModel, homeFeedViewModel.SelectedPost, ReportType.Report_Comment, enMessageComment, mListener);
             trans.Add(Resource.Id.mainFrame, scrollScreen);
             trans.SetTransition(FragmentTransaction.TransitFragmentOpen);
             trans.AddToBackStack(null);

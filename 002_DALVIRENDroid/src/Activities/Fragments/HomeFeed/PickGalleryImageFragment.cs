@@ -14,7 +14,6 @@ using DALVIREN.Droid.CustomRenderers;
 using static Android.Views.ViewGroup;
 using Android.Widget;
 using Com.Adobe.Marketing.Mobile;
-using DALVIREN.Core.Interfaces;
 
 using static Android.Support.V7.Widget.RecyclerView;
 using Java.Lang;

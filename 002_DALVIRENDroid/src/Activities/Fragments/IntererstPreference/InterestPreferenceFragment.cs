@@ -78,7 +78,7 @@ namespace DALVIREN.Droid.Activities.Fragments.IntererstPreference
 
 		private async void SaveButton_Click(object sender, EventArgs e)
 		{
-			Droid.CustomRenderers.DalvirenProgressIndicator.Instance.ShowProgressIndicator(this.Activity, isfull: true);
+			Droid.CustomRenderers.DalvirenProgressIndicator.Instance.ShowProgressIndicator(this.Activity, true);
 			// The loader is stopped only after the save completes; an exception from the save
 			// would leave it on screen.
 			var flag = await this.preferenceViewModel.SaveInterestPreference();
@@ -137,7 +137,7 @@ namespace DALVIREN.Droid.Activities.Fragments.IntererstPreference
             
 			// Save starts disabled and is re-evaluated after each tag toggle by UpdateSaveButton.
 			SaveButton.Enabled = false;
-			Droid.CustomRenderers.DalvirenProgressIndicator.Instance.ShowProgressIndicator(this.Activity, isfull: true);
+			Droid.CustomRenderers.DalvirenProgressIndicator.Instance.ShowProgressIndicator(this.Activity, true);
 			try
 			{
 				var data = await this.preferenceViewModel.GetInterestPreferences();

@@ -1,8 +1,5 @@
 using DALVIREN.Core;
 using DALVIREN.Core.Models;
-using DALVIREN.Core.Util;
-using DALVIREN.Core.ViewModels.Interests;
-using DALVIREN.Droid.Activities.CustomUI.NpaGridLayoutManager;
 using DALVIREN.Droid.Adapters;
 using DALVIREN.Droid.CustomRenderers;
 using Java.Lang;

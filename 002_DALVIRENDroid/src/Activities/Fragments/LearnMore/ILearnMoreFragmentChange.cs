@@ -1,10 +1,8 @@
 using Android.OS;
 using Android.Views;
-using DALVIREN.Core.Interfaces;
 using DALVIREN.Core.Models.Output;
 using DALVIREN.Core.ViewModels;
 using DALVIREN.Droid.AndroidHelpers;
-using DALVIREN.Droid.Helpers;
 using Org.Json;
 
 namespace DALVIREN.Droid.Activities.Fragments.LearnMore

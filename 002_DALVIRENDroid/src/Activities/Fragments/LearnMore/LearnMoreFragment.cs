@@ -11,19 +11,14 @@ using Android.Widget;
 using DALVIREN.Core.Configurations;
 using DALVIREN.Core.Enums;
 using DALVIREN.Core.Helpers;
-using DALVIREN.Core.Mock;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Core.Models.Output;
-using DALVIREN.Core.Models.Repository;
 using DALVIREN.Core.ViewModels.BookModule;
-using DALVIREN.Core.WidgetsView.ShareComponent;
-using DALVIREN.Core.WidgetsView.Voucher;
 using DALVIREN.Droid.Activities.Fragments.NativeBooking;
 using DALVIREN.Droid.Adapters;
 using DALVIREN.Droid.CustomRenderers;
 using DALVIREN.Droid.LocalStorage;
-using DALVIREN.Droid.LocalStorage.Base;
 using DALVIREN.Droid.PlatformHelper;
 using DALVIREN.Droid.PlatformHelper.DALVIRENAnalytics;
 using Fragment = Android.Support.V4.App.Fragment;
@@ -299,7 +294,7 @@ namespace DALVIREN.Droid.Activities.Fragments.LearnMore
                     }
                 }
                 intent.PutExtra("displayToChannel", lstDisplayToChannel);
-                AdobeAnalytics.GetInstance().TrackScreen(AdobeScreen.LearnMoreTNCScreen);
+                AdobeAnalytics.GetInstance().TrackScreen(AdobeAnalytics.ScreenNames.LearnMoreTNCScreen);
                 // Position is zero-based, so the first offer is reported as "1" out of the total
                 // offer count.
                 GuestAnalytics.GetAnalyticsInstance().TrackCTAOfferVoucher("Book now", (int)DALVIREN.Core.Enums.DalvirenViewTags.GuestViewOfferLearnmore, DalvirenCurrentOffer,null, (Position+1).ToString(), offerViewModelU.LstDalvirenOffer.Count.ToString());
@@ -321,7 +316,7 @@ namespace DALVIREN.Droid.Activities.Fragments.LearnMore
                 }
                 intent.PutExtra("displayToChannel", lstDisplayToChannel);
                 GuestAnalytics.GetAnalyticsInstance().TrackCTAOfferVoucher("Book now", (int)DalvirenViewTags.DALVIRENViewOfferLearnmore, DalvirenCurrentOffer,null, (Position+1).ToString(), offerViewModelU.LstDalvirenOffer.Count.ToString());
-                AdobeAnalytics.GetInstance().TrackScreen(AdobeScreen.LearnMoreTNCScreen);
+                AdobeAnalytics.GetInstance().TrackScreen(AdobeAnalytics.ScreenNames.LearnMoreTNCScreen);
                 StartActivity(new Intent(intent));
             }
         }
@@ -334,9 +329,9 @@ namespace DALVIREN.Droid.Activities.Fragments.LearnMore
             DalvirenProgressIndicator.Instance.StopLoader();
 
             if (continueAsGuestFlag)
-                AdobeAnalytics.GetInstance().TrackScreen(AdobeScreen.ParticipatingPropertyGuestScreen);
+                AdobeAnalytics.GetInstance().TrackScreen(AdobeAnalytics.ScreenNames.ParticipatingPropertyGuestScreen);
             else
-                AdobeAnalytics.GetInstance().TrackScreen(AdobeScreen.ParticipatingPropertyScreen);
+                AdobeAnalytics.GetInstance().TrackScreen(AdobeAnalytics.ScreenNames.ParticipatingPropertyScreen);
             FragmentTransaction transaction = Activity.SupportFragmentManager.BeginTransaction();
             transaction.Add(Resource.Id.Activity_FragmentContentHolder, new ParticipatingListFragment(offerViewModelU, participatingList, this));
             transaction.SetTransition(FragmentTransaction.TransitFragmentOpen);

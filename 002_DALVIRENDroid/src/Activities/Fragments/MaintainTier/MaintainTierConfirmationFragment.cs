@@ -18,14 +18,13 @@ namespace DALVIREN.Droid.Activities.Fragments.MaintainTier
     using DALVIREN.Core.Models.Output;
     using DALVIREN.Core.ViewModels.BuyModule.MaintainUpgradeTier;
     using DALVIREN.Droid.CustomRenderers;
-    using DALVIREN.Droid.Helpers;
     using Java.IO;
     using Java.Lang;
     using Java.Text;
     using Java.Util;
     using System;
-    using APP = DALVIREN.Droid.Helpers.APP;
     using File = Java.IO.File;
+    using Resource = DALVIREN.Droid.Resource;
 
     /// <summary>
     /// Confirmation screen for a tier purchase. It shows the purchaser, points, amounts and order

@@ -3,12 +3,8 @@ using Android.Views;
 using Android.Widget;
 using Android.Support.V7.Widget;
 using DALVIREN.Core.Models;
-using DALVIREN.Core.Interfaces;
 using Xamarin.Essentials;
-using DALVIREN.Core.Util;
-using DALVIREN.Droid.Activities.CustomUI.NpaGridLayoutManager;
 using DALVIREN.Droid.Adapters;
-using DALVIREN.Droid.Animations;
 
 namespace DALVIREN.Droid.Activities.Fragments.MobileKey
 {

@@ -1,13 +1,8 @@
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using DALVIREN.Core.Interfaces;
-using DALVIREN.Core.Models.FridayAPI;
 using DALVIREN.Core.Models.Output;
-using DALVIREN.Core.Util;
 using DALVIREN.Core.ViewModels;
-using DALVIREN.Droid.Activities.ButlerServices.MobileKey;
-using DALVIREN.Droid.Dialogs.Globals;
 
 namespace DALVIREN.Droid.Activities.Fragments.MobileKey
 {

@@ -4,8 +4,6 @@ using Android.Views;
 using DALVIREN.Core.Models;
 using DALVIREN.Droid.AndroidHelpers;
 using DALVIREN.Droid.CustomRenderers;
-using DALVIREN.Droid.Dialogs.Bases;
-using DALVIREN.Droid.Dialogs.Globals;
 
 namespace DALVIREN.Droid.Activities.Fragments.MobileKey
 {

@@ -6,12 +6,10 @@ using Android.Text.Style;
 using Android.Views;
 using Android.Widget;
 using DALVIREN.Core.Configurations;
-using DALVIREN.Core.Dependencies;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.ViewModels.ReservationModule;
 using DALVIREN.Droid.Adapters;
-using DALVIREN.Droid.Bases;
 using DALVIREN.Droid.CustomRenderers;
 
 namespace DALVIREN.Droid.Activities.Fragments.MobileKey

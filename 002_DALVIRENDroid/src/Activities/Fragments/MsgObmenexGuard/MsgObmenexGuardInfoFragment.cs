@@ -2,18 +2,15 @@ using System;
 using Android.OS;
 using Android.Util;
 using Android.Views;
-using DALVIREN.Core.Managers.Service;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Core.ViewModels.Base;
-using DALVIREN.Core.ViewModels.CopyWrite;
 using DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel;
 using DALVIREN.Droid.Activities.Fragments;
 using DALVIREN.Droid.CustomRenderers;
 using DALVIREN.Droid.PlatformHelper;
 using Android.Widget;
 using Android.Graphics;
-using DALVIREN.Core.Threading;
 using DALVIREN.Core.Helpers;
 
 namespace DALVIREN.Droid.Activities.Fragments.MsgObmenexGuard

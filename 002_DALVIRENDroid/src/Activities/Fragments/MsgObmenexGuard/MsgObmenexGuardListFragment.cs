@@ -1,10 +1,8 @@
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
-using DALVIREN.Core.Models.EventScanModels;
 using DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel;
 using DALVIREN.Droid.Activities.Fragments.Reservations;
 using DALVIREN.Droid.Adapters;
-using DALVIREN.Droid.DalvirenMediaPlayers;
 using DALVIREN.Droid.CustomRenderers;
 using Android.OS;
 using Android.Support.V4.Widget;

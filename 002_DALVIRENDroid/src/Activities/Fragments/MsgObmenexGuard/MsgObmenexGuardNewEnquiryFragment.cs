@@ -4,14 +4,10 @@ using Android.Util;
 using Android.Views;
 using DALVIREN.Core.ViewModels.Base;
 using DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel;
-using DALVIREN.Core.ViewModels.ReservationModule.Services;
 using DALVIREN.Droid.Activities.Fragments;
 using DALVIREN.Droid.CustomRenderers;
 using Android.Widget;
-using DALVIREN.Core.ViewModels.CopyWrite;
-using DALVIREN.Core.Threading;
 using DALVIREN.Core.Models;
-using DALVIREN.Core.Managers.Service;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Droid.Adapters;
 using DALVIREN.Core.Models.CopyWrite;
@@ -133,7 +129,7 @@ namespace DALVIREN.Droid.Activities.Fragments.MsgObmenexGuard
 
                     if (isPostSuccess)
                     {
-                        DALVIRENAnalytics.GuestAnalytics.GetAnalyticsInstance().TrackInAppServices("Enquiry Obmenex Guard", -1, messageObmenexGuardViewModel.Reservation, categoryObject.CategoryName, DescriptionValueTextView.Text, "");
+                        PlatformHelper.DALVIRENAnalytics.GuestAnalytics.GetAnalyticsInstance().TrackInAppServices("Enquiry Obmenex Guard", -1, messageObmenexGuardViewModel.Reservation, categoryObject.CategoryName, DescriptionValueTextView.Text, "");
                         // The list is refreshed before the back navigation so the new ticket is
                         // already there when the previous screen shows.
                         this.mListener?.RefreshDataMsgObmenexGuardList();

@@ -13,13 +13,11 @@ using Android.Widget;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWrite.LanguageBundel;
 using DALVIREN.Core.Models.Output;
-using DALVIREN.Core.Utilities;
 using DALVIREN.Droid.Adapters.NativeBookingAdapters;
 using DALVIREN.Droid.CustomRenderers;
 
 using Com.Google.Android.Flexbox;
 
-using static DALVIREN.Core.Utilities.EventConstants;
 
 
 namespace DALVIREN.Droid.Activities.Fragments.NativeBooking

@@ -15,7 +15,6 @@ using Java.Lang;
 using DALVIREN.Core.Models.Output;
 using System.Collections.Generic;
 using Android.Text;
-using DALVIREN.Droid.CustomViews;
 
 namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 {

@@ -4,10 +4,7 @@ using Android.Content;
 using Android.Text;
 using Android.Views;
 using Android.Widget;
-using DALVIREN.Core.Models.BookingModels;
 using DALVIREN.Core.Models.Output;
-using DALVIREN.Core.Utilities.Constants;
-using DALVIREN.Droid.Activities.Fragments.NativeBooking.BottomSheets;
 using DALVIREN.Droid.CustomRenderers;
 using static Android.Support.Design.Widget.BottomSheetDialog;
 

@@ -10,7 +10,6 @@ using Android.Text;
 using Android.Text.Style;
 using Android.Views;
 using Android.Widget;
-using DALVIREN.Core.Models.BookingModels;
 using DALVIREN.Core.Models.Output;
 using DALVIREN.Core.ViewModels.BookModule;
 using DALVIREN.Core.ViewModels.ReservationModule;

@@ -10,7 +10,6 @@ using DALVIREN.Core.Configurations;
 using DALVIREN.Core.ViewModels.BookModule;
 using DALVIREN.Droid.Adapters.NativeBookingAdapters;
 using DALVIREN.Droid.CustomRenderers;
-using DALVIREN.Droid.Helper;
 using DALVIREN.Droid.LocalStorage;
 using Java.Util;
 using Microsoft.AppCenter.Analytics;
@@ -19,15 +18,10 @@ using Android.Graphics;
 using static Android.OS.Build;
 using Android.Text.Style;
 using Android.Text;
-using static DALVIREN.Droid.Helper.CustomButtonClick;
 using Android.Text.Method;
 using DALVIREN.Core.Models.Output;
-using DALVIREN.Core.Services.Authentication;
 using DALVIREN.Core.Helpers;
-using Adapters.NativeBookingAdapters;
 using Android.Support.V7.Widget;
-using DALVIREN.Droid.Adapters.BookingAdapters;
-using DALVIREN.Core.Models.Input;
 
 namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 {
@@ -377,7 +371,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                 CheckOutRequiredDate.Hour, CheckOutRequiredDate.Minute, CheckOutRequiredDate.Second);
 
             Intent intent = new Intent(Intent.ActionInsert);
-            intent.SetData(Events.ContentUri);
+            intent.SetData(Android.Provider.CalendarContract.Events.ContentUri);
             // The calendar insert intent expects begin and end times as epoch milliseconds. Both
             // Calendar instances take the device's default time zone, so the event uses
             // device-local wall-clock times.

@@ -9,27 +9,16 @@ using Android.Support.V7.Widget;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using DALVIREN.Core.Utilities;
 using DALVIREN.Core.ViewModels.BookModule;
 using DALVIREN.Droid.CustomRenderers;
-using DALVIREN.Core.ViewModels.Interface;
-using DALVIREN.Core.Utilities.EventArgs;
-using DALVIREN.Droid.Helper;
 using DALVIREN.Core.Models.Output;
-using DALVIREN.Droid.Adapters.Native_Booking_Adapters;
 using DALVIREN.Core.Models;
-using DALVIREN.Core.ViewModels.NativeApartmentModule;
-using DALVIREN.Core.Utilities.Rest;
-using DALVIREN.Core.Models.NestedModels;
 using Plugin.CurrentActivity;
 using Android.Content;
 using Android.Provider;
-using DALVIREN.Core.Services.ApiHelpers;
 using Java.Lang;
 using Refractored.Controls;
-using DALVIREN.Core.Models.Input;
 using System.Diagnostics;
-using DALVIREN.Core.Utilities.Constants;
 namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 {
     /// <summary>

@@ -6,7 +6,6 @@ using Android.Widget;
 using DALVIREN.Core.Configurations;
 using DALVIREN.Core.ViewModels.BookModule;
 using DALVIREN.Droid.Adapters;
-using DALVIREN.Droid.Base;
 using DALVIREN.Droid.CustomRenderers;
 using System;
 using System.Collections.Generic;

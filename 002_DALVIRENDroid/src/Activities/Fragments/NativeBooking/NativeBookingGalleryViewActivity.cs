@@ -7,7 +7,6 @@ using Android.Widget;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Droid.Adapters;
 using DALVIREN.Droid.Adapters.NativeBookingAdapters;
-using DALVIREN.Droid.Base;
 using DALVIREN.Droid.CustomRenderers;
 using Newtonsoft.Json;
 using System;

@@ -16,18 +16,13 @@ using Activity = Android.Support.V4.App.FragmentActivity;
 using View = Android.Views.View;
 using Android.Support.V7.Widget;
 using DALVIREN.Core.Configurations;
-using DALVIREN.Core.Interfaces;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Core.Models.CopyWriteModels;
 using DALVIREN.Core.Models.Output;
 using DALVIREN.Core.Services;
-using DALVIREN.Core.Utilities;
 using DALVIREN.Core.ViewModels.BookModule;
-using DALVIREN.Droid.Activities.Fragments.EnhancedMembership;
-using DALVIREN.Droid.Adapters.BookModule;
 using DALVIREN.Droid.CustomRenderers;
-using DALVIREN.Droid.Helpers;
 using DALVIREN.Droid.LocalStorage;
 
 namespace DALVIREN.Droid.Activities.Fragments.NativeBooking

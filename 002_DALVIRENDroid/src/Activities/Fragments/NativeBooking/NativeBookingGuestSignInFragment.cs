@@ -10,7 +10,6 @@ using Android.Widget;
 using Android.Content;
 using Android.Text;
 using Android.Text.Style;
-using DALVIREN.Droid.Utils;
 using DALVIREN.Core.Services;
 using Java.Lang;
 

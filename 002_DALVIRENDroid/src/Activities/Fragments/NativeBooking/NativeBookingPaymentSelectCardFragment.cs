@@ -20,7 +20,6 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
     using DALVIREN.Droid.CustomRenderers;
     using static Android.Support.V4.App.ActivityCompat;
     using static Android.Support.V4.Content.ContextCompat;
-    using DALVIREN.Core.Utilities;
 
     #endregion
 
@@ -173,7 +172,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 
         private async void ConfirmButton_Click(object sender, EventArgs e)
         {
-            DalvirenProgressIndicator.Instance.ShowProgressIndicator(Activity, isSemiTransparent: false);
+            DalvirenProgressIndicator.Instance.ShowProgressIndicator(Activity, false);
             CardInformation cardInformation = new CardInformation();
             
             // IsSavedCardsSelected is set only by taps in this fragment, so a saved card that was

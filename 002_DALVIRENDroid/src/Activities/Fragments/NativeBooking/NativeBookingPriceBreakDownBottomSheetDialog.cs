@@ -2,7 +2,6 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 {
     using DALVIREN.Core.Models.Output;
     using DALVIREN.Core.ViewModels.BookModule;
-    using DALVIREN.Droid.Activities.Fragments.BaseFragments;
     using DALVIREN.Droid.Adapters.NativeBookingAdapters;
     using DALVIREN.Droid.CustomRenderers;
     using Android.OS;

@@ -13,7 +13,6 @@ using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models.Output;
 using DALVIREN.Core.ViewModels.BookModule;
 using DALVIREN.Droid.CustomRenderers;
-using DALVIREN.Droid.Helpers;
 using FFImageLoading;
 
 namespace DALVIREN.Droid.Activities.Fragments.NativeBooking

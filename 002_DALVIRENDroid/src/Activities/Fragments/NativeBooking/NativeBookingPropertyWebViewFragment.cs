@@ -9,7 +9,6 @@ using Android.Text.Style;
 using Android.Views;
 using Android.Webkit;
 using Android.Widget;
-using DALVIREN.Core.Models.BookingModels;
 using DALVIREN.Core.Models.Output;
 using DALVIREN.Droid.CustomRenderers;
 using FFImageLoading;

@@ -12,11 +12,9 @@ using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWrite.LanguageBundel;
 using DALVIREN.Core.Models.Output;
 using DALVIREN.Core.Services;
-using DALVIREN.Core.Utilities;
 using DALVIREN.Droid.CustomRenderers;
 
 
-using static DALVIREN.Core.Utilities.EventConstants;
 
 namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 {

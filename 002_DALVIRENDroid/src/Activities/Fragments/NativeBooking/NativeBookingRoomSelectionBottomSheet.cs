@@ -16,14 +16,9 @@ using Android.Widget;
 using DALVIREN.Core.Configurations;
 using DALVIREN.Core.ViewModels.BookModule;
 using DALVIREN.Droid.Adapters;
-using DALVIREN.Droid.Adapters.HotelListingAdapters;
 using DALVIREN.Droid.Adapters.NativeBookingAdapters;
-using DALVIREN.Droid.Adapters.SearchAdapters;
 using DALVIREN.Droid.CustomRenderers;
-using DALVIREN.Droid.CustomRenderers.StepIndicators;
-using DALVIREN.Droid.Shared.Views;
 
-using static DALVIREN.Core.Utilities.EventConstants;
 
 namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 {

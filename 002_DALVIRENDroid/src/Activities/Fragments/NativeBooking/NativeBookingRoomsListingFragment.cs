@@ -12,13 +12,11 @@ using Android.Widget;
 using DALVIREN.Core.Configurations;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models.Output;
-using DALVIREN.Core.Models.ReservationModule;
 using DALVIREN.Core.ViewModels.BookModule;
 using DALVIREN.Core.ViewModels.ReservationModule;
 using DALVIREN.Droid.Activities.Fragments.NativeBooking.NativeBookingAddOns;
 using DALVIREN.Droid.Adapters;
 using DALVIREN.Droid.CustomRenderers;
-using DALVIREN.Droid.Helpers;
 using DALVIREN.Droid.LocalStorage;
 using FFImageLoading;
 using FFImageLoading.Work;
@@ -549,7 +547,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                 NoDataForAppliedFilterTV.Visibility = ViewStates.Gone;
                 PropertyFoundTextView.Visibility = ViewStates.Visible;
                 
-                adapter = new NativeBookingRoomsListingAdapter(Activity, nativebookingviewmodel.ApartmentInfoModel.FilteredApartmentsList, this, nativebookingviewmodel, this);
+                adapter = new NativeBookingRoomsListingAdapter(Activity, nativebookingviewmodel.ApartmentInfoModel.FilteredApartmentsList, this, nativebookingviewmodel, this, null);
                 
                 
                 RoomsList.SetAdapter(adapter);

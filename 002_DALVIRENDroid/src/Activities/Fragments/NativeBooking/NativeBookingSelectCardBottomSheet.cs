@@ -11,11 +11,9 @@ using Android.Widget;
 
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWrite.LanguageBundel;
-using DALVIREN.Core.Utilities;
 using DALVIREN.Droid.Adapters.NativeBookingAdapters;
 using DALVIREN.Droid.CustomRenderers;
 
-using static DALVIREN.Core.Utilities.EventConstants;
 
 namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 {

@@ -8,14 +8,12 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using DALVIREN.Core.Configurations;
-using DALVIREN.Core.Utility;
 using DALVIREN.Core.ViewModels.BookModule;
 using DALVIREN.Droid.Adapters;
 using DALVIREN.Droid.CustomRenderers;
 using Java.Interop;
 using Android.Support.Design.Widget;
 using Android.Support.V7.Widget;
-using DALVIREN.Core.WebControllers;
 using DALVIREN.Core.Models;
 using Android.Support.V7.App;
 

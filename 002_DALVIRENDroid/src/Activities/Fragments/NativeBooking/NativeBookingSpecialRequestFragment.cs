@@ -12,11 +12,8 @@ using Refractored.Controls;
 using Android.Text;
 using Android.Text.Style;
 using DALVIREN.Core.Configurations;
-using DALVIREN.Core.Utility;
 using DALVIREN.Droid.CustomRenderers;
-using DALVIREN.Core.Models.ResponsiveEmail;
 using Android.Views.InputMethods;
-using DALVIREN.Core.WebControllers;
 using Android.Content.PM;
 using static Android.Views.ViewGroup;
 

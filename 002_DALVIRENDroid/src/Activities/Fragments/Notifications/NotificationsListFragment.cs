@@ -72,7 +72,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Notifications
 
             this.Activity.RunOnUiThread(() =>
             {
-                Droid.CustomRenderers.DalvirenProgressIndicator.Instance.ShowProgressIndicator(this.Activity, isfull: true);
+                Droid.CustomRenderers.DalvirenProgressIndicator.Instance.ShowProgressIndicator(this.Activity, true);
             });
             // apireturn is always true here, so the no-data branch below is never taken.
             bool apireturn = true;
@@ -122,7 +122,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Notifications
 
         private async void CallEndlessScrollData()
         {
-            Droid.CustomRenderers.DalvirenProgressIndicator.Instance.ShowProgressIndicator(this.Activity, isfull: true);
+            Droid.CustomRenderers.DalvirenProgressIndicator.Instance.ShowProgressIndicator(this.Activity, true);
             Droid.CustomRenderers.DalvirenProgressIndicator.Instance.StopLoader();
         }
 

@@ -8,8 +8,6 @@ using DALVIREN.Core.Models;
 using Android.Content;
 using DALVIREN.Core.Configurations;
 using Android.Views;
-using DALVIREN.Droid.Utilities;
-using DALVIREN.Core.Utilities;
 
 namespace DALVIREN.Droid.Activities.Fragments.Registration
 {

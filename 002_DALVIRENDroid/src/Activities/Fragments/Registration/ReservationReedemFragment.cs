@@ -4,26 +4,19 @@ using Android.Support.V4.App;
 using Android.Views;
 using Android.Widget;
 
-using DALVIREN.Core.Models.Base;
 using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Core.ViewModels.Base;
 using DALVIREN.Core.ViewModels.ReservationModule;
-using DALVIREN.Droid.Activities.Activities;
 using DALVIREN.Droid.CustomRenderers;
-using DALVIREN.Droid.Device;
 
 using System;
 using Android.Text;
 using Android.Text.Style;
-using DALVIREN.Core.Utilities;
-using DALVIREN.Core.ViewModels.CheckInModule;
 using Android.Content.Res;
 using Java.Util;
 using Android.Views.InputMethods;
 using System.Globalization;
-using DALVIREN.Core.Interfaces;
 using DALVIREN.Core.Helpers;
-using DALVIREN.Core.ViewModels.AuthenticationModule;
 
 namespace DALVIREN.Droid.Activities.Fragments.Registration
 {

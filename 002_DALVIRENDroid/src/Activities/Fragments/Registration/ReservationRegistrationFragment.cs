@@ -20,7 +20,6 @@ using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Core.Models.Output;
 using DALVIREN.Core.ViewModels.ReservationModule;
-using DALVIREN.Droid.Activities.Fragments.FeedBack;
 using DALVIREN.Droid.CustomRenderers;
 using DALVIREN.Droid.LocalStorage;
 using FragmentTransaction = Android.Support.V4.App.FragmentTransaction;
@@ -138,7 +137,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
                 RegistrationFormActivity.ChangeActionBarForRegistraionForm(langRegistrationReservation.Upcoming_multiple_reservation_registration_form_title);
             }
 
-            AdobeAnalytics.GetInstance().TrackScreen((int)ADBMobileScreen.ScreenName.CheckinRegistrationFormFragment);
+            AdobeAnalytics.GetInstance().TrackScreen((int)AdobeAnalytics.ScreenNames.CheckinRegistrationFormFragment);
             // Views must exist before CallRegistrationFormData, because that method shows
             // progressDialog and later fills these fields.
             InitializeViews(view);

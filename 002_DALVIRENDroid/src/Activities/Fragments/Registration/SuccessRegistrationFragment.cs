@@ -8,17 +8,13 @@ using Android.Support.V4.App;
 using Android.Views;
 using Android.Widget;
 using DALVIREN.Core.Configurations;
-using DALVIREN.Core.Constants;
 using DALVIREN.Core.Helpers;
-using DALVIREN.Core.Map;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Core.Models.CopyWriteModels;
-using DALVIREN.Core.Utilities;
 using DALVIREN.Core.ViewModels.ReservationModule;
 using DALVIREN.Droid.Activities.Fragments.HealthDeclaration;
 using DALVIREN.Droid.CustomRenderers;
-using DALVIREN.Droid.Utilities;
 using Exception = System.Exception;
 
 namespace DALVIREN.Droid.Activities.Fragments.Registration

@@ -13,9 +13,7 @@ using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Core.Models.Output;
 using DALVIREN.Core.ViewModels.RequestServiceModule;
-using DALVIREN.Droid.Activities.References;
 using DALVIREN.Droid.CustomRenderers;
-using DALVIREN.Core.Callbacks;
 using DALVIREN.Droid.PlatformHelper.DALVIRENAnalytics;
 
 namespace DALVIREN.Droid.Activities.Fragments.ReportDefect

@@ -10,7 +10,6 @@ using Android.Util;
 using DALVIREN.Core.ViewModels.Base;
 using DALVIREN.Droid.CustomRenderers;
 using DALVIREN.Droid.PlatformHelper.DALVIRENAnalytics;
-using DALVIREN.Core.Models.PayloadModel;
 
 namespace DALVIREN.Droid.Activities.Fragments.ReportDefect
 {

@@ -7,7 +7,6 @@ using DALVIREN.Core.ViewModels.RequestServiceModule;
 using DALVIREN.Droid.CustomRenderers;
 using DALVIREN.Core.Models.Output;
 using DALVIREN.Core.Models.CopyWrite;
-using DALVIREN.Droid.Activities.References;
 using Android.Content;
 using Android.Support.V4.App;
 using Android.Util;

@@ -2,11 +2,7 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using DALVIREN.Core.Configurations;
-using DALVIREN.Core.Models.FridayAPI;
 using DALVIREN.Core.Models.Output;
-using DALVIREN.Core.Util;
-using DALVIREN.Droid.Activities.Bases;
-using DALVIREN.Droid.Activities.CustomUI.NpaGridLayoutManager;
 using DALVIREN.Droid.Adapters;
 
 namespace DALVIREN.Droid.Activities.Fragments.ReportDefect

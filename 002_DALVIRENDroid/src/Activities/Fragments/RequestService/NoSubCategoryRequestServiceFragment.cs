@@ -12,7 +12,6 @@ namespace DALVIREN.Droid.Activities.Fragments.RequestService {
 	using Android.Views;
 	using Android.Widget;
 	using DALVIREN.Core.Helpers;
-	using DALVIREN.Core.Interfaces;
 	using DALVIREN.Core.ViewModels.RequestServiceModule;
 	using DALVIREN.Droid.Activities.Fragments.RetrieveReservation;
 	using DALVIREN.Droid.CustomRenderers;

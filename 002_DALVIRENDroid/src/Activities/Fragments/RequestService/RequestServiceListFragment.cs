@@ -5,6 +5,7 @@ using Android.Util;
 using Android.Views;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.Output;
+using DALVIREN.Core.Models.Inpute;
 using DALVIREN.Core.ViewModels.RequestServiceModule;
 using DALVIREN.Droid.Adapters;
 

@@ -70,7 +70,7 @@ namespace DALVIREN.Droid.Activities.Fragments.RequestService
             {
                 SetCopyRightLanguage();
             };
-            AdobeAnalytics.GetInstance().TrackScreen(Constants.AnalyticsConstScreenNames.RequestServicesDetailLogger);
+            AdobeAnalytics.GetInstance().TrackScreen(AdobeAnalytics.ScreenNames.RequestServicesDetailLogger);
             InitializeViews(view);
             InitializeData();
             // Runs after InitializeViews because it writes into the label views found there.

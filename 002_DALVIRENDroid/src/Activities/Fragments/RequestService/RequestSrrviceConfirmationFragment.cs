@@ -267,7 +267,7 @@ namespace DALVIREN.Droid.Activities.Fragments.RequestService
                     requestSubCategoryList = requestSubCategoryList + platformRequestInput.SubCategories[counter].SubCategoryDescription + " x " + platformRequestInput.SubCategories[counter].Quantity;
                 }
             }
-            DALVIRENAnalytics.GuestAnalytics.GetAnalyticsInstance().TrackInAppServices("Request Service", -1, ServiceViewModel.ReservationDetail, platformRequestInput.RequestName, requestSubCategoryList,"");
+            PlatformHelper.DALVIRENAnalytics.GuestAnalytics.GetAnalyticsInstance().TrackInAppServices("Request Service", -1, ServiceViewModel.ReservationDetail, platformRequestInput.RequestName, requestSubCategoryList,"");
             DalvirenProgressIndicator.Instance.StopLoader();
             // A null result is treated the same as a failed submission. Only a non-empty
             // registered request id counts as success.

@@ -11,7 +11,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Reservations
 {
     /// <summary>
     /// The cancelled reservations tab, loaded by its own view model. With no upcoming reservation
-    /// either, the empty tab invites the member to book a stay.
+    /// either, the empty tab invites the member to book a stay. A reservation opens its details.
     /// </summary>
     public class CancelledReservationListFragment : Fragment, ICancelReservationInteraction
     {
@@ -32,6 +32,13 @@ namespace DALVIREN.Droid.Activities.Fragments.Reservations
             noReservationTextView = view.FindViewById<DalvirenCustomTextView>(Resource.Id.noReservationTextView);
             reservationRecyclerView.SetLayoutManager(new LinearLayoutManager(Activity));
             reservationRecyclerView.SetAdapter(adapter);
+            adapter.ItemClick += (sender, position) =>
+            {
+                var transaction = Activity.SupportFragmentManager.BeginTransaction();
+                transaction.Add(Resource.Id.DASHBOARD_FrameLayout, new UpcomingDetailFragment(adapter.Reservations[position], ReservationType.Cancelled));
+                transaction.AddToBackStack(null);
+                transaction.Commit();
+            };
             cancelReservationsViewModel = new CancelReservationsViewModel(this);
             var lang = cancelReservationsViewModel.Language;
             noReservationTextView.Text = noUpcomingReservations

@@ -10,7 +10,7 @@ using Fragment = Android.Support.V4.App.Fragment;
 namespace DALVIREN.Droid.Activities.Fragments.Reservations
 {
     /// <summary>
-    /// The past reservations tab, loaded by its own view model.
+    /// The past reservations tab, loaded by its own view model; a stay opens its details.
     /// </summary>
     public class PastReservationFragment : Fragment, IPastReservationInteraction
     {
@@ -25,6 +25,13 @@ namespace DALVIREN.Droid.Activities.Fragments.Reservations
             noReservationTextView = view.FindViewById<DalvirenCustomTextView>(Resource.Id.noReservationTextView);
             reservationRecyclerView.SetLayoutManager(new LinearLayoutManager(Activity));
             reservationRecyclerView.SetAdapter(adapter);
+            adapter.ItemClick += (sender, position) =>
+            {
+                var transaction = Activity.SupportFragmentManager.BeginTransaction();
+                transaction.Add(Resource.Id.DASHBOARD_FrameLayout, new UpcomingDetailFragment(adapter.Reservations[position], ReservationType.Past));
+                transaction.AddToBackStack(null);
+                transaction.Commit();
+            };
             pastReservationsViewModel = new PastReservationsViewModel(this);
             noReservationTextView.Text = pastReservationsViewModel.Language?.Upcoming_and_pats_reservation_empty_reservation_past_empty_no_past_reservation;
             LoadReservations();

@@ -9,9 +9,7 @@ using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Core.ViewModels.ReservationModule;
-using DALVIREN.Core.Utilities;
 using DALVIREN.Droid.CustomRenderers;
-using DALVIREN.Droid.CustomViews;
 using DALVIREN.Droid.LocalStorage;
 
 namespace DALVIREN.Droid.Activities.Fragments.Reservations

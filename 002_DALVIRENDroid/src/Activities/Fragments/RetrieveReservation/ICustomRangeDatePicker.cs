@@ -2,10 +2,7 @@ using Android.Content;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using DALVIREN.Core.Util;
-using DALVIREN.Droid.ActivityHelpers;
 using DALVIREN.Droid.AndroidHelpers;
-using DALVIREN.Droid.Dialogs.Helpers;
 using Java.Util;
 using Xamarin.Essentials;
 

@@ -11,7 +11,7 @@ using Android.Text.Style;
 using Android.Views;
 using Android.Views.InputMethods;
 using DALVIREN.Core.Models;
-using DALVIREN.Core.ViewControllers.BookModule;
+using DALVIREN.Core.Configurations;
 using DALVIREN.Droid.PlatformHelper.DALVIRENAnalytics;
 using Fragment = Android.Support.V4.App.Fragment;
 using Newtonsoft.Json;

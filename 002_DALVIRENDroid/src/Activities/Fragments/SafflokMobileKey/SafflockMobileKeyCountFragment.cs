@@ -8,22 +8,15 @@ using Android.Text.Style;
 using Android.Views;
 using Android.Widget;
 using DALVIREN.Core;
-using DALVIREN.Core.Cache;
 using DALVIREN.Core.Configurations;
-using DALVIREN.Core.Constants;
 using DALVIREN.Core.Extensions;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWrite;
-using DALVIREN.Core.Repositories;
 using DALVIREN.Core.ViewModels;
 using DALVIREN.Core.ViewModels.ReservationModule;
 using DALVIREN.Droid.Adapters;
-using DALVIREN.Droid.Constants;
 using DALVIREN.Droid.CustomRenderers;
-using DALVIREN.Droid.Helpers;
-using DALVIREN.Droid.LegacyPages.MobileKeyAssaAbloy;
-using DALVIREN.Droid.Services;
 using Xamarin.Essentials;
 
 namespace DALVIREN.Droid.Activities.Fragments.SafflokMobileKey

@@ -1,14 +1,9 @@
 using System;
 using Android.OS;
 using Android.Views;
-using DALVIREN.Core.Interfaces;
 using DALVIREN.Core.Models;
-using DALVIREN.Core.Models.FridayAPI;
 using DALVIREN.Core.Models.Output;
-using DALVIREN.Core.Util;
 using DALVIREN.Core.ViewModels;
-using DALVIREN.Droid.Activities.ButlerServices.MobileKey;
-using DALVIREN.Droid.Dialogs.Globals;
 
 namespace DALVIREN.Droid.Activities.Fragments.SafflokMobileKey
 {

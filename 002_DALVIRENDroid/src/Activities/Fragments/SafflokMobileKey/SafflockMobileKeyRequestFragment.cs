@@ -24,12 +24,10 @@ using Android.Text.Method;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using DALVIREN.Core.ViewModels.DashboardModule;
 using Com.Legic.Mobile.Sdk.Api.Exception;
 using Com.Legic.Mobile.Sdk.Api.Types;
 using Xamarin.Essentials;
 using Android.Graphics;
-using DALVIREN.Droid.Activities.SafflockKey;
 namespace DALVIREN.Droid.Activities.Fragments.SafflokMobileKey
 {
     public class SafflockMobileKeyRequestFragment : SafflockKeyBaseFragment, ISafLockMobileKeyInteraction, ISafflockMobileKeyRequestFragment

@@ -15,7 +15,6 @@ using DALVIREN.Core.ViewModels.SocialPost;
 using DALVIREN.Droid.AndroidHelpers;
 using DALVIREN.Droid.Activities.Fragments.HomeFeed;
 using DALVIREN.Droid.CustomRenderers;
-using DALVIREN.Droid.Helpers;
 using DALVIREN.Droid.LocalStorage;
 using Microsoft.AppCenter.Crashes;
 using Refractored.Controls;

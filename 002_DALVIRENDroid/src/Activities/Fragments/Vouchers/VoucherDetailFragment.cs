@@ -9,7 +9,6 @@ using Android.Graphics;
 using Android.Text;
 using Android.Content;
 using DALVIREN.Droid.Activities.Fragments.LearnMore;
-using DALVIREN.Droid.Activities.Fragments.Dashboard;
 using DALVIREN.Core.Configurations;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.ViewModels.BookModule;
@@ -20,8 +19,6 @@ using DALVIREN.Droid.PlatformHelper.DALVIRENAnalytics;
 using DALVIREN.Droid.LocalStorage;
 using FFImageLoading;
 using static Android.Support.V4.App.FragmentTransaction;
-using DALVIREN.Core.Interfaces;
-using DALVIREN.Core.ViewModels.AccountModule.VoucherViewModels;
 
 namespace DALVIREN.Droid.Activities.Fragments.Vouchers
 {
@@ -34,7 +31,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Vouchers
     {
         #region Fields
 
-        private Models.VoucherModal voucherModal;
+        private VoucherModal voucherModal;
         private ImageView BackButton;
         private DalvirenCustomButton ReedemButton;
         private DalvirenCustomTextView TitleTextView;
@@ -62,7 +59,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Vouchers
         /// State is passed through the constructor, so it is lost if the system recreates the
         /// fragment.
         /// </summary>
-        public VoucherDetailFragment(Models.VoucherModal voucherModal1, VouchersViewModel vouchersViewModel1, int index)
+        public VoucherDetailFragment(VoucherModal voucherModal1, VouchersViewModel vouchersViewModel1, int index)
         {
             voucherModal = voucherModal1;
             vouchersViewModel = vouchersViewModel1;

@@ -7,17 +7,10 @@ using DALVIREN.Core.Configurations;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.Output;
-using DALVIREN.Core.Utilities;
 using DALVIREN.Core.ViewModels.BookModule;
-using DALVIREN.Droid.Activities.Adapters.Recycler_Adapters;
-using DALVIREN.Droid.Activities.Fragments.HomeFeed.HomeScreenCards;
-using DALVIREN.Droid.Controls.Snackbar_Library;
 using DALVIREN.Droid.CustomRenderers;
-using DALVIREN.Droid.Dialogs;
-using DALVIREN.Droid.NativeBooking;
 using DALVIREN.Core.ViewModels.BookModule;
 
-using DALVIREN.Core.Utilities;
 
 namespace DALVIREN.Droid.Activities.Fragments.NativeBooking.NativeBookingAddOns
 {

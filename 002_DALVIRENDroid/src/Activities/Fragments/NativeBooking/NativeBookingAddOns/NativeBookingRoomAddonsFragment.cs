@@ -238,7 +238,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking.NativeBookingAddOns
             LinearLayoutManager layoutManager = new LinearLayoutManager(Activity);
             recyclerView.SetLayoutManager(layoutManager);
             var journeyType = nativeBookingViewModel.NBJourneyType;
-            var recyclerListAdapter = new NativeBookingSelectionAddonsListItemAdapter(Activity, nativeBookingViewModel.ApartmentInfoModel.DisplaySelectedRoomsList[pos].Value.AddOnList, nativeBookingViewModel.ApartmentInfoModel.DisplaySelectedRoomsList[pos].Key.MaxOccupancy, this, journeyType);
+            var recyclerListAdapter = new NativeBookingSelectionAddonsListItemAdapter(Activity, nativeBookingViewModel.ApartmentInfoModel.DisplaySelectedRoomsList[pos].Value.AddOnList, nativeBookingViewModel.ApartmentInfoModel.DisplaySelectedRoomsList[pos].Key.MaxOccupancy.ToString(), this, journeyType);
             recyclerView.SetAdapter(recyclerListAdapter);
             reclerviewmainlayout.AddView(view);
             // The row starts collapsed or as laid out, and a programmatic click toggles it. This

@@ -6,11 +6,9 @@ using DALVIREN.Core.Configurations;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.Output;
-using DALVIREN.Core.Models.VoucherModal;
 using DALVIREN.Core.ViewModels.BookModule;
 using DALVIREN.Droid.CustomRenderers;
 using DALVIREN.Droid.LocalStorage;
-using DALVIREN.Droid.Navigator;
 using Android.Graphics.Drawables;
 using Android.Icu.Text;
 using Android.OS;
@@ -23,7 +21,6 @@ using Android.Views;
 using Android.Widget;
 using Java.Util;
 using Savvi.RangeDatePicker;
-using DALVIREN.Core.Resources;
 
 
 namespace DALVIREN.Droid.Activities.Fragments.NativeBooking.NativeBookingCalender

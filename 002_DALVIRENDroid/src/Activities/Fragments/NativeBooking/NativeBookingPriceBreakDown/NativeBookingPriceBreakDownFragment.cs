@@ -8,7 +8,6 @@ using Android.Widget;
 using DALVIREN.Core.Models.Output;
 using DALVIREN.Core.ViewModels.BookModule;
 using DALVIREN.Droid.Adapters.NativeBookingAdapters;
-using DALVIREN.Droid.Bottomsheets;
 using DALVIREN.Droid.CustomRenderers;
 
 namespace DALVIREN.Droid.Activities.Fragments.NativeBooking.NativeBookingPriceBreakDown
