@@ -872,7 +872,7 @@ namespace Android.App
 	{
 		internal string Title;
 		internal string Text;
-		internal PendingIntent ContentIntent;
+		public PendingIntent ContentIntent;
 	}
 
 	// Posted notifications are kept (Posted) so the host can read them and open their content intent.

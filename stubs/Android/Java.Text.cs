@@ -31,7 +31,7 @@ namespace Java.Text
 		public override string Format (Java.Util.Date date) => date.Local.ToString (pattern, culture);
 
 		// java.text.Format.format(Object): a Date or a time in milliseconds.
-		public string Format (Java.Lang.Object obj) => Format (obj as Java.Util.Date ?? new Java.Util.Date (((Java.Lang.Long) obj).LongValue ()));
+		public string Format (Java.Lang.Object obj) => (obj as Java.Util.Date ?? new Java.Util.Date (((Java.Lang.Long) obj).LongValue ())).Local.ToString (pattern, culture);
 
 		public override Java.Util.Date Parse (string source)
 		{

@@ -1,5 +1,6 @@
 // Stands in for the Android device and its user: it starts the app's launcher activity, runs the app's main-thread
-// work, prints the screen shown and carries out typed commands (click ID [N], type ID TEXT, back, show) from stdin.
+// work, prints the screen shown and carries out typed commands (click ID [N], type ID TEXT, back, show, push JSON)
+// from stdin.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -96,10 +97,33 @@ namespace DALVIREN.AndroidHost
                     else
                         screen.WriteLine("! no text field " + parts[1] + " on screen");
                     break;
+                case "push":
+                    Safely(() => Push(line.Substring(4).Trim()));
+                    break;
                 default:
-                    screen.WriteLine("! commands: click ID [N], type ID TEXT, back, show");
+                    screen.WriteLine("! commands: click ID [N], type ID TEXT, back, show, push JSON");
                     break;
             }
+        }
+
+        // A push message arrives as the system hands it on: to the app's messaging service, with the message's data
+        // (a JSON object of strings; an object value is passed as its JSON text). The notification the app posts for
+        // it is then opened, as the user would tap it.
+        static void Push(string json)
+        {
+            var data = Newtonsoft.Json.Linq.JObject.Parse(json).Properties().ToDictionary(p => p.Name,
+                p => p.Value.Type == Newtonsoft.Json.Linq.JTokenType.String ? (string)p.Value : p.Value.ToString(Newtonsoft.Json.Formatting.None));
+            var notifications = NotificationManager.FromContext(Application.Context);
+            var before = notifications.Posted.Values.ToList();
+            var service = new DALVIREN.Droid.FirebaseService();
+            service.OnCreate();
+            service.OnMessageReceived(new Firebase.Messaging.RemoteMessage(data));
+            Settle(500, 5000);
+            var posted = notifications.Posted.Values.Where(n => !before.Contains(n)).LastOrDefault();
+            if (posted?.ContentIntent == null)
+                screen.WriteLine("! the app posted no notification");
+            else
+                posted.ContentIntent.Send();
         }
 
         // Runs the main-thread work until none has come for quietMillis (background work such as an HTTP call posts

@@ -13,6 +13,12 @@ namespace DALVIREN.Core.Models.Output
 
         [JsonProperty("dalviren")]
         public NotificationPayload NotificationPayload { get; set; }
+
+        /// <summary>
+        /// A data-only push carries the same block as "notify" (FirebaseService builds it so).
+        /// </summary>
+        [JsonProperty("notify")]
+        NotificationAlert Notify { set { Notification = Notification ?? value; } }
     }
 
     /// <summary>
@@ -25,5 +31,11 @@ namespace DALVIREN.Core.Models.Output
 
         [JsonProperty("body")]
         public string Body { get; set; }
+
+        [JsonProperty("asrt")]
+        string ShortTitle { set { Title = value; } }
+
+        [JsonProperty("asrb")]
+        string ShortBody { set { Body = value; } }
     }
 }

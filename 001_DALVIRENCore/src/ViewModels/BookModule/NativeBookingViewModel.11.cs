@@ -242,6 +242,11 @@ namespace DALVIREN.Core.ViewModels.BookModule
                 {
                     Error = HandleDeserializationError
                 });
+                var confirmationNumbers = PaymentInfoModel.ConfirmReservationResponse?.ConfirmationNumber ?? new List<string>();
+                for (int i = 0; i < ApartmentInfoModel.DisplaySelectedRoomsList.Count && i < confirmationNumbers.Count; i++)
+                {
+                    ApartmentInfoModel.DisplaySelectedRoomsList[i].Value.ConfirmationNumber = confirmationNumbers[i];
+                }
                 return true;
             }
             return false;

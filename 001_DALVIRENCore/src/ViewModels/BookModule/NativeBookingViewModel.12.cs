@@ -204,6 +204,35 @@ namespace DALVIREN.Core.ViewModels.BookModule
                 amenity.Name = string.IsNullOrEmpty(amenity.Name) ? amenity.FeaturedAmenities : amenity.Name;
             }
         }
+        /// <summary>
+        /// What the property details, location, awards and announcements show: staff languages,
+        /// accepted cards and featured facilities (empty when the property has none), the map and
+        /// image paths on the site, and texts without their markup.
+        /// </summary>
+        void PreparePropertyDetails(BookingPropertyList Property)
+        {
+            Property.StaffLanguages = Property.StaffLanguages ?? new StaffLanguages();
+            Property.StaffLanguages.DisplayStaffLanguages = string.Join(", ", Property.StaffLanguages.Languages ?? new List<string>());
+            Property.SupportedCards = Property.SupportedCards ?? new SupportedCards { CardsList = new List<SupportedCardsList>() };
+            Property.SupportedCards.CardsList?.ForEach(card => card.DisplaySupportedCards = string.Concat(DalvirenConfig.BaseLiveDomain, card.ImagePath));
+            Property.ListOfAwards?.ForEach(award => award.DisplaySupportedCards = string.Concat(DalvirenConfig.BaseLiveDomain, award.ImagePath));
+            Property.Facilities = Property.Facilities ?? new PropertyFacilities();
+            Property.Facilities.FacilityGroup?.ForEach(group => group.DisplayFacilities = group.Facilities?.Where(facility => !string.IsNullOrEmpty(facility.Name)).ToList() ?? new List<FacilityGroupFacilities>());
+            Property.Facilities.DisplayFeaturedFacilityGroup = Property.Facilities.FacilityGroup?.Take(1).ToList();
+            if (Property.Location != null)
+            {
+                Property.Location.DisplayMapImage = string.IsNullOrEmpty(Property.Location.MapImage) ? null : string.Concat(DalvirenConfig.BaseLiveDomain, Property.Location.MapImage);
+                foreach (var description in new[] { Property.Location.GettingToProperty, Property.Location.AirportTransfer, Property.Location.PublicTransport }.Where(item => item != null))
+                {
+                    description.DisplayDescription = description.Description;
+                }
+            }
+            Property.Announcements?.ForEach(announcement =>
+            {
+                announcement.DisplayAnnouncementTitle = announcement.AnnouncementTitle?.RemoveHtmlTags();
+                announcement.DisplayAnnouncementDescription = announcement.AnnouncementDescription?.RemoveHtmlTags();
+            });
+        }
         #endregion
 
         #region Redemption

@@ -176,6 +176,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
                             PropertyInfoModel.BookingPropertyListResponse.PropertyList = PropertyInfoModel.BookingPropertyListResponse?.PropertyList?.Where(item => item != null)?.ToList();
                             PropertyInfoModel.BookingPropertyListResponse?.PropertyList?.Select(Property =>
                             {
+                                PreparePropertyDetails(Property);
                                 // A null GalleryDetails matches neither branch and stays null.
                                 // Only an existing empty list gets a placeholder entry.
                                 if (Property?.GalleryDetails?.Count == 0)

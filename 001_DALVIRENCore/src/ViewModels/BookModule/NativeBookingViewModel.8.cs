@@ -147,6 +147,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
 
                             Property.DisplayDescription = Property.Description.RemoveHtmlTags();
                             Property.DisplayCancellationPolicy = string.IsNullOrEmpty(Property.CancellationPolicy) ? string.Empty : Property.CancellationPolicy.RemoveHtmlTags();
+                            PreparePropertyDetails(Property);
                             // When there is no gallery, a single image is added: the property
                             // thumbnail if there is one, otherwise the "/unavailable" path. This
                             // ensures the gallery is never empty.

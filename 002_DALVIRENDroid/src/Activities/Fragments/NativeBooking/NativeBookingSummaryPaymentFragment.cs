@@ -238,10 +238,15 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             return paymentType == NativeBookingRoomPaymentType.Guaranteed && !nativebookingviewmodel.PaymentInfoModel.IsResrvationFullyRedeemed;
         }
 
+        /// <summary>
+        /// The booking needs the consent, the guest's name and email as the guest details screen
+        /// gives them, and a card when one guarantees it.
+        /// </summary>
         void EnableConfirmButton()
         {
+            var guest = nativebookingviewmodel.PaymentInfoModel.GuestInformation;
             ConfirmBookingButton.Enabled = PdpaCheckBox.Checked
-                && nativebookingviewmodel.PaymentInfoModel.IsFormValid()
+                && !string.IsNullOrWhiteSpace(guest?.GivenName) && !string.IsNullOrWhiteSpace(guest.Surname) && !string.IsNullOrWhiteSpace(guest.Email)
                 && (!IsCardNeeded() || nativebookingviewmodel.PaymentInfoModel.CardInformation != null);
         }
 
