@@ -79,6 +79,7 @@ namespace DALVIREN.Droid
             TinyIoCContainer.Current.Register<IASRAnallytics, AdobeAnalytics>();
             AppConfigHelper.RegisterSingleton(this, "1.0", "Android");
             PlannedMessageInstance = new PlannedMessageViewModel(this);
+            _ = DALVIREN.Droid.MobileKeys.AndroidMobileKeyHelper.Instance;
             Task.Run(() => AppConfigHelper.Current.GetLatestAppConfigAsync());
         }
 

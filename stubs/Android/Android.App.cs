@@ -102,6 +102,9 @@ namespace Android.App
 		// Intents no app activity answers (browser, mail, dialer, share, camera, services ...), in order.
 		public static IReadOnlyList<Intent> ExternalIntents => external.ToList ();
 
+		// Whether its parent draws the view within its bounds (false for a pager's pages beside the current one).
+		public static bool InParentBounds (View view) => !(view.Parent is ViewGroup parent) || parent.ShowsChild (view);
+
 		// Binds the main thread, creates the app's Application (the class marked [Application], if any) and starts the
 		// activity marked MainLauncher in the given assembly.
 		public static Activity Launch (Assembly app)
@@ -788,7 +791,8 @@ namespace Android.App
 
 		public virtual void OnCreate (Bundle savedInstanceState) { }
 
-		public virtual View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
+		// A bound Java class's own view (JavaSide), else none, as android.app.Fragment.
+		public virtual View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => JavaSide.OnCreateView (this, inflater);
 	}
 
 	[Register ("android/app/DialogFragment", DoNotGenerateAcw = true)]
@@ -807,8 +811,13 @@ namespace Android.App
 			manager.Added (this);
 			Dialog = new Dialog (Activity);
 			Dialog.SetOnDismissListener (new DismissListener (() => manager.Removed (this)));
+			var view = OnCreateView (LayoutInflater.From (Activity), null, null);
+			if (view != null)
+				Dialog.SetContentView (view);
 			Dialog.Show ();
 		}
+
+		internal void Dismiss () => Dialog?.Dismiss ();
 
 		sealed class DismissListener : Java.Lang.Object, IDialogInterfaceOnDismissListener
 		{

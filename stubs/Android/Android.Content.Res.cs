@@ -35,7 +35,7 @@ namespace Android.Content.Res
 		{
 			Directory = resourcesDirectory;
 			foreach (var nested in typeof (Android.Resource).GetNestedTypes ())
-				foreach (var field in nested.GetFields (BindingFlags.Public | BindingFlags.Static))
+				foreach (var field in nested.GetFields (BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static))
 					byValue [(int) field.GetValue (null)] = (nested.Name.ToLowerInvariant (), field.Name.ToLowerInvariant ());
 			foreach (var nested in resourceClass.GetNestedTypes ()) {
 				var kind = nested.Name.ToLowerInvariant ();
@@ -79,6 +79,20 @@ namespace Android.Content.Res
 		internal static string NameOf (int id) => Lookup (id).Name;
 
 		internal static int IdOf (string kind, string name) => name != null && byName.TryGetValue (kind + "/" + name, out var v) ? v : 0;
+
+		static int nextLibraryId = 0x7e090000;
+
+		// The id of a view a library builds itself (the app's Resource class doesn't hold it), made once under its name.
+		internal static int LibraryId (string name)
+		{
+			var id = IdOf ("id", name);
+			if (id == 0) {
+				id = nextLibraryId++;
+				byName ["id/" + name] = id;
+				byValue [id] = ("id", name);
+			}
+			return id;
+		}
 
 		// "@string/x", "@+id/x", "@android:color/white", "?attr/x" -> (kind, name)
 		internal static (string Kind, string Name) ParseReference (string reference)

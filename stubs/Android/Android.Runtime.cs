@@ -141,6 +141,26 @@ namespace Android.Runtime
 
 		internal static object ManagedPeer (IntPtr handle) => PeerFor (handle)?.Managed;
 
+		// For the Java side the stand-in gives (JavaSide): the object's Java class and a value a call stored on it.
+		internal static string ClassNameOf (IntPtr handle) => PeerFor (handle)?.ClassName;
+
+		internal static object StoredValue (IntPtr handle, string name)
+		{
+			var peer = PeerFor (handle);
+			lock (sync)
+				return peer != null && peer.Values.TryGetValue (name, out var v) ? v : null;
+		}
+
+		// Java calls a method on an object a managed class implements (a listener): the managed method registered
+		// under that Java name runs.
+		internal static void CallManaged (IntPtr target, string name, params object [] args)
+		{
+			var managed = ManagedPeer (target);
+			var method = managed?.GetType ().GetInterfaces ().SelectMany (i => i.GetMethods ())
+				.FirstOrDefault (m => m.GetCustomAttribute<RegisterAttribute> ()?.Name == name);
+			method?.Invoke (managed, BindingFlags.DoNotWrapExceptions, null, args, null);
+		}
+
 		public static IntPtr FindClass (string classname)
 		{
 			lock (sync) {

@@ -41,12 +41,14 @@ namespace Android.Support.Design.Widget
 
 		internal Tab NewTab () => new Tab (this);
 
-		internal void AddTab (Tab tab)
+		internal void AddTab (Tab tab) => AddTab (tab, tabs.Count == 0);
+
+		internal void AddTab (Tab tab, bool setSelected)
 		{
 			tab.Position = tabs.Count;
 			tabs.Add (tab);
 			strip.AddView (tab.View);
-			if (selected == null)
+			if (setSelected)
 				Select (tab);
 		}
 
@@ -83,7 +85,7 @@ namespace Android.Support.Design.Widget
 			if (adapter == null)
 				return;
 			for (int i = 0; i < adapter.Count; i++)
-				AddTab (NewTab ().SetText (adapter.GetPageTitleFormatted (i)));
+				AddTab (NewTab ().SetText (adapter.GetPageTitleFormatted (i)), false);
 			viewPager.PageSelected += (s, e) => {
 				if (pager == viewPager)
 					GetTabAt (e.Position)?.Select ();
@@ -95,20 +97,21 @@ namespace Android.Support.Design.Widget
 		public sealed class Tab : Java.Lang.Object
 		{
 			readonly TabLayout parent;
-			readonly FrameLayout view;
+			readonly LinearLayout view;
 			readonly TextView text;
 
 			internal Tab (TabLayout parent)
 			{
 				this.parent = parent;
-				view = new FrameLayout (parent.Context);
+				view = new LinearLayout (parent.Context) { Id = Android.Resource.Id.Tab, Clickable = true };
 				text = new TextView (parent.Context);
+				view.AddView (new ImageView (parent.Context) { Visibility = ViewStates.Gone });
 				view.AddView (text);
 				view.Click += (s, e) => Select ();
 			}
 
-			// The tab's view in the strip: a clickable frame holding its text, or its custom view.
-			internal FrameLayout View => view;
+			// The tab's view in the strip (id android:id/tab for the host): icon and text as on Android, or its custom view.
+			internal LinearLayout View => view;
 
 			public int Position { get; internal set; }
 

@@ -1,6 +1,6 @@
 // Stands in for Android.Support.V4.View (Xamarin.Android.Support.Core.UI): ViewPager and PagerAdapter. The pager keeps
-// the current page and OffscreenPageLimit pages on each side instantiated, as Android does; only the current page's
-// view is among its children (the others are parked), so what a host prints is the page on screen.
+// the current page and OffscreenPageLimit pages on each side instantiated and their views among its children, as
+// Android does; only the current page is on screen (ShowsChild), so what a host prints is the page shown.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -60,7 +60,6 @@ namespace Android.Support.V4.View
 		int current;
 		int offscreen = 1;
 		readonly Dictionary<int, Java.Lang.Object> pages = new Dictionary<int, Java.Lang.Object> ();
-		readonly List<Android.Views.View> parked = new List<Android.Views.View> ();
 		readonly List<IOnPageChangeListener> listeners = new List<IOnPageChangeListener> ();
 		readonly DataSetObserver observer;
 
@@ -139,7 +138,6 @@ namespace Android.Support.V4.View
 		{
 			if (adapter == null)
 				return;
-			populating = true;
 			int first = Math.Max (0, current - offscreen), last = Math.Min (adapter.Count - 1, current + offscreen);
 			foreach (var p in pages.Where (p => p.Key < first || p.Key > last).ToList ()) {
 				pages.Remove (p.Key);
@@ -148,43 +146,11 @@ namespace Android.Support.V4.View
 			for (int i = first; i <= last; i++)
 				if (!pages.ContainsKey (i))
 					pages [i] = adapter.InstantiateItem (this, i);
-			populating = false;
-			Park ();
 		}
 
-		bool populating;
-
-		// Only the current page's view stays a child; the other pages' views are parked (still their parent's).
-		void Park ()
-		{
-			pages.TryGetValue (current, out var shown);
-			foreach (var view in Children.ToList ().Concat (parked.ToList ())) {
-				bool onScreen = shown != null && adapter.IsViewFromObject (view, shown);
-				if (onScreen && parked.Remove (view)) {
-					view.Parent = null;
-					base.AddView (view, -1, view.LayoutParameters);
-				} else if (!onScreen && Children.Contains (view)) {
-					base.RemoveView (view);
-					view.Parent = this;
-					parked.Add (view);
-				}
-			}
-		}
-
-		public override void AddView (Android.Views.View child, int index, LayoutParams @params)
-		{
-			base.AddView (child, index, @params);
-			if (adapter != null && !populating)
-				Park ();
-		}
-
-		public override void RemoveView (Android.Views.View view)
-		{
-			if (parked.Remove (view))
-				view.Parent = null;
-			else
-				base.RemoveView (view);
-		}
+		// The pages beside the current one are laid out off screen.
+		internal override bool ShowsChild (Android.Views.View child) =>
+			adapter != null && pages.TryGetValue (current, out var shown) && adapter.IsViewFromObject (child, shown);
 
 		public interface IOnPageChangeListener : IJavaObject
 		{

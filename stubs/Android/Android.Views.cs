@@ -435,6 +435,9 @@ namespace Android.Views
 
 		public void RequestDisallowInterceptTouchEvent (bool disallowIntercept) { }
 
+		// Whether the child is drawn within this group's bounds (a pager shows only its current page).
+		internal virtual bool ShowsChild (View child) => true;
+
 		public View GetChildAt (int index) => index >= 0 && index < children.Count ? children [index] : null;
 
 		public virtual void AddView (View child) => AddView (child, -1);

@@ -20,6 +20,8 @@ namespace Android
 			public const int Button1 = 16908313;
 			public const int Button2 = 16908314;
 			public const int Button3 = 16908315;
+			// The host's name for a TabLayout's tab views (not one of the framework's public ids).
+			internal const int Tab = 16909824;
 		}
 
 		public sealed class Layout

@@ -176,7 +176,7 @@ namespace DALVIREN.AndroidHost
 
         static IEnumerable<View> Visible(View view)
         {
-            if (view == null || view.Visibility != ViewStates.Visible)
+            if (view == null || view.Visibility != ViewStates.Visible || !ActivityThread.InParentBounds(view))
                 yield break;
             yield return view;
             if (view is ViewGroup group)

@@ -70,7 +70,7 @@ namespace DalvirenServer
                 redeemLeft -= redeemed;
                 var roomPoints = Math.Ceiling(Math.Round(redeemed * sgdPerUnit / s.Booking.DollarPerPoint, 4));
                 points += roomPoints;
-                f.VoucherRedeemed = Amount(voucher);
+                f.VoucherRedeemed = voucher > 0 ? Amount(voucher) : "0";
                 f.AmountRedeemed = Amount(redeemed);
                 f.PointsRedeemed = roomPoints.ToString(CultureInfo.InvariantCulture);
                 f.BonusAmountRedeemed = "0";
@@ -445,6 +445,7 @@ Uh3w1qhCFTxFetJLLhbzYg==
             {
                 json["flightNumber"] = a.FlightNumber;
                 json["arrivalTime"] = a.ArrivalTime;
+                json["airportTransferGroupingKey"] = p.AddOns.FirstOrDefault(x => x.Code == a.Code)?.TransferKey;
             }
             var roomCharge = (double)r.TotalAmount - r.TaxAmount - r.AddOns.Sum(a => a.Amount);
             var output = JObject.FromObject(new ManageReservationOutput

@@ -98,13 +98,14 @@ namespace DalvirenServer
 
         static string CardType(string number)
         {
-            if (number.StartsWith("4")) return "Visa";
-            if (number[0] == '5' || number.StartsWith("2")) return "MasterCard";
-            if (number.StartsWith("34") || number.StartsWith("37")) return "American Express";
-            if (number.StartsWith("62")) return "Union Pay";
+            // The same codes the properties list as the cards they take.
+            if (number.StartsWith("4")) return "VISA";
+            if (number[0] == '5' || number.StartsWith("2")) return "MASTERCARD";
+            if (number.StartsWith("34") || number.StartsWith("37")) return "AMEX";
+            if (number.StartsWith("62")) return "UNIONPAY";
             if (number.StartsWith("35")) return "JCB";
-            if (number.StartsWith("36") || number.StartsWith("30")) return "Diners Club";
-            return "Others";
+            if (number.StartsWith("36") || number.StartsWith("30")) return "DINERS";
+            return "OTHERS";
         }
     }
 

@@ -14,6 +14,13 @@ namespace DalvirenServer
 {
     public partial class ServerStore
     {
+        [System.Runtime.Serialization.OnDeserialized]
+        void DateSeededStays(System.Runtime.Serialization.StreamingContext context)
+        {
+            foreach (var r in Reservations)
+                r.DateSeed(PropertyByCode(r.PropertyCode)?.Today ?? DateTime.Today);
+        }
+
         /// <summary>Service requests and defects, as registered.</summary>
         public List<StayRequest> StayRequests { get; set; } = new List<StayRequest>();
         public List<KeyEndpoint> KeyEndpoints { get; set; } = new List<KeyEndpoint>();
@@ -61,14 +68,19 @@ namespace DalvirenServer
         /// <summary>What the stay area keeps of a reservation; made on first use for a new booking.</summary>
         public StayRecord Stay { get => stay ??= new StayRecord(); set => stay = value; }
 
-        /// <summary>Seed only: check-in this many days from today, so seeded stays keep their place in time.</summary>
-        public int SeedCheckInDays { set { CheckIn = DateTime.Today.AddDays(value).AddHours(15); SeedCheckOut(); } }
+        int? seedCheckInDays;
 
-        public int SeedNights { set { seedNights = value; SeedCheckOut(); } }
+        /// <summary>Seed only: check-in this many days from the day at the property, so seeded stays keep their place in time.</summary>
+        public int SeedCheckInDays { set { seedCheckInDays = value; } }
 
-        void SeedCheckOut()
+        public int SeedNights { set { seedNights = value; } }
+
+        internal void DateSeed(DateTime today)
         {
-            if (seedNights != null && CheckIn != default)
+            if (seedCheckInDays == null)
+                return;
+            CheckIn = today.AddDays(seedCheckInDays.Value).AddHours(15);
+            if (seedNights != null)
                 CheckOut = CheckIn.Date.AddDays(seedNights.Value).AddHours(11);
         }
     }

@@ -35,7 +35,7 @@ namespace DALVIREN.Tests.Payments
             Assert.True(await cards.GetTransactionStatus(back));
 
             var added = cards.CreditCards.Single(c => c.CreditCardDisplayName == "4444");
-            Assert.Equal("MasterCard", added.CcType);
+            Assert.Equal("MASTERCARD", added.CcType);
             Assert.False(added.IsDefault);
             Assert.Equal(2, member.Cards.Count);
 

@@ -23,7 +23,7 @@ namespace DALVIREN.Tests.Stay
         public async Task TabsFollowStatusAndDates()
         {
             var active = await StaySession.Reservations();
-            Assert.Equal(new[] { "DV10003", "DV10004" }, active.CurrentReservations.Select(r => r.ConfirmationNumber).OrderBy(x => x));
+            Assert.Equal(new[] { "DV10003", "DV10004", "DV10009" }, active.CurrentReservations.Select(r => r.ConfirmationNumber).OrderBy(x => x));
             Assert.Equal(new[] { "DV10002", "DV10005" }, active.LstReservations.SelectMany(g => g).Select(r => r.ConfirmationNumber).Where(c => c.StartsWith("DV")).OrderBy(x => x));
             Assert.Equal("1203", active.Current("DV10003").RoomNumber);
             Assert.Equal(BubbleType.RegisterFormBubble, active.Upcoming("DV10002").ReservationBubble);

@@ -35,9 +35,10 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
         ThankYou,
         SearchList,
         ShowListOnCancel,
-        PriceDetails,
         SampleHealthForm = BubbleScreen,
-        ReservationSummary = PaymentScreen
+        ReservationSummary = PaymentScreen,
+        // The booking change goes on to its price summary and payment.
+        PriceDetails = PaymentScreen
     }
     /// <summary>
     /// Door lock vendor that picks which mobile key interaction applies.

@@ -19,9 +19,9 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
     /// <summary>
     /// The booking summary and payment step: the chosen rooms and charges, the voucher and points
     /// of a member, guest details, special request, payment card, cancellation policy and data
-    /// protection consent. Confirming starts the reservation; a booking with an amount to pay
-    /// opens the payment page and is confirmed with its transaction, the others go straight to
-    /// the confirmation screen.
+    /// protection consent. Confirming starts the reservation (or the change of a booking); one
+    /// with an amount to pay opens the payment page and is confirmed with its transaction, the
+    /// others are confirmed at once and go to the confirmation screen.
     /// </summary>
     public class NativeBookingSummaryPaymentFragment : Fragment, INativeBookingSummaryPaymentFragment, IViewModelInteraction
     {
@@ -254,7 +254,8 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         {
             BubbleTextView.Visibility = ViewStates.Gone;
             DalvirenProgressIndicator.Instance.ShowProgressIndicator(Activity, true);
-            var result = await nativebookingviewmodel.InitiateReservation();
+            // A change of an existing booking is sent as a modification, a new one as a reservation.
+            var result = nativebookingviewmodel.IsModifyJourney ? await nativebookingviewmodel.CallModifyReservation() : await nativebookingviewmodel.InitiateReservation();
             DalvirenProgressIndicator.Instance.StopLoader();
             if (!result.Item1)
             {
@@ -262,7 +263,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                 return;
             }
             var paymentUrl = nativebookingviewmodel.PaymentInfoModel.IntiateReservationResponse?.PaymentURL;
-            if (!string.IsNullOrEmpty(paymentUrl) && nativebookingviewmodel.PaymentInfoModel.ConfirmReservationResponse == null)
+            if (!string.IsNullOrEmpty(paymentUrl))
             {
                 Intent intent = new Intent(Activity, typeof(RWDActivity));
                 intent.PutExtra("LoadUrl", paymentUrl);
