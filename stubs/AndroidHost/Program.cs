@@ -169,20 +169,49 @@ namespace DALVIREN.AndroidHost
         {
             var dialog = ActivityThread.Dialogs.LastOrDefault();
             if (dialog != null)
-                return Visible(dialog.Window.DecorView);
+                return Visible(dialog.Window.DecorView, new HashSet<View>());
             var activity = ActivityThread.CurrentActivity;
-            return activity == null ? Enumerable.Empty<View>() : Visible(activity.Window.DecorView);
+            if (activity == null)
+                return Enumerable.Empty<View>();
+            var fragmentViews = new HashSet<View>();
+            if (activity is FragmentActivity fragmentActivity)
+                FragmentViews(fragmentActivity.SupportFragmentManager, fragmentViews);
+            return Visible(activity.Window.DecorView, fragmentViews);
         }
 
-        static IEnumerable<View> Visible(View view)
+        static void FragmentViews(Android.Support.V4.App.FragmentManager manager, HashSet<View> views)
+        {
+            foreach (var fragment in manager.Fragments)
+            {
+                if (fragment.View != null)
+                    views.Add(fragment.View);
+                FragmentViews(fragment.ChildFragmentManager, views);
+            }
+        }
+
+        // A fragment added over others in the same container covers them, as on a device: of a container's fragment
+        // views only the last one is on screen.
+        static IEnumerable<View> Visible(View view, HashSet<View> fragmentViews)
         {
             if (view == null || view.Visibility != ViewStates.Visible || !ActivityThread.InParentBounds(view))
                 yield break;
             yield return view;
             if (view is ViewGroup group)
+            {
+                View top = null;
+                // A pager's pages lie side by side, not over each other.
+                for (int i = 0; i < group.ChildCount && !(group is Android.Support.V4.View.ViewPager); i++)
+                    if (fragmentViews.Contains(group.GetChildAt(i)) && group.GetChildAt(i).Visibility == ViewStates.Visible)
+                        top = group.GetChildAt(i);
                 for (int i = 0; i < group.ChildCount; i++)
-                    foreach (var child in Visible(group.GetChildAt(i)))
-                        yield return child;
+                {
+                    var child = group.GetChildAt(i);
+                    if (top != null && child != top && fragmentViews.Contains(child))
+                        continue;
+                    foreach (var shown in Visible(child, fragmentViews))
+                        yield return shown;
+                }
+            }
         }
 
         static View Find(string name, int index)
