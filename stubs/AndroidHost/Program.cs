@@ -100,8 +100,12 @@ namespace DALVIREN.AndroidHost
                 case "push":
                     Safely(() => Push(line.Substring(4).Trim()));
                     break;
+                case "link":
+                    Safely(() => Com.Appsflyer.AppsFlyerLib.Instance.DeliverDeepLink(new Com.Appsflyer.Deeplink.DeepLinkResult(
+                        new Com.Appsflyer.Deeplink.DeepLink(new Org.Json.JSONObject(line.Substring(4).Trim()), false))));
+                    break;
                 default:
-                    screen.WriteLine("! commands: click ID [N], type ID TEXT, back, show, push JSON");
+                    screen.WriteLine("! commands: click ID [N], type ID TEXT, back, show, push JSON, link JSON");
                     break;
             }
         }

@@ -1,5 +1,6 @@
 // Stand-in for the AppsFlyer SDK (Com.Appsflyer): the calls are recorded and nothing is sent; the listeners it is
-// given hear a deep link only when the host delivers one (DeliverDeepLink).
+// given hear a deep link only when the host delivers one (DeliverDeepLink); one delivered before a listener is
+// subscribed waits for Start, as the link that opened the app does.
 using System.Collections.Generic;
 using Android.Content;
 using Com.Appsflyer.Deeplink;
@@ -22,6 +23,7 @@ namespace Com.Appsflyer
         public static readonly List<string> Calls = new List<string>();
 
         IDeepLinkListener deepLinkListener;
+        DeepLinkResult pendingDeepLink;
 
         public IAppsFlyerConversionListener ConversionListener { get; private set; }
 
@@ -35,6 +37,12 @@ namespace Com.Appsflyer
         public void Start(Context context, string devKey)
         {
             Record("Start");
+            if (pendingDeepLink != null && deepLinkListener != null)
+            {
+                var result = pendingDeepLink;
+                pendingDeepLink = null;
+                deepLinkListener.OnDeepLinking(result);
+            }
         }
 
         public void SubscribeForDeepLink(IDeepLinkListener listener)
@@ -46,7 +54,10 @@ namespace Com.Appsflyer
         // The host's way in: a deep link (e.g. an AppsFlyer OneLink the user opened) reaches the subscribed listener.
         public void DeliverDeepLink(DeepLinkResult result)
         {
-            deepLinkListener?.OnDeepLinking(result);
+            if (deepLinkListener == null)
+                pendingDeepLink = result;
+            else
+                deepLinkListener.OnDeepLinking(result);
         }
 
         static void Record(string call)
