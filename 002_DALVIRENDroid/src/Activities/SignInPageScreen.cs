@@ -13,14 +13,15 @@ namespace DALVIREN.Droid.Activities
 {
     /// <summary>
     /// Member sign-in with email and password through the Core's LoginViewModel. On success the
-    /// dashboard opens as the only screen; failures are shown by the view model's alert.
+    /// dashboard opens as the only screen; failures are shown by the view model's alert. The
+    /// forgot-password link opens ForgotPaswordActivity.
     /// </summary>
     [Activity(Label = "", Theme = "@style/MyTheme.SignInPage", ScreenOrientation = ScreenOrientation.Portrait)]
     public class SignInPageScreen : DalvirenBaseActivity, ILoginViewInteraction
     {
         LoginViewModel loginViewModel;
         ImageView backButton;
-        DalvirenCustomTextView titleTextView, userNameTextView, passwordTextView, wrongFormTxtView;
+        DalvirenCustomTextView titleTextView, userNameTextView, passwordTextView, wrongFormTxtView, forgotPasswordTextView;
         DalvirenCustomEditText userNameEditText, userPasswordEditText;
         DalvirenCustomButton signButton;
         long mLastClickTime = 0;
@@ -45,6 +46,9 @@ namespace DALVIREN.Droid.Activities
             wrongFormTxtView = FindViewById<DalvirenCustomTextView>(Resource.Id.wrongFormTxtView);
             userNameEditText = FindViewById<DalvirenCustomEditText>(Resource.Id.userNameEditText);
             userPasswordEditText = FindViewById<DalvirenCustomEditText>(Resource.Id.userPasswordEditText);
+            forgotPasswordTextView = FindViewById<DalvirenCustomTextView>(Resource.Id.forgotPasswordTextView);
+            forgotPasswordTextView.Clickable = true;
+            forgotPasswordTextView.Click += (s, e) => StartActivity(new Intent(this, typeof(ForgotPaswordActivity)));
             signButton = FindViewById<DalvirenCustomButton>(Resource.Id.SignButton);
             signButton.Click += SignButton_Click;
         }
@@ -56,6 +60,7 @@ namespace DALVIREN.Droid.Activities
             userNameTextView.Text = lang.Login_user_name;
             passwordTextView.Text = lang.Login_password;
             wrongFormTxtView.Text = lang.EmailErrorText;
+            forgotPasswordTextView.Text = lang.Login_Forgot_password;
             signButton.Text = lang.Login_title;
         }
 
