@@ -1,3 +1,6 @@
+using System;
+using Android.OS;
+using Android.Support.V4.View;
 using DALVIREN.Droid.Activities.Fragments;
 
 namespace DALVIREN.Droid.Activities
@@ -23,7 +26,22 @@ namespace DALVIREN.Droid.Activities
                 return;
             }
             SelectTab(ReservationsTab);
-            reservationsFragment.MoveToNotificationRespectedFragment(screen, pmsResId, requestId, commentId, postCommentDeleted);
+            OpenWhenPagesReady(() => reservationsFragment.MoveToNotificationRespectedFragment(screen, pmsResId, requestId, commentId, postCommentDeleted), 50);
+        }
+
+        /// <summary>
+        /// The tab's pages are attached once its reservations have loaded, and the fragment finds
+        /// a stay's screen only through them: the screen is opened then (tried every 200 ms, at most tries times).
+        /// </summary>
+        void OpenWhenPagesReady(Action open, int tries)
+        {
+            var pager = reservationsFragment.View?.FindViewById<ViewPager>(Resource.Id.VIEW_ResrvationsPager);
+            if (pager?.Adapter != null || tries <= 1)
+            {
+                open();
+                return;
+            }
+            new Handler(Looper.MainLooper).PostDelayed(() => OpenWhenPagesReady(open, tries - 1), 200);
         }
 
         partial void ScheduleReservationNotifications()
