@@ -174,6 +174,8 @@ namespace DALVIREN.Droid
             return GetDeviceId().Replace("-", string.Empty);
         }
 
+        public string PlannedMessageUrl => banner?._PlannedMessageResponse?.Url;
+
         public void DimissBannerCurrentForegound(bool dismissed)
         {
             bannerDismissed = dismissed;

@@ -19,9 +19,10 @@ namespace DALVIREN.Droid.Activities
     /// shown in DASHBOARD_FrameLayout; full-screen fragments are added on top of it and hide the
     /// tab bar. A member gets the member screens, a guest the join-now ones. A tapped
     /// notification arrives as a bundle of the LOCAL_NOTIFICATION_* keys and opens its screen.
+    /// On resume the planned messages are asked for; their banner shows over this screen.
     /// </summary>
     [Activity(Label = "", Theme = "@style/MyTheme.NotitleBar", ScreenOrientation = ScreenOrientation.Portrait)]
-    public partial class DashboardActivity : DalvirenBaseActivity
+    public partial class DashboardActivity : DalvirenBaseActivity, IBannerPopupWindow
     {
         public const string LOCAL_NOTIFICATION_KEY = "LocalNotificationKey";
         public const string LOCAL_NOTIFICATION_REQUEST_ID_KEY = "LocalNotificationRequestIdKey";
@@ -78,6 +79,26 @@ namespace DALVIREN.Droid.Activities
             CreateTabRoots();
             SelectTab(BookTab);
             HandleNotification(Intent?.Extras);
+        }
+
+        protected override void OnResume()
+        {
+            base.OnResume();
+            _ = DALVIRENApplication.Current.PlannedMessageInstance.GetPlannedMessagesAsync();
+        }
+
+        /// <summary>
+        /// Learn more on the planned-message banner opens the message's page.
+        /// </summary>
+        public void MoveToRespectedScreen(bool flag)
+        {
+            var url = DALVIRENApplication.Current.PlannedMessageUrl;
+            if (!string.IsNullOrEmpty(url))
+            {
+                var intent = new Intent(this, typeof(RWDActivity));
+                intent.PutExtra("LoadUrl", url);
+                StartActivity(intent);
+            }
         }
 
         protected override void OnNewIntent(Intent intent)
