@@ -722,6 +722,16 @@ namespace Android.Widget
 
 		public int CheckedRadioButtonId { get; private set; } = -1;
 
+		static int generatedId;
+
+		// As Android's RadioGroup: a radio button added without an id gets a generated one.
+		public override void AddView (View child, int index, Android.Views.ViewGroup.LayoutParams @params)
+		{
+			if (child is RadioButton && child.Id <= 0)
+				child.Id = System.Threading.Interlocked.Increment (ref generatedId);
+			base.AddView (child, index, @params);
+		}
+
 		public event EventHandler<CheckedChangeEventArgs> CheckedChange;
 
 		internal void ChildChecked (CompoundButton button)

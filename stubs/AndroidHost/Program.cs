@@ -83,6 +83,8 @@ namespace DALVIREN.AndroidHost
                     var target = Find(parts[1], index);
                     if (target == null)
                         screen.WriteLine("! no view " + parts[1] + (index > 1 ? " #" + index : "") + " on screen");
+                    else if (!target.Enabled)
+                        screen.WriteLine("! " + parts[1] + " is disabled");
                     else
                         Safely(() => target.PerformClick());
                     break;
@@ -93,19 +95,33 @@ namespace DALVIREN.AndroidHost
                         break;
                     }
                     if (Find(parts[1], 1) is TextView field)
-                        Safely(() => field.Text = parts.Length > 2 ? parts[2] : "");
+                        Safely(() =>
+                        {
+                            field.RequestFocus();
+                            field.Text = parts.Length > 2 ? parts[2] : "";
+                        });
                     else
                         screen.WriteLine("! no text field " + parts[1] + " on screen");
                     break;
                 case "push":
                     Safely(() => Push(line.Substring(4).Trim()));
                     break;
+                case "select":
+                    var numbers = parts.Length > 2 ? parts[2].Split(' ', StringSplitOptions.RemoveEmptyEntries) : new string[0];
+                    var which = 1;
+                    if (numbers.Length == 0 || !int.TryParse(numbers[0], out var item) || numbers.Length > 1 && !int.TryParse(numbers[1], out which))
+                        screen.WriteLine("! usage: select ID ITEM [N]");
+                    else if (Find(parts[1], which) is Spinner spinner)
+                        Safely(() => spinner.SetSelection(item - 1));
+                    else
+                        screen.WriteLine("! no spinner " + parts[1] + " on screen");
+                    break;
                 case "link":
                     Safely(() => Com.Appsflyer.AppsFlyerLib.Instance.DeliverDeepLink(new Com.Appsflyer.Deeplink.DeepLinkResult(
                         new Com.Appsflyer.Deeplink.DeepLink(new Org.Json.JSONObject(line.Substring(4).Trim()), false))));
                     break;
                 default:
-                    screen.WriteLine("! commands: click ID [N], type ID TEXT, back, show, push JSON, link JSON");
+                    screen.WriteLine("! commands: click ID [N], type ID TEXT, select ID ITEM [N], back, show, push JSON, link JSON");
                     break;
             }
         }

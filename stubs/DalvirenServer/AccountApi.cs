@@ -120,6 +120,7 @@ namespace DalvirenServer
                 EuResident = input.euResident,
                 AccountType = input.registrationType ?? "Member",
                 JoinDate = DateTime.Today.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture),
+                TierExpiryDate = $"{DateTime.Today.Year + 1}-12-31",
                 Tier = CultureInfo.InvariantCulture.TextInfo.ToTitleCase(call.Store.TierLevels.OrderBy(t => t.Threshold).FirstOrDefault()?.TierCode ?? "classic"),
                 Language = "EN",
                 Currency = "SGD",
@@ -220,7 +221,9 @@ namespace DalvirenServer
         {
             var member = call.RequireMember();
             var store = call.Store;
-            var currency = call.Str("currency") ?? member.Currency;
+            // The amounts are in the member's own currency, the one the answer's preference names
+            // and the app labels them with (at sign-in the app asks in its default currency).
+            var currency = member.Currency ?? call.Str("currency");
             var levels = store.TierLevels.OrderBy(t => t.Threshold).ToList();
             var index = levels.FindIndex(t => string.Equals(t.TierCode, member.Tier, StringComparison.OrdinalIgnoreCase));
             var current = index >= 0 ? levels[index] : new TierLevel();

@@ -124,12 +124,23 @@ namespace DalvirenServer
                 Currency = p.Currency,
                 Description = p.Description ?? string.Empty,
                 CancellationPolicy = p.CancellationPolicy,
+                Address = p.Address,
+                CheckInTime = p.Features?.CheckInTime,
+                CheckOutTime = p.Features?.CheckOutTime,
+                Location = p.Location,
+                ListOfAwards = p.Awards,
+                SupportedCards = new SupportedCards { CardsList = p.Features?.CardsSupported?.Select(card => new SupportedCardsList { CardType = card.CardType }).ToList() },
                 ChildrenAndExtraBed = string.Empty,
                 NewPropertyThumbnail = p.Thumbnail,
                 BrandName = p.Features?.BrandName,
                 PropertyType = p.PropertyType,
                 GalleryDetails = string.IsNullOrEmpty(p.Thumbnail) ? new List<GalleryDetails>() : new List<GalleryDetails> { new GalleryDetails { Path = p.Thumbnail, DisplayPath = p.Thumbnail } },
-                Facilities = new PropertyFacilities { FacilityDetails = p.Facilities.Select(f => new FacilityDetails { Title = f, Description = f }).ToList() },
+                Facilities = new PropertyFacilities
+                {
+                    FacilityDetails = p.Facilities.Select(f => new FacilityDetails { Title = f, Description = f }).ToList(),
+                    // The first group is the featured one; the others are listed under "view more".
+                    FacilityGroup = new[] { "Featured", "Facilities" }.Select(g => new FacilityGroup { EntityName = g, EntityTitle = g, Facilities = p.Facilities.Select(f => new FacilityGroupFacilities { Name = f }).ToList() }).ToList()
+                },
                 DalvirenParticipating = p.DalvirenParticipating,
                 IsCodeValid = true,
                 MinLengthOfStay = p.MinLengthOfStay.ToString(CultureInfo.InvariantCulture),

@@ -482,7 +482,7 @@ Uh3w1qhCFTxFetJLLhbzYg==
             output["outstandingAmount"] = Amount(r.PaymentType == "Prepaid" ? 0 : (double)r.TotalAmount - r.AmountRedeemed);
             output["isCancellable"] = Changeable(c, r) && rate?.NonRefundable != true;
             output["isModifiable"] = Changeable(c, r);
-            output["displayCancellationPolicy"] = p.CancellationPolicy;
+            output["displayCancellationPolicy"] = (p.CancellationPolicy ?? string.Empty).RemoveHtmlTags();
             return output;
         }
 

@@ -1,6 +1,7 @@
 // Stand-in for the app's backend: what the booking area keeps (room types and their rates, add-ons,
 // booking codes, offers, events, carts) and how a stay is priced and held from it.
 using System;
+using DALVIREN.Core.Models.Output;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -53,6 +54,8 @@ namespace DalvirenServer
         public List<BookingRoom> RoomTypes { get; set; } = new List<BookingRoom>();
         public List<BookingAddOn> AddOns { get; set; } = new List<BookingAddOn>();
         public List<PropertyEventItem> Events { get; set; } = new List<PropertyEventItem>();
+        public PropertyLocation Location { get; set; }
+        public List<ListOfAwards> Awards { get; set; }
 
         public BookingRoom RoomType(string code) => RoomTypes.FirstOrDefault(r => r.Code == code);
     }

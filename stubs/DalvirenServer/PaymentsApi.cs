@@ -301,6 +301,7 @@ namespace DalvirenServer
                         LstVoucherTabs = new List<VoucherTab>
                         {
                             new VoucherTab { TabID = "1", Description = programme.Description },
+                            new VoucherTab { TabID = "2", Description = programme.HowToRedeem },
                             new VoucherTab { TabID = "4", Description = programme.TermsAndConditions }
                         },
                         LstParticipatingProperties = Participating(store, programme),

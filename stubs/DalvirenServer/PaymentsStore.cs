@@ -214,6 +214,7 @@ namespace DalvirenServer
         public List<string> GalleryImages { get; set; } = new List<string>();
         public string Description { get; set; }
         public string TermsAndConditions { get; set; }
+        public string HowToRedeem { get; set; }
         /// <summary>Last day of the offer.</summary>
         public string ExpiryDate { get; set; }
         public string PurchaseStartDate { get; set; }

@@ -123,6 +123,7 @@ namespace DalvirenServer
                     OwnerId = member.MemberId,
                     PropertyId = call.Str("propertyId"),
                     Content = call.Str("content"),
+                    AllowUserJoin = (bool?)call.Body.GetValue("allowUserJoin", StringComparison.OrdinalIgnoreCase) ?? false,
                     CreatedDate = now,
                     LastActivityDate = now,
                     Published = false
@@ -585,7 +586,7 @@ namespace DalvirenServer
                 CreatedAt = post.CreatedDate,
                 UtcLastActivityDate = post.LastActivityDate,
                 LastActivityDate = post.LastActivityDate.ToString(DateFormat),
-                AllowUserJoin = true,
+                AllowUserJoin = post.AllowUserJoin,
                 IsJoined = post.Joiners.Contains(viewer.MemberId),
                 TotalOfJoin = post.Joiners.Count,
                 IsPin = post.IsPin,

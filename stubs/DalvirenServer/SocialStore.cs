@@ -66,6 +66,8 @@ namespace DalvirenServer
         public bool Published { get; set; } = true;
         public bool Deleted { get; set; }
         public bool IsPin { get; set; }
+        /// <summary>An event: other guests may join it.</summary>
+        public bool AllowUserJoin { get; set; }
         public List<string> Joiners { get; set; } = new List<string>();
         public List<string> Mutes { get; set; } = new List<string>();
         public List<string> NotificationMutes { get; set; } = new List<string>();

@@ -515,6 +515,7 @@ namespace DALVIREN.Core.Helpers
             string appVersion = GetStringFor("appVersion");
             bool forceUpdate = GetBoolFor("forceUpdate");
             bool isFirstLaunch = GetBoolFor("isFirstLaunch");
+            bool androidTnC = GetBoolFor("AndroidTnC");
             string termsConditionHrml = GetStringFor("termsConditionsHtml");
             string propertiesInfoKey = GetStringFor("PropertiesInfoKey");
             string appConfig = GetStringFor("appConfig");
@@ -561,6 +562,7 @@ namespace DALVIREN.Core.Helpers
             SetStringFor("appConfig", appConfig);
             SetBoolFor("forceUpdate", forceUpdate);
             SetBoolFor("isFirstLaunch", isFirstLaunch);
+            SetBoolFor("AndroidTnC", androidTnC);
             SetStringFor("termsConditionsHtml", termsConditionHrml);
             SetStringFor("PropertiesInfoKey", propertiesInfoKey);
             // The key comes from the old member id, so each member keeps their own

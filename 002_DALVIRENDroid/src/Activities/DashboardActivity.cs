@@ -19,7 +19,7 @@ namespace DALVIREN.Droid.Activities
     /// shown in DASHBOARD_FrameLayout; full-screen fragments are added on top of it and hide the
     /// tab bar. A member gets the member screens, a guest the join-now ones. A tapped
     /// notification arrives as a bundle of the LOCAL_NOTIFICATION_* keys and opens its screen.
-    /// On resume the planned messages are asked for; their banner shows over this screen.
+    /// At its start the planned messages are asked for; their banner shows over this screen.
     /// </summary>
     [Activity(Label = "", Theme = "@style/MyTheme.NotitleBar", ScreenOrientation = ScreenOrientation.Portrait)]
     public partial class DashboardActivity : DalvirenBaseActivity, IBannerPopupWindow
@@ -79,11 +79,6 @@ namespace DALVIREN.Droid.Activities
             CreateTabRoots();
             SelectTab(BookTab);
             HandleNotification(Intent?.Extras);
-        }
-
-        protected override void OnResume()
-        {
-            base.OnResume();
             _ = DALVIRENApplication.Current.PlannedMessageInstance.GetPlannedMessagesAsync();
         }
 

@@ -11,8 +11,8 @@ namespace DALVIREN.Droid.Adapters
     /// <summary>
     /// The reservations of one reservations tab, a row each: property, stay dates, confirmation
     /// number and check-in status. The view models keep them grouped (one group per booking); the
-    /// rows follow the groups in order; the view model closes the upcoming list with an item of
-    /// its own (ExplicitItemId), shown as the FooterText row. Tapping a row raises ItemClick with
+    /// rows follow the groups in order; the view models close the upcoming and cancelled lists with an
+    /// item of their own (ExplicitItemId, ExplicitCancelledItemId), shown as the FooterText row. Tapping a row raises ItemClick with
     /// its position.
     /// </summary>
     public class ReservationItemsAdapter : RecyclerView.Adapter
@@ -20,6 +20,7 @@ namespace DALVIREN.Droid.Adapters
         public List<Reservation> Reservations { get; private set; } = new List<Reservation>();
         public event EventHandler<int> ItemClick;
         public const string ExplicitItemId = "ExplicitUpcomingReservationgItemId";
+        public const string ExplicitCancelledItemId = "ExplicitCancelledReservationgItemId";
         public string FooterText { get; set; }
 
         public void UpdateList(List<List<Reservation>> groups)
@@ -46,7 +47,7 @@ namespace DALVIREN.Droid.Adapters
         {
             var viewHolder = (ReservationItemViewHolder)holder;
             var reservation = Reservations[position];
-            if (reservation.ConfirmationNumber == ExplicitItemId)
+            if (reservation.ConfirmationNumber == ExplicitItemId || reservation.ConfirmationNumber == ExplicitCancelledItemId)
             {
                 viewHolder.PropertyTextView.Text = FooterText;
                 viewHolder.DatesTextView.Text = "";

@@ -76,8 +76,9 @@ namespace DALVIREN.Droid.AndroidHelpers
             CancelAllAlarms();
             if (DalvirenConfig.NotificationEnabled)
             {
-                // list must not be null, and neither may any inner list.
-                for (var x = 0; x < list.Count; x++)
+                // A null list (the Reservations tab has not loaded the stays yet) schedules nothing,
+                // as a null current list does below; no inner list may be null.
+                for (var x = 0; x < list?.Count; x++)
                 {
                     for (var i = 0; i < list[x].Count; i++)
                     {

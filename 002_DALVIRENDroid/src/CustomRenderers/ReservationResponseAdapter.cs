@@ -70,6 +70,7 @@ namespace DALVIREN.Droid.CustomRenderers
             // "Charges (3 nights)".
             string nightsLabel = BillInfo.NoOfNights > 1 ? langReservation.Summary_payment_nights_text : langReservation.Reservation_details_night;
             vh.ChargesLabel.Text = string.Format("{0} ({1} {2})", langReservation.Account_activity_invoice_charges, BillInfo.NoOfNights, nightsLabel);
+            vh.RoomSelectCheckBox.Checked = BillInfo.IsSelected;
             // Adds a handler on every bind; with GetItemViewType returning the position, each row
             // has its own view type, so holders are not shared between positions.
             vh.RoomSelectCheckBox.Click += (a, c) =>

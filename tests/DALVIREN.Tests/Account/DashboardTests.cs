@@ -1,8 +1,11 @@
 using System.Threading.Tasks;
 using DALVIREN.Core.Configurations;
 using DALVIREN.Core.Helpers;
+using DALVIREN.Core.Models;
 using DALVIREN.Core.ViewModels.Authentication;
 using DALVIREN.Core.ViewModels.BookModule;
+using DALVIREN.Helper;
+using Newtonsoft.Json;
 using Xunit;
 
 namespace DALVIREN.Tests.Account
@@ -33,6 +36,19 @@ namespace DALVIREN.Tests.Account
             home.RefreshData();
             Assert.Equal(home.Language.Dashboard_Platinum, home.TierTitle);
             Assert.Equal("14,000", home.DalvirenPoints);
+        }
+
+        [Fact]
+        public async Task TierAmountsAreInTheMembersCurrencyWhateverTheRequestAsks()
+        {
+            await Session.SignInAsync();
+            var token = AppSingletonHelper.Current.User.token;
+
+            var asked = JsonConvert.DeserializeObject<MemberDashboardOutput>((await APIHelper.GetInstance().RestService.GetMemberDashBoardInfo(token, "100001", "CNY", "EN")).ResponseMessage);
+            var own = JsonConvert.DeserializeObject<MemberDashboardOutput>((await APIHelper.GetInstance().RestService.GetMemberDashBoardInfo(token, "100001", "SGD", "EN")).ResponseMessage);
+
+            Assert.Equal("SGD", asked.memberDashboard.preference[0].currency);
+            Assert.Equal(own.memberDashboard.memberPointsandTier[0].nextTierAmount, asked.memberDashboard.memberPointsandTier[0].nextTierAmount);
         }
 
         [Fact]

@@ -119,6 +119,16 @@ namespace DALVIREN.Tests.Booking
         }
 
         [Fact]
+        public async Task TheAddOnsPageStartsFromTheRoomsTotalAfterTax()
+        {
+            var vm = await BookingKit.SignInAsync();
+            vm.Dates(BookingKit.Monday(10), 1);
+            await vm.ChooseRoomAsync("SGCEN", "STU", "FLEX");
+            Assert.True(await vm.GetAddOns());
+            Assert.Equal("198", vm.AddOnsInfoModel.SelectedRoomsTotalAmount);
+        }
+
+        [Fact]
         public async Task AnExpiredSessionIsRenewedOnceAndTheSearchGoesOn()
         {
             var vm = await BookingKit.SignInAsync();

@@ -124,5 +124,14 @@ namespace DALVIREN.Tests.Payments
             Assert.True(cart.ShowDeleteIcon(cart.LstCartItems.Single().ErrorCode));
             Assert.Equal(10, server.Store.ProgrammeByCode("FREENIGHT").Inventory);
         }
+
+        [Fact]
+        public async Task AVouchersDetailTellsHowToRedeemIt()
+        {
+            await Session.SignInAsync(server);
+            var list = new BuyVoucherViewModel(new View());
+            Assert.True(await list.GetVoucherDetailsAsync("BRUNCH2"));
+            Assert.Contains("show it at the restaurant", list.VoucherDetail.Content.LstVoucherTabs.Single(t => t.TabID == "2").Description);
+        }
     }
 }

@@ -131,6 +131,19 @@ namespace DALVIREN.Tests.Social
         }
 
         [Fact]
+        public async Task APostIsAnEventOnlyWhenTheGuestMarksIt()
+        {
+            var wall = await OpenWall(new WallScreen());
+            Assert.True(await wall.CreatePostAsync(new EnMessageBoardPosting { ContentPost = "Lost a blue umbrella" }, false, null));
+            var plain = wall.LstOthersMessages[0];
+            Assert.True(await wall.CreatePostAsync(new EnMessageBoardPosting { ContentPost = "Yoga at 8", AllowUserJoin = true }, false, null));
+            var yoga = wall.LstOthersMessages[0];
+            Assert.False(plain.AllowUserJoin);
+            Assert.True(yoga.AllowUserJoin);
+            Assert.True(await wall.DeletePostAsync(plain) && await wall.DeletePostAsync(yoga));
+        }
+
+        [Fact]
         public async Task ANewCommentByAnotherGuestLightsMyActivityUntilThePostIsOpened()
         {
             var wall = await OpenWall(new WallScreen());

@@ -60,5 +60,15 @@ namespace DALVIREN.Tests.Stay
             result = await new ReservationService().GetReservationById(new ReservationByIdInput { confirmationNumber = "DV10008" }, bea.token);
             Assert.Empty(JsonConvert.DeserializeObject<DALVIREN.Core.Models.ReservationResponse>(result.ResponseMessage).ReservationList);
         }
+
+        [Fact]
+        public async Task FoundStayShowsItsCharges()
+        {
+            StaySession.SignIn(fixture);
+            var found = (await Search("Alex")).Reservations.Single();
+            Assert.StartsWith("SGD400", found.ReservationAccomCharge);
+            Assert.StartsWith("SGD400", found.ReservationTotalCharge);
+            Assert.StartsWith("SGD0", found.ReservationTax);
+        }
     }
 }

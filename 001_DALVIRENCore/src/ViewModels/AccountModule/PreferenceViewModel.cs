@@ -178,6 +178,9 @@ namespace DALVIREN.Core.ViewModels.AccountModule
         /// </summary>
         public UpdateAccountPreferenceInput GetCurrentPreferenceObject()
         {
+            // The stored preference is read again, as the screen's own switches save offers past
+            // this view model.
+            Preference = PreferenceDataHelper.Instance.GetPreferenceData() ?? Preference;
             var updatedPreference = new UpdateAccountPreferenceInput();
             updatedPreference.memberId = User?.profile?.memberId ?? string.Empty;
             updatedPreference.roomPreferences = new List<string>();

@@ -94,9 +94,8 @@ namespace DALVIREN.Core.ViewModels.BookModule
                             ApartmentInfoModel.IsRatePlanPaymentTypePrepaid = false;
 
                             AddOnsInfoModel.NoOfAddOnsSelected = string.Format(Language.NB_AddOns_total_selected_addons_count, 0);
-                            // Adds the after-tax amount of every displayed room to the existing
-                            // total amount.
-                            AddOnsInfoModel.SelectedRoomsTotalAmount = (ApartmentInfoModel.TotalAmount.ToDouble() + ApartmentInfoModel.DisplaySelectedRoomsList.Sum(item => item.Value.AmountAfterTax.ToDouble()))
+                            // The after-tax amount of every displayed room.
+                            AddOnsInfoModel.SelectedRoomsTotalAmount = (ApartmentInfoModel.DisplaySelectedRoomsList.Sum(item => item.Value.AmountAfterTax.ToDouble()))
                                                                         .ToString(CultureInfo.InvariantCulture);
                             AddOnsInfoModel.TotalAddOnsAmount = 0;
                             AddOnsInfoModel.TotalAddOnsAmountPropertyCurrency = 0;
@@ -133,6 +132,18 @@ namespace DALVIREN.Core.ViewModels.BookModule
 
                                 AddOnsInfoModel.NativeBookingAddOnsResponse?.AddOnList.Add(AirportGrouping[0]);
                             }
+
+                            // The list shows a grouped transfer under its category, with the count of transfers.
+                            AddOnsInfoModel.NativeBookingAddOnsResponse.AddOnList.ForEach(AddOnItem =>
+                            {
+                                AddOnItem.DisplayTitle = string.IsNullOrEmpty(AddOnItem.AirportTransferGroupingKey) ? AddOnItem.Title : AddOnItem.Category;
+                                AddOnItem.DisplayDescription = string.IsNullOrEmpty(AddOnItem.AirportTransferGroupingKey) ? AddOnItem.Description : string.Format(Language.NB_AddOns_airport_transfer_item_description, AddOnItem.AirportTransfer?.Count ?? 0);
+                                foreach (var priced in new[] { AddOnItem }.Concat(AddOnItem.AirportTransfer?.SelectMany(group => group.Value) ?? Enumerable.Empty<AddOnList>()))
+                                {
+                                    priced.DisplayTotalPricePrefCurr = GetAmountStringWithUserCurrency(priced.TotalPricePrefCurr);
+                                    priced.DisplayChildTotalPricePrefCurr = GetAmountStringWithUserCurrency(priced.TotalChildPricePrefCurr);
+                                }
+                            });
 
                             // This query is deferred, so it runs against the list after grouping
                             // and sees only the combined transfer entry.
@@ -270,6 +281,8 @@ namespace DALVIREN.Core.ViewModels.BookModule
                                 }
 
                                 #endregion
+
+                                item.Value.AddOnList.ForEach(AddOnItem => { AddOnItem.SelectedApartmentName = item.Key.ApartmentName; AddOnItem.MaxOccupancyInRoom = item.Key.MaxOccupancy; });
 
                                 // Sorting runs last, so inserted booked add-ons are placed in
                                 // Order sequence along with the offered ones.

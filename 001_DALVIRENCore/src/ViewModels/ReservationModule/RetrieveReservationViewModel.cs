@@ -43,12 +43,20 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
                 input.MemberLastName = User?.profile?.lastName;
                 input.Email = User?.profile?.email;
                 input.ReservationStatus = new List<string>();
+                input.CalculateCharges = true;
                 DalvirenResult result = await APIHelper.GetInstance().RestService.GetReservationDetailsByName(input, User?.token);
                 if (result?.IsSuccess == true)
                 {
                     ReservationDetails = JsonConvert.DeserializeObject<ReservationDetails>(result.ResponseMessage, new JsonSerializerSettings { Error = HandleDeserializationError });
                     if (ReservationDetails?.Reservations?.Count > 0)
                     {
+                        foreach (var reservation in ReservationDetails.Reservations)
+                        {
+                            var charges = reservation.ReservationCharges?.ChargesSummary?.TotalCharges;
+                            reservation.ReservationAccomCharge = CommonUtility.GetAmountStringWithCurrency(charges?.Accomm?.AccommAmount, reservation.Currency);
+                            reservation.ReservationTax = CommonUtility.GetAmountStringWithCurrency(charges?.Tax?.TaxAmount, reservation.Currency);
+                            reservation.ReservationTotalCharge = CommonUtility.GetAmountStringWithCurrency(charges?.Total, reservation.Currency);
+                        }
                         return ReservationDetails;
                     }
                 }

@@ -415,6 +415,10 @@ namespace DALVIREN.Droid.Activities.Fragments
         /// </summary>
         private async void UpdateCorpSwitchChange()
         {
+            // Read again: the view model's saves on this screen (push notifications, rooms,
+            // interests) update the stored preference too.
+            StoredPref = localStorageUtility.GetUserPreference();
+            acountPrefrence = localStorageUtility.GetUserAccountPreference();
 
             // This is the stored preference's own list. Changes here alter StoredPref.offers
             // before the server has accepted them. If the list is null, null is sent as the
@@ -439,6 +443,8 @@ namespace DALVIREN.Droid.Activities.Fragments
         /// </summary>
         private async void UpdatememeberSwitchChange()
         {
+            StoredPref = localStorageUtility.GetUserPreference();
+            acountPrefrence = localStorageUtility.GetUserAccountPreference();
 
             List<string> offers = StoredPref.offers;
 

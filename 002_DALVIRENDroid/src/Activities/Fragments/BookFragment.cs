@@ -133,6 +133,7 @@ namespace DALVIREN.Droid.Activities.Fragments
             dalvirenPointsTextView = view.FindViewById<DalvirenCustomTextView>(Resource.Id.dalvirenPointsTextView);
             VerticalPager = view.FindViewById<DalvirenVerticalViewPager>(Resource.Id.VerticalPager);
             dropDownButton = view.FindViewById<ImageButton>(Resource.Id.dropDownDashboardButton);
+            dropDownButton.Click += delegate { ChangeViewPagerItem(); };
             ShopButtonRel = view.FindViewById<RelativeLayout>(Resource.Id.ShopButtonRel);
             ShopButtonTextView = view.FindViewById<DalvirenCustomTextView>(Resource.Id.ShopButtonTextView);
             EditIcon = view.FindViewById<ImageView>(Resource.Id.EditIcon);

@@ -1041,8 +1041,7 @@ namespace DALVIREN.Droid.Activities.Fragments
         }
 
         /// <summary>
-        /// onFailure is not called here. Setup failures go to DisplayOnFailureMobileKeyAction
-        /// instead. This throws if assaMobiKeys is null.
+        /// This throws if assaMobiKeys is null.
         /// </summary>
         public void InitializeEndPoint(string invitationCode, Action onSuccess, Action<int, string> onFailure)
         {
@@ -1050,7 +1049,11 @@ namespace DALVIREN.Droid.Activities.Fragments
             DALVIRENApplication.Current.assaMobiKeys.SetupEndpoint(invitationCode, () =>
                                  {
                                      onSuccess.Invoke();
-                                 }, DisplayOnFailureMobileKeyAction);
+                                 }, ex =>
+                                 {
+                                     DisplayOnFailureMobileKeyAction(ex);
+                                     onFailure?.Invoke(ex.ErrorCode?.Ordinal() ?? 0, ex.Message);
+                                 });
 
         }
 

@@ -233,7 +233,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
             string currency = PreferenceDataHelper.Instance?.GetMemberDashboardPreferences()?.currency ?? "CNY";
             // A strike-through base price is shown only when the promo price is lower; otherwise
             // only the current price remains.
-            if (buyVoucherViewModel.SelectedVoucher.PromoPrice < buyVoucherViewModel.SelectedVoucher.BasePrice)
+            if (buyVoucherViewModel.SelectedVoucher.PromoPrice > 0 && buyVoucherViewModel.SelectedVoucher.PromoPrice < buyVoucherViewModel.SelectedVoucher.BasePrice)
             {
                 StrikeoutTextView.Text = buyVoucherViewModel.SelectedVoucher.GetCalculatedPreferredBasePrice(currency);
 

@@ -774,9 +774,8 @@ namespace DALVIREN.Droid.Activities.Fragments.HomeFeed
                 commentsActionPopupDialog.HideDialog();
             }
             var trans = Activity.SupportFragmentManager.BeginTransaction();
-            // The report is always opened as a comment report. enMessageComment is passed as
-            // given, including null.
-            var scrollScreen = new HomeFeedReportFragment(homeFeedViewModel, homeFeedViewModel.SelectedPost, ReportType.Report_Comment, enMessageComment, mListener);
+            // A null comment means the post itself is reported.
+            var scrollScreen = new HomeFeedReportFragment(homeFeedViewModel, homeFeedViewModel.SelectedPost, enMessageComment == null ? ReportType.Post : ReportType.Report_Comment, enMessageComment, mListener);
             trans.Add(Resource.Id.mainFrame, scrollScreen);
             trans.SetTransition(FragmentTransaction.TransitFragmentOpen);
             trans.AddToBackStack(null);

@@ -34,6 +34,8 @@ namespace DALVIREN.Droid.Activities.Fragments.Reservations
             reservationRecyclerView.SetAdapter(adapter);
             adapter.ItemClick += (sender, position) =>
             {
+                if (adapter.Reservations[position].ConfirmationNumber == ReservationItemsAdapter.ExplicitCancelledItemId)
+                    return;
                 var transaction = Activity.SupportFragmentManager.BeginTransaction();
                 transaction.Add(Resource.Id.DASHBOARD_FrameLayout, new UpcomingDetailFragment(adapter.Reservations[position], ReservationType.Cancelled));
                 transaction.AddToBackStack(null);
@@ -41,6 +43,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Reservations
             };
             cancelReservationsViewModel = new CancelReservationsViewModel(this);
             var lang = cancelReservationsViewModel.Language;
+            adapter.FooterText = lang?.Upcoming_and_past_reservation_empty_reservation_cancelled_we_look_forward_to_see_again;
             noReservationTextView.Text = noUpcomingReservations
                 ? lang?.Upcoming_and_past_reservation_empty_reservation_cancelled_empty_book_your_stay_with_us
                 : lang?.Upcoming_and_past_reservation_empty_reservation_cancelled_empty_no_cancelled_reservation;

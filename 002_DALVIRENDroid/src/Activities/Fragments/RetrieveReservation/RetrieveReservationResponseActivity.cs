@@ -72,7 +72,7 @@ namespace DALVIREN.Droid.Activities.Fragments.RetrieveReservation
         void AddButton_Click(object sender, System.EventArgs e)
         {
             var reservationDetails = retrieveReservationViewModel.ReservationDetails;
-            if (reservationDetails == null)
+            if (reservationDetails?.Reservations == null || reservationDetails.Reservations.Count == 0)
             {
                 Finish();
                 return;
