@@ -4,6 +4,7 @@ using Android.OS;
 using Android.Support.V7.Widget;
 using Android.Views;
 using DALVIREN.Core.Configurations;
+using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Core.ViewModels.ReservationModule;
@@ -75,7 +76,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Reservations
             messagesTextView.Clickable = true;
             messagesTextView.Click += (s, e) => MoveToNotificationPrivateMessagingFragment(null, SelectedReservation);
             socialWallTextView.Clickable = true;
-            socialWallTextView.Click += (s, e) => AddOverDashboard(new SocialWallFragment(SelectedReservation));
+            socialWallTextView.Click += (s, e) => OpenSocialWall(SelectedReservation);
             UpdateCurrentReservationListAfterRetrieve(reservationViewModel?.CurrentReservations);
             return view;
         }
@@ -142,7 +143,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Reservations
                     AddOverDashboard(new EventsListFragment(reservation));
                     break;
                 case "IsSocailWallEnabled":
-                    AddOverDashboard(new SocialWallFragment(reservation));
+                    OpenSocialWall(reservation);
                     break;
                 case "IsEditGuestEnabled":
                     AddOverDashboard(new EditGuestFragment(reservation));
@@ -252,6 +253,18 @@ namespace DALVIREN.Droid.Activities.Fragments.Reservations
         public List<string> SaflokFilesDetails()
         {
             return new List<string>();
+        }
+
+        /// <summary>
+        /// A member who has a nickname on the wall goes straight to its posts; else the welcome
+        /// screen asks for one.
+        /// </summary>
+        void OpenSocialWall(CurrentReservation reservation)
+        {
+            if (string.IsNullOrEmpty(AppSingletonHelper.Current.ObmenexUserData?.ProfileDto?.UserName))
+                AddOverDashboard(new SocialWallFragment(reservation));
+            else
+                AddOverDashboard(new HomeFeedRootFragment(reservation, "", "", ""));
         }
 
         void AddOverDashboard(Fragment fragment)
