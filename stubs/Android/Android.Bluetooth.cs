@@ -1,4 +1,5 @@
-// Stands in for Android.Bluetooth of Mono.Android: the adapter is present and switched off (no lock is ever near).
+// Stands in for Android.Bluetooth of Mono.Android: the adapter is present and switched on; no lock is ever near (the key
+// SDK stand-ins scan and find no reader).
 using Android.Runtime;
 
 namespace Android.Bluetooth
@@ -20,6 +21,6 @@ namespace Android.Bluetooth
 
 		public static BluetoothAdapter DefaultAdapter { get; } = new BluetoothAdapter ();
 
-		public bool IsEnabled => false;
+		public bool IsEnabled => true;
 	}
 }

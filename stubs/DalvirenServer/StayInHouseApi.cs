@@ -1,5 +1,5 @@
 // Stand-in for the app's backend: the stay area in house. Online check-in (registration form,
-// health declaration, checked-in status), mobile keys, service requests, defects and app logs.
+// health declaration, checked-in status), mobile keys and their key cloud, service requests, defects and app logs.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -30,7 +30,13 @@ namespace DalvirenServer
             Gateway.Odx("issuekey", IssueKey);
             Gateway.Odx("revokekey", RevokeKey);
             Gateway.Odx("getkeystatus", KeyStatus);
+            Gateway.Api("POST", KeyCloud + "{invitationCode}", c => RegisterEndpoint(c, true));
+            Gateway.Api("DELETE", KeyCloud + "{invitationCode}", c => RegisterEndpoint(c, false));
+            Gateway.Api("GET", KeyCloud + "{invitationCode}/keys", EndpointKeys);
         }
+
+        /// <summary>The key cloud the key SDK talks to (unsigned): a phone's endpoint is named by its invitation code.</summary>
+        const string KeyCloud = "/mobilekeys/v1/endpoints/";
 
         static void MapRequests()
         {
@@ -190,6 +196,42 @@ namespace DalvirenServer
                 && (string.IsNullOrEmpty(input.VisionlineCredentialId) ? k.EndpointId == input.EndPointId : k.CredentialId.ToString(CultureInfo.InvariantCulture) == input.VisionlineCredentialId)).ToList();
             keys.ForEach(k => k.Revoked = true);
             return new RevokeMobileKeyOutput { Status = keys.Count > 0 ? "success" : "error" };
+        }
+
+        static KeyEndpoint EndpointOf(Call c) => c.Store.KeyEndpoints.FirstOrDefault(e => e.InvitationCode == c.Route["invitationCode"]) ?? throw NotFound("Endpoint");
+
+        /// <summary>Registers a phone with the key cloud under its invitation code, or unregisters it.</summary>
+        static object RegisterEndpoint(Call c, bool registered)
+        {
+            var endpoint = EndpointOf(c);
+            endpoint.Registered = registered;
+            return new { endpointId = endpoint.EndpointId, seosId = int.Parse(endpoint.EndpointId.Substring(2), CultureInfo.InvariantCulture) };
+        }
+
+        /// <summary>
+        /// The keys of a registered endpoint for one lock vendor (?vendor=, AssaAbloy by default), issued and not revoked,
+        /// of stays still in house, labelled doors:property:credential: an ASSA ABLOY key per credential, a Saflok key per
+        /// door and stay.
+        /// </summary>
+        static object EndpointKeys(Call c)
+        {
+            var endpoint = EndpointOf(c);
+            if (!endpoint.Registered)
+                throw NotFound("Endpoint");
+            var vendor = c.Query("vendor") ?? "AssaAbloy";
+            return c.Store.MobileKeys.Where(k => k.EndpointId == endpoint.EndpointId && !k.Revoked)
+                .Select(k => (Key: k, Stay: c.Store.Reservations.FirstOrDefault(r => r.PmsId() == k.PmsId && r.PropertyCode == k.PropertyCode)))
+                .Where(s => s.Stay != null && c.Store.PmsStatus(s.Stay) == "Arrived" && (s.Stay.Stay.MobileKeyVendor ?? c.Store.PropertyOf(s.Stay).MobileKeyVendor) == vendor)
+                .GroupBy(s => s.Key.CredentialId.ToString(CultureInfo.InvariantCulture) + (vendor == "Saflok" ? "-" + s.Key.Door + "-" + s.Key.PmsId : ""))
+                .Select(g => new
+                {
+                    id = g.Key,
+                    label = string.Join(",", g.Select(s => s.Key.Door)) + ":" + g.First().Key.PropertyCode + ":" + g.First().Key.CredentialId.ToString(CultureInfo.InvariantCulture),
+                    cardNumber = g.First().Key.CredentialId.ToString(CultureInfo.InvariantCulture),
+                    reservationNumber = g.First().Key.PmsId,
+                    beginDate = Stays.Date(g.Min(s => s.Stay.CheckIn)),
+                    endDate = Stays.Date(g.Max(s => s.Stay.CheckOut))
+                }).ToList();
         }
 
         /// <summary>active while the stay is in house, expired after it, or revoked.</summary>

@@ -127,6 +127,8 @@ namespace DalvirenServer
         public string MemberId { get; set; }
         public string DeviceId { get; set; }
         public string DeviceName { get; set; }
+        /// <summary>A phone has registered with the key cloud under the invitation code.</summary>
+        public bool Registered { get; set; }
     }
 
     /// <summary>A mobile key credential for one door of one stay, on one device endpoint.</summary>

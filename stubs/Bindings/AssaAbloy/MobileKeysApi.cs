@@ -1,7 +1,16 @@
 // Stand-in for the ASSA ABLOY Mobile Keys SDK (Com.Assaabloy.Mobilekeys.Api): it answers as a phone with no lock in
-// reach and no credential server would. The SDK starts, the endpoint is never set up, there are no keys, and setup,
-// update and unregister fail with the SDK's error through their callbacks, which come later on the main thread.
+// reach would; its callbacks come later on the main thread. With DALVIREN_SERVER set, the phone registers with the key
+// cloud the server stand-in serves (/mobilekeys/v1) under its invitation code and receives the keys issued to it (an
+// unknown code fails with the SDK's error). Without it there is no credential server: the endpoint is never set up,
+// there are no keys, and setup, update and unregister fail with the SDK's error.
+using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text.Json;
 using Android.App;
 using Android.OS;
 using Com.Assaabloy.Mobilekeys.Api.Ble;
@@ -30,6 +39,7 @@ namespace Com.Assaabloy.Mobilekeys.Api
     {
         public static readonly MobileKeysApiErrorCode EndpointNotSetup = new MobileKeysApiErrorCode("ENDPOINT_NOT_SETUP", 0);
         public static readonly MobileKeysApiErrorCode ServerUnreachable = new MobileKeysApiErrorCode("SERVER_UNREACHABLE", 1);
+        public static readonly MobileKeysApiErrorCode InvalidInvitationCode = new MobileKeysApiErrorCode("INVALID_INVITATION_CODE", 2);
 
         readonly string name;
         readonly int ordinal;
@@ -183,7 +193,8 @@ namespace Com.Assaabloy.Mobilekeys.Api
 
         public ApiConfiguration Configuration { get; private set; }
 
-        public IMobileKeys MobileKeys { get; } = new NoLockMobileKeys();
+        public IMobileKeys MobileKeys { get; } = System.Environment.GetEnvironmentVariable("DALVIREN_SERVER") is string server
+            ? new KeyCloudMobileKeys(server) : new NoLockMobileKeys();
 
         public IReaderConnectionController ReaderConnectionController => readerConnectionController;
 
@@ -229,9 +240,125 @@ namespace Com.Assaabloy.Mobilekeys.Api
             Fail(callback, MobileKeysApiErrorCode.EndpointNotSetup, "The endpoint is not set up");
         }
 
-        static void Fail(IMobileKeysCallback callback, MobileKeysApiErrorCode code, string message)
+        internal static void Fail(IMobileKeysCallback callback, MobileKeysApiErrorCode code, string message)
         {
             MobileKeysApi.Later(() => callback?.HandleMobileKeysTransactionFailed(new MobileKeysException(code, message)));
+        }
+    }
+
+    // The phone with the key cloud at DALVIREN_SERVER: the endpoint's invitation code and the keys of the last update are
+    // kept in the app's data folder.
+    class KeyCloudMobileKeys : IMobileKeys
+    {
+        static readonly HttpClient http = new HttpClient();
+
+        readonly string endpoints;
+        readonly string saved = Path.Combine(System.Environment.GetEnvironmentVariable("DALVIREN_APP_DATA") ?? Path.Combine(Path.GetTempPath(), "dalviren-app"), "mobilekeys-endpoint");
+        string invitationCode;
+        EndpointInfo endpointInfo;
+        IList<MobileKey> keys = new List<MobileKey>();
+
+        public KeyCloudMobileKeys(string server)
+        {
+            endpoints = server.TrimEnd('/') + "/mobilekeys/v1/endpoints/";
+            var kept = File.Exists(saved) ? File.ReadAllText(saved).Split('\n', 2) : null;
+            invitationCode = kept?[0];
+            if (kept?.Length > 1)
+                keys = Keys(JsonDocument.Parse(kept[1]).RootElement);
+        }
+
+        public bool IsEndpointSetupComplete => invitationCode != null;
+
+        public EndpointInfo EndpointInfo => invitationCode == null ? null : endpointInfo ??= new EndpointInfo { Server = endpoints, IsPersonalized = true };
+
+        public IList<MobileKey> ListMobileKeys() => keys;
+
+        public void ApplicationStartup(IMobileKeysCallback callback, params ApplicationProperty[] properties)
+        {
+            MobileKeysApi.Later(() => callback?.HandleMobileKeysTransactionCompleted());
+        }
+
+        public void EndpointSetup(IMobileKeysCallback callback, string invitationCode, EndpointSetupConfiguration configuration)
+        {
+            Call(HttpMethod.Post, invitationCode, "", callback, answer =>
+            {
+                File.WriteAllText(saved, this.invitationCode = invitationCode);
+                endpointInfo = new EndpointInfo { SeosId = answer.GetProperty("seosId").GetInt32(), Server = endpoints, IsPersonalized = true };
+            });
+        }
+
+        public void EndpointUpdate(IMobileKeysCallback callback)
+        {
+            Call(HttpMethod.Get, invitationCode, "/keys", callback, answer =>
+            {
+                keys = Keys(answer);
+                File.WriteAllText(saved, invitationCode + "\n" + answer.GetRawText());
+                EndpointInfo.LastServerSyncDate = Java.Util.Calendar.Instance;
+            });
+        }
+
+        public void UnregisterEndpoint(IMobileKeysCallback callback)
+        {
+            Call(HttpMethod.Delete, invitationCode, "", callback, answer =>
+            {
+                invitationCode = null;
+                endpointInfo = null;
+                keys = new List<MobileKey>();
+                File.Delete(saved);
+            });
+        }
+
+        static IList<MobileKey> Keys(JsonElement answer) => answer.EnumerateArray().Select(k => new MobileKey
+        {
+            Identifier = new KeyIdentifier(k.GetProperty("id").GetString()),
+            IsActivated = true,
+            Label = k.GetProperty("label").GetString(),
+            CardNumber = k.GetProperty("cardNumber").GetString(),
+            BeginDate = Calendar(k.GetProperty("beginDate").GetString()),
+            EndDate = Calendar(k.GetProperty("endDate").GetString())
+        }).ToList<MobileKey>();
+
+        static Java.Util.Calendar Calendar(string date)
+        {
+            var calendar = Java.Util.Calendar.Instance;
+            calendar.TimeInMillis = new DateTimeOffset(DateTime.Parse(date, CultureInfo.InvariantCulture)).ToUnixTimeMilliseconds();
+            return calendar;
+        }
+
+        // Asks the cloud off the main thread; the answer is applied and the callback called later on the main thread.
+        async void Call(HttpMethod method, string code, string path, IMobileKeysCallback callback, Action<JsonElement> apply)
+        {
+            if (code == null)
+            {
+                NoLockMobileKeys.Fail(callback, MobileKeysApiErrorCode.EndpointNotSetup, "The endpoint is not set up");
+                return;
+            }
+            HttpStatusCode status;
+            string body;
+            try
+            {
+                using (var response = await http.SendAsync(new HttpRequestMessage(method, endpoints + Uri.EscapeDataString(code) + path)).ConfigureAwait(false))
+                {
+                    status = response.StatusCode;
+                    body = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
+                }
+            }
+            catch (HttpRequestException)
+            {
+                NoLockMobileKeys.Fail(callback, MobileKeysApiErrorCode.ServerUnreachable, "The Mobile Keys server is not available");
+                return;
+            }
+            if (status == HttpStatusCode.NotFound)
+                NoLockMobileKeys.Fail(callback, method == HttpMethod.Post ? MobileKeysApiErrorCode.InvalidInvitationCode : MobileKeysApiErrorCode.EndpointNotSetup,
+                    method == HttpMethod.Post ? "The invitation code is not valid" : "The endpoint is not set up");
+            else if (status != HttpStatusCode.OK)
+                NoLockMobileKeys.Fail(callback, MobileKeysApiErrorCode.ServerUnreachable, "The Mobile Keys server is not available");
+            else
+                MobileKeysApi.Later(() =>
+                {
+                    apply(JsonDocument.Parse(body).RootElement);
+                    callback?.HandleMobileKeysTransactionCompleted();
+                });
         }
     }
 }

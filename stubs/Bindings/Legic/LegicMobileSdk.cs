@@ -1,8 +1,16 @@
 // Stand-in for the LEGIC Mobile SDK (Com.Legic.Mobile.Sdk.Api, used for the Saflok keys): it answers as a phone with
-// no lock in reach and no LEGIC Connect backend would. It is never registered and holds no files; registration and
-// synchronisation fail through the backend events, which come later on the main thread; no reader ever sends a message.
+// no lock in reach would; the backend events come later on the main thread; no reader ever sends a message. With
+// DALVIREN_SERVER set, its backend is the key cloud the server stand-in serves (/mobilekeys/v1): the phone registers
+// with its invitation code and synchronises the Saflok keys as files. Without it there is no LEGIC Connect backend: it
+// is never registered and holds no files; registration and synchronisation fail through the backend events.
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Text.Json;
 using Android.Content;
 using Android.OS;
 using Com.Legic.Mobile.Sdk.Api.Exception;
@@ -44,7 +52,8 @@ namespace Com.Legic.Mobile.Sdk.Api
 
     public static class LegicMobileSdkManagerFactory
     {
-        static readonly ILegicMobileSdkManager instance = new NoLockSdkManager();
+        static readonly ILegicMobileSdkManager instance = System.Environment.GetEnvironmentVariable("DALVIREN_SERVER") is string server
+            ? new KeyCloudSdkManager(server) : new NoLockSdkManager();
 
         public static ILegicMobileSdkManager GetInstance(Context context) => instance;
     }
@@ -123,10 +132,10 @@ namespace Com.Legic.Mobile.Sdk.Api
 
         public void SetDefault(ILegicNeonFile file, LegicNeonFileDefaultMode mode, bool isDefault) => throw NoSuchFile();
 
-        static LegicMobileSdkException NoSuchFile() => new LegicMobileSdkException("File not found");
+        protected static LegicMobileSdkException NoSuchFile() => new LegicMobileSdkException("File not found");
 
         // The SDK answers on the main thread after the call has returned.
-        void Backend(System.Action<IBackendEventListener> raise)
+        protected void Backend(System.Action<IBackendEventListener> raise)
         {
             IBackendEventListener[] listeners;
             lock (backendListeners)
@@ -136,6 +145,102 @@ namespace Com.Legic.Mobile.Sdk.Api
                 foreach (var listener in listeners)
                     raise(listener);
             }, 1);
+        }
+    }
+    // The phone with the key cloud at DALVIREN_SERVER as its backend: the registration's invitation code and the files of
+    // the last synchronisation are kept in the app's data folder.
+    class KeyCloudSdkManager : NoLockSdkManager, ILegicMobileSdkManager
+    {
+        static readonly HttpClient http = new HttpClient();
+
+        readonly string endpoints;
+        readonly string saved = Path.Combine(System.Environment.GetEnvironmentVariable("DALVIREN_APP_DATA") ?? Path.Combine(Path.GetTempPath(), "dalviren-app"), "legic-registration");
+        string invitationCode;
+        IList<ILegicNeonFile> files = new List<ILegicNeonFile>();
+
+        public KeyCloudSdkManager(string server)
+        {
+            endpoints = server.TrimEnd('/') + "/mobilekeys/v1/endpoints/";
+            var kept = File.Exists(saved) ? File.ReadAllText(saved).Split('\n', 2) : null;
+            invitationCode = kept?[0];
+            if (kept?.Length > 1)
+                files = Files(JsonDocument.Parse(kept[1]).RootElement);
+        }
+
+        public new bool IsRegisteredToBackend => invitationCode != null;
+
+        public new IList<ILegicNeonFile> AllFiles => files;
+
+        public new void InitiateRegistration(string publicRegistrationId, IList<RfInterface> rfInterfaces, LcConfirmationMethod confirmationMethod, string pushToken, LegicMobileSdkPushType pushType)
+        {
+            Backend(l => l.BackendRegistrationStartDoneEvent(new LegicMobileSdkStatus(true, null)));
+        }
+
+        public new void Register(string token)
+        {
+            Call(HttpMethod.Post, token, "", answer => File.WriteAllText(saved, invitationCode = token), (l, status) => l.BackendRegistrationFinishedDoneEvent(status));
+        }
+
+        public new void SynchronizeWithBackend()
+        {
+            Call(HttpMethod.Get, invitationCode, "/keys?vendor=Saflok", answer =>
+            {
+                files = Files(answer);
+                File.WriteAllText(saved, invitationCode + "\n" + answer.GetRawText());
+            }, (l, status) => l.BackendSynchronizeDoneEvent(status));
+        }
+
+        public new void ActivateFile(ILegicNeonFile file) => Known(file);
+
+        public new void DeactivateFile(ILegicNeonFile file) => Known(file);
+
+        public new void SetDefault(ILegicNeonFile file, LegicNeonFileDefaultMode mode, bool isDefault) => Known(file);
+
+        void Known(ILegicNeonFile file)
+        {
+            if (!files.Contains(file))
+                throw NoSuchFile();
+        }
+
+        static IList<ILegicNeonFile> Files(JsonElement answer) => answer.EnumerateArray().Select(k => new NeonFile
+        {
+            Id = Encoding.ASCII.GetBytes(k.GetProperty("id").GetString()),
+            MetaData = new Dictionary<string, LegicNeonFileMetaValue>
+            {
+                ["RoomNumber"] = new LegicNeonFileMetaValue(k.GetProperty("label").GetString().Split(':')[0]),
+                ["ReservationNumber"] = new LegicNeonFileMetaValue(k.GetProperty("reservationNumber").GetString())
+            }
+        }).ToList<ILegicNeonFile>();
+
+        // Asks the backend off the main thread; the answer is applied and the listeners told later on the main thread.
+        async void Call(HttpMethod method, string code, string path, System.Action<JsonElement> apply, System.Action<IBackendEventListener, ILegicMobileSdkStatus> raise)
+        {
+            LegicMobileSdkStatus status;
+            string body = null;
+            try
+            {
+                using (var response = await http.SendAsync(new HttpRequestMessage(method, endpoints + Uri.EscapeDataString(code ?? "") + path)).ConfigureAwait(false))
+                {
+                    body = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
+                    status = response.StatusCode == HttpStatusCode.OK ? new LegicMobileSdkStatus(true, null)
+                        : response.StatusCode == HttpStatusCode.NotFound ? new LegicMobileSdkStatus(false, "Not registered") : LegicMobileSdkStatus.BackendNotAvailable;
+                }
+            }
+            catch (HttpRequestException)
+            {
+                status = LegicMobileSdkStatus.BackendNotAvailable;
+            }
+            if (status.IsSuccess)
+                new Handler(Looper.MainLooper).PostDelayed(() => apply(JsonDocument.Parse(body).RootElement), 1);
+            Backend(l => raise(l, status));
+        }
+
+        class NeonFile : Java.Lang.Object, ILegicNeonFile
+        {
+            public byte[] Id { get; set; }
+            public LegicNeonFileState FileState => LegicNeonFileState.Deployed;
+            public IDictionary<string, LegicNeonFileMetaValue> MetaData { get; set; }
+            public byte[] GetFileId() => Id;
         }
     }
 }
