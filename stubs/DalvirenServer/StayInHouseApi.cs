@@ -209,7 +209,8 @@ namespace DalvirenServer
         }
 
         /// <summary>
-        /// The keys of a registered endpoint for one lock vendor (?vendor=, AssaAbloy by default), issued and not revoked,
+        /// The keys of a registered endpoint for one lock vendor (?vendor=, AssaAbloy by default; Saflok keys of the endpoint's
+        /// member), issued and not revoked,
         /// of stays still in house, labelled doors:property:credential: an ASSA ABLOY key per credential, a Saflok key per
         /// door and stay.
         /// </summary>
@@ -219,7 +220,8 @@ namespace DalvirenServer
             if (!endpoint.Registered)
                 throw NotFound("Endpoint");
             var vendor = c.Query("vendor") ?? "AssaAbloy";
-            return c.Store.MobileKeys.Where(k => k.EndpointId == endpoint.EndpointId && !k.Revoked)
+            // A Saflok key reaches the member's Saflok phone whichever endpoint the issue named.
+            return c.Store.MobileKeys.Where(k => (vendor == "Saflok" ? k.MemberId == endpoint.MemberId : k.EndpointId == endpoint.EndpointId) && !k.Revoked)
                 .Select(k => (Key: k, Stay: c.Store.Reservations.FirstOrDefault(r => r.PmsId() == k.PmsId && r.PropertyCode == k.PropertyCode)))
                 .Where(s => s.Stay != null && c.Store.PmsStatus(s.Stay) == "Arrived" && (s.Stay.Stay.MobileKeyVendor ?? c.Store.PropertyOf(s.Stay).MobileKeyVendor) == vendor)
                 .GroupBy(s => s.Key.CredentialId.ToString(CultureInfo.InvariantCulture) + (vendor == "Saflok" ? "-" + s.Key.Door + "-" + s.Key.PmsId : ""))
