@@ -1,6 +1,8 @@
 using System.Threading.Tasks;
+using DALVIREN.Core.Configurations;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models.CopyWriteModels;
+using DALVIREN.Core.ViewModels.BookModule;
 using Xamarin.Essentials;
 using Xunit;
 
@@ -56,6 +58,16 @@ namespace DALVIREN.Tests.Account
             Assert.Equal(0, start.ForceUpdateShown);
             Assert.False(AppConfigHelper.Current.ApplicationForceUpdateStatus);
             server.Store.LaunchConfig.MinAppVersion = "1.0";
+        }
+
+        [Fact]
+        public async Task GuestsOffersBeginWithATitledJoinNowOffer()
+        {
+            await Booking.BookingKit.StartAsGuestAsync();
+            var offers = new OffersViewModel();
+            await offers.GetOffersAsync();
+            Assert.Equal(LoginType.GuestLogin, offers.LstDalvirenOffer[0].UserType);
+            Assert.False(string.IsNullOrEmpty(offers.LstDalvirenOffer[0].Title));
         }
     }
 }

@@ -80,6 +80,7 @@ namespace DALVIREN.Droid.Activities.Fragments
             helloTextView = view.FindViewById<DalvirenCustomTextView>(Resource.Id.helloTextView);
             joinNowTextView = view.FindViewById<DalvirenCustomTextView>(Resource.Id.JoinNowTextView);
             dropDownButton = view.FindViewById<ImageButton>(Resource.Id.dropDownButton);
+            dropDownButton.Click += delegate { ChangeViewPagerItem(); };
             ShopButtonRel = view.FindViewById<RelativeLayout>(Resource.Id.shopbuttonRel);
             ShopButtonTextView = view.FindViewById<DalvirenCustomTextView>(Resource.Id.shopButtonTextView);
         }
