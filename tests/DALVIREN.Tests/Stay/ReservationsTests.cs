@@ -2,7 +2,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
+using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
+using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Core.ViewModels.ReservationModule;
 using Xunit;
 
@@ -99,6 +101,16 @@ namespace DALVIREN.Tests.Stay
 
             Assert.True(await ReservationManager.GetInstance().SaveGoGreen(stay, true));
             Assert.True(fixture.Stay("DV10005").Stay.GoGreen);
+        }
+
+        [Fact]
+        public void GoGreenMessagesHoldTheirFigures()
+        {
+            var language = CopyWriteHelper.Instance().LanguageData<LangReservation>();
+            var offer = language.GetGoGreenMessageText("3", "400");
+            Assert.Contains("400", offer);
+            Assert.Contains("3", offer);
+            Assert.Contains("2", language.GetGoGreenSuccessMessage("2"));
         }
     }
 
