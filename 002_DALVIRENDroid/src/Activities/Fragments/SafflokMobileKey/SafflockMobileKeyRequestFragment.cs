@@ -351,7 +351,7 @@ namespace DALVIREN.Droid.Activities.Fragments.SafflokMobileKey
             // through ComeBackFromSettingsScreen. The running unlock is then cancelled as "Retry".
             SafflockKeySettingsFragment settings = new SafflockKeySettingsFragment(safLockSettingsViewModel, this, _timer?.Enabled ?? false, currentDisplayedReservation);
 
-            trans.Add(Resource.Id.framelayout, settings);
+            trans.Add(Resource.Id.DASHBOARD_FrameLayout, settings);
             trans.AddToBackStack(null);
             trans.CommitAllowingStateLoss();
             if (_timer != null && _timer.Enabled)
@@ -705,7 +705,7 @@ namespace DALVIREN.Droid.Activities.Fragments.SafflokMobileKey
                         // Activity may be null here once the fragment is detached. The first
                         // FindFragmentById call is not null-guarded, so it throws, and the catch
                         // below logs the exception.
-                        if (!(Activity.SupportFragmentManager.FindFragmentById(Resource.Id.framelayout) is SafflockKeySettingsFragment) && !(Activity?.SupportFragmentManager.FindFragmentById(Resource.Id.framelayout) is SafflockMobileKeyCountFragment))
+                        if (!(Activity.SupportFragmentManager.FindFragmentById(Resource.Id.DASHBOARD_FrameLayout) is SafflockKeySettingsFragment) && !(Activity?.SupportFragmentManager.FindFragmentById(Resource.Id.DASHBOARD_FrameLayout) is SafflockMobileKeyCountFragment))
                         {
                             OnBackClicked();
                         }
@@ -1469,7 +1469,7 @@ namespace DALVIREN.Droid.Activities.Fragments.SafflokMobileKey
 
             try
             {
-                if (Activity.SupportFragmentManager.FindFragmentById(Resource.Id.framelayout) is SafflockMobileKeyRequestFragment || Activity.SupportFragmentManager.FindFragmentById(Resource.Id.framelayout) is SafflockKeySettingsFragment || Activity.SupportFragmentManager.FindFragmentById(Resource.Id.framelayout) is SafflockMobileKeyCountFragment)
+                if (Activity.SupportFragmentManager.FindFragmentById(Resource.Id.DASHBOARD_FrameLayout) is SafflockMobileKeyRequestFragment || Activity.SupportFragmentManager.FindFragmentById(Resource.Id.DASHBOARD_FrameLayout) is SafflockKeySettingsFragment || Activity.SupportFragmentManager.FindFragmentById(Resource.Id.DASHBOARD_FrameLayout) is SafflockMobileKeyCountFragment)
                 {
                     // This pops fragments one at a time with CommitNow so each removal takes
                     // effect before the next lookup. The loop ends only when a
@@ -1477,7 +1477,7 @@ namespace DALVIREN.Droid.Activities.Fragments.SafflokMobileKey
                     // other fragment that cannot be removed, it does not end.
                     while (true)
                     {
-                        var availablefrag = Activity.SupportFragmentManager.FindFragmentById(Resource.Id.framelayout);
+                        var availablefrag = Activity.SupportFragmentManager.FindFragmentById(Resource.Id.DASHBOARD_FrameLayout);
 
                         var trans = Activity.SupportFragmentManager.BeginTransaction();
                         if (availablefrag is ReservationsFragment)
