@@ -316,7 +316,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking.NativeBookingAddOns
             addToReservationButton.Text = nativeBookingViewModel.Language.NB_Add_On_Non_Flat_add_to_reservation;
             adultPriceTv.Text = string.Format(nativeBookingViewModel.Language.NB_Add_On_Non_Flat_curreny_code_addon_charges_pax,addOnList.DisplayTotalPricePrefCurr);
             
-            childrenPriceTv.Text = string.Format(nativeBookingViewModel.Language.NB_Add_On_Non_Flat_curreny_code_addon_charges_pax, addOnList.DisplayTotalPricePrefCurr);
+            childrenPriceTv.Text = string.Format(nativeBookingViewModel.Language.NB_Add_On_Non_Flat_curreny_code_addon_charges_pax, addOnList.DisplayChildTotalPricePrefCurr);
 
             adultMinusButton.Enabled = false;
             childrenminusButton.Enabled = false;
