@@ -37,6 +37,11 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
             return position;
         }
 
+        public override int GetItemViewType(int position)
+        {
+            return position;
+        }
+
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
         {
             var Holder = holder as NativeBookingManageReservationAddOnsAdapterViewHolder;
