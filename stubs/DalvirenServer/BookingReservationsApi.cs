@@ -188,8 +188,8 @@ Uh3w1qhCFTxFetJLLhbzYg==
             var stay = new Reservation
             {
                 PropertyCode = p.PropertyCode,
-                CheckIn = from,
-                CheckOut = to,
+                CheckIn = from.Add(TimeSpan.Parse(p.Features.CheckInTime, CultureInfo.InvariantCulture)),
+                CheckOut = to.Add(TimeSpan.Parse(p.Features.CheckOutTime, CultureInfo.InvariantCulture)),
                 RoomTypeCode = room.Code,
                 RatePlanCode = rate.Code,
                 RatePlanChannel = item.RatePlanChannel,

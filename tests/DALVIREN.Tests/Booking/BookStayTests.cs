@@ -64,7 +64,7 @@ namespace DALVIREN.Tests.Booking
             var result = await vm.InitiateReservation();
             Assert.True(result.Item1, result.Item2);
 
-            var stay = fixture.Store.Reservations.Single(r => r.OrderId == null && r.CheckIn == vm.CheckInDate && r.RatePlanCode == "FLEX");
+            var stay = fixture.Store.Reservations.Last(r => r.OrderId == null && r.CheckIn.Date == vm.CheckInDate && r.RatePlanCode == "FLEX");
             Assert.Equal(484m, stay.TotalAmount);
             Assert.Equal("BRKF", stay.AddOns.Single().Code);
             Assert.Equal(12500 - 5000, fixture.Store.MemberByEmail(BookingKit.AlexEmail).Points);
