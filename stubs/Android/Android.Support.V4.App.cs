@@ -218,6 +218,8 @@ namespace Android.Support.V4.App
 					State = FragmentState.Initializing;
 					OnDestroy ();
 					OnDetach ();
+					// A destroyed fragment that is added again starts with no child fragments, as on Android.
+					child = null;
 					break;
 				}
 			}

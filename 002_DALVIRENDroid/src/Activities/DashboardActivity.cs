@@ -135,8 +135,14 @@ namespace DALVIREN.Droid.Activities
             }
             var previous = selectedTab >= 0 ? tabRoots[selectedTab] : null;
             selectedTab = position;
+            // A tab's root is added once and then hidden and shown, so that its pages stay built between visits.
             var transaction = SupportFragmentManager.BeginTransaction();
-            transaction.Replace(Resource.Id.DASHBOARD_FrameLayout, tabRoots[position]);
+            if (previous != null && previous.IsAdded)
+                transaction.Hide(previous);
+            if (tabRoots[position].IsAdded)
+                transaction.Show(tabRoots[position]);
+            else
+                transaction.Add(Resource.Id.DASHBOARD_FrameLayout, tabRoots[position]);
             transaction.CommitAllowingStateLoss();
             previous?.SetMenuVisibility(false);
             tabRoots[position].SetMenuVisibility(true);
@@ -183,6 +189,11 @@ namespace DALVIREN.Droid.Activities
         public void UpdateUiAfterSignInPageDone()
         {
             var current = selectedTab;
+            var transaction = SupportFragmentManager.BeginTransaction();
+            foreach (var root in tabRoots)
+                if (root != null && root.IsAdded)
+                    transaction.Remove(root);
+            transaction.CommitAllowingStateLoss();
             CreateTabRoots();
             selectedTab = -1;
             SelectTab(current < 0 ? BookTab : current);
