@@ -517,7 +517,7 @@ namespace Android.Views
 	{
 		public WindowManagerLayoutParams () : base (MatchParent, MatchParent) { }
 
-		internal WindowManagerFlags Flags { get; set; }
+		public WindowManagerFlags Flags { get; set; }
 
 		internal GravityFlags Gravity { get; set; }
 
@@ -545,7 +545,7 @@ namespace Android.Views
 
 		internal FrameLayout Content => content;
 
-		internal WindowManagerLayoutParams Attributes { get; } = new WindowManagerLayoutParams ();
+		public WindowManagerLayoutParams Attributes { get; } = new WindowManagerLayoutParams ();
 
 		internal Color StatusBarColor { get; private set; }
 

@@ -184,19 +184,21 @@ namespace DALVIREN.AndroidHost
             }
         }
 
-        // The views the user sees: those of the top dialog if one shows, else the current activity's.
+        // The views the user sees: those of the top dialog if one shows, else the current activity's; a dialog that
+        // is not touch-modal (a banner) lets touches reach the activity beneath, whose views follow its own.
         static IEnumerable<View> Screen()
         {
             var dialog = ActivityThread.Dialogs.LastOrDefault();
-            if (dialog != null)
-                return Visible(dialog.Window.DecorView, new HashSet<View>());
+            var dialogViews = dialog == null ? Enumerable.Empty<View>() : Visible(dialog.Window.DecorView, new HashSet<View>());
+            if (dialog != null && !dialog.Window.Attributes.Flags.HasFlag(WindowManagerFlags.NotTouchModal))
+                return dialogViews;
             var activity = ActivityThread.CurrentActivity;
             if (activity == null)
-                return Enumerable.Empty<View>();
+                return dialogViews;
             var fragmentViews = new HashSet<View>();
             if (activity is FragmentActivity fragmentActivity)
                 FragmentViews(fragmentActivity.SupportFragmentManager, fragmentViews);
-            return Visible(activity.Window.DecorView, fragmentViews);
+            return dialogViews.Concat(Visible(activity.Window.DecorView, fragmentViews));
         }
 
         static void FragmentViews(Android.Support.V4.App.FragmentManager manager, HashSet<View> views)
