@@ -315,9 +315,22 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             new DalvirenSuccessDialog(Activity, language.NB_Summary_Payment_booking_failed, language.NB_Summary_Payment_booking_failed_unable_to_proceed_please_try_again_message, language.NB_Summary_Payment_booking_failed_ok).ShowDialog();
         }
 
+        /// <summary>
+        /// The confirmation is made first (it marks the booking as reached, which the steps look at as they close), then the
+        /// booking's steps down to where it began (the tab, the voucher or the stay being changed) are closed, so that Back to
+        /// home from the confirmation goes there.
+        /// </summary>
         void MoveToConfirmationScreen()
         {
-            AddFragment(new NativeBookingConfirmationScreen(containerViewId, nativebookingviewmodel));
+            var confirmation = new NativeBookingConfirmationScreen(containerViewId, nativebookingviewmodel);
+            var manager = Activity.SupportFragmentManager;
+            while (manager.FindFragmentById(containerViewId) is Fragment step && !(step is NativeBookingManageReservtionFragment) && manager.PopBackStackImmediate())
+            {
+            }
+            var transaction = manager.BeginTransaction();
+            transaction.Add(containerViewId, confirmation);
+            transaction.AddToBackStack(null);
+            transaction.Commit();
         }
 
         #region INativeBookingSummaryPaymentFragment
