@@ -140,7 +140,12 @@ namespace DALVIREN.Droid.Activities
             if (previous != null && previous.IsAdded)
                 transaction.Hide(previous);
             if (tabRoots[position].IsAdded)
+            {
                 transaction.Show(tabRoots[position]);
+                // The reservations are asked for again, as each visit did when the tab was built anew (a stay booked since shows).
+                if (position == ReservationsTab)
+                    reservationsFragment?.UpdateReservationsAfterForegrounded();
+            }
             else
                 transaction.Add(Resource.Id.DASHBOARD_FrameLayout, tabRoots[position]);
             transaction.CommitAllowingStateLoss();
