@@ -246,7 +246,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Reservations
                     return;
                 }
                 GoGreenLayout.Visibility = ViewStates.Visible;
-                GoGreenMessageTextView.Text = langReservation.GetGoGreenMessageText(goGreenOutput.MinimumNights, goGreenOutput.GoGreenPoints);
+                GoGreenMessageTextView.Text = langReservation.GetGoGreenMessageText(goGreenOutput.SkipHousekeeping, goGreenOutput.GoGreenPoints);
                 GoGreenSureTextView.Visibility = goGreenOutput.IsReadOnly ? ViewStates.Gone : ViewStates.Visible;
                 GoGreenNoThanksTextView.Visibility = goGreenOutput.IsReadOnly ? ViewStates.Gone : ViewStates.Visible;
             });
