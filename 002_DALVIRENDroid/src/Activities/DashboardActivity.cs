@@ -135,6 +135,8 @@ namespace DALVIREN.Droid.Activities
             }
             var previous = selectedTab >= 0 ? tabRoots[selectedTab] : null;
             selectedTab = position;
+            // The screens opened over the previous tab (the report-defect screens keep the tab bar) close with it.
+            while (previous != null && SupportFragmentManager.PopBackStackImmediate()) { }
             // A tab's root is added once and then hidden and shown, so that its pages stay built between visits.
             var transaction = SupportFragmentManager.BeginTransaction();
             if (previous != null && previous.IsAdded)
