@@ -227,7 +227,7 @@ namespace DALVIREN.Droid.Activities.Fragments.SocialWall
                 var transaction = Activity.SupportFragmentManager.BeginTransaction();
                 var socialWallFragment = new HomeFeedRootFragment(CurrentDisplayedReservation, "", "", "");
 
-                transaction.Add(Resource.Id.fl_container, socialWallFragment);
+                transaction.Add(Resource.Id.DASHBOARD_FrameLayout, socialWallFragment);
                 transaction.SetTransition((int)FragmentTransit.FragmentOpen);
                 transaction.AddToBackStack(null);
                 // Allowing state loss lets the commit go through even if the activity has already
