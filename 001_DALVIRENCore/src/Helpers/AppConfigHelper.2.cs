@@ -332,6 +332,9 @@ namespace DALVIREN.Core.Helpers
             // refreshTokenSem lets one renewal run at a time, so parallel calls that see an
             // expired token do not renew with the same refresh token twice.
             await refreshTokenSem.WaitAsync();
+            // Set where a path below gives the semaphore back early, so the finally does not
+            // release it again and let a second waiter in beside the one now holding it.
+            var released = false;
             if (DalvirenConnectivityHelper.Current.IsNetworkAvailable)
             {
                 try
@@ -376,9 +379,9 @@ namespace DALVIREN.Core.Helpers
                                 {
                                     // Released before the dashboard and profile fetches, so other
                                     // waiting callers go ahead while those calls run. The finally
-                                    // block releases again and its catch absorbs the extra
-                                    // release.
+                                    // block then does not release again.
                                     refreshTokenSem.Release();
+                                    released = true;
                                     DALVIRENLoger.Write("Semaphore released for GetLatestRefreshTokenAsync - IsSuccess", true);
                                 }
                                 catch (Exception)
@@ -408,6 +411,7 @@ namespace DALVIREN.Core.Helpers
                                     LogoutState = false;
                                     Thread.Sleep(2000);
                                     refreshTokenSem.Release();
+                                    released = true;
                                     await GetLatestRefreshTokenAsync(true);
                                 }
                                 else
@@ -433,6 +437,7 @@ namespace DALVIREN.Core.Helpers
                             try
                             {
                                 refreshTokenSem.Release();
+                                released = true;
                                 DALVIRENLoger.Write("Semaphore released for GetLatestRefreshTokenAsync - IsTokenExpired = true", true);
                                 Crashes.TrackError(new SaveTokenData(), new Dictionary<string, string>() { ["Endpoint"] = Endpoint });
                                 var res = new DALVIREN.Core.ViewModels.Authentication.LoginViewModel();
@@ -463,7 +468,7 @@ namespace DALVIREN.Core.Helpers
                 {
                     try
                     {
-                        refreshTokenSem.Release();
+                        if (!released) refreshTokenSem.Release();
                     }
                     catch (Exception)
                     {
