@@ -624,6 +624,8 @@ namespace DALVIREN.Droid.Activities.Fragments
                         // Notifications are rescheduled after every upcoming reload, whichever
                         // branch ran above.
                         ScheduleNotifications(this.reservationViewModel.LstReservations,reservationViewModel.CurrentReservations);
+                        pastReservationsFragment?.RefreshReservations();
+                        cancelledReservationsFragment?.RefreshReservations();
                     }
                 }
                 catch (Exception ex)

@@ -56,6 +56,16 @@ namespace DALVIREN.Droid.Activities.Fragments.Reservations
             await cancelReservationsViewModel.GetReservations();
         }
 
+        /// <summary>
+        /// Asks for the list again from its first page when the app reloads the stays (after a
+        /// cancel, a checkout or a retrieve, or when the Reservations tab is shown again).
+        /// </summary>
+        public async void RefreshReservations()
+        {
+            if (cancelReservationsViewModel != null)
+                await cancelReservationsViewModel.GetReservations(true, false, true);
+        }
+
         public void DidReceiveSuccess(ReservationType reservationType, CancelReservationsViewModel reservationViewModel)
         {
             Activity?.RunOnUiThread(() =>

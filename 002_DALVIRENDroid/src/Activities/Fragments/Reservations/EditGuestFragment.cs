@@ -60,6 +60,12 @@ namespace DALVIREN.Droid.Activities.Fragments.Reservations
             (Activity as DashboardActivity)?.HideTabBar();
         }
 
+        public override void OnStop()
+        {
+            base.OnStop();
+            (Activity as DashboardActivity)?.ShowTabBar();
+        }
+
         public override void SetCopyRightLanguage()
         {
             TitleTextView.Text = langReservation.Upcoming_reservation_details_edit_guest_details;

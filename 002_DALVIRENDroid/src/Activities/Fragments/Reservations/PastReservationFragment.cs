@@ -43,6 +43,16 @@ namespace DALVIREN.Droid.Activities.Fragments.Reservations
             await pastReservationsViewModel.GetReservations();
         }
 
+        /// <summary>
+        /// Asks for the list again from its first page when the app reloads the stays (after a
+        /// cancel, a checkout or a retrieve, or when the Reservations tab is shown again).
+        /// </summary>
+        public async void RefreshReservations()
+        {
+            if (pastReservationsViewModel != null)
+                await pastReservationsViewModel.GetReservations(true, false, true);
+        }
+
         public void DidReceiveSuccess(ReservationType reservationType, PastReservationsViewModel reservationViewModel)
         {
             Activity?.RunOnUiThread(() =>
