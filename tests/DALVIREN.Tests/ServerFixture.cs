@@ -37,8 +37,11 @@ namespace DALVIREN.Tests
             Environment.SetEnvironmentVariable("DALVIREN_SERVER", Url);
         }
 
+        /// <summary>Lets the key requests the app is still making in the background end before the server goes.</summary>
         public void Dispose()
         {
+            for (int i = 0; i < 100 && DALVIREN.Core.Configurations.DalvirenConfig.AutoMobileKeyInProgress; i++)
+                System.Threading.Thread.Sleep(100);
             app.StopAsync().Wait();
             Environment.SetEnvironmentVariable("DALVIREN_SERVER", null);
         }

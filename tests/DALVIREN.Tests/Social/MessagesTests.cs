@@ -177,7 +177,8 @@ namespace DALVIREN.Tests.Social
                     Body = "At the front desk, any time.", CreatedDate = DateTime.UtcNow, ReadBy = { "staff-sgcen-01" } });
             var stay = OtherStay;
             var checkedUnread = new TaskCompletionSource<bool>();
-            new ActiveReservationsViewModel(DALVIREN.Tests.Stay.Phone.Current, ReservationType.Upcoming).CheckUnreadMessageAvailable(stay, checkedUnread.SetResult);
+            // As the current-stay screen, which takes no refresh messages: a later test's refresh does not reload it.
+            new ActiveReservationsViewModel(DALVIREN.Tests.Stay.Phone.Current, ReservationType.Current).CheckUnreadMessageAvailable(stay, checkedUnread.SetResult);
             Assert.True(await checkedUnread.Task.WaitAsync(TimeSpan.FromSeconds(10)));
             Assert.True(stay.HasUnreadMessageFromGuard);
         }
