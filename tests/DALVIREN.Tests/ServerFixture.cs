@@ -37,11 +37,17 @@ namespace DALVIREN.Tests
             Environment.SetEnvironmentVariable("DALVIREN_SERVER", Url);
         }
 
-        /// <summary>Lets the key requests the app is still making in the background end before the server goes.</summary>
-        public void Dispose()
+        /// <summary>Lets the key requests the app is still making in the background end (up to 10 s).</summary>
+        public static void WaitForKeyRequests()
         {
             for (int i = 0; i < 100 && DALVIREN.Core.Configurations.DalvirenConfig.AutoMobileKeyInProgress; i++)
                 System.Threading.Thread.Sleep(100);
+        }
+
+        /// <summary>The app's background key requests end before the server goes.</summary>
+        public void Dispose()
+        {
+            WaitForKeyRequests();
             app.StopAsync().Wait();
             Environment.SetEnvironmentVariable("DALVIREN_SERVER", null);
         }

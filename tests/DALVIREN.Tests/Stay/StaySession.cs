@@ -21,8 +21,7 @@ namespace DALVIREN.Tests.Stay
         /// </summary>
         public static UserInfo SignIn(ServerFixture fixture, string memberId = "100001")
         {
-            for (int i = 0; i < 100 && DalvirenConfig.AutoMobileKeyInProgress; i++)
-                System.Threading.Thread.Sleep(100);
+            ServerFixture.WaitForKeyRequests();
             Phone.Current.Invitation = null;
             foreach (var key in new[] { "deviceMobilekey", LocalStorageHelper.GetEndPointKey(memberId), LocalStorageHelper.GetSaflokEndPointKey(memberId), LocalStorageHelper.GetRemovedKeysCachekey(memberId),
                 LocalStorageHelper.UpcomingReservationsKey, LocalStorageHelper.GetRetriveResevationKey(memberId) })
