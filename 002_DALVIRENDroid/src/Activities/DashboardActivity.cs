@@ -213,11 +213,15 @@ namespace DALVIREN.Droid.Activities
 
         /// <summary>
         /// The scheduled local notifications are made again with the texts of the new language.
+        /// The Book tab is built anew on its next visit, so that its texts and dates follow the new language.
         /// </summary>
         public void UpdateLocalNotificaitonStr()
         {
             RefreshAdapterText();
             ScheduleReservationNotifications();
+            if (tabRoots[BookTab].IsAdded)
+                SupportFragmentManager.BeginTransaction().Remove(tabRoots[BookTab]).CommitAllowingStateLoss();
+            CreateBookTab(LocalStorageUtility.GetInstance().IsUserProfileAvailable());
         }
 
         /// <summary>
