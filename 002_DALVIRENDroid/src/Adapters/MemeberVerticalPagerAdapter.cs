@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Android.OS;
 using Android.Support.V4.App;
 using Android.Views;
+using DALVIREN.Core.Configurations;
 using DALVIREN.Core.Models.Output;
 using DALVIREN.Core.ViewModels.BookModule;
 using DALVIREN.Droid.Activities.Fragments.LearnMore;
@@ -49,10 +50,17 @@ namespace DALVIREN.Droid.Adapters
                 var view = inflater.Inflate(Resource.Layout.member_offer_page, container, false);
                 view.FindViewById<DalvirenCustomTextView>(Resource.Id.offerTitleTextView).Text = offer.Title;
                 view.FindViewById<DalvirenCustomTextView>(Resource.Id.offerSubTitleTextView).Text = offer.SubTitle;
-                view.FindViewById<DalvirenCustomTextView>(Resource.Id.offerDatesTextView).Text = offer.OfferStartDate + " - " + offer.OfferEndDate;
+                // The guest's join-now card (OffersViewModel.GetJoinNowOffer) has no dates, and opens create account.
+                var joinNow = offer.UserType == LoginType.GuestLogin;
+                view.FindViewById<DalvirenCustomTextView>(Resource.Id.offerDatesTextView).Text = joinNow ? "" : offer.OfferStartDate + " - " + offer.OfferEndDate;
                 view.Clickable = true;
                 view.Click += (s, e) =>
                 {
+                    if (joinNow)
+                    {
+                        StartActivity(new Android.Content.Intent(Activity, typeof(Activities.CreateAccountScreen)));
+                        return;
+                    }
                     var transaction = Activity.SupportFragmentManager.BeginTransaction();
                     transaction.Add(Resource.Id.DASHBOARD_FrameLayout, new LearnMoreFragment(offersViewModel, offer, position));
                     transaction.SetTransition(FragmentTransaction.TransitFragmentOpen);
