@@ -633,6 +633,7 @@ namespace DALVIREN.Droid.Activities.Fragments
         void SetBubblePoints()
         {
             string language = localStorage.GetPreferredLanguage();
+            bubblePointsTv.Click -= MemberpointsTv_Click;
             if (localStorage.GetExpiringBubblePoints() != null)
             {
                 if (language.ToLower().Equals("chinese") || language.ToLower().Equals("zh"))
