@@ -35,7 +35,7 @@ namespace DALVIREN.Droid.Adapters
             var notification = notificationList[position];
             vh.TitleTextView.Text = notification.Title;
             vh.DescriptionTextView.Text = notification.Descrition;
-            vh.DateTextView.Text = notification.NotificationDate;
+            vh.DateTextView.Text = notification.NotificationTime;
         }
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
