@@ -464,8 +464,8 @@ namespace Android.Support.V4.App
 		{
 			if (!added.Contains (f))
 				return;
-			f.MoveTo (FragmentState.Initializing);
 			added.Remove (f);
+			f.MoveTo (FragmentState.Initializing);
 		}
 
 		internal void DoHide (Fragment f, bool hidden)

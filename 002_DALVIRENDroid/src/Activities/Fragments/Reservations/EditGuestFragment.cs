@@ -63,7 +63,9 @@ namespace DALVIREN.Droid.Activities.Fragments.Reservations
         public override void OnStop()
         {
             base.OnStop();
-            (Activity as DashboardActivity)?.ShowTabBar();
+            // The upcoming stay's screen beneath keeps the tab bar hidden.
+            if (!(Activity?.SupportFragmentManager.FindFragmentById(Resource.Id.DASHBOARD_FrameLayout) is UpcomingDetailFragment))
+                (Activity as DashboardActivity)?.ShowTabBar();
         }
 
         public override void SetCopyRightLanguage()
