@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using DALVIREN.Core.Configurations;
@@ -119,13 +120,22 @@ namespace DALVIREN.Tests.Booking
         }
 
         [Fact]
-        public async Task TheAddOnsPageStartsFromTheRoomsTotalAfterTax()
+        public async Task TheAddOnsPageStartsFromTheRoomsTotalAfterTaxInThePreferredCurrency()
         {
-            var vm = await BookingKit.SignInAsync();
-            vm.Dates(BookingKit.Monday(10), 1);
-            await vm.ChooseRoomAsync("SGCEN", "STU", "FLEX");
-            Assert.True(await vm.GetAddOns());
-            Assert.Equal("198", vm.AddOnsInfoModel.SelectedRoomsTotalAmount);
+            var alex = fixture.Store.MemberById("100001");
+            alex.Currency = "USD";
+            try
+            {
+                var vm = await BookingKit.SignInAsync();
+                vm.Dates(BookingKit.Monday(10), 1);
+                await vm.ChooseRoomAsync("SGCEN", "STU", "FLEX");
+                Assert.True(await vm.GetAddOns());
+                Assert.Equal(198 * 0.74, double.Parse(vm.AddOnsInfoModel.SelectedRoomsTotalAmount, CultureInfo.InvariantCulture), 6);
+            }
+            finally
+            {
+                alex.Currency = "SGD";
+            }
         }
 
         [Fact]

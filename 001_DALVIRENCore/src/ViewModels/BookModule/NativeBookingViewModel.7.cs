@@ -94,8 +94,8 @@ namespace DALVIREN.Core.ViewModels.BookModule
                             ApartmentInfoModel.IsRatePlanPaymentTypePrepaid = false;
 
                             AddOnsInfoModel.NoOfAddOnsSelected = string.Format(Language.NB_AddOns_total_selected_addons_count, 0);
-                            // The after-tax amount of every displayed room.
-                            AddOnsInfoModel.SelectedRoomsTotalAmount = (ApartmentInfoModel.DisplaySelectedRoomsList.Sum(item => item.Value.AmountAfterTax.ToDouble()))
+                            // The after-tax amount of every displayed room, in the preferred currency of the add-ons added to it.
+                            AddOnsInfoModel.SelectedRoomsTotalAmount = (ApartmentInfoModel.DisplaySelectedRoomsList.Sum(item => item.Value.AmountAfterTax.ToDouble()) * PrefCurrencyConversionRate.ToDouble())
                                                                         .ToString(CultureInfo.InvariantCulture);
                             AddOnsInfoModel.TotalAddOnsAmount = 0;
                             AddOnsInfoModel.TotalAddOnsAmountPropertyCurrency = 0;
