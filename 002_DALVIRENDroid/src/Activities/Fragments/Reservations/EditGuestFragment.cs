@@ -63,9 +63,12 @@ namespace DALVIREN.Droid.Activities.Fragments.Reservations
         public override void OnStop()
         {
             base.OnStop();
-            // The upcoming stay's screen beneath keeps the tab bar hidden.
-            if (!(Activity?.SupportFragmentManager.FindFragmentById(Resource.Id.DASHBOARD_FrameLayout) is UpcomingDetailFragment))
+            // The upcoming stay's screen beneath keeps the tab bar hidden, and shows the guests as they are now.
+            var upcomingDetail = Activity?.SupportFragmentManager.FindFragmentById(Resource.Id.DASHBOARD_FrameLayout) as UpcomingDetailFragment;
+            if (upcomingDetail == null)
                 (Activity as DashboardActivity)?.ShowTabBar();
+            else
+                upcomingDetail.ShowGuests();
         }
 
         public override void SetCopyRightLanguage()

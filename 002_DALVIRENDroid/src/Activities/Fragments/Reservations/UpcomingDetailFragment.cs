@@ -115,13 +115,21 @@ namespace DALVIREN.Droid.Activities.Fragments.Reservations
             GoGreenNoThanksTextView.Text = langReservation.Current_reservation_with_mobile_key_no_thanks;
         }
 
+        /// <summary>
+        /// The guest line, from the list that edit guest changes; edit guest asks for it again when it closes over this screen.
+        /// </summary>
+        public void ShowGuests()
+        {
+            GuestsTextView.Text = langReservation.Reservation_details_total_guests + " " + string.Join(", ", SelectedCurrentReservation.Guests.ConvertAll(g => g.FirstName + " " + g.LastName));
+        }
+
         void InitializeData()
         {
             PropertyTextView.Text = SelectedReservation.PropertyName;
             DatesTextView.Text = SelectedReservation.CheckInDisplayDate + " - " + SelectedReservation.CheckOutDisplayDate;
             ConfirmationTextView.Text = langReservation.Checkout_confirmation_number + " " + SelectedReservation.ConfirmationNumber;
             RoomTextView.Text = langReservation.Checkout_room_type + " " + SelectedReservation.ApartmentName;
-            GuestsTextView.Text = langReservation.Reservation_details_total_guests + " " + string.Join(", ", SelectedReservation.Guests.ConvertAll(g => g.FirstName + " " + g.LastName));
+            ShowGuests();
             StatusTextView.Text = SelectedReservationType == ReservationType.Upcoming && SelectedReservation.CanShowReadyToCheckInBubble ? SelectedReservation.BubbleMessage : "";
             ServicesAdapter = new PropertyAmenitiesAdapter(GetServices());
             ServicesAdapter.ItemClick += ServicesAdapter_ItemClick;
