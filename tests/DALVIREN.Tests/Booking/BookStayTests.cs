@@ -123,6 +123,7 @@ namespace DALVIREN.Tests.Booking
         public async Task TheAddOnsPageStartsFromTheRoomsTotalAfterTaxInThePreferredCurrency()
         {
             var alex = fixture.Store.MemberById("100001");
+            var currency = alex.Currency;
             alex.Currency = "USD";
             try
             {
@@ -134,7 +135,7 @@ namespace DALVIREN.Tests.Booking
             }
             finally
             {
-                alex.Currency = "SGD";
+                alex.Currency = currency;
             }
         }
 
