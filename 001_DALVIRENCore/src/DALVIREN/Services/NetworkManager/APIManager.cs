@@ -353,7 +353,8 @@ namespace DALVIREN.Services.NetworkManager
             // caller's object is changed.
             var myprefix = "data:image/png;base64,";
             var inputvalue = myprefix + updatePrefrenceInput.base64Image;
-            updatePrefrenceInput.base64Image = inputvalue;
+            if (updatePrefrenceInput.base64Image == null || !updatePrefrenceInput.base64Image.StartsWith(myprefix))
+                updatePrefrenceInput.base64Image = inputvalue;
 
             var jsonString = JsonConvert.SerializeObject(updatePrefrenceInput);
             header.Add(JWT_TOKEN, JwtToken.Instance().getJwtToken(jsonString, token));
@@ -711,11 +712,11 @@ namespace DALVIREN.Services.NetworkManager
                 // The query is appended without escaping, so the encrypted token must already be
                 // URL-safe as it is produced.
                 url = url + QueryString(query);
-                string dataHeaderJWT = LogHeaders(url);
-                // The query, including the encrypted token, is logged only for CPRV URLs.
+                string dataHeaderJWT = LogHeaders(url.Split('?')[0]);
+                // CPRV calls are logged without the query, so the encrypted token stays masked.
                 if(url.Contains(CPRVBASEURL))
                 {
-                    LogJWT(dataHeaderJWT, query.ToJson());
+                    LogJWT(dataHeaderJWT, "***");
                 }
                 var response = await HttpClient.GetAsync(url);
                 result = new DalvirenResult();
@@ -860,14 +861,15 @@ namespace DALVIREN.Services.NetworkManager
 
         /// <summary>
         /// Returns null both for a non-success status and for any exception, so callers cannot tell
-        /// the two apart. It uses whatever default headers are on the shared client at that moment.
+        /// the two apart. It uses its own client, so none of the shared default headers are sent.
         /// </summary>
         public async Task<byte[]> DownloadImageAsync(string imageUrl)
         {
             try
             {
                 // Send a GET request to the image URL
-                using HttpResponseMessage httpResponse = await HttpClient.GetAsync(imageUrl);
+                using var imageHttpClient = new HttpClient { Timeout = HttpClient.Timeout };
+                using HttpResponseMessage httpResponse = await imageHttpClient.GetAsync(imageUrl);
                 if (httpResponse.IsSuccessStatusCode)
                 {
                     return await httpResponse.Content.ReadAsByteArrayAsync();
