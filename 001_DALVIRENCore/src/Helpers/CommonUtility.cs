@@ -350,7 +350,7 @@ namespace DALVIREN.Core.Helpers
             }
             int inBetween = maxSpentPoints - minimumSpentPoints;
 
-            return (spentPoints / inBetween) * 100;
+            return (spentPoints - minimumSpentPoints) * 100 / inBetween;
         }
 
         /// <summary>
@@ -762,8 +762,8 @@ namespace DALVIREN.Core.Helpers
 
         /// <summary>
         /// aTimezone must contain a colon ("+8:00"), otherwise the [1] index throws. The minutes
-        /// part is added with its own sign. Only the day of the month is compared, not the month or
-        /// the year.
+        /// part is added with its own sign. Only the calendar date is compared, not the time of
+        /// day.
         /// </summary>
         public static bool IsFirstDayOfReservation(string aCheckInDate, string aTimezone)
         {
@@ -772,7 +772,7 @@ namespace DALVIREN.Core.Helpers
             currentDateTime = currentDateTime.AddMinutes(Convert.ToDouble((aTimezone.Split(':')[1]), CultureInfo.InvariantCulture));
 
             // Convert.ToDateTime parses with the current culture.
-            bool retVal = Convert.ToDateTime(aCheckInDate).Day >= currentDateTime.Day;
+            bool retVal = Convert.ToDateTime(aCheckInDate).Date >= currentDateTime.Date;
 
             return retVal;
         }
