@@ -299,8 +299,7 @@ namespace DALVIREN.Core.Helpers
 
         /// <summary>
         /// Normalises case for the six known codes, so "ja" loads Japanese. An empty value falls
-        /// back to English. Any other value is passed on unchanged, and LoadLanguge then has no
-        /// stream to read.
+        /// back to English, as does any other value.
         /// </summary>
         public void SetUpLanguageBundle(string language)
         {
@@ -329,6 +328,7 @@ namespace DALVIREN.Core.Helpers
                         language = INDONESIAN;
                         break;
                     default:
+                        language = ENGLISH;
                         break;
                 }
             }
@@ -361,7 +361,7 @@ namespace DALVIREN.Core.Helpers
        
 
         /// <summary>
-        /// Unlike SetUpLanguageBundle, an unknown code maps to English here. The result is
+        /// As in SetUpLanguageBundle, an unknown code maps to English here. The result is
         /// lowercase, for example "KO" gives "ko".
         /// </summary>
         public string GetSupportedLanguage(string language)
