@@ -60,10 +60,12 @@ namespace DALVIREN.Core.Helpers
             secLock.Wait();
             try
             {
-                // Only the last 20 characters of body are signed. A body shorter than 20
-                // characters throws, and the catch returns an empty string. The url argument is
+                // Only the last 20 characters of body are signed. A shorter body is signed whole,
+                // and a null body is signed as an empty string. The url argument is
                 // not used.
-                string text = body.Substring(body.Length - 20);
+                string text = body ?? "";
+                if (text.Length > 20)
+                    text = text.Substring(text.Length - 20);
                 string token = AuthToken;
 
                 var payLoad = new Dictionary<string, object>
