@@ -132,6 +132,8 @@ namespace Xamarin.Essentials
         internal static string AssetsFolder =>
             Environment.GetEnvironmentVariable("DALVIREN_ASSETS") ?? Path.Combine(AppContext.BaseDirectory, "Assets");
 
+        public static string AppDataDirectory => FileStore.DataFolder;
+
         public static Task<Stream> OpenAppPackageFileAsync(string filename) =>
             Task.FromResult<Stream>(File.OpenRead(Path.Combine(AssetsFolder, filename)));
     }

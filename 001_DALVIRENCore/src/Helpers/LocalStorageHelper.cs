@@ -916,10 +916,9 @@ namespace DALVIREN.Core.Helpers
         public async Task SaveDownloadedImagesToLocalFolderAsync(byte[] streambytees)
         {
             //Method to save downloaded Splash from server to local storage
-            using (var fileStream = await FileSystem.OpenAppPackageFileAsync("splashscreen.png"))
-            using (var writer = new System.IO.StreamWriter(fileStream))
+            using (var fileStream = File.Create(Path.Combine(FileSystem.AppDataDirectory, "splashscreen.png")))
             {
-                writer.WriteLine(streambytees);
+                await fileStream.WriteAsync(streambytees, 0, streambytees.Length);
             }
 
         }
