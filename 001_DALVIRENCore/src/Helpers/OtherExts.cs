@@ -96,7 +96,8 @@ namespace DALVIREN.Core.Helpers
         }
 
         /// <summary>
-        /// Copies public properties that match by name and exact type. Any exception is logged and
+        /// Copies public properties that match by name and exact type. Target properties that cannot
+        /// be written, and indexed properties on either side, are skipped. Any exception is logged and
         /// not rethrown, so properties copied before the failure keep their new values and the rest
         /// stay as they were.
         /// </summary>
@@ -113,7 +114,12 @@ namespace DALVIREN.Core.Helpers
                     {
                         if (copyFromProperty.Name == copyToProperty.Name && copyFromProperty.PropertyType == copyToProperty.PropertyType)
                         {
-                            copyToProperty.SetValue(target, copyFromProperty.GetValue(source));
+                            if (copyToProperty.CanWrite && copyFromProperty.CanRead
+                                && copyToProperty.GetIndexParameters().Length == 0
+                                && copyFromProperty.GetIndexParameters().Length == 0)
+                            {
+                                copyToProperty.SetValue(target, copyFromProperty.GetValue(source));
+                            }
                             // The first target property with a matching name and type takes the
                             // value. The search then moves to the next source property.
                             break;
