@@ -524,7 +524,7 @@ namespace DALVIREN.Core.Helpers
             // GetSensitiveInfo returns an empty string when nothing is stored, which deserializes
             // to null. The ?. chains below then fall back: memberId becomes empty and the email is
             // stored as null.
-            UserInfo backUpUser = JsonConvert.DeserializeObject<UserInfo>(this.GetSensitiveInfo("userInfo"));
+            UserInfo backUpUser = JsonConvert.DeserializeObject<UserInfo>(this.GetSensitiveInfo("userInfo") ?? string.Empty);
             string memberId = backUpUser?.profile?.memberId ?? string.Empty;
             string retrieveResevationKey = GetStringFor(LocalStorageHelper.GetRetriveResevationKey(backUpUser?.profile?.memberId));
 
@@ -672,12 +672,19 @@ namespace DALVIREN.Core.Helpers
                 {
                     foreach (var defect in defects)
                     {
-                        var imageString = GetImageString(defect);
-                        // A defect with no images, or with no stored image string, adds nothing
-                        // here.
-                        if(!string.IsNullOrEmpty(imageString.Value))
+                        if (defect?.DefectImages == null)
                         {
-                            dictionaryMemberDefects.Add(imageString.Key, imageString.Value);
+                            continue;
+                        }
+                        foreach (var defectImage in defect.DefectImages)
+                        {
+                            var imageString = new KeyValuePair<string, string>(defectImage.ImageId, GetStringFor(defectImage.ImageId));
+                            // A defect with no images, or with no stored image string, adds nothing
+                            // here.
+                            if(!string.IsNullOrEmpty(imageString.Value))
+                            {
+                                dictionaryMemberDefects.Add(imageString.Key, imageString.Value);
+                            }
                         }
                       
                     }
@@ -687,24 +694,6 @@ namespace DALVIREN.Core.Helpers
             }
 
             return new Tuple<Dictionary<string, string>, Dictionary<string, string>>(dictionaryMemberDefects, dictionaryMemberDefectRequests);
-        }
-
-        /// <summary>
-        /// Returns a single pair; when a defect has several images, each one overwrites the
-        /// previous, so only the last image's entry survives. With no images it returns the default
-        /// pair, whose key and value are null.
-        /// </summary>
-        KeyValuePair<string, string> GetImageString(Models.Output.MemberDefect defect)
-        {
-            KeyValuePair<string, string> defectImageString = new KeyValuePair<string, string>();
-            if (defect?.DefectImages?.Count > 0)
-            {
-                foreach (var defectImage in defect?.DefectImages)
-                {
-                    defectImageString = new KeyValuePair<string, string>(defectImage.ImageId, GetStringFor(defectImage.ImageId));
-                }
-            }
-            return defectImageString;
         }
 
         void SetMemberDefects(Dictionary<string, string> dictionaryMemberDefects)
