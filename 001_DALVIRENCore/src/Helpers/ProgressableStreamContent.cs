@@ -80,7 +80,7 @@ namespace DALVIREN.Core.Helpers
         protected override bool TryComputeLength(out long length)
         {
             length = content.Headers.ContentLength.GetValueOrDefault();
-            return true;
+            return content.Headers.ContentLength.HasValue;
         }
 
         protected override void Dispose(bool disposing)
