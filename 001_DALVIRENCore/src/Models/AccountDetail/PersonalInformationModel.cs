@@ -117,6 +117,7 @@ namespace DALVIREN.Core.Models.AccountDetail
         {
             AccountDetailsIntput accountDetailsIntput = new AccountDetailsIntput
             {
+                salutation = Salutation,
                 firstName = FirstName,
                 lastName = LastName,
                 dateOfBirth = CommonUtility.GetFormattedDateFromFormattedString(DatOfBirth, "dd/MM/yyyy", "yyyy-MM-dd")
