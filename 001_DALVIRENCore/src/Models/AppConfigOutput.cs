@@ -108,13 +108,19 @@ namespace DALVIREN.Core.Models
 }
 
         /// <summary>
-        /// A dotted version like "3.2.1" is not a valid float and makes float.Parse throw, so only
-        /// single-dot versions can be compared here.
+        /// Numbers like "3.2" are compared as floats. Dotted versions like "3.2.1", which are not
+        /// valid floats, are compared part by part; anything else makes float.Parse throw.
         /// </summary>
         public bool IsAppVersionUpdated (AppConfigOutput newAppConfigOutput)
         {
             if (newAppConfigOutput.appVersion != null)
             {
+                Version currentVersion, newVersion;
+                float currentFloat, newFloat;
+                if (!(float.TryParse(appVersion, out currentFloat) && float.TryParse(newAppConfigOutput.appVersion, out newFloat))
+                    && Version.TryParse(appVersion, out currentVersion) && Version.TryParse(newAppConfigOutput.appVersion, out newVersion))
+                    return newVersion > currentVersion;
+
                 float appVersionFloatValue = float.Parse(appVersion);
 
                 if (float.Parse(newAppConfigOutput.appVersion) > appVersionFloatValue)
