@@ -72,10 +72,10 @@ namespace DALVIREN.Core.Models
         [EnumMember(Value = "join")]
         Join,
         /// <summary>
-        /// Unjoin is pinned to 0 and the members after it continue from 1.
+        /// Unjoin follows Join and the members after it continue in order.
         /// </summary>
         [EnumMember(Value = "unjoin")]
-        Unjoin = 0,
+        Unjoin,
         [EnumMember(Value = "comment")]
         Comment,
         [EnumMember(Value = "read")]
