@@ -122,7 +122,7 @@ namespace DALVIREN.Core.Models
             PostId = enMessageBoardPosting.PostId;
             Assets = enMessageBoardPosting.Assets;
             ContentPost = enMessageBoardPosting.ContentPost;
-            ContentImages = ContentImages;
+            ContentImages = enMessageBoardPosting.ContentImages;
             UtcCreatedAt = enMessageBoardPosting.UtcCreatedAt;
             LastActivityDate = enMessageBoardPosting.LastActivityDate;
             UtcLastActivityDate = enMessageBoardPosting.UtcLastActivityDate;
