@@ -19,14 +19,14 @@ namespace DALVIREN.Core.Models
     {
         public EnMessageItem() { }
         /// <summary>
-        /// Sets the backing fields directly. numberOfJoinedGuest is a private field, not the
-        /// NumberOfJoinedGuest property, so TotalOfJoin stays 0.
+        /// Sets the backing fields directly. The joined-guest count goes through the
+        /// NumberOfJoinedGuest property, so it lands in TotalOfJoin.
         /// </summary>
         public EnMessageItem(string userName, string contentPost, DateTime timeDuration, int numberOfJoinedGuest, int numberOfComment, MessageStatus messageStatus = MessageStatus.Normal)
         {
             UserName = userName;
             ContentPost = contentPost;
-            this.numberOfJoinedGuest = numberOfJoinedGuest;
+            NumberOfJoinedGuest = numberOfJoinedGuest;
             NumberOfComments = numberOfComment;
             this.timeDuration = timeDuration;
             this.messageStatus = messageStatus;
@@ -86,8 +86,8 @@ namespace DALVIREN.Core.Models
         {
             // Computed from the encrypted member id on every read.
             get => SocialWallService.GetAvatarUrlByEncryptedId(MemberIdEncryptedMB);
-            // The setter assigns to the property itself and calls itself again without end.
-            set => AvatarUrl = value;
+            // The setter stores the value in a private field; reads still compute the URL.
+            set => avatarUrl = value;
         }
 
         [DataMember(Name = "guestPost", EmitDefaultValue = false)]
@@ -438,6 +438,7 @@ namespace DALVIREN.Core.Models
         public bool IsUploadedItem { get; set; }
 
         private string duration;
+        private string avatarUrl;
         private int numberOfJoinedGuest;
         private DateTime timeDuration;
         private List<string> contentImages;
