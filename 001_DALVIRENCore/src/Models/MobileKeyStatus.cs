@@ -31,8 +31,8 @@ namespace DALVIREN.Core.Models
 
         /// <summary>
         /// Label form room:...:property. For example RoomNo "0512" becomes "512", and a label
-        /// "512:x:P1" matches PropertyCode P1. Contains is a substring test, so room 12 also
-        /// matches 512. Throws if RoomNo is not numeric.
+        /// "512:x:P1" matches PropertyCode P1. One of the room field's comma-separated doors must
+        /// equal the room number, so room 12 does not match 512. Throws if RoomNo is not numeric.
         /// </summary>
         internal bool MatchKey(string labelKey)
         {
@@ -43,7 +43,7 @@ namespace DALVIREN.Core.Models
             if (strArray.Length != 0)
             {
                 string roomNo = System.Convert.ToInt32(this.RoomNo).ToString();
-                isSameRoomNoKey = strArray[0].Contains(roomNo) && labelKey.Contains(":" + this.PropertyCode);
+                isSameRoomNoKey = System.Array.Exists(strArray[0].Split(','), door => door.Trim().Equals(roomNo)) && labelKey.Contains(":" + this.PropertyCode);
             }
 
             return isSameRoomNoKey;
