@@ -424,14 +424,14 @@ namespace DALVIREN.Core.Models.Output
 
 
         /// <summary>
-        /// Joins property codes with ';', for example codes A1 and B2 give "A1;B2". It throws when
-        /// ParticipatingProperties is null, and returns "" for an empty list.
+        /// Joins property codes with ';', for example codes A1 and B2 give "A1;B2". It returns ""
+        /// when ParticipatingProperties is null or an empty list.
         /// </summary>
         [JsonIgnore]
         public string Properties {
             get {
                 var Strproperty = "";
-                foreach (var property in ParticipatingProperties)
+                foreach (var property in ParticipatingProperties ?? new List<ParticipatingProperty>())
                 {
                     // Tests the accumulated string rather than the position. If the first codes
                     // are null or empty, no leading ';' is added, and later codes still join
