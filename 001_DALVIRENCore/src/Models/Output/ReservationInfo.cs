@@ -194,7 +194,8 @@ namespace DALVIREN.Core.Models.Output
         {
             get
             {
-                return Convert.ToDateTime(CheckinDateT);
+                var checkin = Convert.ToDateTime(CheckinDateT);
+                return checkin == DateTime.MinValue ? DateTimeOffset.MinValue : checkin;
             }
         }
 
@@ -456,7 +457,8 @@ namespace DALVIREN.Core.Models.Output
             {
                 // Same parsing rules as CheckinDate: null gives MinValue, and malformed text
                 // throws.
-                return Convert.ToDateTime(DateT);
+                var date = Convert.ToDateTime(DateT);
+                return date == DateTime.MinValue ? DateTimeOffset.MinValue : date;
             }
         }
 
