@@ -200,9 +200,9 @@ namespace DALVIREN.Core.Models.Output
 
         /// <summary>
         /// 1 when the status is anything but "active" (any case) or the voucher is ineligible;
-        /// throws if Status is null.
+        /// a null Status counts as not active.
         /// </summary>
-        public int StatusFilter => Status.ToLower() != "active" || !IsEligible ? 1 : 0;
+        public int StatusFilter => Status?.ToLower() != "active" || !IsEligible ? 1 : 0;
 
         [JsonProperty("voucherPromoCode")]
         public string VoucherPromoCode { get; set; }
