@@ -183,7 +183,7 @@ namespace DALVIREN.Core.Models
 		public string CheckInDispalyTime
         {
             // The "(hh:mmtt)" format lowercased gives text like "(03:00pm)".
-            get { return CommonUtility.GetFormattedDateWithTime(CheckInDate.ToString(), "(hh:mmtt)").ToLower(); }
+            get { return CommonUtility.GetFormattedDateWithTime(CheckInDate ?? string.Empty, "(hh:mmtt)").ToLower(); }
         }
 
         [JsonIgnore]
