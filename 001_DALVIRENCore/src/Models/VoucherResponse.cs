@@ -36,9 +36,9 @@ namespace DALVIREN.Core.Models
 				// ignoring case.
 				if (v.VoucherExpiryData < DateTime.Now || v.status.ToLower() != "active")
 				{
-					// An empty redemption date marks the voucher expired, otherwise redeemed; a
-					// null date throws.
-					v.statusText = v.redemptionDate.Length == 0 ? "Expired" : "Redeemed";
+					// An empty or null redemption date marks the voucher expired, otherwise
+					// redeemed.
+					v.statusText = string.IsNullOrEmpty(v.redemptionDate) ? "Expired" : "Redeemed";
 					this.LstPastVouchers.Add(v);
 				}
 				else
