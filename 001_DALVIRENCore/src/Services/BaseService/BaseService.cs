@@ -35,6 +35,12 @@ namespace DALVIREN.Core.Services.BaseService
 
         protected Random random = new Random();
 
+        /// <summary>
+        /// A client of its own, with APIManager's timeout, so APIManager's default headers neither
+        /// reach these requests nor get cleared by them.
+        /// </summary>
+        static readonly HttpClient ServiceHttpClient = new HttpClient { Timeout = APIManager.HttpClient.Timeout };
+
         protected BaseService()
         {
         }
@@ -50,11 +56,11 @@ namespace DALVIREN.Core.Services.BaseService
             try
             {
 
-                var httpClient = APIManager.HttpClient;
-                var headers = httpClient.DefaultRequestHeaders;
-                // The HttpClient is shared, so headers left by the previous call are cleared
-                // first. Headers set here stay on the client until the next call clears them
-                // again.
+                var httpClient = ServiceHttpClient;
+                var request = new HttpRequestMessage(HttpMethod.Post, baseUrl);
+                var headers = request.Headers;
+                // The HttpClient is shared, so headers are set on this request only and never
+                // on the client.
                 headers.Clear();
 
                 foreach (var item in HeaderHash)
@@ -77,7 +83,8 @@ namespace DALVIREN.Core.Services.BaseService
 
                 Stopwatch stopWatch = Stopwatch.StartNew();
 
-                var response = await httpClient.PostAsync(baseUrl, content);
+                request.Content = content;
+                var response = await httpClient.SendAsync(request);
                 // Elapsed time is passed in whole seconds, truncated. For example, 1999 ms is
                 // logged as 1.
                 var dalvirenApiLogger = new DalvirenApiLogger(Convert.ToInt32(stopWatch.ElapsedMilliseconds / 1000), response, baseUrl, messageId, jwt);
@@ -121,10 +128,9 @@ namespace DALVIREN.Core.Services.BaseService
             {
                 var strUrl = GetApiUrlString(url, headers);
                 var uri = new Uri(strUrl);
-                var httpClient = APIManager.HttpClient;
-                var httpHeaders = httpClient.DefaultRequestHeaders;
-                // Clears the shared client's headers before this request adds its own.
-                httpClient?.DefaultRequestHeaders?.Clear();
+                var httpClient = ServiceHttpClient;
+                var request = new HttpRequestMessage(HttpMethod.Get, uri);
+                var httpHeaders = request.Headers;
 
                 if (IsChinaLanguage())
                 {
@@ -135,21 +141,21 @@ namespace DALVIREN.Core.Services.BaseService
                 // Authorization header rather than replacing it.
                 if (!string.IsNullOrEmpty(token))
                 {
-                    httpClient.DefaultRequestHeaders?.Add("Authorization", "Bearer " + token);
+                    httpHeaders.TryAddWithoutValidation("Authorization", "Bearer " + token);
                 }
                 // Matching is by substring of the url, and only the first matching branch adds a
                 // key.
                 if (url.Contains("lyfchatdftuat"))
                 {
-                    httpClient.DefaultRequestHeaders.Add("Ocp-Apim-Subscription-Key", DalvirenConfig.ChatSubScriptionKey);
+                    httpHeaders.Add("Ocp-Apim-Subscription-Key", DalvirenConfig.ChatSubScriptionKey);
                 }
                 else if (url.Contains("obmenex-dftuat"))
                 {
-                    httpClient.DefaultRequestHeaders.Add("Ocp-Apim-Subscription-Key", DalvirenConfig.MainSubscriptionKey);
+                    httpHeaders.Add("Ocp-Apim-Subscription-Key", DalvirenConfig.MainSubscriptionKey);
                 }
 
                 // Get Request
-                var response = await httpClient.GetAsync(uri);
+                var response = await httpClient.SendAsync(request);
                 var returnResult = await response.Content.ReadAsStringAsync();
                 CommonUtility.PrintTestLog(strUrl, GetJson(headers), returnResult);
 
@@ -208,31 +214,33 @@ namespace DALVIREN.Core.Services.BaseService
                 // GetJson returns an empty string for null, so no content object is created.
                 var content = string.IsNullOrEmpty(formData) ? null : new StringContent(formData, Encoding.UTF8, "application/json");
 
-                var httpClient = APIManager.HttpClient;
-                var httpHeaders = httpClient.DefaultRequestHeaders;
-                httpClient?.DefaultRequestHeaders?.Clear();
+                var httpClient = ServiceHttpClient;
+                var request = new HttpRequestMessage { Method = HttpMethod.Post };
+                var httpHeaders = request.Headers;
                 if (IsChinaLanguage())
                 {
                     httpHeaders.Add("Authorization", "AppCode YOUR_APP_CODE");
                 }
                 if (!string.IsNullOrEmpty(token))
                 {
-                    httpClient.DefaultRequestHeaders?.Add("Authorization", "Bearer " + token);
+                    httpHeaders.TryAddWithoutValidation("Authorization", "Bearer " + token);
                 }
                 if (url.Contains("lyfchatdftuat"))
                 {
-                    httpClient.DefaultRequestHeaders.Add("Ocp-Apim-Subscription-Key", DalvirenConfig.ChatSubScriptionKey);
+                    httpHeaders.Add("Ocp-Apim-Subscription-Key", DalvirenConfig.ChatSubScriptionKey);
                 }
                 else if (url.Contains("obmenex-dftuat") || url.Contains("lyfchat"))
                 {
-                    httpClient.DefaultRequestHeaders.Add("Ocp-Apim-Subscription-Key", DalvirenConfig.MainSubscriptionKey);
+                    httpHeaders.Add("Ocp-Apim-Subscription-Key", DalvirenConfig.MainSubscriptionKey);
                 }
                 if (parameters != null)
                 {
                     url = GetApiUrlString(url, parameters);
                 }
                 var uri = new Uri(url);
-                var response = await httpClient.PostAsync(uri, content);
+                request.RequestUri = uri;
+                request.Content = content;
+                var response = await httpClient.SendAsync(request);
                 var result = await response.Content.ReadAsStringAsync();
                 CommonUtility.PrintTestLog(url, formData, result);
                 if (response.IsSuccessStatusCode)
@@ -284,39 +292,37 @@ namespace DALVIREN.Core.Services.BaseService
 
             try
             {
-                // An invalid url throws here, before the shared headers are touched, and is
-                // handled by the general catch.
+                // An invalid url throws here and is handled by the general catch.
                 var uri = new Uri(url);
 
                 var formData = GetJson(jsonParameter);
 
                 var content = string.IsNullOrEmpty(formData) ? null : new StringContent(formData, Encoding.UTF8, "application/json");
 
-                var httpClient = APIManager.HttpClient;
-                var httpHeaders = httpClient.DefaultRequestHeaders;
-                httpClient?.DefaultRequestHeaders?.Clear();
-                if (IsChinaLanguage())
-                {
-                    httpHeaders.Add("Authorization", "AppCode YOUR_APP_CODE");
-                }
-                if (!string.IsNullOrEmpty(token))
-                {
-                    httpClient.DefaultRequestHeaders?.Add("Authorization", "Bearer " + token);
-                }
-                if (url.Contains("lyfchatdftuat"))
-                {
-                    httpClient.DefaultRequestHeaders.Add("Ocp-Apim-Subscription-Key", DalvirenConfig.ChatSubScriptionKey);
-                }
-                else if (url.Contains("obmenex-dftuat"))
-                {
-                    httpClient.DefaultRequestHeaders.Add("Ocp-Apim-Subscription-Key", DalvirenConfig.MainSubscriptionKey);
-                }
+                var httpClient = ServiceHttpClient;
                 var request = new HttpRequestMessage
                 {
                     Content = content,
                     Method = HttpMethod.Delete,
                     RequestUri = new Uri(url)
                 };
+                var httpHeaders = request.Headers;
+                if (IsChinaLanguage())
+                {
+                    httpHeaders.Add("Authorization", "AppCode YOUR_APP_CODE");
+                }
+                if (!string.IsNullOrEmpty(token))
+                {
+                    httpHeaders.TryAddWithoutValidation("Authorization", "Bearer " + token);
+                }
+                if (url.Contains("lyfchatdftuat"))
+                {
+                    httpHeaders.Add("Ocp-Apim-Subscription-Key", DalvirenConfig.ChatSubScriptionKey);
+                }
+                else if (url.Contains("obmenex-dftuat"))
+                {
+                    httpHeaders.Add("Ocp-Apim-Subscription-Key", DalvirenConfig.MainSubscriptionKey);
+                }
 
                 var response = await httpClient.SendAsync(request);
 
@@ -405,13 +411,17 @@ namespace DALVIREN.Core.Services.BaseService
                 {
                     param.Append("?");
                 }
+                else if (!strUrlFunction.EndsWith("?") && !strUrlFunction.EndsWith("&"))
+                {
+                    param.Append("&");
+                }
                 foreach (KeyValuePair<string, string> pair in requestParam)
                 {
                     if (pair.Key != null && pair.Value != null)
                         param.Append(pair.Key).Append("=").Append(EncodeForUrl(pair.Value.ToString()))
                                         .Append("&");
                 }
-                // Drops the trailing "&". If every pair was skipped, it drops the lone "?"
+                // Drops the trailing "&". If every pair was skipped, it drops the lone "?" or "&"
                 // instead, leaving the URL unchanged.
                 if (param.Length > 0)
                     param.Remove(param.Length - 1, 1);
