@@ -89,10 +89,9 @@ namespace DALVIREN.Core.Services.SocialWall
 
         public async Task<DalvirenResult> UploadImagesAsync(string token, string imagePath, string postOrCommentId, int index, Action<long, long> UploadProgressChanged)
         {
-            // This is the shared APIManager client. Clearing and re-adding its default headers
-            // changes them for every other request made through the same instance, so the clear
-            // has to come before the adds.
-            HttpClient client = APIManager.HttpClient;
+            // This upload has a client of its own, with the shared APIManager client's timeout,
+            // so its default headers reach no other request. The clear has to come before the adds.
+            HttpClient client = new HttpClient { Timeout = APIManager.HttpClient.Timeout };
             DalvirenResult result = new DalvirenResult();
 
             var content = new MultipartFormDataContent();
@@ -228,6 +227,10 @@ namespace DALVIREN.Core.Services.SocialWall
                     result.StatusCode = HttpStatusCode.InternalServerError;
                 }
                 result.IsSuccess = false;
+            }
+            finally
+            {
+                client.Dispose();
             }
 
             return result;
@@ -671,7 +674,9 @@ namespace DALVIREN.Core.Services.SocialWall
             var formDatas = new Dictionary<string, string>();
             formDatas.Add("memberId", userId);
 
-            HttpClient client = APIManager.HttpClient;
+            // A client of its own, as in UploadImagesAsync, so its default headers reach no other
+            // request.
+            HttpClient client = new HttpClient { Timeout = APIManager.HttpClient.Timeout };
             DalvirenResult result = new DalvirenResult();
 
             var content = new MultipartFormDataContent();
@@ -750,6 +755,10 @@ namespace DALVIREN.Core.Services.SocialWall
                 }
                 result.IsSuccess = false;
             }
+            finally
+            {
+                client.Dispose();
+            }
             return result;
         }
 
@@ -785,9 +794,31 @@ namespace DALVIREN.Core.Services.SocialWall
             {
                 {"memberId",memberId }
             };
-            // The path is passed without a host, so the URL given to PostDataAsync has no host
-            // part.
-            await PostDataAsync(api_down_load_avatar, token, formDatas);
+            string strUrl = string.Empty;
+            if (Use_OBMENEX_API)
+            {
+                strUrl = DalvirenConfig.MainHost + api_down_load_avatar;
+            }
+            else
+            {
+                strUrl = $"{APIManager.ODXBASEURL}{obmenex_down_load_avatar}";
+            }
+            try
+            {
+                var result = await PostDataAsync(strUrl, token, formDatas);
+                if (result != null && result.IsSuccess)
+                {
+                    callback?.Invoke(result.ResponseMessage);
+                }
+                else
+                {
+                    errorHandler?.Invoke(new Exception(result?.ErrorMessage), result?.ErrorMessage);
+                }
+            }
+            catch (Exception ex)
+            {
+                errorHandler?.Invoke(ex, ex.Message);
+            }
         }
     }
 }
