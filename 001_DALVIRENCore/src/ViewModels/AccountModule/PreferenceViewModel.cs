@@ -194,7 +194,7 @@ namespace DALVIREN.Core.ViewModels.AccountModule
             // does not reach the request; room saves set roomPreferences again themselves.
             updatedPreference.roomPreferences = Preference?.RoomPrefernces;
             updatedPreference.eventsAndActivities = Preference?.eventsAndActivities ?? new List<string>();
-            updatedPreference.offers = Preference?.offers ?? new List<string>();
+            updatedPreference.offers = Preference?.offers?.ToList() ?? new List<string>();
             updatedPreference.currencyCode = Preference?.currency ?? string.Empty;
             updatedPreference.language = Preference?.language ?? string.Empty;
             updatedPreference.appNotification = Preference?.AppNotification ?? false;
