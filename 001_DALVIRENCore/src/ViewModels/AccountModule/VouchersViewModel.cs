@@ -588,8 +588,8 @@ namespace DALVIREN.Core.ViewModels.AccountModule
                         {
                             if (linkVoucherResponse.Vouchers?.Count > 0)
                             {
-                                RedeemVoucher vouData = linkVoucherResponse.Vouchers.FirstOrDefault(item => item.VoucherCode.Equals(voucher.VoucherCode));
-                                if (vouData.Status == null || vouData.Status.ToLower() == "active")
+                                RedeemVoucher vouData = linkVoucherResponse.Vouchers.FirstOrDefault(item => string.Equals(item.VoucherCode?.Replace(" ", ""), voucher.VoucherCode?.Replace(" ", ""), StringComparison.OrdinalIgnoreCase));
+                                if (vouData?.Status == null || vouData.Status.ToLower() == "active")
                                 {
                                     isSuccess = true;
                                 }
@@ -841,7 +841,7 @@ namespace DALVIREN.Core.ViewModels.AccountModule
 
                 else if (voucher.MinSpent < 1 && voucher.MaxDiscountedAmount > 0)
                 {
-                    subTitle = string.Format(Language.Redeem_voucher_discount_voucher_min_spend_not_present_cap_amount_present, voucher.DiscountPercentage, localCurrency + voucher.MinSpent);
+                    subTitle = string.Format(Language.Redeem_voucher_discount_voucher_min_spend_not_present_cap_amount_present, voucher.DiscountPercentage, localCurrency + voucher.MaxDiscountedAmount);
                 }
 
                 else if (voucher.MinSpent < 1 && voucher.MaxDiscountedAmount < 1)
@@ -911,7 +911,7 @@ namespace DALVIREN.Core.ViewModels.AccountModule
 
         String GetTncUrl(String rawUrl)
         {
-            if (!rawUrl.Contains(".html"))
+            if (rawUrl.IndexOf(".html", StringComparison.OrdinalIgnoreCase) < 0)
             {
                 rawUrl += ".html";
             }
