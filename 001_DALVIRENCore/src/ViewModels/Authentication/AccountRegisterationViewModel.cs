@@ -95,7 +95,7 @@ namespace DALVIREN.Core.ViewModels.Authentication
                 }
                 // Consent settings are refreshed only after a successful sign-up; the conditional
                 // access skips it when there is no current helper.
-                await AppConfigHelper.Current?.GetMarketingConsent();
+                await (AppConfigHelper.Current?.GetMarketingConsent() ?? Task.CompletedTask);
                 ShowMessageWithOneHandler(Language.Account_Created, Language.PopupSuccessMessageText, Language.Go_green_ok, () =>
                 {
                     // Success is reported only after the user dismisses the popup.
