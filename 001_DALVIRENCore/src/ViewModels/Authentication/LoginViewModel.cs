@@ -195,13 +195,13 @@ namespace DALVIREN.Core.ViewModels.Authentication
                             picture = null;
                             memberDashBoardData.memberDashboard.ProfilePicture = string.Empty;
 
-                            // preference may be null or empty. In that case the next line's index
-                            // into preference[0] throws, and the error is caught below.
+                            // preference may be null or empty. In that case there is no first item
+                            // and the language default below is skipped.
                             var preference = memberDashBoardData.memberDashboard?.preference.GetFirstItem();
                             DalvirenConfig.NotificationEnabled = preference?.AppNotification ?? false;
                             // A missing language is saved as "ZH", which matches the default
                             // GetLanguage returns.
-                            if (string.IsNullOrEmpty(preference?.language))
+                            if (preference != null && string.IsNullOrEmpty(preference.language))
                                 memberDashBoardData.memberDashboard.preference[0].language = "ZH";
 
                             memberDashboardResult.ResponseMessage = JsonConvert.SerializeObject(memberDashBoardData);
@@ -302,9 +302,9 @@ namespace DALVIREN.Core.ViewModels.Authentication
 
             var getEndPointStatus = "Loggging EndPoint Status: ";
             var epInfo = GetPreviousEndpoint();
-            // ViewInteraction is called without a null check. An instance built with the
-            // parameterless constructor throws here.
-            ViewInteraction.IsSaflokEndPointActive();
+            // ViewInteraction is null on an instance built with the parameterless constructor,
+            // so the call is skipped there.
+            ViewInteraction?.IsSaflokEndPointActive();
 
             // getEndPointStatus is built up here but never emitted in this method.
             getEndPointStatus += "\nOur Cache EndPoint Data: ";
