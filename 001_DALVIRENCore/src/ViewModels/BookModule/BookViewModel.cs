@@ -72,7 +72,9 @@ namespace DALVIREN.Core.ViewModels.BookModule
             {
                 IsBusy = true;
                 // Refreshes the token before any reservation call uses User.token.
-                await AppConfigHelper.Current?.GetLatestRefreshTokenAsync();
+                var refreshTask = AppConfigHelper.Current?.GetLatestRefreshTokenAsync();
+                if (refreshTask != null)
+                    await refreshTask;
                 var localReservations = PreferenceDataHelper.Instance.GetUpcomingReservations();
                 isReservationAvailable = localReservations != null && localReservations.Count > 0;
                 // Stored reservations are trusted first; the service is only called when none are
