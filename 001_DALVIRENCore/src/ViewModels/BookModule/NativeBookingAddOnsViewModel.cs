@@ -147,7 +147,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
                                                  AddOnItem.DisplayAddOnLineItemAmountPropertyCurrency = BaseNativeBookingViewModel.GetAmountStringWithProprtyCurrency(AddOnItem.AddOnLineItemAmountPropertyCurrency);
                                                  TotalPoints = TotalPoints + AddOnItem.TotalRedeemDALVIRENPoints.ToDouble();
                                                  SelectedRoom.Value.TotalAddOnsChargesRoomWisePropertyCurrency = (SelectedRoom.Value.TotalAddOnsChargesRoomWisePropertyCurrency.ToDouble() +
-                                                                                                                                  AddOnItem.AddOnLineItemAmountPropertyCurrency.ToDouble()).ToString(CultureInfo.InvariantCulture);
+                                                                                                                                  selectedItem.TotalPrice.ToDouble()).ToString(CultureInfo.InvariantCulture);
 
                                                  // This is reassigned for every transfer and add-on,
                                                  // so the room keeps the figure from the last one
