@@ -591,6 +591,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
                
                 if (result?.IsSuccess == true)
                 {
+                    isSuccess = true;
                     ModifiedBookingDetailsOutput output = JsonConvert.DeserializeObject<ModifiedBookingDetailsOutput>(result.ResponseMessage, new JsonSerializerSettings
                     {
                         Error = HandleDeserializationError
