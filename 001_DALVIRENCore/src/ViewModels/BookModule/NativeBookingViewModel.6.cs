@@ -310,6 +310,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
 
                 if (!String.IsNullOrEmpty(value))
                 {
+                    LocalsearchList = new List<BookingSearchCountryList>();
                     if (BookingSearchCountryList != null)
                     {
                         // Item names are lower-cased before the comparison, while the typed value
@@ -330,16 +331,16 @@ namespace DALVIREN.Core.ViewModels.BookModule
                     }
                     if (BookingSearchPropertyList != null)
                     {
-                        LocalsearchList = BookingSearchPropertyList?.Where(item =>
+                        LocalsearchList = LocalsearchList.Concat(BookingSearchPropertyList.Where(item =>
                                 item?.PropertyName?.ToLower().Contains(value) == true ||
-                                 item?.PropertyNameEn?.ToLower().Contains(value) == true).ToList();
+                                 item?.PropertyNameEn?.ToLower().Contains(value) == true)).ToList();
                         LocalsearchList = LocalsearchList.ToList();
                     }
                     if (BookingSearchCityList != null)
                     {
-                        LocalsearchList = BookingSearchCityList?.Where(item =>
+                        LocalsearchList = LocalsearchList.Concat(BookingSearchCityList.Where(item =>
                                 item?.CityName?.ToLower().Contains(value) == true ||
-                                item?.CityNameEn?.ToLower().Contains(value) == true).ToList();
+                                item?.CityNameEn?.ToLower().Contains(value) == true)).ToList();
                         LocalsearchList = LocalsearchList.ToList();
                     }
                 }
@@ -707,7 +708,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
                                 {
                                     // Missing reservation values fall back to "0" for counts and
                                     // "0.00" for prices.
-                                    AddOnItemFound.LSTotalCount = ManageReservationAddOnItem.PromotionCode ?? "0";
+                                    AddOnItemFound.LSTotalCount = ManageReservationAddOnItem.TotalCount ?? "0";
                                     AddOnItemFound.LSTotalPrice = ManageReservationAddOnItem.LSPrice ?? "0.00";
                                     AddOnItemFound.LSDailyPrice = ManageReservationAddOnItem.DailyPrice ?? "0.00";
                                     AddOnItemFound.TotalCount = ManageReservationAddOnItem.TotalCount ?? "0";
