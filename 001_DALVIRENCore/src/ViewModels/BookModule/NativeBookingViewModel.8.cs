@@ -235,7 +235,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
                         ApartmentInfoModel.TotalAmount = string.Format("{0} ", 0);
                         ApartmentInfoModel.NoOfRoomSelected = string.Format(Language.NB_Appartment_List_selected_rates_count, 0);
                         ApartmentInfoModel.SelectedNoOfAdults = SelectedNoOfAdults > 1 ? SelectedNoOfAdults : 1;
-                        ApartmentInfoModel.SelectedNoOfChildren = SelectedNoOfChildren > 1 ? SelectedNoOfChildren : 1;
+                        ApartmentInfoModel.SelectedNoOfChildren = SelectedNoOfChildren > 0 ? SelectedNoOfChildren : 0;
                         ApartmentInfoModel.SelectedNoOfRooms = SelectedNoOfRooms > 1 ? SelectedNoOfRooms : 1;
                         ApartmentInfoModel.SelectedStaySortOptionForRooms = PropertyListSortingOptions.TotalStay;
                         ApartmentInfoModel.SelectedSortOptionForRooms = null;
