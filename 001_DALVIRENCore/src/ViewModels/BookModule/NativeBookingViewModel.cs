@@ -596,8 +596,8 @@ namespace DALVIREN.Core.ViewModels.BookModule
         /// <returns></returns>
         private async Task<bool> GetCCBinCards()
         {
-            // isSuccess is never set to true here, so this method always returns false. Callers
-            // must read LstSupportedCreditCards rather than the return value.
+            // isSuccess becomes true once a successful response has been processed; the cards
+            // themselves are stored in LstSupportedCreditCards.
             bool isSuccess = false;
             if (!DalvirenConnectivityHelper.Current.IsNetworkAvailable)
             {
@@ -619,6 +619,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
                         Error = HandleDeserializationError
                     }));
                     ProcessPropertySupportedCards(PropertyInfo);
+                    isSuccess = true;
                 }
                 return isSuccess;
             }
