@@ -255,6 +255,11 @@ namespace DALVIREN.Core.ViewModels.BookModule
                     }
 
 
+                    PaymentInfoModel.TotalPayableAmountPropertyCurrency = totalPayable.ToString(CultureInfo.InvariantCulture);
+                    PaymentInfoModel.TotalPayablePrefCurrencyAmount = totalPayable.ToString(CultureInfo.InvariantCulture);
+                    PaymentInfoModel.OutstandingAmountPropertyCurrency = totalOutstanding.ToString(CultureInfo.InvariantCulture);
+                    PaymentInfoModel.OutstandingAmountPrefCurrency = totalOutstanding.ToString(CultureInfo.InvariantCulture);
+
                     // Folio[i] is read for room i. This relies on the response having at least as
                     // many folios as there are rooms, in request order.
                     for (int i = 0; i < ApartmentInfoModel.DisplaySelectedRoomsList.Count; i++)
@@ -384,6 +389,10 @@ namespace DALVIREN.Core.ViewModels.BookModule
                             if (ApartmentInfoModel.DisplaySelectedRoomsList[i].Value.SelectedAddOnList == null)
                             {
                                 ApartmentInfoModel.DisplaySelectedRoomsList[i].Value.SelectedAddOnList = new List<AddOnList>();
+                            }
+                            else
+                            {
+                                ApartmentInfoModel.DisplaySelectedRoomsList[i].Value.SelectedAddOnList.Clear();
                             }
                             // Builds the list of chosen extras for display. ToList forces the
                             // lambda to run.
