@@ -310,8 +310,8 @@ namespace DALVIREN.Core.ViewModels.BookModule
         {
             return new DalvirenOffer()
             {
-                Title = OfferTitle,
-                SubTitle = OfferSubTitle,
+                Title = CurrentOffer != null ? OfferTitle : null,
+                SubTitle = CurrentOffer != null ? OfferSubTitle : null,
                 UserType = LoginType.GuestLogin
             };
         }
