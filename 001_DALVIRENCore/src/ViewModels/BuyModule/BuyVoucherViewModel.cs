@@ -115,9 +115,9 @@ namespace DALVIREN.Core.ViewModels.BuyModule
                 }
                 else
                 {
-                    // The featured list starts the next page at the number of vouchers already
-                    // held. After the first page of 9 items, the next request asks for 9 to 18.
-                    request.StartNumber = LstVoucher?.Count ?? 0;
+                    // The featured list starts the next page just past the vouchers already
+                    // held, counting from StartPageIndex, so pages do not overlap.
+                    request.StartNumber = (LstVoucher?.Count ?? 0) + StartPageIndex;
                 }
                 request.EndNumber = request.StartNumber + PageLimit;
 
