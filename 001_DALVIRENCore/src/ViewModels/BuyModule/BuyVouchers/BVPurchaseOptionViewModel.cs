@@ -248,6 +248,8 @@ namespace DALVIREN.Core.ViewModels.BuyModule.BuyVouchers
                     if (previousItemIndex > -1)
                     {
                         result.RemoveAt(previousItemIndex);
+                        if (existingIndex > previousItemIndex)
+                            existingIndex--;
                         // Error text is only cleared when the item is not removed and then merged,
                         // since a merged entry keeps its own errors.
                         setEmptyErrMessage = false;
