@@ -66,8 +66,6 @@ namespace DALVIREN.Core.ViewModels.BuyModule.MaintainUpgradeTier
                     }
 
                 }
-                isSuccess = true;
-                ViewInteraction?.DidReceiveSuccess();
                 return isSuccess;
             }
             catch (Exception exception)
