@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using DALVIREN.Core.Configurations;
@@ -108,14 +109,14 @@ namespace DALVIREN.Core.ViewModels.RequestServiceModule
             MemberReportedDefects.Clear();
             if (nonLabeledReauests != null && nonLabeledReauests.Count > 0)
             {
-                // RequestedDate is compared as a string, so the order follows the text form
-                // written by DateTime.Now.ToString(), not the calendar order.
-                nonLabeledReauests = nonLabeledReauests.OrderByDescending(x => x.RequestedDate).ToList();
+                // RequestedDate, written by DateTime.Now.ToString(), is read back as a date, so
+                // the order follows the calendar; text that does not parse goes last.
+                nonLabeledReauests = nonLabeledReauests.OrderByDescending(x => DateTime.TryParse(x.RequestedDate, out var date) ? date : DateTime.MinValue).ToList();
                 MemberReportedDefects.AddRange(nonLabeledReauests);
             }
             if (labeledRequests != null && labeledRequests.Count > 0)
             {
-                labeledRequests = labeledRequests.OrderByDescending(x => x.RequestedDate).ToList();
+                labeledRequests = labeledRequests.OrderByDescending(x => DateTime.TryParse(x.RequestedDate, out var date) ? date : DateTime.MinValue).ToList();
                 MemberReportedDefects.AddRange(labeledRequests);
             }
         }
@@ -374,10 +375,9 @@ namespace DALVIREN.Core.ViewModels.RequestServiceModule
         RequestDate GetRequestDate()
         {
             var requestDate = new RequestDate();
-            // Today's date is formatted by converting from "dd/MM/yyyy" to "yyyy-MM-dd", for
-            // example 05/03/2024 becomes 2024-03-05. The input is DateTime.Now.ToString(), so the
-            // conversion relies on the device culture producing day/month/year text.
-            var formattedRequestDate = CommonUtility.GetFormattedDateFromFormattedString(DateTime.Now.ToString(), "dd/MM/yyyy", "yyyy-MM-dd");
+            // Today's date is formatted as "yyyy-MM-dd", for example 2024-03-05, independent of
+            // the device culture.
+            var formattedRequestDate = DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
             requestDate.MultiDates = new List<string> { formattedRequestDate };
             return requestDate;
         }
