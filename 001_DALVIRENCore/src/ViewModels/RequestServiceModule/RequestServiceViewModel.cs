@@ -190,7 +190,7 @@ namespace DALVIREN.Core.ViewModels.RequestServiceModule
         {
             // Keep only requests for the current reservation, then rebuild the list with open
             // requests first and completed ones after, each group newest first by the
-            // RequestedDate text as stored. The list is cleared and refilled in place, so any
+            // RequestedDate text read as a date. The list is cleared and refilled in place, so any
             // holder of this list instance sees the new order.
             MemberServiceRequests.RemoveAll(x => x.ConfirmationNumber != ReservationDetail.ConfirmationNumber);
             List<MemberServiceRequest> localCompletedServicesList = new List<MemberServiceRequest>(MemberServiceRequests.FindAll(x => x.RequestStatus == "Completed"));
@@ -198,12 +198,12 @@ namespace DALVIREN.Core.ViewModels.RequestServiceModule
             MemberServiceRequests.Clear();
             if (localOtherServicesList != null && localOtherServicesList.Count > 0)
             {
-                localOtherServicesList = localOtherServicesList.OrderByDescending(x => x.RequestedDate).ToList();
+                localOtherServicesList = localOtherServicesList.OrderByDescending(x => ParseRequestedDate(x.RequestedDate)).ToList();
                 MemberServiceRequests.AddRange(localOtherServicesList);
             }
             if (localCompletedServicesList != null && localCompletedServicesList.Count > 0)
             {
-                localCompletedServicesList = localCompletedServicesList.OrderByDescending(x => x.RequestedDate).ToList();
+                localCompletedServicesList = localCompletedServicesList.OrderByDescending(x => ParseRequestedDate(x.RequestedDate)).ToList();
                 MemberServiceRequests.AddRange(localCompletedServicesList);
             }
             foreach (var item in MemberServiceRequests)
@@ -232,6 +232,12 @@ namespace DALVIREN.Core.ViewModels.RequestServiceModule
                 }
                 item.RequestNotes = GenerateNotes(item);
             }
+        }
+
+        private static DateTime ParseRequestedDate(string value)
+        {
+            DateTime parsed;
+            return DateTime.TryParse(value, CultureInfo.CurrentCulture, DateTimeStyles.None, out parsed) ? parsed : DateTime.MinValue;
         }
 
         public void UpdateRequestNotes()
@@ -578,7 +584,7 @@ namespace DALVIREN.Core.ViewModels.RequestServiceModule
             memberRequest.MemberId = User.profile.memberId;
             memberRequest.PropertyCode = submitRequestInput.PropertyCode;
             // The time is stored as local time in current-culture text, and this text is what
-            // ProcessMemberServices sorts on.
+            // ProcessMemberServices reads as a date to sort on.
             memberRequest.RequestedDate = DateTime.Now.ToString();
             // Extra bed requests take their date from StartDate. All other categories use the
             // first of MultiDates, or an empty string if there is none.
