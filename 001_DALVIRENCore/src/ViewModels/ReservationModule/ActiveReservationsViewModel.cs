@@ -1117,6 +1117,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
             }
             catch (Exception aException)
             {
+                IsBusy = false;
                 CrashAnalytics(aException, new Dictionary<string, string> { { "Method Name", "GetPropertDetails" } });
                 return null;
             }
@@ -1231,6 +1232,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
             }
             catch (Exception aException)
             {
+                IsBusy = false;
                 CrashAnalytics(aException, new Dictionary<string, string> { { "Method Name", "GetPaymentStatus" } });
                 CommonUtility.ReportLog(aException, "GetPaymentStatus");
                 return null;
