@@ -204,6 +204,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
                             else
                             {
                                 System.Console.WriteLine("***Auto-EndPoint InitializeEndPoint Failed" + response.CredentialResponse.EndpointId);
+                                DalvirenConfig.AutoMobileKeyInProgress = false;
                             }
 
                         }, (code, message) =>
@@ -212,12 +213,9 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
                             // This sets the status on an object that may already have been
                             // returned to the caller.
                             response.Status = "fail";
-                            if (!string.IsNullOrEmpty(message))
-                            {
-                                // The in-progress flag is cleared only when the SDK supplies an
-                                // error message; with an empty message it stays set.
-                                DalvirenConfig.AutoMobileKeyInProgress=false;
-                            }
+                            // The in-progress flag is cleared whether or not the SDK supplies an
+                            // error message.
+                            DalvirenConfig.AutoMobileKeyInProgress=false;
                         });
                     }
                     else
