@@ -167,7 +167,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
                     if (!resetData)
                         lstReservation.AddRange(storedReservations);
 
-                    // A copy is taken because SortData adds to and replaces the list it receives.
+                    // A copy is taken so the held list stays separate from the one given to SortData.
                     CancelReservations = new List<Reservation>(lstReservation);
                     SaveReservations(lstReservation, ReservationType.Cancelled);
                     
@@ -217,7 +217,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
                     // Saved retrieved reservations whose confirmation number is already in the
                     // list are dropped, so the list's own copy is kept.
                     modifiedReservation.RemoveAll(res => lstReservation.Exists(w => w.ConfirmationNumber == res.ConfirmationNumber));
-                    lstReservation.AddRange(modifiedReservation);
+                    lstReservation = lstReservation.Concat(modifiedReservation).ToList();
                 }
 
                 // Keeps only the first reservation for each confirmation number, which removes
