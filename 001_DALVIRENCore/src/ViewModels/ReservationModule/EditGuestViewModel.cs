@@ -227,9 +227,13 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
             var allReservations = PreferenceDataHelper.Instance.GetUpcomingReservations();
             if ((allReservations != null) && (allReservations.Count > 0))
             {
-                // Throws if no stored booking has this confirmation number, since Find returns
+                // Skipped if no stored booking has this confirmation number, since Find returns
                 // null.
-                allReservations.Find(x => x.ConfirmationNumber == UpcomingReservation.ConfirmationNumber).Guests = LstGuests;
+                var vStoredReservation = allReservations.Find(x => x.ConfirmationNumber == UpcomingReservation.ConfirmationNumber);
+                if (vStoredReservation != null)
+                {
+                    vStoredReservation.Guests = LstGuests;
+                }
             }
             SaveReservations(allReservations, ReservationType.Upcoming);
             DALVIRENMessenger.GetInstance().Publish(UpcomingReservation);
