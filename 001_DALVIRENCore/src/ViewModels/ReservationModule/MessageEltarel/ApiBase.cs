@@ -61,8 +61,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
 
         /// <summary>
         /// Callback form: the raw response body goes to result whatever the status code. When an
-        /// exception occurs, only the log is written, and neither result nor errorHandler is
-        /// invoked.
+        /// exception occurs, the log is written and errorHandler receives the exception message.
         /// </summary>
         protected async Task DoPost(string apiFunction, Dictionary<string, object> requestParam, object messageBoard, Action<string> result, Action<string> errorHandler)
         {
@@ -79,6 +78,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
                 var content = string.IsNullOrEmpty(json) ? null : new StringContent(json, System.Text.Encoding.UTF8, "application/json");
 
                 var httpClient = GetHttp(url);
+                AddHeaders(httpClient, null, url);
                 var response = await httpClient.PostAsync(url, content);
                 var dataResponse = await response.Content.ReadAsStringAsync();
                 result?.Invoke(dataResponse);
@@ -86,6 +86,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
             catch (Exception ex)
             {
                 CommonUtility.ReportLog(ex, "DoPost");
+                errorHandler?.Invoke(ex.Message);
             }
         }
 
@@ -241,10 +242,14 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
             {
                 StringBuilder querySb = new StringBuilder("");
                 // A URL that already holds "?" only gets more pairs joined with "&", e.g. "/a?x=1"
-                // plus {y:2} becomes "/a?x=1y=2" with no separator between them.
+                // plus {y:2} becomes "/a?x=1&y=2".
                 if (!msData.Contains("?"))
                 {
                     querySb.Append("?");
+                }
+                else if (!msData.EndsWith("?") && !msData.EndsWith("&"))
+                {
+                    querySb.Append("&");
                 }
 
                 foreach (var param in requestParam)
@@ -256,8 +261,8 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
                 }
 
                 // This drops the trailing "&". With an empty dictionary it drops the added "?"
-                // instead, and if the URL already held "?" and every pair was skipped, the buffer
-                // is empty and Remove throws.
+                // instead, and if the URL already ended in "?" or "&" and every pair was skipped,
+                // the buffer is empty and Remove throws.
                 querySb.Remove(querySb.Length - 1, 1);
                 msData += querySb.ToString();
             }
