@@ -81,7 +81,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
 
         /// <summary>
         /// DoPost returns an empty string on an exception or an empty body, so an empty response
-        /// reaches onResult(null). Any non-empty reply goes to errorHandler.
+        /// goes to errorHandler. Any non-empty reply reaches onResult(null).
         /// </summary>
         public async void Login(Action<EnBlankResult> onResult, Func<Exception, string, bool> errorHandler = null)
         {
@@ -93,7 +93,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
             var url = DalvirenConfig.ChatHost + api_login;
             // The null board is serialized as the literal JSON null body.
             var response = await DoPost(url, headers, null);
-            if (string.IsNullOrEmpty(response))
+            if (!string.IsNullOrEmpty(response))
             {
                 onResult?.Invoke(null);
             }
