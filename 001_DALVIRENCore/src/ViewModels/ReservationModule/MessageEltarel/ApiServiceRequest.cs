@@ -1,5 +1,7 @@
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -72,7 +74,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
                 {"propertyId", propertyId},
                 {"roomNumber", roomNumber}
             };
-            await this.GetData(api_is_create_max_ticket, data: data);
+            onResult?.Invoke(JsonConvert.DeserializeObject<JObject>(await GetData(GetApiUrlString(api_is_create_max_ticket, data)))?["content"]?.Value<bool>() == true);
         }
 
         #endregion
@@ -90,7 +92,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
                 {"propertyId", propertyId},
                 {"langCode", CopyWriteHelper.Instance().CurrentLanguage}
             };
-            await this.GetData(api_get_list_category, data: data);
+            onResult?.Invoke(await GetDataAsync<List<EnServiceRequestCategory>>(api_get_list_category, data));
         }
         /// <summary>
         /// get list guest of room
@@ -101,14 +103,14 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
             {
                 {"resId", resId}
             };
-            await this.GetData(api_get_list_of_room_guest, data: data);
+            onResult?.Invoke(await GetDataAsync<List<EnServiceRequestGuestForRoomCheckIn>>(api_get_list_of_room_guest, data));
         }
         /// <summary>
         /// Get list of room that guest has checked
         /// </summary>
         public async void GetListRoomCheckIn(Action<List<EnServiceRequestRoomCheckIn>> onResult, Func<Exception, string, bool> errorHandler = null)
         {
-            await this.GetData(api_get_list_room_check_in);
+            onResult?.Invoke(await GetDataAsync<List<EnServiceRequestRoomCheckIn>>(api_get_list_room_check_in, new Dictionary<string, object>()));
         }
         #endregion
         /// <summary>
@@ -172,7 +174,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
                 {"langCode", langCode},
                 {"ticketId", serviceRequestId}
             };
-            await this.GetData(api_get_ticket_by_id, data: data);
+            onResult?.Invoke(await GetDataAsync<EnServiceRequest>(api_get_ticket_by_id, data));
         }
         /// <summary>
         /// Assign ticket to guard
@@ -215,7 +217,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
                 {"propertyId", propertyId},
                 {"ticketId", serviceRequestId}
             };
-            await this.GetData(api_get_guards_in_property, data: data);
+            onResult?.Invoke(await GetDataAsync<EnGuardInProperty>(api_get_guards_in_property, data));
         }
         /// <summary>
         /// Tag guard to servicerequest
