@@ -185,7 +185,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
                     // Recently looked-up bookings already in the list are dropped first, so the
                     // list only gains bookings it does not yet hold.
                     lstRecentReservation.RemoveAll(a => lstReservation.Exists(w => w.ConfirmationNumber == a.ConfirmationNumber));
-                    lstReservation.AddRange(lstRecentReservation);
+                    lstReservation = lstReservation.Concat(lstRecentReservation).ToList();
                 }
                 // Keeps the first reservation for each confirmation number; since loaded or stored
                 // entries come before the appended recent ones, those win over recent copies.
