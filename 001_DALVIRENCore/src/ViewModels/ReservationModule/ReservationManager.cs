@@ -620,15 +620,15 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
                     {
                         user.profile.dob = profileResp.Profile?.Personal?.Dob;
                         user.profile.lastName = profileResp.Profile?.Personal?.LastName;
-                        user.profile.contactNumber = profileResp.Profile?.ContactDetails.ContactNumber;
-                        user.profile.countryOfResidence = profileResp.Profile?.ContactDetails.CountryOfResidence;
-                        user.profile.companyName = profileResp.Profile?.CompanyDetails.CompanyName;
+                        user.profile.contactNumber = profileResp.Profile?.ContactDetails?.ContactNumber;
+                        user.profile.countryOfResidence = profileResp.Profile?.ContactDetails?.CountryOfResidence;
+                        user.profile.companyName = profileResp.Profile?.CompanyDetails?.CompanyName;
                         user.profile.joinDate = profileResp.Profile?.Personal?.JoinDate;
-                        user.profile.email = profileResp.Profile?.ContactDetails.Email;
+                        user.profile.email = profileResp.Profile?.ContactDetails?.Email;
                         user.profile.companyEmailAddress = profileResp.Profile?.CompanyDetails?.CompanyEmailAddress;
                         user.profile.salutation = profileResp.Profile?.Personal?.Salutation;
                         user.profile.firstName = profileResp.Profile?.Personal?.FirstName;
-                        user.profile.mobileNumber = profileResp.Profile?.ContactDetails.MobileNumber;
+                        user.profile.mobileNumber = profileResp.Profile?.ContactDetails?.MobileNumber;
                         user.profile.genderCode = profileResp.Profile?.Personal?.Gender;
                         user.profile.nationality = profileResp.Profile?.Personal?.Nationality;
                         user.profile.accountType = profileResp.Profile?.Personal?.AccountType;
