@@ -167,7 +167,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
 
         public bool IsNonRDPProperty
         {
-            get => !_propertyInformation.PropertyDetails.IsRedDotPaymentEnabled;
+            get => !(_propertyInformation?.PropertyDetails?.IsRedDotPaymentEnabled ?? ReservationChargesDetails?.Reservations[0]?.ReservationPropertyDetails?.IsRedDotPaymentEnabled ?? false);
         }
 
         public IReservationPaymentInteraction ViewInteraction { get; set; }
@@ -187,7 +187,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
             string _reservationStartDateString = ReservationChargesDetails?.Reservations[0]?.CheckinDateT.ToString();
             CollectKeyMessage = CommonUtility.GetCheckInBubbleText(_reservationStartDateString, Language.Upcoming_reservation_list_collect_your_keys, Language.Current_reservation_not_assigned_collect_key);
             // Matches the local property by SynxisCode against the first reservation, and the
-            // result may be null. IsNonRDPProperty does not check for null.
+            // result may be null. IsNonRDPProperty then uses the reservation's property details.
             _propertyInformation = LocalPropertyInformation
                                     .Find(x => x.PropertyDetails.SynxisCode.ToString() == ReservationChargesDetails.Reservations[0].PropertyCode);
             if (_propertyInformation != null)
@@ -960,7 +960,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
 
             var amountDue = CalculateAmountDue();
             AmountDueDisplay = GetAmountString(amountDue.ToString(CultureInfo.InvariantCulture), string.Empty, _userCurrency);
-            ReservationChargesDetails.AmountDue = amountDue.ToString();
+            ReservationChargesDetails.AmountDue = amountDue.ToString(CultureInfo.InvariantCulture);
             ReservationChargesDetails.ReservationAmountDue = GetAmountString(amountDue.ToString(CultureInfo.InvariantCulture), string.Empty, _reservationCharges.Currency);
 
             var amountDuePrefCurr = amountDue * _reservationCharges.PrefCurrencyConversionRate.ToDouble();
@@ -1114,10 +1114,10 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
                 else
                 {
                     amountRedeemed = amountRedeemed - resAmountDue;
-                    // The points for a fully covered folio come from its due divided by
-                    // _pointRate, with no currency conversion, and Convert.ToInt64 rounds to the
+                    // The points for a fully covered folio come from its due times the currency
+                    // conversion rate divided by _pointRate, and Convert.ToInt64 rounds to the
                     // nearest whole point.
-                    var pointsTocalculate = Convert.ToInt64(resAmountDue / _pointRate, CultureInfo.InvariantCulture);
+                    var pointsTocalculate = Convert.ToInt64(resAmountDue * _currencyConversionRate / _pointRate, CultureInfo.InvariantCulture);
                     pointRedeemed = pointRedeemed - pointsTocalculate;
                     folioSummary.AmountRedeemed = resAmountDue.ToString();
                     folioSummary.PointsRedeemed = pointsTocalculate.ToString();
