@@ -357,11 +357,11 @@ namespace DALVIREN.Core.ViewModels.SocialPost
         {
             List<Guest> selectedGuests = new List<Guest>();
 
-            foreach (var guest in guests)
+            foreach (var guest in guests ?? new List<Guest>())
             {
                 // Matches by lower-cased email as the comparer does; a guest absent from
-                // DeclarationGuests or with a null email makes this throw.
-                var selectedGuest = DeclarationGuests.Find(x => x.Email.ToLower() == guest.Email.ToLower());
+                // DeclarationGuests makes this throw.
+                var selectedGuest = DeclarationGuests.Find(x => x.Email?.ToLower() == guest.Email?.ToLower());
                 bool guestSelected = selectedGuest.Selected;
                 if (guestSelected)
                 {
