@@ -830,7 +830,7 @@ namespace DALVIREN.Core.ViewModels.SocialPost
                                 EnTempAsset asset = JsonConvert.DeserializeObject<EnTempAsset>(fileUploadResult?.ResponseMessage ?? string.Empty);
 
                                 // An upload whose response does not deserialize adds no asset and
-                                // leaves isUploadingSuccess unchanged.
+                                // is recorded as failed.
                                 if (asset != null)
                                 {
                                     EnAsset enAsset = new()
@@ -849,6 +849,11 @@ namespace DALVIREN.Core.ViewModels.SocialPost
                                         item.UploadStatus = UploadStatus.Error;
                                         isUploadingSuccess = false;
                                     }
+                                }
+                                else
+                                {
+                                    item.UploadStatus = UploadStatus.Error;
+                                    isUploadingSuccess = false;
                                 }
 
                                 index++;
@@ -1236,9 +1241,8 @@ namespace DALVIREN.Core.ViewModels.SocialPost
                             Interaction?.ReloadPosts();
                             isSuccess = true;
                         }
-                        // This uses reference IndexOf on the deserialized item, not a PostId
-                        // match.
-                        index = LstOwnMessages.IndexOf(enMessageItem);
+                        // The own list is matched by PostId.
+                        index = LstOwnMessages.FindIndex(item => item.PostId == enMessageItem.PostId);
                         if (index > -1)
                         {
                             LstOwnMessages[index].IsJoined = enMessageItem.IsJoined;
@@ -1368,8 +1372,9 @@ namespace DALVIREN.Core.ViewModels.SocialPost
             try
             {
                 IsBusy = true;
-                // The new name is written to the shared profile before the request, so it stays
-                // even if the update fails.
+                // The new name is written to the shared profile before the request; the previous
+                // name is put back if the update fails.
+                var previousUserName = ObmenexUserData.ProfileDto.UserName;
                 ObmenexUserData.ProfileDto.UserName = username;
                 var result = await Service?.UpdateUsernameAsync(ObmenexUserData.Token, ObmenexUserData.ProfileDto);
 
@@ -1383,11 +1388,19 @@ namespace DALVIREN.Core.ViewModels.SocialPost
                     // present. isSuccess additionally requires that status equals "success".
                     if (jsonData?.Content != null && jsonData.Content.ContainsKey("status"))
                     {
-                        await PreferenceDataHelper.Instance.SetSensitiveInfo("obmenexUserInfo", ObmenexUserData.ToJson());
                         isSuccess = jsonData.Content["status"]?.ToString() == "success";
+                        if (!isSuccess)
+                        {
+                            ObmenexUserData.ProfileDto.UserName = previousUserName;
+                        }
+                        await PreferenceDataHelper.Instance.SetSensitiveInfo("obmenexUserInfo", ObmenexUserData.ToJson());
                         _ = await UpdateEncryptedMemberId(ObmenexUserData.ProfileDto.MemberIdEncryptedMB);
                         await RefreshAllPosts();
                     }
+                }
+                if (!isSuccess)
+                {
+                    ObmenexUserData.ProfileDto.UserName = previousUserName;
                 }
                 return isSuccess;
             }
@@ -1448,8 +1461,8 @@ namespace DALVIREN.Core.ViewModels.SocialPost
         }
         /// <summary>
         /// Decodes and uploads on a background task and returns at once; the outcome reaches
-        /// completionHandler, which runs on that background thread. Exceptions inside the task are
-        /// not caught by this try block.
+        /// completionHandler, which runs on that background thread. An exception inside the task
+        /// is logged there and reported to completionHandler as a failure.
         /// </summary>
         public void UploadProfileImageAsync(string base64ImageString, Action<bool> completionHandler)
         {
@@ -1462,22 +1475,31 @@ namespace DALVIREN.Core.ViewModels.SocialPost
                 IsBusy = true;
                 _ = Task.Run(async () =>
                 {
-                    var base64EncodedBytes = Convert.FromBase64String(base64ImageString ?? string.Empty);
-
-
-
-                    var result = await Service?.UploadAvatarAsync(ObmenexUserData.Token, base64EncodedBytes, ObmenexUserData.ProfileDto.MemberId);
-                    IsBusy = false;
-                    if (!result.IsSuccess)
+                    try
                     {
-                        completionHandler?.Invoke(false);
+                        var base64EncodedBytes = Convert.FromBase64String(base64ImageString ?? string.Empty);
+
+
+
+                        var result = await Service?.UploadAvatarAsync(ObmenexUserData.Token, base64EncodedBytes, ObmenexUserData.ProfileDto.MemberId);
+                        IsBusy = false;
+                        if (!result.IsSuccess)
+                        {
+                            completionHandler?.Invoke(false);
+                        }
+                        else
+                        {
+                            // After an avatar change the encrypted member id is sent again before
+                            // success is reported.
+                            _ = await UpdateEncryptedMemberId(ObmenexUserData.ProfileDto.MemberIdEncryptedMB);
+                            completionHandler?.Invoke(true);
+                        }
                     }
-                    else
+                    catch (Exception taskException)
                     {
-                        // After an avatar change the encrypted member id is sent again before
-                        // success is reported.
-                        _ = await UpdateEncryptedMemberId(ObmenexUserData.ProfileDto.MemberIdEncryptedMB);
-                        completionHandler?.Invoke(true);
+                        IsBusy = false;
+                        CommonUtility.ReportLog(taskException, nameof(UploadProfileImageAsync));
+                        completionHandler?.Invoke(false);
                     }
                 });
             }
