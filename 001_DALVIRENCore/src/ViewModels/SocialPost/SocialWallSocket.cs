@@ -19,6 +19,7 @@ namespace DALVIREN.Core.ViewModels.SocialPost
         protected SocketIO _WebSocket;
         protected bool isOpenConnection;
         bool isConnecting;
+        SocketIO _postDetailHandlersSocket;
         ISocialWallSocketInteraction Interaction;
 
         const string EVENT_AUTHENTICATE = "authenticate";
@@ -260,8 +261,12 @@ namespace DALVIREN.Core.ViewModels.SocialPost
         /// </summary>
         public void RegisterHandlersOnPostDetail(string postId)
         {
-            RegisterListenerForConnectPost(ConnectPostHandler);
-            RegisterListenerForNewComment(ConnectCommentHandler);
+            if (_postDetailHandlersSocket != _WebSocket && (_WebSocket?.Connected ?? false))
+            {
+                RegisterListenerForConnectPost(ConnectPostHandler);
+                RegisterListenerForNewComment(ConnectCommentHandler);
+                _postDetailHandlersSocket = _WebSocket;
+            }
 
             EmitEventConnectPost(postId);
         }
