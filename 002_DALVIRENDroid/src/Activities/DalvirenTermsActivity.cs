@@ -82,7 +82,8 @@ namespace DALVIREN.Droid.Activities
         }
         private void UpdateAcceptButtonStatus()
         {
-            // The method acts only when the network is missing, and it does nothing otherwise.
+            // Without network the button is disabled and the popup shown; with network the button
+            // follows the terms entries in the config.
             if (!(DalvirenConnectivityHelper.Current?.IsNetworkAvailable ?? false))
             {
                 aButton.Enabled = false;
@@ -100,6 +101,10 @@ namespace DALVIREN.Droid.Activities
                 {
                     //Catch exception when popupdialog window is already closed and user minimises and restores app 
                 }
+            }
+            else
+            {
+                aButton.Enabled = TncConfigOutput?.TncConfigList?.Count > 0;
             }
         }
         private void ChangeStatusBarColor()
@@ -131,7 +136,7 @@ namespace DALVIREN.Droid.Activities
 
             // Accept is enabled only when online and the config holds at least one terms entry. An
             // empty list keeps it disabled even with network.
-            if (!(DalvirenConnectivityHelper.Current?.IsNetworkAvailable ?? false) || TncConfigOutput.TncConfigList.Count == 0)
+            if (!(DalvirenConnectivityHelper.Current?.IsNetworkAvailable ?? false) || TncConfigOutput?.TncConfigList == null || TncConfigOutput.TncConfigList.Count == 0)
             {
                 aButton.Enabled = false;
             }
