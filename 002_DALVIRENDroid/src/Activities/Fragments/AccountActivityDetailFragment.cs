@@ -37,6 +37,10 @@ namespace DALVIREN.Droid.Activities.Fragments
         LinearLayout ParentRelativeLayout;
         LinearLayout VoucherPurchaseLayout;
         LinearLayout BaseLinearLayout, BonusLinearLayout, TotalBaseLinearLayout;
+        public AccountActivityDetailFragment()
+        {
+        }
+
         public AccountActivityDetailFragment(PointsHistory pointsHistory)
         {
             SelectedPointsHistory = pointsHistory;
@@ -50,6 +54,14 @@ namespace DALVIREN.Droid.Activities.Fragments
         public override Android.Views.View OnCreateView(Android.Views.LayoutInflater inflater, Android.Views.ViewGroup container, Android.OS.Bundle savedInstanceState)
         {
             Android.Views.View rootView = inflater.Inflate(Resource.Layout.activity_acco_points_detail, null);
+            // A fragment recreated by the system has no entry to show, so it is detached.
+            if (SelectedPointsHistory == null)
+            {
+                FragmentTransaction detachTransaction = this.Activity.SupportFragmentManager.BeginTransaction();
+                detachTransaction.Detach(this);
+                detachTransaction.Commit();
+                return rootView;
+            }
             // The language helper returns a general object, which is cast back to the type of the
             // instance passed in.
             langAccountActivity = (LangAccountActivity)DALVIRENApplication.Current.LanguageHelper.getLanguageData(new LangAccountActivity());
