@@ -1145,9 +1145,9 @@ namespace DALVIREN.Droid.Activities.Fragments
             {
                 langDashboard = (LangDashboard)DALVIRENApplication.Current.LanguageHelper.getLanguageData(new LangDashboard());
                 langTermsModel = (LangTermsNCondition)DALVIRENApplication.Current.LanguageHelper.getLanguageData(new LangTermsNCondition());
-                // language is taken from GetPreferredLanguage here without the mapping done in
-                // GetApplicationLanguage. The URL getters receive that value as it is.
-                language = localStorage.GetPreferredLanguage();
+                // language is reloaded through GetApplicationLanguage, so the URL getters receive
+                // the mapped code.
+                GetApplicationLanguage();
                 accountPageModel = localStorage.GetAccountPageDataModel(langDashboard);
                 InitializeCardData();
 
