@@ -420,10 +420,10 @@ namespace DALVIREN.Droid.Activities.Fragments
             StoredPref = localStorageUtility.GetUserPreference();
             acountPrefrence = localStorageUtility.GetUserAccountPreference();
 
-            // This is the stored preference's own list. Changes here alter StoredPref.offers
-            // before the server has accepted them. If the list is null, null is sent as the
+            // This is a copy of the stored preference's list, so StoredPref.offers changes only
+            // after the server has accepted it. If the list is null, null is sent as the
             // offers.
-            List<string> offers = StoredPref.offers;
+            List<string> offers = StoredPref.offers == null ? null : new List<string>(StoredPref.offers);
 
             if (offers != null)
             {
@@ -446,7 +446,7 @@ namespace DALVIREN.Droid.Activities.Fragments
             StoredPref = localStorageUtility.GetUserPreference();
             acountPrefrence = localStorageUtility.GetUserAccountPreference();
 
-            List<string> offers = StoredPref.offers;
+            List<string> offers = StoredPref.offers == null ? null : new List<string>(StoredPref.offers);
 
             if (offers != null)
             {
@@ -492,6 +492,8 @@ namespace DALVIREN.Droid.Activities.Fragments
             result = await DALVIRENApplication.Current.RestService.UpdateMemberPreference(accountPreferenceInput, localStorageUtility.GetUserToken());
             if (result.IsSuccess)
             {
+                if (StoredPref != null)
+                    StoredPref.offers = offers;
                 // The cached account preference is updated only after the server accepts the
                 // change, and only its first entry.
                 if (acountPrefrence != null && acountPrefrence.preference != null && acountPrefrence.preference.Count > 0)
@@ -581,11 +583,14 @@ namespace DALVIREN.Droid.Activities.Fragments
             Android.Support.V4.App.FragmentTransaction transaction = Activity.SupportFragmentManager.BeginTransaction();
             transaction.Detach(this);
             transaction.Commit();
-            UpdateAccountFragListener.UpdateAccountFragmentCopyright();
-            UpdateAccountFragListener.UpdateStatusBarBackground();
-            if (IsCurrencyUpdated)
+            if (UpdateAccountFragListener != null)
             {
-                UpdateAccountFragListener.UpdateCurrencyData();
+                UpdateAccountFragListener.UpdateAccountFragmentCopyright();
+                UpdateAccountFragListener.UpdateStatusBarBackground();
+                if (IsCurrencyUpdated)
+                {
+                    UpdateAccountFragListener.UpdateCurrencyData();
+                }
             }
         }
 
@@ -597,9 +602,9 @@ namespace DALVIREN.Droid.Activities.Fragments
         {
             Log.Debug("Language updated", "");
             StoredPref = localStorageUtility.GetUserPreference();
+            preferenceViewModel = new PreferenceViewModel();
             InitializeData();
             SetCopyRightLanguage();
-            preferenceViewModel = new PreferenceViewModel();
             DashboardActivity dashboardActivity = (DashboardActivity)Activity;
             dashboardActivity?.RefreshAdapterText();
         }
