@@ -141,10 +141,20 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
             mListener = listener;
             ContainerViewId = ContainerViewId1;
         }
+        public BuyPointsBaseFragment()
+        {
+        }
+        public override void OnSaveInstanceState(Bundle outState)
+        {
+            base.OnSaveInstanceState(outState);
+            outState.PutInt("ContainerViewId", ContainerViewId);
+        }
         DalvirenCustomPopUpDialog RegistrationSuccessPopUp;
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            if (savedInstanceState != null)
+                ContainerViewId = savedInstanceState.GetInt("ContainerViewId", ContainerViewId);
             // One event id is created per fragment instance, and every later "started", "error"
             // and "submitted" form event reuses it so they group as a single form session.
             eventId = DALVIRENAnalyticsEventConstant.GetAnalyticsInstance().GenerateSerialNumber();
@@ -781,19 +791,19 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
 
             if (buyPointViewModel?.LoginType == LoginType.SocialLogin)
             {
-                // Every property compared here is dereferenced directly, so a social-login profile
-                // with a null first name, last name, country or mobile number throws before the
+                // The names and country compared here are dereferenced directly, so a social-login
+                // profile with a null first name, last name or country throws before the
                 // confirm call. The profile update runs only when at least one of these differs
                 // from what the form now holds.
                 if (!this.userProfile.firstName.Equals(buyPointViewModel.Firstname) ||
                 !this.userProfile.lastName.Equals(buyPointViewModel.Lastname) ||
                 !this.userProfile.countryOfResidence.Equals(buyPointViewModel.CountryCode) ||
                 (buyPointViewModel.CountryCode.Equals("CN") &&
-                !this.userProfile.mobileNumber.Equals(this.Loggedinusermobilenumber)))
+                this.userProfile.mobileNumber?.Equals(this.Loggedinusermobilenumber) != true))
                 {
                     // Loggedinusermobilenumber is set only by IsContactNoExistsLoggedUser, so
                     // until that check has run it is null and this comparison is always unequal.
-                    if (!this.userProfile.mobileNumber.Equals(this.Loggedinusermobilenumber))
+                    if (this.userProfile.mobileNumber?.Equals(this.Loggedinusermobilenumber) != true)
                     {
                         if (buyPointViewModel.CountryCode.Equals("CN"))
                         {
