@@ -245,7 +245,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
 
         /// <summary>
         /// This is async void, so the try/catch is the only place its errors are handled. Any
-        /// failure, including a failed download, is only logged and nothing is shown to the user.
+        /// failure, including a failed download, is logged and the loader is stopped.
         /// </summary>
         async void GenerateAndOpenPdf()
         {
@@ -303,6 +303,10 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
             catch (Exception ex)
             {
                 DALVIRENLoger.WriteLine(ex.StackTrace, false);
+                Activity?.RunOnUiThread(() =>
+                {
+                    DalvirenProgressIndicator.Instance.StopLoader();
+                });
             }
 
         }
