@@ -286,8 +286,9 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
             {
                 OtherLbl.Visibility = ViewStates.Gone;
                 SavedCardLbl.Visibility = ViewStates.Gone;
-                // PerformClick runs the toggle handler, which flips OtherPaymentOption; if the
-                // flag was already true it would turn it off instead.
+                // PerformClick runs the toggle handler, which flips OtherPaymentOption; the flag
+                // is cleared first so the flip always turns it on.
+                buyPointViewModel.OtherPaymentOption = false;
                 MorePaymentRelativeLayout.PerformClick();
                 // Clickable is set false after the click because PerformClick would otherwise be
                 // ignored.
@@ -301,14 +302,17 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
                 var valid = buyPointViewModel.LstCreditCards.Any(o => o.Enabled);
                 if (!valid)
                 {
+                    buyPointViewModel.OtherPaymentOption = false;
                     MorePaymentRelativeLayout.PerformClick();
                     MorePaymentRelativeLayout.Clickable = false;
                 }
             }
 
-            // Replaced at once if the forced click above rebuilt the adapter, because that click
-            // sets its own adapter first.
-            PaymentRecyclerView.SetAdapter(adapter);
+            // Set only when no forced click ran above, because that click sets its own adapter.
+            if (MorePaymentRelativeLayout.Clickable)
+            {
+                PaymentRecyclerView.SetAdapter(adapter);
+            }
         }
 
         /// <summary>
@@ -360,8 +364,8 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
         }
 
         /// <summary>
-        /// async void, so exceptions must be caught here; any failure is swallowed and the loader
-        /// is not stopped if the call throws.
+        /// async void, so exceptions must be caught here; a failure stops the loader and shows the
+        /// error dialog.
         /// </summary>
         private async void BtnMakePayment_Click(object sender, EventArgs e)
         {
@@ -398,7 +402,11 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
             }
             catch (Exception)
             {
-
+                Activity.RunOnUiThread(() =>
+                {
+                    DalvirenProgressIndicator.Instance.StopLoader();
+                    ShowFailureDialog();
+                });
             }
         }
         public override void OnActivityResult(int requestCode, int resultCode, Intent data)

@@ -557,8 +557,8 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
                 SavedCardLbl.Visibility = ViewStates.Gone;
                 MorePaymentOptionTextView.Text = bVCartViewModel.Language.Buy_vouchers_more_payment_options;
                 // PerformClick runs the toggle handler, which flips OtherPaymentOption and updates
-                // the tick and border. The next line then forces the flag to true whatever it was
-                // before.
+                // the tick and border; the flag is cleared first so the flip always turns it on.
+                bVCartViewModel.OtherPaymentOption = false;
                 MorePaymentRelativeLayout.PerformClick();
                 bVCartViewModel.OtherPaymentOption = true;
                 // Clickable is cleared after PerformClick, so the forced click still runs but the
@@ -573,12 +573,17 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
                 // locked, the same as having no cards.
                 if (!bVCartViewModel.LstCreditCards.Any(o => o.Enabled))
                 {
+                    bVCartViewModel.OtherPaymentOption = false;
                     MorePaymentRelativeLayout.PerformClick();
                     MorePaymentRelativeLayout.Clickable = false;
 
                 }
             }
-            CardsListView.SetAdapter(buyPointsAdapter);
+            // Set only when no forced click ran above, because that click sets its own adapter.
+            if (MorePaymentRelativeLayout.Clickable)
+            {
+                CardsListView.SetAdapter(buyPointsAdapter);
+            }
         }
 
         /// <summary>

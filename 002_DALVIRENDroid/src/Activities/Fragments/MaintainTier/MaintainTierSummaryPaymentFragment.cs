@@ -235,9 +235,10 @@ namespace DALVIREN.Droid.Activities.Fragments.MaintainTier
                 OtherLbl.Visibility = ViewStates.Gone;
                 SavedCardLbl.Visibility = ViewStates.Gone;
                 // PerformClick runs MorePaymentRelativeLayout_Click, which flips
-                // OtherPaymentOption. This only ends in the selected state when the flag is still
-                // false at this point. The layout is made unclickable afterwards so the member
-                // cannot clear the only usable option.
+                // OtherPaymentOption; the flag is cleared first so the flip always turns it on. The
+                // layout is made unclickable afterwards so the member cannot clear the only usable
+                // option.
+                maintainUpgradeTierViewModel.OtherPaymentOption = false;
                 MorePaymentRelativeLayout.PerformClick();
                 MorePaymentRelativeLayout.Clickable = false;
             }
@@ -250,15 +251,18 @@ namespace DALVIREN.Droid.Activities.Fragments.MaintainTier
                 var creditCard = maintainUpgradeTierViewModel.LstCreditCards.Any(o => o.Enabled);
                 if (!creditCard)
                 {
+                    maintainUpgradeTierViewModel.OtherPaymentOption = false;
                     MorePaymentRelativeLayout.PerformClick();
                     MorePaymentRelativeLayout.Clickable = false;
                 }
             }
 
-            // This adapter is always built with the other-payment flag set to false, even when the
-            // PerformClick above has set the view model flag to true. The adapter from
-            // RefreshPaymentAdapter, set during that click, is replaced here.
-            PaymentRecyclerView.SetAdapter(adapter);
+            // Set only when no forced click ran above, because that click sets its own adapter
+            // from RefreshPaymentAdapter.
+            if (MorePaymentRelativeLayout.Clickable)
+            {
+                PaymentRecyclerView.SetAdapter(adapter);
+            }
         }
 
 
