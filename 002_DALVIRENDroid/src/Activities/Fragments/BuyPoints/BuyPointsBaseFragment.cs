@@ -791,13 +791,12 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
 
             if (buyPointViewModel?.LoginType == LoginType.SocialLogin)
             {
-                // The names and country compared here are dereferenced directly, so a social-login
-                // profile with a null first name, last name or country throws before the
-                // confirm call. The profile update runs only when at least one of these differs
-                // from what the form now holds.
-                if (!this.userProfile.firstName.Equals(buyPointViewModel.Firstname) ||
-                !this.userProfile.lastName.Equals(buyPointViewModel.Lastname) ||
-                !this.userProfile.countryOfResidence.Equals(buyPointViewModel.CountryCode) ||
+                // The names and country are compared null-safely, so a social-login profile with a
+                // null first name, last name or country counts as changed. The profile update runs
+                // only when at least one of these differs from what the form now holds.
+                if (!string.Equals(this.userProfile.firstName, buyPointViewModel.Firstname) ||
+                !string.Equals(this.userProfile.lastName, buyPointViewModel.Lastname) ||
+                !string.Equals(this.userProfile.countryOfResidence, buyPointViewModel.CountryCode) ||
                 (buyPointViewModel.CountryCode.Equals("CN") &&
                 this.userProfile.mobileNumber?.Equals(this.Loggedinusermobilenumber) != true))
                 {

@@ -355,8 +355,8 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
             InitializeListeners();
         }
         /// <summary>
-        /// Any exception in the payment flow is only logged. No message is shown to the user from
-        /// this handler.
+        /// Any exception in the payment flow is logged, the loader is stopped and the generic error
+        /// dialog is shown.
         /// </summary>
         private async void MakePaymentButton_Click(object sender, EventArgs e)
         {
@@ -377,12 +377,12 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
                     // The && binds tighter than ||. The profile is updated when first name, last
                     // name or country differs from the stored profile, or when the country is CN
                     // and the entered number differs from the stored one.
-                    if (!this.userProfile.firstName.Equals(this.bVCartViewModel.Firstname) || !this.userProfile.lastName.Equals(this.bVCartViewModel.Lastname) || !this.userProfile.countryOfResidence.Equals(this.bVCartViewModel.CountryCode) || this.bVCartViewModel.CountryCode.Equals("CN") && !this.userProfile.mobileNumber.Equals(Loggedinusermobilenumber))
+                    if (!string.Equals(this.userProfile.firstName, this.bVCartViewModel.Firstname) || !string.Equals(this.userProfile.lastName, this.bVCartViewModel.Lastname) || !string.Equals(this.userProfile.countryOfResidence, this.bVCartViewModel.CountryCode) || this.bVCartViewModel.CountryCode.Equals("CN") && !string.Equals(this.userProfile.mobileNumber, Loggedinusermobilenumber))
                     {
                         // Loggedinusermobilenumber is set only by the logged-in contact-number
                         // check. It stays null until that check has run, so a stored number then
                         // counts as changed.
-                        if (!this.userProfile.mobileNumber.Equals(Loggedinusermobilenumber))
+                        if (!string.Equals(this.userProfile.mobileNumber, Loggedinusermobilenumber))
                         {
                             if (this.bVCartViewModel.CountryCode.Equals("CN"))
                             {
@@ -448,6 +448,11 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
             catch (System.Exception ex)
             {
                 DALVIRENLoger.WriteLine(ex.StackTrace);
+                Activity?.RunOnUiThread(() =>
+                {
+                    DalvirenProgressIndicator.Instance.StopLoader();
+                    ShowFailureDialog();
+                });
             }
         }
 
@@ -1123,7 +1128,6 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
                     chk = true;
                     BubbleMessage.Visibility = ViewStates.Gone;
                     RegistrationBubbleMessage.Visibility = ViewStates.Gone;
-                    break;
                 }
             }
             return chk;
