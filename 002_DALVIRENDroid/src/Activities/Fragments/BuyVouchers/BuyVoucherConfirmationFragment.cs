@@ -282,8 +282,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
                     DalvirenProgressIndicator.Instance.ShowProgressIndicator(this.Activity, true);
                 });
 
-                // If the download throws, the loader is not stopped, because StopLoader sits after
-                // the await inside the try.
+                // If the download throws, the catch below stops the loader.
                 var PdfBytes = await bVCartViewModel.DownloadReceiptAsync();
                 Activity.RunOnUiThread(() =>
                 {
@@ -318,6 +317,10 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
             }
             catch (Exception ex)
             {
+                Activity?.RunOnUiThread(() =>
+                {
+                    DalvirenProgressIndicator.Instance.StopLoader();
+                });
                 Core.Helpers.DALVIRENLoger.WriteLine(ex.StackTrace, false);
             }           
         }
