@@ -80,8 +80,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
         private async void CallGetVouchersListApi(bool flag)
         {
             // Set before the first await so that a scroll-to-end during this load cannot start a
-            // second page request. Only DidReceiveSuccess clears it again, so if a load fails the
-            // flag stays set and paging stays blocked.
+            // second page request. DidReceiveSuccess or DidReceiveFailure clears it again.
             IsLazyLoadingStarted = true;
             DalvirenProgressIndicator.Instance.ShowProgressIndicator(Activity, true);
             // The search box is cleared before searching. After the results arrive,
@@ -382,6 +381,8 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
 
         public void DidReceiveFailure(string errorCode)
         {
+            DalvirenProgressIndicator.Instance.StopLoader();
+            IsLazyLoadingStarted = false;
             ShowFailureDialog();
         }
         private void ShowFailureDialog()
