@@ -186,12 +186,16 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
                 }
             }
             // The adapter is replaced only when something matched. With no matches, the previously
-            // set adapter stays on the view and its list is now empty.
+            // set adapter stays on the view and is told that its list is now empty.
             if (buyvoucherCollectiveSearchList.Count > 0)
             {
                 combineListAdapter = new BuyVoucherCollectiveSearchListAdapter(buyvoucherCollectiveSearchList, text);
                 combineListAdapter.ItemClick += CombineListAdapter_ItemClick;
                 CombineRecyclerView.SetAdapter(combineListAdapter);
+            }
+            else
+            {
+                combineListAdapter?.NotifyDataSetChanged();
             }
         }
 
@@ -278,6 +282,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
             catch (System.Exception e)
             {
                 DALVIRENLoger.WriteLine(e.StackTrace, false);
+                this.Activity?.RunOnUiThread(() => CustomRenderers.DalvirenProgressIndicator.Instance.StopLoader());
             }
         }
 
