@@ -203,16 +203,22 @@ namespace DALVIREN.Droid.Activities.Fragments
                 }
                 // Reloads the dashboard in the newly selected currency so the saved dashboard data
                 // matches the choice.
-                DalvirenResult dashboardResponse = await DALVIRENApplication.Current.RestService.GetMemberDashBoardInfo(
-                    localStorage.GetUserToken(),
-                    localStorage.GetuserProfile().memberId,
-                    selectedValuePair.code,
-                    acountPrefrence.preference[0].language,
-                    0);
+                DalvirenResult dashboardResponse = null;
+                if (acountPrefrence != null &&
+                    acountPrefrence.preference != null &&
+                    acountPrefrence.preference.Count > 0)
+                {
+                    dashboardResponse = await DALVIRENApplication.Current.RestService.GetMemberDashBoardInfo(
+                        localStorage.GetUserToken(),
+                        localStorage.GetuserProfile().memberId,
+                        selectedValuePair.code,
+                        acountPrefrence.preference[0].language,
+                        0);
+                }
                 // The analytics event and the dashboard save happen only when the refresh
                 // succeeds. A failed refresh still continues to the success path, because the
                 // preference update itself succeeded.
-                if (dashboardResponse.IsSuccess)
+                if (dashboardResponse != null && dashboardResponse.IsSuccess)
                 {
                     string PreferenceCategory = "Personal Preferences";
                     // For example, choosing EUR records "Currency : EUR" under "Personal
