@@ -171,7 +171,7 @@ namespace DALVIREN.Droid.Activities.Fragments
                     if (validateMail)
                     {
                         // Runs asynchronously; its result can show the "already taken" error after
-                        // Save was enabled, and Save is only re-evaluated on the next text change.
+                        // Save was enabled, and then disables Save.
                         CallUserExistenceData(CompanyEmailEt.Text.ToLower());
                     }
                     else
@@ -340,11 +340,10 @@ namespace DALVIREN.Droid.Activities.Fragments
             var response = await DALVIRENApplication.Current.RestService.AccountDetails(inputModel, localStorage.GetUserToken());
             if (response.IsSuccess)
             {
-                // The local profile takes the typed email even when the request carried the stored
-                // one because the error label was showing, so local and server values can differ
-                // after a save.
+                // The local profile takes the email that the request carried, so local and server
+                // values match after a save.
                 userProfile.companyName = CompanyNameEt.Text?.Trim();
-                userProfile.companyEmailAddress = CompanyEmailEt.Text?.Trim();
+                userProfile.companyEmailAddress = inputModel.companyEmailAddress;
                 await localStorage.UpdateUserProfile(userProfile);
                 UpdateProfile(userProfile);
                 Activity.RunOnUiThread(() =>
@@ -466,6 +465,7 @@ namespace DALVIREN.Droid.Activities.Fragments
                     {
                         wrongFormTxtView.Visibility = ViewStates.Visible;
                         wrongFormTxtView.Text = langAccountDetails.Create_account_email_exist;
+                        EnableSaveButton(false);
                     }
                     else
                     {
