@@ -406,9 +406,8 @@ namespace DALVIREN.Droid.Activities.Fragments
 
 
 
-            // When the stored number is null, the stored value is sent and any typed number is not
-            // included.
-            if (userInfo.mobileNumber != null && !updatedContactNo.Equals(userInfo.mobileNumber))
+            // When the stored number is null and nothing was typed, the stored value is sent.
+            if ((userInfo.mobileNumber != null || !updatedContactNo.Equals("|")) && !updatedContactNo.Equals(userInfo.mobileNumber))
             {
                 inputData.mobileNumber = updatedContactNo;
                 IsContactNoUpdated = true;
@@ -618,6 +617,10 @@ namespace DALVIREN.Droid.Activities.Fragments
                         Android.Util.Log.Info("********", "mobile no not changed dont call api ");
                     }
                 }
+                else
+                {
+                    MobileExistErrortv.Visibility = ViewStates.Gone;
+                }
                 // Save is re-evaluated on every edit, before the existence check replies. The
                 // reply can turn Save off again afterwards.
                 EnableSaveButton();
@@ -696,7 +699,7 @@ namespace DALVIREN.Droid.Activities.Fragments
                     return true;
 
                 }
-                else if (!string.IsNullOrEmpty(MobileCodeText.Text) && !string.IsNullOrEmpty(MobileNoEt.Text) && !MobileNoEt.Text.Equals(mobileNoStr) && MobileExistErrortv.Visibility == ViewStates.Gone)
+                else if (!string.IsNullOrEmpty(MobileCodeText.Text) && !string.IsNullOrEmpty(MobileNoEt.Text) && (!MobileNoEt.Text.Equals(mobileNoStr) || !MobileCodeText.Text.Equals(mobileNoCode)) && MobileExistErrortv.Visibility == ViewStates.Gone)
                 {
                     return true;
 
