@@ -564,7 +564,7 @@ namespace DALVIREN.Droid.Activities.Fragments.HealthDeclaration
 
                 // Read-only guests are forced checked and locked. Their Selected value is left as
                 // the view model set it, because the listener is attached afterwards.
-                checkboxData.Selected = declarationGuest.Selected;
+                checkboxData.Checked = declarationGuest.Selected;
                 GuestLinearLayout.AddView(view);
                 if (declarationGuest.ReadOnly)
                 {
@@ -616,6 +616,7 @@ namespace DALVIREN.Droid.Activities.Fragments.HealthDeclaration
                 else if (typeOfInput.Equals("PrimaryAdressCountry"))
                 {
                     PrimaryCountryTextView.Text = countryName == null ? "" : countryName;
+                    ValidateInput();
                 }
 
             }
@@ -635,6 +636,10 @@ namespace DALVIREN.Droid.Activities.Fragments.HealthDeclaration
                 {
                     selectedQuestion.Answer = true;//Yes
                     ValidateFormChange();
+                }
+                else
+                {
+                    selectedQuestion.Answer = false;
                 }
                 // Any non-placeholder answer counts as answered. The first time a question is
                 // answered also counts as the form being started.
