@@ -211,6 +211,14 @@ namespace DALVIREN.Droid.Activities.Fragments.HomeFeed
             catch (Exception ex)
             {
                 CommonUtility.ReportLog(ex, "PostContentText Button Click");
+                if (Activity != null)
+                {
+                    Activity.RunOnUiThread(() =>
+                    {
+                        DalvirenProgressIndicator.Instance.StopLoader();
+                    });
+                    ShowfailureDialog();
+                }
             }
             finally
             {
@@ -400,9 +408,9 @@ namespace DALVIREN.Droid.Activities.Fragments.HomeFeed
             }
             var imagefilePath = SaveImageBitMapToFile(CompressedimageBitmap, UUID.RandomUUID().ToString() + ".jpeg", quality);
 
-            if (currentPhotoPath != null)
+            if (imagefilePath != null)
             {
-                var EnImagePost = new EnImagePost { ImagePath = currentPhotoPath, SizeInByte = size };
+                var EnImagePost = new EnImagePost { ImagePath = imagefilePath, SizeInByte = size };
                 SelectedPostImagesList.Add(EnImagePost);
                 SetImagesList(SelectedPostImagesList);
             }
@@ -418,7 +426,7 @@ namespace DALVIREN.Droid.Activities.Fragments.HomeFeed
 
             // The open file is handed to Bitmap.Compress, which writes the JPEG into it. The
             // stream is disposed when the using block ends.
-            using (var filestream = new FileStream(currentPhotoPath, FileMode.OpenOrCreate, FileAccess.ReadWrite))
+            using (var filestream = new FileStream(path, FileMode.Create, FileAccess.Write))
             {
                 if (imageBitmap.Compress(Bitmap.CompressFormat.Jpeg, quality, filestream))
                 {
