@@ -202,8 +202,9 @@ namespace DALVIREN.Droid.Activities.Fragments.HomeFeed
            {
            });
 
+            var activity = Activity;
             bool success = await homeFeedViewModel.GetPostAsync(flag);
-            Activity.RunOnUiThread(() =>
+            activity?.RunOnUiThread(() =>
             {
                 DalvirenProgressIndicator.Instance.StopLoader();
             });
@@ -256,6 +257,7 @@ namespace DALVIREN.Droid.Activities.Fragments.HomeFeed
                 if (homeFeedViewModel?.LstOthersMessages.Count > 0)
                 {
                     recyclerView.Visibility = ViewStates.Visible;
+                    NoDataLinearLayout.Visibility = ViewStates.Gone;
                     homeFeedPostsAdapter = new HomeFeedPostsAdapter(homeFeedViewModel.Language, homeFeedViewModel.LstOthersMessages, "Type", this);
                     recyclerView.SetAdapter(homeFeedPostsAdapter);
                     // The click handler is attached only when an adapter is created, so each
@@ -272,6 +274,8 @@ namespace DALVIREN.Droid.Activities.Fragments.HomeFeed
             {
                 if (homeFeedViewModel?.LstOthersMessages.Count > 0)
                 {
+                    recyclerView.Visibility = ViewStates.Visible;
+                    NoDataLinearLayout.Visibility = ViewStates.Gone;
                     // The existing adapter is updated in place, which keeps the scroll position.
                     homeFeedPostsAdapter.UpdateListItems(homeFeedViewModel.LstOthersMessages);
                     homeFeedPostsAdapter.NotifyDataSetChanged();
