@@ -71,8 +71,9 @@ namespace DALVIREN.Droid.Activities.Fragments.HomeFeed
             {
                 DalvirenProgressIndicator.Instance.ShowProgressIndicator(Activity, true);
             });
+            var activity = Activity;
             var joiners = await homeFeedViewModel.GetJoinersAsync(SelectedMessageItem);
-            Activity.RunOnUiThread(() =>
+            activity.RunOnUiThread(() =>
             {
                 DalvirenProgressIndicator.Instance.StopLoader();
             });
