@@ -208,8 +208,9 @@ namespace DALVIREN.Droid.Activities.Fragments.HomeFeed
             {
                 DalvirenProgressIndicator.Instance.ShowProgressIndicator(Activity, true);
             });
+            var activity = Activity;
             var notEmptyList = await homeFeedViewModel.GetPostAsync(flag);
-            Activity.RunOnUiThread(() =>
+            activity?.RunOnUiThread(() =>
             {
                 DalvirenProgressIndicator.Instance.StopLoader();
             });
