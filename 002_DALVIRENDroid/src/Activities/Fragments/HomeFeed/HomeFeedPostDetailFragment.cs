@@ -942,12 +942,12 @@ namespace DALVIREN.Droid.Activities.Fragments.HomeFeed
 
         public override void OnActivityResult(int requestCode, int resultCode, Intent data)
         {
-            // -1 is Activity.Result.Ok. The post-detail flag is cleared only on this path.
-            if (requestCode == REQUEST_CAMERA && resultCode == -1)
+            // -1 is Activity.Result.Ok. The post-detail flag is cleared for any camera result.
+            if (requestCode == REQUEST_CAMERA)
             {
                 DashboardActivity dashboardActivity = (DashboardActivity)Activity;
                 if (dashboardActivity != null) dashboardActivity.CameraActivityOpenFromPostDetailFlag = false;
-                ProcessCameraImage();
+                if (resultCode == -1) ProcessCameraImage();
             }
             else
                 DALVIREN.Core.Helpers.DALVIRENLoger.WriteLine("On activity result ", false);
