@@ -195,6 +195,12 @@ namespace DALVIREN.Droid.Activities.Fragments.HomeFeed
             homeFeedViewModel.ViewType = FeedType.MyActivity;
             bool isMyPostsaging = await homeFeedViewModel.GetPostAsync(true);
 
+            if (Activity == null)
+            {
+                DalvirenProgressIndicator.Instance.StopLoader();
+                return;
+            }
+
             Activity.RunOnUiThread(() => { DalvirenProgressIndicator.Instance.StopLoader(); });
             // Tabs are built only once both loads have finished; the paging results above are not
             // used.
