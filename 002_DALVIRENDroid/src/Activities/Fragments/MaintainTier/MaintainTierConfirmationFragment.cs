@@ -284,8 +284,8 @@ namespace DALVIREN.Droid.Activities.Fragments.MaintainTier
                 var asyncResult = await maintainUpgradeTierViewModel.DownloadReceiptAsync();
                 var result = asyncResult;
 
-                // The loader is stopped only after a successful download. An exception goes
-                // straight to the catch, which does not stop it.
+                // The loader is stopped here after a successful download. An exception goes
+                // straight to the catch, which stops it there.
                 Activity.RunOnUiThread(() =>
                 {
                     DalvirenProgressIndicator.Instance.StopLoader();
@@ -324,6 +324,10 @@ namespace DALVIREN.Droid.Activities.Fragments.MaintainTier
             catch (System.Exception ex)
             {
                 DALVIRENLoger.WriteLine(ex.StackTrace, false);
+                Activity?.RunOnUiThread(() =>
+                {
+                    DalvirenProgressIndicator.Instance.StopLoader();
+                });
             }
         }
     }
