@@ -53,10 +53,19 @@ namespace DALVIREN.Droid.Activities.Fragments.MaintainTier
         public MaintainTierFragment(int ContainerViewId)
         {
             this.ContainerViewId = ContainerViewId;
+            Arguments = new Bundle();
+            Arguments.PutInt("ContainerViewId", ContainerViewId);
+        }
+        public MaintainTierFragment()
+        {
         }
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            if (Arguments != null)
+            {
+                ContainerViewId = Arguments.GetInt("ContainerViewId", ContainerViewId);
+            }
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container,
