@@ -320,8 +320,8 @@ namespace DALVIREN.Droid.Activities.Fragments.MaintainTier
         private async void BtnMakePayment_Click(object sender, EventArgs e)
         {
             // The error bubble left from an earlier failed status check is hidden before each new
-            // attempt. Exceptions from the request are caught and dropped here, so the member gets
-            // no dialog in that case.
+            // attempt. Exceptions from the request are caught here, the loader is stopped and the
+            // failure dialog is shown.
             BubbleTextView.Visibility = ViewStates.Gone;
             try
             {
@@ -350,6 +350,11 @@ namespace DALVIREN.Droid.Activities.Fragments.MaintainTier
             }
             catch (Exception)
             {
+                Activity.RunOnUiThread(() =>
+                {
+                    DalvirenProgressIndicator.Instance.StopLoader();
+                    ShowFailureDialog();
+                });
             }
         }
 
