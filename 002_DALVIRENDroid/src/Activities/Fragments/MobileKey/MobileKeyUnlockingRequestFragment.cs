@@ -381,7 +381,10 @@ namespace DALVIREN.Droid.Activities.Fragments.MobileKey
                 InfoMessgaeTextView.Text = mobileKeySettingsViewModel.Language.Mobile_key_timer_hold_phone_near_the_door;
                 InfoMessgaeTextView.SetTextColor(Android.Graphics.Color.ParseColor("#4D4D4D"));
             }
-            UpdateUiForFailure(FailureString);
+            if (!string.IsNullOrEmpty(FailureString))
+            {
+                UpdateUiForFailure(FailureString);
+            }
         }
 
         /// <summary>
@@ -862,8 +865,8 @@ namespace DALVIREN.Droid.Activities.Fragments.MobileKey
         /// <summary>
         /// Failure state is chosen by substring: "Door" comes first, then "Retry", then
         /// "IssueKeyFailed", and anything else gets the generic request-error text. An empty string
-        /// therefore shows the generic error, which also happens when SetCopyRightLanguage redraws
-        /// after a reset. failurestr must not be null.
+        /// therefore shows the generic error; SetCopyRightLanguage skips the redraw when it is
+        /// empty. failurestr must not be null.
         /// </summary>
         private void UpdateUiForFailure(string failurestr,string message="")
         {
