@@ -111,7 +111,7 @@ namespace DALVIREN.Droid.Activities.Fragments.MsgObmenexGuard
             SubmitButton.Clickable = false;
             // SelectedItemPosition indexes straight into the view model's category list, so the
             // spinner adapter must be built from that same list in the same order.
-            EnServiceRequestCategory categoryObject = messageObmenexGuardViewModel.LstServiceCatory[CategorySpinner.SelectedItemPosition];
+            EnServiceRequestCategory categoryObject = CategorySpinner.Adapter == null || CategorySpinner.SelectedItemPosition < 0 ? null : messageObmenexGuardViewModel.LstServiceCatory[CategorySpinner.SelectedItemPosition];
 
             if (categoryObject != null) 
             {
@@ -133,15 +133,15 @@ namespace DALVIREN.Droid.Activities.Fragments.MsgObmenexGuard
                         // The list is refreshed before the back navigation so the new ticket is
                         // already there when the previous screen shows.
                         this.mListener?.RefreshDataMsgObmenexGuardList();
-                        Activity.OnBackPressed();
+                        Activity?.OnBackPressed();
                     }
-                    else
+                    else if (Activity != null)
                     {
                         failureDialog = new DalvirenSuccessDialog(Activity, messageObmenexGuardViewModel.Language.Unexpected_error_popup_title, messageObmenexGuardViewModel.Language.Unexpected_error_popup_message, OnFailureOkClik);
                         failureDialog.ShowDialog();
                     }
                 }
-                else
+                else if (Activity != null)
                 {	
                     failureDialog = new DalvirenSuccessDialog(Activity, messageObmenexGuardViewModel.Language.Mlg_title, messageObmenexGuardViewModel.Language.Mlg_max_request_count_reached_message, OnFailureOkClik);
                     failureDialog.ShowDialog();
@@ -163,8 +163,8 @@ namespace DALVIREN.Droid.Activities.Fragments.MsgObmenexGuard
         private async void InitializeData()
         {
             DalvirenProgressIndicator.Instance.ShowProgressIndicator(Activity, true);
-            // A false result leaves the spinner without an adapter, and Submit would then index
-            // the category list from an empty selection.
+            // A false result leaves the spinner without an adapter, and Submit then finds no
+            // category and posts nothing.
             bool isSuccess = await messageObmenexGuardViewModel.GetServiceCategoryList();
             DalvirenProgressIndicator.Instance.StopLoader();
 
