@@ -221,7 +221,7 @@ namespace DALVIREN.Droid.Activities.Fragments.MsgObmenexGuard
 
         public void OnOpenWebSocketSuccessfull()
         {
-            Activity.RunOnUiThread(() =>
+            Activity?.RunOnUiThread(() =>
             {
                 DALVIRENLoger.WriteLine("MsglyfGuardDetailFragment OnOpenWebSocketSuccessfull", false);
                 // Sending is only turned on once the socket has opened successfully.
