@@ -105,6 +105,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking.NativeBookingAddOns
                 totalAddonsLayout.SetPadding(0, 0, 0, 0);
             }
             ExpandImageView = view.FindViewById<ImageView>(Resource.Id.expandImageView);
+            ExpandImageView.Click += ExpandImageView_Click;
             TotalCurrencyType = view.FindViewById<DalvirenCustomTextView>(Resource.Id.total_amount_currency_tv);
             TotalAmountValue = view.FindViewById<DalvirenCustomTextView>(Resource.Id.total_amount_value_tv);
             TotalBookingTV = view.FindViewById<DalvirenCustomTextView>(Resource.Id.total_booking_title_tv);
@@ -307,7 +308,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking.NativeBookingAddOns
             for (int i = 0; i < nativeBookingViewModel.ApartmentInfoModel.DisplaySelectedRoomsList.Count; i++)
             {
                 List<AddOnList> addonlist = nativeBookingViewModel.ApartmentInfoModel.DisplaySelectedRoomsList[i].Value.AddOnList;
-                foreach (AddOnList item in addonlist)
+                foreach (AddOnList item in addonlist.ToList())
                 {
                     ResetAddOn(item);
                 }
