@@ -319,6 +319,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                     MobileNoET.Text = str[1];
                 }
                 SetPhoneNumberTitle(nativebookingviewmodel.PaymentInfoModel.GuestInformation?.CountryCode);
+                CountryRegionSelectedCountrycode = nativebookingviewmodel.PaymentInfoModel.GuestInformation?.CountryCode;
                 CountryValueTV.Text = nativebookingviewmodel.PaymentInfoModel.GuestInformation?.CountryOfResidence;
 
                 // Join-and-book locks membership on. Otherwise a guest who chose to join earlier
@@ -385,12 +386,20 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                         // Profile numbers may be separated by '|' or by a space. For example, "+65
                         // 91234567" splits into "+65" and "91234567".
                         string[] str = nativebookingviewmodel.User.profile?.mobileNumber.Contains("|") == true ? nativebookingviewmodel.User.profile?.mobileNumber.Split('|') : nativebookingviewmodel.User.profile?.mobileNumber.Split(' ');
-                        PhoneNumberET.Text = str[0];
-                        MobileNoET.Text = str[1];
+                        if (str.Length > 1)
+                        {
+                            PhoneNumberET.Text = str[0];
+                            MobileNoET.Text = str[1];
+                        }
+                        else
+                        {
+                            MobileNoET.Text = str[0];
+                        }
                     }
                     Core.Models.CountryData country = DALVIRENApplication.Current.commonUtilityHelper.GetCountryDataFromCode(nativebookingviewmodel.User.profile?.countryOfResidence);
                     SetPhoneNumberTitle(country?.code);
                     CountryValueTV.Text = country?.name;
+                    CountryRegionSelectedCountrycode = country?.code;
                 }
                 // For a signed-in member with a profile, the email is always shown from the
                 // profile and cannot be edited.
@@ -427,10 +436,10 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             }
             else if (nativebookingviewmodel.ApartmentInfoModel.IsContinueAsGuest)
             {
-                BeAMemberCheckBox.Checked = false;
+                BeAMemberCheckBox.Checked = nativebookingviewmodel.PaymentInfoModel.GuestInformation?.IsJoinDALVIREN == true;
                 BeAMemberCheckBox.Enabled = true;
                 BeAMemberCheckBox.Clickable = true;
-                BeAMemberCheckBox.Background = Activity.GetDrawable(Resource.Drawable.icon_uncheck);
+                BeAMemberCheckBox.Background = Activity.GetDrawable(BeAMemberCheckBox.Checked ? Resource.Drawable.icon_check : Resource.Drawable.icon_uncheck);
                 BeAMemberCheckBox.CheckedChange += BeAMemberCheckBox_CheckedChange;
             }
         }
@@ -826,8 +835,8 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             else
             {
 
-                // CountryRegionSelectedCountrycode is set only by the country picker, so this rule
-                // only applies after a country has been picked on this screen.
+                // CountryRegionSelectedCountrycode is set from the saved country or by the country
+                // picker.
                 if (CountryRegionSelectedCountrycode == "CN"
                     && (string.IsNullOrWhiteSpace(PhoneNumberET.Text) || PhoneNumberET.Text.Equals("Select", StringComparison.OrdinalIgnoreCase) ||
                       string.IsNullOrWhiteSpace(MobileNoET.Text)))
