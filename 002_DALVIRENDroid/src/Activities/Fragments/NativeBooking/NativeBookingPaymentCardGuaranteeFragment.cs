@@ -178,6 +178,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 
               if (string.IsNullOrEmpty(CardnumberEditText.Text))
               {
+                  isValidCard = false;
                   CreditCardErrorMsg.Visibility = ViewStates.Visible;
                   CreditCardErrorMsg.Text = nativebookingviewmodel.Language.NB_Payment_Method_Required_field;
               }
@@ -219,6 +220,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 
               if (string.IsNullOrEmpty(CVVEditText.Text))
               {
+                  isValidCVV = false;
                   CVVErrorMsg.Visibility = ViewStates.Visible;
                   CVVErrorMsg.Text = nativebookingviewmodel.Language.NB_Payment_Method_Required_field;
               }
@@ -231,6 +233,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                   }
                   else
                   {
+                      isValidCVV = false;
                       CVVErrorMsg.Visibility = ViewStates.Visible;
                       CVVErrorMsg.Text = nativebookingviewmodel.Language.NB_Payment_Method_CCV_is_invalid;
                   }
@@ -269,9 +272,8 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             cardInformation.CardHolderName = NameOnCardEditText.Text;
             cardInformation.CardCode = CreditCardTextView.Text;
             // The display name is the last four characters of the spaced text. With four-digit
-            // groups these are the last four digits, provided the text is at least four characters
-            // long.
-            cardInformation.CreditCardDisplayName = CardnumberEditText.Text.Substring(CardnumberEditText.Text.Length - 4);
+            // groups these are the last four digits. Shorter text is used whole.
+            cardInformation.CreditCardDisplayName = CardnumberEditText.Text.Substring(System.Math.Max(0, CardnumberEditText.Text.Length - 4));
             nativebookingviewmodel.PaymentInfoModel.CardInformation = cardInformation;
             // The view model is updated and the summary refreshed before navigating back, so the
             // summary shows the new card when it reappears.
