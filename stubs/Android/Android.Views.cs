@@ -113,6 +113,8 @@ namespace Android.Views
 
 		public void AddOnScrollChangedListener (IOnScrollChangedListener listener) => scrollChanged.Add (listener);
 
+		public void RemoveOnScrollChangedListener (IOnScrollChangedListener victim) => scrollChanged.Remove (victim);
+
 		internal void DispatchScrollChanged ()
 		{
 			foreach (var l in scrollChanged.ToList ())

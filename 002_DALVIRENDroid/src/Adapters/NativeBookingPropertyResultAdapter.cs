@@ -93,7 +93,7 @@ namespace DALVIREN.Droid.Adapters
                     // The icon is loaded as SVG and rasterized at 64 px, matching the DownSample
                     // size, both for the image and its loading placeholder.
                     ImageService.Instance
-                    .LoadString("https://www.stayportal.example" + item.Susstainable.SustainableItems[0].Icon, FFImageLoading.Work.DataEncodingType.RAW)
+                    .LoadUrl("https://www.stayportal.example" + item.Susstainable.SustainableItems[0].Icon)
                     .DownSample(64, 64)
                     .WithCustomDataResolver(new SvgDataResolver(64, 0, true))
                     .WithCustomLoadingPlaceholderDataResolver(new SvgDataResolver(64, 0, true))

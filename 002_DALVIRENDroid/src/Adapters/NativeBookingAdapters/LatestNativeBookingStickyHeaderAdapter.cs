@@ -106,7 +106,7 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
                     // result is downsampled to 64×64, for both the placeholder and the final
                     // image.
                     ImageService.Instance
-           .LoadString("https://www.residences.example" + SelectedProperty.Susstainable.SustainableItems[0].Icon)
+           .LoadUrl("https://www.residences.example" + SelectedProperty.Susstainable.SustainableItems[0].Icon)
            .DownSample(64, 64)
            .WithCustomDataResolver(new SvgDataResolver(64))
            .WithCustomLoadingPlaceholderDataResolver(new SvgDataResolver(64)).Into(viewHolder.SustainablityImageView);

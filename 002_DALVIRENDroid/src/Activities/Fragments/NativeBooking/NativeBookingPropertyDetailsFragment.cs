@@ -212,7 +212,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                 {
                     // Sustainability icons are SVG, so both the main image and the loading
                     // placeholder use SvgDataResolver at 64px to match the DownSample size.
-                    FFImageLoading.ImageService.Instance.LoadString("https://www.stays.example" + SelectedProperty.Susstainable.SustainableItems[0].Icon).DownSample(64, 64).WithCustomDataResolver(new SvgDataResolver(64)).WithCustomLoadingPlaceholderDataResolver(new SvgDataResolver(64)).Into(SustainabilityIcon);
+                    FFImageLoading.ImageService.Instance.LoadUrl("https://www.stays.example" + SelectedProperty.Susstainable.SustainableItems[0].Icon).DownSample(64, 64).WithCustomDataResolver(new SvgDataResolver(64)).WithCustomLoadingPlaceholderDataResolver(new SvgDataResolver(64)).Into(SustainabilityIcon);
                     SustainabilityTV.Text = SelectedProperty.Susstainable.SustainableItems[0].Label;
                     if (!SelectedProperty.Susstainable.SustainableItems[0].OpenNewTab)
                     {
@@ -369,9 +369,8 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 
             // There are three nested checks on the same list, so the inner else branch can never
             // run once the outer checks pass. CreditCardLayout is hidden both when CardsList is
-            // null and when it is empty. SupportedCards itself is dereferenced here without a null
-            // check.
-            if (SelectedProperty.SupportedCards.CardsList != null)
+            // null and when it is empty.
+            if (SelectedProperty.SupportedCards?.CardsList != null)
             {
                 if (SelectedProperty.SupportedCards.CardsList?.Count > 0)
                 {
@@ -474,7 +473,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                         DalvirenCustomTextView FacilitiesTV = addedView.FindViewById<DalvirenCustomTextView>(Resource.Id.native_booking_featured_facilities_tv);
                         ImageView FacilitiesIcon = addedView.FindViewById<ImageView>(Resource.Id.native_booking_featured_facilities_icon);
 
-                        FFImageLoading.ImageService.Instance.LoadString("https://www.stays.example" + data.ImagePath).DownSample(64, 64).WithCustomDataResolver(new SvgDataResolver(64)).WithCustomLoadingPlaceholderDataResolver(new SvgDataResolver(64)).Into(FacilitiesIcon);                        
+                        FFImageLoading.ImageService.Instance.LoadUrl("https://www.stays.example" + data.ImagePath).DownSample(64, 64).WithCustomDataResolver(new SvgDataResolver(64)).WithCustomLoadingPlaceholderDataResolver(new SvgDataResolver(64)).Into(FacilitiesIcon);                        
                         // The tint is applied after the async load is queued, and it recolours
                         // whatever drawable the SVG resolves to with the fixed brand colour.
                         FacilitiesIcon.SetColorFilter(Color.ParseColor("#87674F"));
@@ -628,6 +627,12 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             base.OnPause();
             ChangeStatusTopBarColor();
             (Activity as DashboardActivity)?.HideTabBar();
+        }
+
+        public override void OnDestroyView()
+        {
+            PropertyDetailScrollView.ViewTreeObserver.RemoveOnScrollChangedListener(this);
+            base.OnDestroyView();
         }
 
         public override void OnStop()

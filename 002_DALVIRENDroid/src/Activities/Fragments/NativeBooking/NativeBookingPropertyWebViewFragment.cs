@@ -91,7 +91,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                     // The item's Icon is appended to a fixed host, so it is expected to be a path.
                     // The icon is decoded as SVG at 64 px, and the same resolver produces the
                     // placeholder.
-                    ImageService.Instance.LoadString("https://www.residences.example" + SelectedProperty.Susstainable.SustainableItems[0].Icon, FFImageLoading.Work.DataEncodingType.RAW)
+                    ImageService.Instance.LoadUrl("https://www.residences.example" + SelectedProperty.Susstainable.SustainableItems[0].Icon)
                    .DownSample(64, 64)
                    .WithCustomDataResolver(new SvgDataResolver(64, 0))
                    .WithCustomLoadingPlaceholderDataResolver(new SvgDataResolver(64, 0)).Into(SustainabilityIcon);
