@@ -29,6 +29,9 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         FacilityDetails SelectedFacility;
         string FacilityDescription;
         string TimingValue;
+        public NativeBookingPropertyFacilitiesDetailedFragment() : base()
+        {
+        }
         public NativeBookingPropertyFacilitiesDetailedFragment(int ContainerViewId, NativeBookingViewModel nativebookingviewmodel1, FacilityDetails selectedFacility1) : base()
         {
             this.ContainerViewId = ContainerViewId;
@@ -51,7 +54,10 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             // comes back when the screen returns to the front.
             ChangeStatusBarColor();
             InitializeView(view);
-            InitializeData();
+            if (nativeBookingViewModel != null && SelectedFacility != null)
+            {
+                InitializeData();
+            }
 
             return view;
         }
@@ -72,9 +78,8 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             TimingRelativeLayout = view.FindViewById<RelativeLayout>(Resource.Id.native_booking_timing_value_relativeLayout);
 
             LinearLayout nativeBookingTopBarButtonLinearLayout = view.FindViewById<LinearLayout>(Resource.Id.native_booking_topBarButtonLinearLayout);
-            // The null-conditional lets a null view model skip the padding change here, but
-            // InitializeData still reads the view model's Language, so a null view model fails
-            // there.
+            // The null-conditional lets a null view model skip the padding change here, and
+            // OnCreateView skips InitializeData when the view model or facility is null.
             if (nativeBookingViewModel?.LoginType == DALVIREN.Core.Configurations.LoginType.Online)
             {
                 nativeBookingTopBarButtonLinearLayout.SetPadding(0, 0, 0, 0);
