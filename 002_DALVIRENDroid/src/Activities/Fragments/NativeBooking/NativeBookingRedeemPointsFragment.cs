@@ -276,14 +276,19 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                 {
                     // Max is set before Progress so the saved value is not clamped to the old
                     // maximum. For example, with 2500 points available and "1200" already
-                    // redeemed, the slider opens at 1200. Setting Progress also fires
-                    // OnProgressChanged, which fills in the due amounts. If parsing fails, the
+                    // redeemed, the slider opens at 1200. OnProgressChanged, which fills in the
+                    // due amounts, runs whether or not the progress value changes. If parsing fails, the
                     // slider keeps its layout defaults.
                     int maxProgress = int.Parse(_nativeBookingViewModel.PaymentInfoModel.TotalPointsAvailableToRedeem.ToString());
                     PointsSeekBar.Max = maxProgress;
                     PointsSeekBar.Min = 0;
                     int currentProgress = int.Parse(_nativeBookingViewModel.ReservationPointsReedemed);
+                    bool progressUnchanged = PointsSeekBar.Progress == currentProgress;
                     PointsSeekBar.Progress = currentProgress;
+                    if (progressUnchanged)
+                    {
+                        OnProgressChanged(PointsSeekBar, currentProgress, false);
+                    }
                 }
                 catch (FormatException)
                 {
