@@ -17,6 +17,7 @@ namespace Android.OS
 		Lollipop = 21,
 		M = 23,
 		O = 26,
+		P = 28,
 		Q = 29,
 		S = 31,
 	}

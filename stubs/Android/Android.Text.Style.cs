@@ -37,6 +37,8 @@ namespace Android.Text.Style
 	[Register ("android/text/style/BulletSpan", DoNotGenerateAcw = true)]
 	public class BulletSpan : Java.Lang.Object
 	{
+		public BulletSpan (int gapWidth, Color color) { }
+
 		public BulletSpan (int gapWidth, Color color, int bulletRadius) { }
 	}
 }

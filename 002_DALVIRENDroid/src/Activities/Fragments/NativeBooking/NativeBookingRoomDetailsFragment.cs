@@ -219,7 +219,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             tabLayout.SetupWithViewPager(RoomTypeImageAdapter);
             AddGroupedAmenitiesList();
             // The listener is added after the content is filled, so the first scroll callback
-            // already sees the final layout. It is never removed here.
+            // already sees the final layout. It is removed again in OnDestroyView.
             RoomDetailScrollView.ViewTreeObserver.AddOnScrollChangedListener(this);
 
             // Only the first two featured amenities are shown. A null first entry leaves
@@ -234,14 +234,14 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                     // Icons are SVG paths relative to the host. They are rendered at 64 and
                     // downsampled to 32, fall back to the bundled default image on error, and are
                     // then tinted to a single color.
-                    FFImageLoading.ImageService.Instance.LoadString("https://www.stayplace.example" + SelectedApartment.FeaturedAmeneties[0].FacilityIcon, FFImageLoading.Work.DataEncodingType.RAW).DownSample(32, 32).ErrorPlaceholder("native_booking_default_image", FFImageLoading.Work.ImageSource.CompiledResource).WithCustomDataResolver(new SvgDataResolver(64, 0, true)).WithCustomLoadingPlaceholderDataResolver(new SvgDataResolver(64, 0, true)).Into(AmenityIcon1);
+                    FFImageLoading.ImageService.Instance.LoadUrl("https://www.stayplace.example" + SelectedApartment.FeaturedAmeneties[0].FacilityIcon).DownSample(32, 32).ErrorPlaceholder("native_booking_default_image", FFImageLoading.Work.ImageSource.CompiledResource).WithCustomDataResolver(new SvgDataResolver(64, 0, true)).WithCustomLoadingPlaceholderDataResolver(new SvgDataResolver(64, 0, true)).Into(AmenityIcon1);
                     AmenityIcon1.SetColorFilter(Color.ParseColor("#87674F"));
                 }
                 if (SelectedApartment.FeaturedAmeneties.Count > 1 && SelectedApartment.FeaturedAmeneties[1] != null)
                 {
                     FeaturedAmenity2.Visibility = ViewStates.Visible;
                     AmenityTV2.Text = SelectedApartment.FeaturedAmeneties[1].Name;
-                    FFImageLoading.ImageService.Instance.LoadString("https://www.stayplace.example" + SelectedApartment.FeaturedAmeneties[1].FacilityIcon, FFImageLoading.Work.DataEncodingType.RAW).DownSample(32, 32).ErrorPlaceholder("native_booking_default_image", FFImageLoading.Work.ImageSource.CompiledResource).WithCustomDataResolver(new SvgDataResolver(64, 0, true)).WithCustomLoadingPlaceholderDataResolver(new SvgDataResolver(64, 0, true)).Into(AmenityIcon2);
+                    FFImageLoading.ImageService.Instance.LoadUrl("https://www.stayplace.example" + SelectedApartment.FeaturedAmeneties[1].FacilityIcon).DownSample(32, 32).ErrorPlaceholder("native_booking_default_image", FFImageLoading.Work.ImageSource.CompiledResource).WithCustomDataResolver(new SvgDataResolver(64, 0, true)).WithCustomLoadingPlaceholderDataResolver(new SvgDataResolver(64, 0, true)).Into(AmenityIcon2);
                     AmenityIcon2.SetColorFilter(Color.ParseColor("#87674F"));
                 }
                 else
@@ -310,8 +310,8 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                             // over 0 to 5.
                             SpannableString stringspan = new SpannableString(fet1 + " \n");
                             // BulletSpan(gap 20, black, radius 5) takes a bullet radius, which is
-                            // only available from API 28.
-                            stringspan.SetSpan(new BulletSpan(20, Android.Graphics.Color.ParseColor("#000000"), 5), 0, fet1.Length, 0);
+                            // only available from API 28; older devices get the default radius.
+                            stringspan.SetSpan(Build.VERSION.SdkInt >= BuildVersionCodes.P ? new BulletSpan(20, Android.Graphics.Color.ParseColor("#000000"), 5) : new BulletSpan(20, Android.Graphics.Color.ParseColor("#000000")), 0, fet1.Length, 0);
                             myText.Append(stringspan);
                         }
                         AmenitieslistTextview.SetText(myText, TextView.BufferType.Spannable);
@@ -387,6 +387,12 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             ChangeStatusTopBarColor();
             var Activity = (DashboardActivity)this.Activity;
             Activity?.HideTabBar();
+        }
+
+        public override void OnDestroyView()
+        {
+            RoomDetailScrollView?.ViewTreeObserver.RemoveOnScrollChangedListener(this);
+            base.OnDestroyView();
         }
 
         public override void OnDestroy()
