@@ -518,8 +518,9 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         {
             TopBarTitle.Text = nativebookingviewmodel.GetDisplayAprtmentListPageTitle();
             TopBarDesciptionTitle.Text = nativebookingviewmodel.GetDisplayPropertyListPageSubTitle();
-            // The handler is added with +=, so each call of InitializeData adds it again. Each tap
-            // then opens one details fragment per attachment.
+            // The handler is removed before it is added, so repeated calls of InitializeData keep
+            // a single attachment.
+            SelectedPropertyLayout.Click -= GoToProprtyDetailsFragment;
             SelectedPropertyLayout.Click += GoToProprtyDetailsFragment;
 
             ShowPricePerTV.Text = nativebookingviewmodel.ApartmentInfoModel.DisplayApartmentSelectedStayOption();
@@ -611,7 +612,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             // Only the first announcement is shown inline, with its title or its description if
             // the title is empty. The counter reads "(1/N)", for example "(1/3)" for three
             // announcements. The dropdown opens the full list.
-            if (SelectedProperty.Announcements?.Count > 0)
+            if (SelectedProperty?.Announcements?.Count > 0)
             {
                 AnnouncementParentLayout.Visibility = ViewStates.Visible;
                 if (!string.IsNullOrEmpty(SelectedProperty.Announcements[0].DisplayAnnouncementTitle))
@@ -632,7 +633,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         }
 
         /// <summary>
-        /// Failures are only logged. The loader is stopped only when the call succeeds.
+        /// Failures are only logged. The loader is stopped whether or not the call succeeds.
         /// </summary>
         async void CallFiltersApi()
         {
@@ -645,6 +646,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             catch (System.Exception e)
             {
                 DALVIRENLoger.WriteLine(e.StackTrace);
+                DalvirenProgressIndicator.Instance.StopLoader();
             }
         }
 
@@ -1131,12 +1133,13 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 
 		/// <summary>
 		/// Add-on availability is read from the selected rooms after GetAddOns. IsAddOnsAvailable
-		/// is only ever set to true, so once set it stays true for this fragment.
+		/// is reset on each call and set to true when any selected room has add-ons.
 		/// </summary>
 		private async void CallAddonsApi()
         {
             DalvirenProgressIndicator.Instance.ShowProgressIndicator(Activity, true);
             var apiSuccessResponse = await nativebookingviewmodel?.GetAddOns();
+            IsAddOnsAvailable = false;
 
             for (int i=0;i< nativebookingviewmodel.ApartmentInfoModel.DisplaySelectedRoomsList.Count;i++)
             {
