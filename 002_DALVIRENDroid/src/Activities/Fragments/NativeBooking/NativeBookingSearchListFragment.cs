@@ -532,10 +532,12 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 
         public void GoToApartmentScreen()
         {
-            var transaction = Activity.SupportFragmentManager.BeginTransaction();
-            transaction.Add(containerViewId, new NativeBookingRoomsListingFragment(containerViewId, nativebookingviewmodel, BookingSearchPropertyList, this , IsFromViewPreviousSelection, IsFromOnclcikEdit));
-            transaction.AddToBackStack("RoomsListingFragment");
-            transaction.Commit();
+            if (Activity != null && !Activity.IsDestroyed) {
+                var transaction = Activity.SupportFragmentManager.BeginTransaction();
+                transaction.Add(containerViewId, new NativeBookingRoomsListingFragment(containerViewId, nativebookingviewmodel, BookingSearchPropertyList, this , IsFromViewPreviousSelection, IsFromOnclcikEdit));
+                transaction.AddToBackStack("RoomsListingFragment");
+                transaction.CommitAllowingStateLoss();
+            }
         }
 
         private void BackButton_Click(object sender, EventArgs e)
