@@ -45,6 +45,10 @@ namespace DALVIREN.Droid.Activities.Fragments.Notifications
         private DalvirenNotificaitonClearAllPopUp dalvirenNotificaitonClearAllPopUp;
 
 
+        public NotificationSwipeListFragment()
+        {
+        }
+
         /// <summary>
         /// The listener is kept only to call UpdateStatusBarBackground when this fragment stops, so
         /// the host can put back its own status bar colour.
