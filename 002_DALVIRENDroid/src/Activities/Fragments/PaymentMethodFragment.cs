@@ -61,6 +61,10 @@ namespace DALVIREN.Droid.Activities.Fragments
             UpdateAccountFragListener = listener;
         }
 
+        public PaymentMethodFragment()
+        {
+        }
+
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
@@ -155,7 +159,7 @@ namespace DALVIREN.Droid.Activities.Fragments
         }
 
         /// <summary>
-        /// An async void click handler, so any exception from GetAddCreditCardUrl is not caught
+        /// An async void click handler, so any exception from GetAddCreditCardUrl is caught and logged
         /// here. A null response or a null PaymentUrl shows the failure dialog instead of opening
         /// the payment page.
         /// </summary>
@@ -165,23 +169,31 @@ namespace DALVIREN.Droid.Activities.Fragments
             {
                 DalvirenProgressIndicator.Instance.ShowProgressIndicator(Activity, true);
             });
-            var addcreditcardurl = await creditCardsViewModel.GetAddCreditCardUrl();
-            if (addcreditcardurl != null && addcreditcardurl.PaymentUrl != null)
+            try
             {
-                DalvirenProgressIndicator.Instance.StopLoader();
-                var intent = new Intent(Activity, typeof(RWDActivity));
-                intent.PutExtra("LoadUrl", addcreditcardurl.PaymentUrl);
-                intent.PutExtra("ActionBarLabel", "Payment");
-                // Request code 3000 must match the check in OnActivityResult, or the returned
-                // transaction id is ignored.
-                StartActivityForResult(intent, 3000);
+                var addcreditcardurl = await creditCardsViewModel.GetAddCreditCardUrl();
+                if (addcreditcardurl != null && addcreditcardurl.PaymentUrl != null)
+                {
+                    DalvirenProgressIndicator.Instance.StopLoader();
+                    var intent = new Intent(Activity, typeof(RWDActivity));
+                    intent.PutExtra("LoadUrl", addcreditcardurl.PaymentUrl);
+                    intent.PutExtra("ActionBarLabel", "Payment");
+                    // Request code 3000 must match the check in OnActivityResult, or the returned
+                    // transaction id is ignored.
+                    StartActivityForResult(intent, 3000);
+                }
+                else
+                {
+                    DalvirenProgressIndicator.Instance.StopLoader();
+                    ShowFailureMessage();
+
+
+                }
             }
-            else
+            catch (System.Exception exc)
             {
+                CommonUtility.ReportLog(exc, this.GetType()?.Name);
                 DalvirenProgressIndicator.Instance.StopLoader();
-                ShowFailureMessage();
-
-
             }
 
         }
@@ -281,10 +293,17 @@ namespace DALVIREN.Droid.Activities.Fragments
                 DalvirenProgressIndicator.Instance.ShowProgressIndicator(this.Activity, true);
             });
 
-            var responseBool = await creditCardsViewModel.UpdateCreditCard(card);
-            if (responseBool)
+            try
             {
-                RefreshUi();
+                var responseBool = await creditCardsViewModel.UpdateCreditCard(card);
+                if (responseBool)
+                {
+                    RefreshUi();
+                }
+            }
+            catch (System.Exception exc)
+            {
+                CommonUtility.ReportLog(exc, this.GetType()?.Name);
             }
             this.Activity.RunOnUiThread(() =>
             {
@@ -303,11 +322,18 @@ namespace DALVIREN.Droid.Activities.Fragments
                 DalvirenProgressIndicator.Instance.ShowProgressIndicator(this.Activity, true);
             });
 
-            var responseBool = await creditCardsViewModel.RemoveCreditCard(card);
-
-            if (responseBool)
+            try
             {
-                RefreshUi();
+                var responseBool = await creditCardsViewModel.RemoveCreditCard(card);
+
+                if (responseBool)
+                {
+                    RefreshUi();
+                }
+            }
+            catch (System.Exception exc)
+            {
+                CommonUtility.ReportLog(exc, this.GetType()?.Name);
             }
             this.Activity.RunOnUiThread(() =>
             {
