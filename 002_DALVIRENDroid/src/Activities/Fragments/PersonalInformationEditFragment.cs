@@ -682,11 +682,17 @@ namespace DALVIREN.Droid.Activities.Fragments
                 var ErrorTittle =  langAccountDetails.Account_details_delete_account_error_message;
                 if (!String.IsNullOrEmpty(result.ErrorMessage))
                 {
-                    // Expects the error text to be JSON. Non-JSON text makes Newtonsoft.Json throw
-                    // here, and the progress dialog is never dismissed.
-                    var apiErrorMesssage = JsonConvert.DeserializeObject<ApiErrorResponse>(result.ErrorMessage);
-                    ErrorTittle = !String.IsNullOrEmpty(apiErrorMesssage?.ErrorMessage) ?
-                       apiErrorMesssage?.ErrorMessage : langAccountDetails.Account_details_delete_account_error_message;
+                    // Expects the error text to be JSON. Non-JSON text keeps the localized default.
+                    try
+                    {
+                        var apiErrorMesssage = JsonConvert.DeserializeObject<ApiErrorResponse>(result.ErrorMessage);
+                        ErrorTittle = !String.IsNullOrEmpty(apiErrorMesssage?.ErrorMessage) ?
+                           apiErrorMesssage?.ErrorMessage : langAccountDetails.Account_details_delete_account_error_message;
+                    }
+                    catch (JsonException ex)
+                    {
+                        CommonUtility.ReportLog(ex, this.GetType()?.Name);
+                    }
                 }
                 Activity.RunOnUiThread(() =>
                 {
