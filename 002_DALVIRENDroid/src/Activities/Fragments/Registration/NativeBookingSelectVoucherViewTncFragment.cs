@@ -111,16 +111,21 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
             // With a null view model the ?. yields null, and awaiting null throws, so the view
             // model must be set before this runs.
             var data = await vouchersViewModel?.VoucherInfoModel.GetVoucherDetailsAsync(null,redeemVoucher.VoucherProgrammeCode);
+            var activity = Activity;
+            if (activity == null)
+            {
+                Droid.CustomRenderers.DalvirenProgressIndicator.Instance.StopLoader();
+                return;
+            }
             if (data != null)
             {
-                Activity.RunOnUiThread(() => {
-                    // A null MIME type lets the WebView use its default, and the HTML is loaded as
-                    // given.
-                    ContentText.LoadData(data.termsAndConditions, null, "text/html");
+                activity.RunOnUiThread(() => {
+                    // The HTML is given as UTF-8 without a base URL.
+                    ContentText.LoadDataWithBaseURL(null, data.termsAndConditions, "text/html", "UTF-8", null);
                     Droid.CustomRenderers.DalvirenProgressIndicator.Instance.StopLoader();
                 });
             }
-            else Activity.RunOnUiThread(() => { Droid.CustomRenderers.DalvirenProgressIndicator.Instance.StopLoader(); });
+            else activity.RunOnUiThread(() => { Droid.CustomRenderers.DalvirenProgressIndicator.Instance.StopLoader(); });
         }
 
 
