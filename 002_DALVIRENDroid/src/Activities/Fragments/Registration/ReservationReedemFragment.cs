@@ -58,7 +58,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
 
         /// <summary>
         /// Android recreates fragments through the parameterless constructor. In that case
-        /// PaymentViewmodel stays null and OnCreateView would throw when it reads Language.
+        /// PaymentViewmodel stays null and OnCreateView removes the fragment instead of building it.
         /// </summary>
         public ReservationReedemFragment(ReservationPaymentViewmodel paymentViewmodel, IReservationSummaryFragmentListener listener)
         {
@@ -77,6 +77,11 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
         {
             // The layout is inflated without a parent, so root layout params from the XML are not
             // applied against the container.
+            if (PaymentViewmodel == null)
+            {
+                Activity.SupportFragmentManager.BeginTransaction().Remove(this).Commit();
+                return null;
+            }
             var view = inflater.Inflate(Resource.Layout.fragment_reservation_redeem_payment, null);
             langReservation = PaymentViewmodel.Language;
 
