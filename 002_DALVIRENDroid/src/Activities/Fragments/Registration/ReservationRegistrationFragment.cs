@@ -1170,6 +1170,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
             if (birthDayField != null)
             {
                 birthDayField.FieldValue = serverFormattedDate.ToString();
+                ValidateInput();
             }
         }
 
@@ -1198,6 +1199,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
             if (visaExpireField != null)
             {
                 visaExpireField.FieldValue = serverFormattedDate.ToString();
+                ValidateInput();
             }
         }
 
