@@ -72,19 +72,22 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
 
         /// <summary>
         /// Fire-and-forget async method, so exceptions from the details call are not observed by
-        /// callers. Activity is read again after the await, so leaving the screen during the call
-        /// can make it null.
+        /// callers. The result is dropped if the fragment has left its activity during the call.
         /// </summary>
         async void CallVoucherDetailAPI()
         {
             Activity.RunOnUiThread(() => DalvirenProgressIndicator.Instance.ShowProgressIndicator(Activity, true));
             VoucherModal vochers = await vouchersViewModel.GetVoucherDetailsAsync(null, redeemVoucher.VoucherProgrammeCode);
+            if (Activity == null)
+            {
+                DalvirenProgressIndicator.Instance.StopLoader();
+                return;
+            }
             if (vochers != null)
             {
                 Activity.RunOnUiThread(() => {
-                    // A null mime type lets the WebView fall back to its default, and the data is
-                    // given without a base URL.
-                    ContentText.LoadData(vochers.termsAndConditions, null, "text/html");
+                    // The data is given as UTF-8 HTML without a base URL.
+                    ContentText.LoadDataWithBaseURL(null, vochers.termsAndConditions, "text/html", "UTF-8", null);
                     DalvirenProgressIndicator.Instance.StopLoader();
                 });
             }
