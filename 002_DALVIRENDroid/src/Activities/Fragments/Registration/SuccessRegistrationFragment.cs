@@ -55,7 +55,8 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
         private bool IsOutstandingBalance;
         public SuccessRegistrationFragment()
         {
-
+            langPaymentSuccessPopup = CopyWriteHelper.Instance().LanguageData<LangPaymentSuccessPopup>();
+            this.langReservation = (LangReservation)DALVIRENApplication.Current.LanguageHelper.getLanguageData(new LangReservation());
         }
 
         /// <summary>
@@ -65,16 +66,15 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
         public SuccessRegistrationFragment(ReservationType screenType, LangReservation langReservation, bool IsHealthDeclarationVisibl)
         {
             langPaymentSuccessPopup = CopyWriteHelper.Instance().LanguageData<LangPaymentSuccessPopup>();
-            // The fallback language data is loaded only for STAY. For other types a null
-            // langReservation stays null, and SetCopyrightLanguage dereferences it.
+            // The fallback language data is loaded whenever no langReservation is passed.
             if (screenType.Equals(ReservationType.STAY))
             {
                 FromCurrentReservationScreen = true;
-                this.langReservation = langReservation;
-                if (langReservation == null)
-                {
-                    this.langReservation = (LangReservation)DALVIRENApplication.Current.LanguageHelper.getLanguageData(new LangReservation());
-                }
+            }
+            this.langReservation = langReservation;
+            if (langReservation == null)
+            {
+                this.langReservation = (LangReservation)DALVIRENApplication.Current.LanguageHelper.getLanguageData(new LangReservation());
             }
             this.IsHealthDeclarationVisible = IsHealthDeclarationVisibl;
         }
