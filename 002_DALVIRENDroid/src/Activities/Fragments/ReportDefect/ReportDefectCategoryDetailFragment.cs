@@ -49,6 +49,7 @@ namespace DALVIREN.Droid.Activities.Fragments.ReportDefect
         DalvirenCustomTextView GalleryLabel;
         LinearLayout GalleryImageLayout;
         private DalvirenCustomTextView MaxImageTextView;
+        private bool isSubmitting;
 
         /// <summary>
         /// The listener may be null; on success the status list is then simply not told to update.
@@ -140,14 +141,20 @@ namespace DALVIREN.Droid.Activities.Fragments.ReportDefect
         }
 
         /// <summary>
-        /// The loader stays up for the whole request. The button is not disabled, so a second tap
-        /// can send a second request.
+        /// The loader stays up for the whole request, and further taps are ignored until it
+        /// returns.
         /// </summary>
         private async void SubmitButton_ClickAsync(object sender, EventArgs e)
         {
+            if (isSubmitting)
+            {
+                return;
+            }
+            isSubmitting = true;
             DalvirenProgressIndicator.Instance.ShowProgressIndicator(Activity, true);
             var response = await reportDefectViewModel.SubmitMemberServiceRequests(SelectedReportDefectService, DescriptionValue.Text, SelectedCroppedImage);
             DalvirenProgressIndicator.Instance.StopLoader();
+            isSubmitting = false;
             // A request succeeded only if the response carries a registered request id. Otherwise
             // the duplicate flag picks which error message appears, and a null response shows the
             // generic error.

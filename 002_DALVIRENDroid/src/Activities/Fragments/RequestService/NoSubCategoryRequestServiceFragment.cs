@@ -40,6 +40,7 @@ namespace DALVIREN.Droid.Activities.Fragments.RequestService {
 		private DalvirenCustomButton NextButton;
 		private DalvirenCustomTextView CleaningTextLabel , RequiredFieldlabel , SingleDateBottomLabel , MultidateBottomLabel , NotesBottonTextView;
 		private RequestServiceViewModel ServiceViewModel;
+		private bool isSubmitting;
 		private string SelectedSingleDate = "" , LaundryConstant = "LPKUP" , OtherConstant ="OTHERS" , ExtraBedConstant = "EXBED" , CleaningConstant = "ADDCLEAN";
 
 		private string strCheckInformattedDate = "";
@@ -295,14 +296,19 @@ namespace DALVIREN.Droid.Activities.Fragments.RequestService {
 		/// <summary>
 		/// An async void handler. The progress indicator is stopped before the result is checked,
 		/// so it is dismissed on both success and failure. An exception from the awaited call is
-		/// not caught here.
+		/// not caught here. Further taps are ignored until the request returns.
 		/// </summary>
 		private async void SubmitButtonOnClick() {
+			if (isSubmitting) {
+				return;
+			}
+			isSubmitting = true;
 			DalvirenProgressIndicator.Instance.ShowProgressIndicator(this.Activity, true);
 
 			SubmitRequestOutput submitRequestOutput = await this.ServiceViewModel.SubmitMemberServiceRequests( platformRequestInput);
 
 			DalvirenProgressIndicator.Instance.StopLoader(); 
+			isSubmitting = false;
 			if (submitRequestOutput != null) {
 
 				// A missing request id counts as failure even when a response was received. The
