@@ -27,7 +27,7 @@ namespace DALVIREN.Droid.Activities.Fragments.ReportDefect
         IUpdateReportDefectRoot listener;
         /// <summary>
         /// The parameterless constructor leaves the view model and listener as null. OnCreateView
-        /// then throws when it subscribes to the view model's event.
+        /// then skips the subscription to the view model's event.
         /// </summary>
         public ReportDefectCategoryFragment() : base()
         {
@@ -52,10 +52,13 @@ namespace DALVIREN.Droid.Activities.Fragments.ReportDefect
             InitializeData();
             // The subscription is made every time the view is created, so handlers build up across
             // rebuilds of the view.
-            reportDefectViewModel.LanguageBundleChanged += (c) =>
+            if (reportDefectViewModel != null)
             {
-                SetCopyRightLanguage();
-            };
+                reportDefectViewModel.LanguageBundleChanged += (c) =>
+                {
+                    SetCopyRightLanguage();
+                };
+            }
             return view;
         }
 
