@@ -156,11 +156,14 @@ namespace DALVIREN.Droid.Activities.Fragments.ReportDefect
             {
                 DalvirenProgressIndicator.Instance.ShowProgressIndicator(Activity, true);
             });
+            var activity = Activity;
             var apistatus = await reportDefectViewModel.GetReportDefectServices();
-            Activity.RunOnUiThread(() =>
+            activity?.RunOnUiThread(() =>
             {
                 DalvirenProgressIndicator.Instance.StopLoader();
             });
+            if (Activity == null)
+                return;
             // The title is set after the call finishes, because the call may have updated the
             // language.
             TitleView.Text = reportDefectViewModel.Language.Report_defect_services_title;
