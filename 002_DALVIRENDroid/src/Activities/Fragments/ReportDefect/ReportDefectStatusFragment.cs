@@ -185,6 +185,11 @@ namespace DALVIREN.Droid.Activities.Fragments.ReportDefect
             });
 
             var status = await DefectViewModel.GetMemberServiceRequests();
+            if (Activity == null)
+            {
+                DalvirenProgressIndicator.Instance.StopLoader();
+                return;
+            }
             Activity.RunOnUiThread(() =>
             {
                 DalvirenProgressIndicator.Instance.StopLoader();
