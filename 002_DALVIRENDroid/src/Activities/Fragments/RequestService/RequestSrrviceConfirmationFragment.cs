@@ -39,6 +39,7 @@ namespace DALVIREN.Droid.Activities.Fragments.RequestService
         DalvirenCustomTextView PaymentInfoLabel;
         LayoutInflater mInflater;
         RequestServiceViewModel ServiceViewModel;
+        private bool isSubmitting;
         DalvirenSuccessDialog failureDialog;
         LangRequestService langRequestService;
         ISuccessFragment mCategorylistener;
@@ -242,8 +243,16 @@ namespace DALVIREN.Droid.Activities.Fragments.RequestService
             }
         }
 
+        /// <summary>
+        /// Further taps are ignored until the request returns.
+        /// </summary>
         private async void SubmitButtonOnClick(object sender, EventArgs e)
         {
+            if (isSubmitting)
+            {
+                return;
+            }
+            isSubmitting = true;
             DalvirenProgressIndicator.Instance.ShowProgressIndicator(Activity);
             SimpleDateFormat sdf = new SimpleDateFormat("dd-MMM-yyyy", LocalStorageUtility.CurrentLocacle);
             Calendar calendar = LocalStorageUtility.GlobalCalendar;
@@ -253,6 +262,7 @@ namespace DALVIREN.Droid.Activities.Fragments.RequestService
             // Submission waits here, and the progress indicator stays up until the analytics call
             // below has been made.
             SubmitRequestOutput submitRequestOutput = await ServiceViewModel.SubmitMemberServiceRequests(platformRequestInput);
+            isSubmitting = false;
             var requestSubCategoryList = "";
             //Analytics - pass the requested items with their quantities
             for (int counter = 0; counter < platformRequestInput.SubCategories.Count; counter++)
@@ -335,10 +345,12 @@ namespace DALVIREN.Droid.Activities.Fragments.RequestService
         }
         private void OnBackClicked()
         {
+            if (Activity == null)
+                return;
             FragmentTransaction tx = Activity.SupportFragmentManager.BeginTransaction();
             // Detach keeps the fragment in the manager without removing it.
             tx.Detach(this);
-            tx.Commit();
+            tx.CommitAllowingStateLoss();
         }
 
     }
