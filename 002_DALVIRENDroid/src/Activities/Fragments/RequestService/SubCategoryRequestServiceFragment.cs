@@ -37,6 +37,7 @@ namespace DALVIREN.Droid.Activities.Fragments.RequestService
         RecyclerView.LayoutManager layoutManager;
         RecyclerView recyclerView;
         RequestServiceViewModel serviceViewModel;
+        private bool isSubmitting;
         RequestServiceSubcategoryListAdapter adapter;
         ServiceRequest SelectedServiceRequest;
         DalvirenCustomTextView TopBarTitleView;
@@ -129,15 +130,22 @@ namespace DALVIREN.Droid.Activities.Fragments.RequestService
 
         /// <summary>
         /// This is async void, so an exception from the submit call is not seen by
-        /// NextButton_Click. The loader is stopped before the response is inspected.
+        /// NextButton_Click. The loader is stopped before the response is inspected. Further taps
+        /// are ignored until the request returns.
         /// </summary>
         private async void SubmitButtonOnClick()
         {
+            if (isSubmitting)
+            {
+                return;
+            }
+            isSubmitting = true;
             DalvirenProgressIndicator.Instance.ShowProgressIndicator(Activity, true);
             SubmitRequestOutput response = null;
             var task = await serviceViewModel.SubmitMemberServiceRequests(platformRequestInput);
             response = task;
             DalvirenProgressIndicator.Instance.StopLoader();
+            isSubmitting = false;
             string subCategoriesString = "";
             if (response != null)
             {
@@ -328,7 +336,7 @@ namespace DALVIREN.Droid.Activities.Fragments.RequestService
         {
             FragmentTransaction fragmentTransaction = Activity.SupportFragmentManager.BeginTransaction();
             fragmentTransaction.Detach(this);
-            fragmentTransaction.Commit();
+            fragmentTransaction.CommitAllowingStateLoss();
         }
 
         /// <summary>
