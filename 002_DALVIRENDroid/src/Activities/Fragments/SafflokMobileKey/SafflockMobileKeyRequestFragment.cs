@@ -1472,15 +1472,15 @@ namespace DALVIREN.Droid.Activities.Fragments.SafflokMobileKey
                 if (Activity.SupportFragmentManager.FindFragmentById(Resource.Id.DASHBOARD_FrameLayout) is SafflockMobileKeyRequestFragment || Activity.SupportFragmentManager.FindFragmentById(Resource.Id.DASHBOARD_FrameLayout) is SafflockKeySettingsFragment || Activity.SupportFragmentManager.FindFragmentById(Resource.Id.DASHBOARD_FrameLayout) is SafflockMobileKeyCountFragment)
                 {
                     // This pops fragments one at a time with CommitNow so each removal takes
-                    // effect before the next lookup. The loop ends only when a
-                    // ReservationsFragment is on top. If the container becomes empty or holds some
-                    // other fragment that cannot be removed, it does not end.
+                    // effect before the next lookup. The loop ends when a ReservationsFragment is
+                    // on top or the container is empty. If the container holds some other
+                    // fragment that cannot be removed, it does not end.
                     while (true)
                     {
                         var availablefrag = Activity.SupportFragmentManager.FindFragmentById(Resource.Id.DASHBOARD_FrameLayout);
 
                         var trans = Activity.SupportFragmentManager.BeginTransaction();
-                        if (availablefrag is ReservationsFragment)
+                        if (availablefrag == null || availablefrag is ReservationsFragment)
                         {
                             break;
                         }
