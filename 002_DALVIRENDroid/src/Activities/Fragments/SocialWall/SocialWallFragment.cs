@@ -143,11 +143,11 @@ namespace DALVIREN.Droid.Activities.Fragments.SocialWall
             {
                 // The nickname is read here, on the worker thread, when the task runs. It can
                 // differ from the text that raised this event.
-                var usernameAlreadyExist = homeFeedViewModel.VerifyNicknameExistsAsync(NickNameEt.Text);
+                var usernameAlreadyExist = await homeFeedViewModel.VerifyNicknameExistsAsync(NickNameEt.Text);
 
-                // Blocking on Result is acceptable here because this runs on a pool thread rather
-                // than the UI thread. The view updates are marshalled back to the UI thread.
-                Activity.RunOnUiThread(() => ValidateUsername(usernameAlreadyExist.Result));
+                // The check is awaited on a pool thread rather than the UI thread. The view
+                // updates are marshalled back to the UI thread.
+                Activity.RunOnUiThread(() => ValidateUsername(usernameAlreadyExist));
 
             });
         }
@@ -213,18 +213,19 @@ namespace DALVIREN.Droid.Activities.Fragments.SocialWall
         {
             // The loader is shown before the await and stopped after it, whatever the result. A
             // failed update leaves the user on this screen with the nickname still editable.
+            var activity = Activity;
             Activity.RunOnUiThread(() => DalvirenProgressIndicator.Instance.ShowProgressIndicator(Activity, true));
             var updateUsernameResult = await homeFeedViewModel.UpdateUsernameAsync(NickNameEt.Text);
-            Activity.RunOnUiThread(() => DalvirenProgressIndicator.Instance.StopLoader());
+            activity.RunOnUiThread(() => DalvirenProgressIndicator.Instance.StopLoader());
 
             if (updateUsernameResult)
             {
                 // This screen is popped before the feed is pushed, so going back from the feed
-                // skips the nickname step. Activity is used afterwards, which assumes the fragment
-                // is still attached at that point.
-                OnBackClicked();
+                // skips the nickname step. The activity captured before the await is used
+                // afterwards, so the fragment need not still be attached at that point.
+                activity.OnBackPressed();
 
-                var transaction = Activity.SupportFragmentManager.BeginTransaction();
+                var transaction = activity.SupportFragmentManager.BeginTransaction();
                 var socialWallFragment = new HomeFeedRootFragment(CurrentDisplayedReservation, "", "", "");
 
                 transaction.Add(Resource.Id.DASHBOARD_FrameLayout, socialWallFragment);
