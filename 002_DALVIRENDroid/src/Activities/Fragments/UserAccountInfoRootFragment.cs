@@ -65,9 +65,9 @@ namespace DALVIREN.Droid.Activities.Fragments
             this.userProfile = localStorage.GetuserProfile();
             this.StoredPref = localStorage.GetUserPreference();
             this.acountPrefrence = localStorage.GetUserAccountPreference();
-            // StoredPref is dereferenced here without a null check, although UpdateSwitchData
-            // later guards against it being null.
-            this.offers = StoredPref.offers;
+            // StoredPref may be null here, as UpdateSwitchData also allows; offers then stays
+            // null.
+            this.offers = StoredPref?.offers;
             this.langAccountDetails = (LangAccountDetails)DALVIRENApplication.Current.LanguageHelper.
                             getLanguageData(new LangAccountDetails());
             AdobeAnalytics.GetInstance().TrackScreen(AdobeAnalytics.ScreenNames.MemberInformation);
@@ -83,7 +83,7 @@ namespace DALVIREN.Droid.Activities.Fragments
         private void CompanyRepAccountDetails()
         {
             // Company representatives do not see the company details section.
-            if (this.userProfile.IsCompanyRepresentative)
+            if (this.userProfile != null && this.userProfile.IsCompanyRepresentative)
             {
                 CompanyDetailsLinearLayout.Visibility = ViewStates.Gone;
             }
@@ -226,7 +226,10 @@ namespace DALVIREN.Droid.Activities.Fragments
                 if (!offers.Contains("M"))
                 {
                     MarketingConsentLL.Visibility = ViewStates.Visible;
-                    MarketingConsentTV.SetText(Html.FromHtml(AppConfigHelper.Current.MarketingConsentForLoginOrJoinAndBookCase, FromHtmlOptions.ModeCompact).ToString(), Android.Widget.TextView.BufferType.Normal);
+                    if ((int)Build.VERSION.SdkInt >= 24)
+                        MarketingConsentTV.SetText(Html.FromHtml(AppConfigHelper.Current.MarketingConsentForLoginOrJoinAndBookCase, FromHtmlOptions.ModeCompact).ToString(), Android.Widget.TextView.BufferType.Normal);
+                    else
+                        MarketingConsentTV.SetText(Html.FromHtml(AppConfigHelper.Current.MarketingConsentForLoginOrJoinAndBookCase).ToString(), Android.Widget.TextView.BufferType.Normal);
                     MarketingConsentTV.SetTextColor(Android.Graphics.Color.ParseColor("#000000"));
 
                 }
