@@ -135,6 +135,14 @@ namespace DALVIREN.Droid.Activities.Fragments
 				}
 			});
 			await _VouchersViewModel.GetVouchersAsync();
+			if (Activity == null)
+			{
+				if (progressDialog.IsShowing)
+				{
+					progressDialog.Dismiss();
+				}
+				return;
+			}
 			var LangModel = _VouchersViewModel.Language;
 
 			Activity.RunOnUiThread(() => {
