@@ -190,6 +190,8 @@ namespace Android.Text
 
 	public static class Html
 	{
+		public static ISpanned FromHtml (string source) => FromHtml (source, default);
+
 		public static ISpanned FromHtml (string source, [GeneratedEnum] FromHtmlOptions flags)
 		{
 			var text = Regex.Replace (source ?? "", @"<\s*br\s*/?>|</p>|</div>|</li>|</h\d>", "\n", RegexOptions.IgnoreCase);

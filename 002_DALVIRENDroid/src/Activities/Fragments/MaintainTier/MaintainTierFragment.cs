@@ -194,7 +194,10 @@ namespace DALVIREN.Droid.Activities.Fragments.MaintainTier
 
             // Marketing consent text comes from app config HTML; ToString drops any spans, so only
             // plain text is shown.
-            AgreementConsentTextView.SetText(Html.FromHtml(AppConfigHelper.Current.MarketingConsentForLoginOrJoinAndBookCase, FromHtmlOptions.ModeCompact).ToString(), TextView.BufferType.Normal);
+            if ((int)Build.VERSION.SdkInt >= 24)
+                AgreementConsentTextView.SetText(Html.FromHtml(AppConfigHelper.Current.MarketingConsentForLoginOrJoinAndBookCase, FromHtmlOptions.ModeCompact).ToString(), TextView.BufferType.Normal);
+            else
+                AgreementConsentTextView.SetText(Html.FromHtml(AppConfigHelper.Current.MarketingConsentForLoginOrJoinAndBookCase).ToString(), TextView.BufferType.Normal);
         }
 
         private void TnCcheck_CheckedChange(object sender, CompoundButton.CheckedChangeEventArgs e)

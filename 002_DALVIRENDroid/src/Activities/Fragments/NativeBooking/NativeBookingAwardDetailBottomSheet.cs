@@ -56,8 +56,11 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         {
             TitleTextView.Text = listOfAwards.Title;
             // The summary is parsed as HTML and then converted to plain text with ToString, so
-            // tags are removed and no styling is kept. FromHtml with flags requires API 24.
-            SummaryTextView.SetText(Android.Text.Html.FromHtml(listOfAwards.Summary, FromHtmlOptions.ModeCompact).ToString(), TextView.BufferType.Normal);
+            // tags are removed and no styling is kept. FromHtml with flags is used only on API 24 and above.
+            if ((int)Android.OS.Build.VERSION.SdkInt >= 24)
+                SummaryTextView.SetText(Android.Text.Html.FromHtml(listOfAwards.Summary, FromHtmlOptions.ModeCompact).ToString(), TextView.BufferType.Normal);
+            else
+                SummaryTextView.SetText(Android.Text.Html.FromHtml(listOfAwards.Summary).ToString(), TextView.BufferType.Normal);
         }
 
         public void ShowBootomSheetDialog()

@@ -115,9 +115,9 @@ namespace DALVIREN.Droid.Activities.Fragments.Vouchers
             GuestAnalytics.GetAnalyticsInstance().TrackCTAOfferVoucher("Redeem", 25, null, voucherModal, (_index + 1).ToString(), vouchersViewModel.LstVoucher.Count.ToString());
 
             // Company representatives may not book or redeem, so only the restriction popup is
-            // shown. userProfile comes from local storage via ?. and may be null here, which would
-            // throw.
-            if (userProfile.IsCompanyRepresentative)
+            // shown. userProfile comes from local storage via ?. and may be null here, in which
+            // case the popup is not shown.
+            if (userProfile?.IsCompanyRepresentative == true)
             {
                 BookingRestrictedPopup = new DalvirenSuccessDialog(Activity, vouchersViewModel?.Language?.NB_Company_Representative_Booking_Restriction_popup_title, vouchersViewModel?.Language?.NB_Company_Representative_Booking_Restriction_popup_desc, vouchersViewModel?.Language?.NB_Company_Representative_Booking_Restriction_popup_Ok);
                 // Dialogs use 80% of the screen width. On a 1080 px wide screen that is 864 px.
@@ -240,8 +240,11 @@ namespace DALVIREN.Droid.Activities.Fragments.Vouchers
             TitleTextView.Text = voucherModal.voucherTitle;
             MessageTextView.Text = voucherModal.description;
             // The description is set twice. This Html-parsed plain-text value overwrites the raw
-            // one on the line above, and ModeCompact needs API 24.
-            MessageTextView.SetText(Html.FromHtml(voucherModal.description, FromHtmlOptions.ModeCompact).ToString(), TextView.BufferType.Normal);
+            // one on the line above. ModeCompact is used only on API 24 and above.
+            if ((int)Build.VERSION.SdkInt >= 24)
+                MessageTextView.SetText(Html.FromHtml(voucherModal.description, FromHtmlOptions.ModeCompact).ToString(), TextView.BufferType.Normal);
+            else
+                MessageTextView.SetText(Html.FromHtml(voucherModal.description).ToString(), TextView.BufferType.Normal);
             if (voucherModal.imageUrl != null)
             {
                 // Loads the image only when a URL is present. If loading fails, the
