@@ -44,6 +44,10 @@ namespace DALVIREN.Droid.Activities
                 await  Task.Delay(2000);
                 HandleScreenNavigation();
                 await Task.Delay(2000);
+                if (IsFinishing)
+                {
+                    return;
+                }
                 
             }   
             SetContentView(Resource.Layout.SignInPage);
@@ -226,9 +230,9 @@ namespace DALVIREN.Droid.Activities
                     StartActivity(intent);
                 }
             }
-            // This check runs even after the deep-link branch, so a user with a stored profile can
-            // reach OpenDashboardScreen twice in one call.
-            if(localStorage.IsUserProfileAvailable())
+            // This check runs only when the deep-link branch was not taken, so OpenDashboardScreen
+            // is reached at most once in one call.
+            else if(localStorage.IsUserProfileAvailable())
             {
                 OpenDashboardScreen();
             }
