@@ -62,12 +62,19 @@ namespace DALVIREN.Droid.Activities
             {
                 UpdateAcceptButtonStatus();
             }
-            // This runs on every connectivity change. Each offline change disables Accept and
-            // shows the popup again.
-            DalvirenConnectivityHelper.Current.NetworkConnectionChanged += (c, ev) =>
-            {
-                UpdateAcceptButtonStatus();
-            };
+            // This runs on every connectivity change until the screen is destroyed. Each offline
+            // change disables Accept and shows the popup again.
+            DalvirenConnectivityHelper.Current.NetworkConnectionChanged += OnNetworkConnectionChanged;
+        }
+        private void OnNetworkConnectionChanged(object sender, object e)
+        {
+            UpdateAcceptButtonStatus();
+        }
+
+        protected override void OnDestroy()
+        {
+            DalvirenConnectivityHelper.Current.NetworkConnectionChanged -= OnNetworkConnectionChanged;
+            base.OnDestroy();
         }
         protected override void OnStart()
         {

@@ -166,9 +166,20 @@ namespace DALVIREN.Droid.Activities
             InitializeToolbar();
             if (!(DalvirenConnectivityHelper.Current?.IsNetworkAvailable ?? false))
                 UiForUnavailableInternetConnection();
-            DalvirenConnectivityHelper.Current.NetworkConnectionChanged += (c, ev) => UiForUnavailableInternetConnection();
+            DalvirenConnectivityHelper.Current.NetworkConnectionChanged += OnNetworkConnectionChanged;
 
         }
+        private void OnNetworkConnectionChanged(object sender, object e)
+        {
+            UiForUnavailableInternetConnection();
+        }
+
+        protected override void OnDestroy()
+        {
+            DalvirenConnectivityHelper.Current.NetworkConnectionChanged -= OnNetworkConnectionChanged;
+            base.OnDestroy();
+        }
+
         public void UiForUnavailableInternetConnection()
         {
             if (NoInternetHandler == null)
