@@ -59,7 +59,7 @@ namespace DALVIREN.Droid.Activities.SafflokTesting.SafflokUtils
 			// The loop needs at least a tag byte and a length byte. With one trailing byte the
 			// loop stops, and with empty data nothing is parsed.
 			while (currentIndex + 1 < lastIndex) {
-				this.messagestring += string.Format("%02x ", data[currentIndex]);
+				this.messagestring += string.Format("{0:x2} ", data[currentIndex]);
 				// The tag byte is consumed here, so inside each case currentIndex already points
 				// at the length byte.
 				switch ((int) data[currentIndex++]) {
@@ -67,7 +67,7 @@ namespace DALVIREN.Droid.Activities.SafflokTesting.SafflokUtils
 				    // TAG  0 - ACCESS_INFO "ACCESS_GRANTED"
 				    case 0: //Access Info
                     {
-                            this.messagestring += string.Format("%02x ", data[currentIndex]); //Get Length
+                            this.messagestring += string.Format("{0:x2} ", data[currentIndex]); //Get Length
                             Int32 len = (int) data[currentIndex++];
 
                             // The check covers at least the two bytes read below, even when the
@@ -87,8 +87,8 @@ namespace DALVIREN.Droid.Activities.SafflokTesting.SafflokUtils
                             this.errorCode = data[currentIndex] & 0xff;
                             this.flags = data[currentIndex + 1] & 0xff;
 
-                            this.messagestring += string.Format("%02x", data[currentIndex]);
-                            this.messagestring += string.Format("%02x\n", data[currentIndex + 1]);
+                            this.messagestring += string.Format("{0:x2}", data[currentIndex]);
+                            this.messagestring += string.Format("{0:x2}\n", data[currentIndex + 1]);
 
 				            // The record is skipped by its declared length, not by the bytes read.
 				            // A longer record has its extra bytes ignored, and a shorter one makes
@@ -101,7 +101,7 @@ namespace DALVIREN.Droid.Activities.SafflokTesting.SafflokUtils
 				    // TAG 1 - BATTERY_STATUS
 				    case 1:
                     {
-                        this.messagestring += string.Format("%02x ", data[currentIndex]); //Get Length
+                        this.messagestring += string.Format("{0:x2} ", data[currentIndex]); //Get Length
                         Int32 len = (int) data[currentIndex++];
 
                         if (!fits(data, currentIndex, Math.Max(len, 1)))
@@ -114,7 +114,7 @@ namespace DALVIREN.Droid.Activities.SafflokTesting.SafflokUtils
                             ? "BATTERY_OK"
                             : "BATTERY_LOW";
 
-                        this.messagestring += string.Format("%02x\n", data[currentIndex]);
+                        this.messagestring += string.Format("{0:x2}\n", data[currentIndex]);
 
 				        currentIndex += len; // Next tag
 
@@ -125,7 +125,7 @@ namespace DALVIREN.Droid.Activities.SafflokTesting.SafflokUtils
 				    // TAG 2 - LOCK_BATTERY_VOLTAGE
 				    case 2:
 				    {
-                        this.messagestring += string.Format("%02x ", data[currentIndex]); // Get Length
+                        this.messagestring += string.Format("{0:x2} ", data[currentIndex]); // Get Length
                         Int32 len = (int) data[currentIndex++];
 
                         if (!fits(data, currentIndex, Math.Max(len, 2)))
@@ -139,8 +139,8 @@ namespace DALVIREN.Droid.Activities.SafflokTesting.SafflokUtils
 
                         this.batteryVoltage = locBatt + "";
 
-                        this.messagestring += string.Format("%02x", data[currentIndex]);
-                        this.messagestring += string.Format("%02x\n", data[currentIndex + 1]);
+                        this.messagestring += string.Format("{0:x2}", data[currentIndex]);
+                        this.messagestring += string.Format("{0:x2}\n", data[currentIndex + 1]);
 
                         currentIndex += len;
 
@@ -150,7 +150,7 @@ namespace DALVIREN.Droid.Activities.SafflokTesting.SafflokUtils
 				    // TAG 3 - LOCK_SYSTEM_AND_MODEL
 				    case 3:
 				    {
-                        this.messagestring += string.Format("%02x ", data[currentIndex]);// Get Length
+                        this.messagestring += string.Format("{0:x2} ", data[currentIndex]);// Get Length
                         Int32 len = (int) data[currentIndex++];
 
                         if (!fits(data, currentIndex, Math.Max(len, 2)))
@@ -161,8 +161,8 @@ namespace DALVIREN.Droid.Activities.SafflokTesting.SafflokUtils
                         this.systemType = data[currentIndex] & 0xFF;
                         this.lockModel = data[currentIndex + 1] & 0xFF;
 
-                        this.messagestring += string.Format("%02x", data[currentIndex]);
-                        this.messagestring += string.Format("%02x\n", data[currentIndex + 1]);
+                        this.messagestring += string.Format("{0:x2}", data[currentIndex]);
+                        this.messagestring += string.Format("{0:x2}\n", data[currentIndex + 1]);
 
 				        currentIndex += len; // Next tag
 
@@ -172,7 +172,7 @@ namespace DALVIREN.Droid.Activities.SafflokTesting.SafflokUtils
 				    // TAG 4 - LOCK_IDENTIFICATION
 				    case 4:
 				    {
-                        this.messagestring += string.Format("%02x ", data[currentIndex]);// Get Length
+                        this.messagestring += string.Format("{0:x2} ", data[currentIndex]);// Get Length
                         Int32 len = (int) data[currentIndex++];
 
                         // The identification layout needs nine bytes in both lock systems.
@@ -187,20 +187,20 @@ namespace DALVIREN.Droid.Activities.SafflokTesting.SafflokUtils
 				        if (this.systemType == 0) { // SAFLOK
 
                             this.saflokRecordAddress = $"Lock Record Address: 0x";
-                            this.saflokRecordAddress += string.Format("%02X", data[currentIndex]);
-                            this.saflokRecordAddress += string.Format("%02X", data[currentIndex + 1]);
+                            this.saflokRecordAddress += string.Format("{0:X2}", data[currentIndex]);
+                            this.saflokRecordAddress += string.Format("{0:X2}", data[currentIndex + 1]);
 
                             this.saflokRecordAddress += "\n"; // Newline
 
                             this.saflokPropertyNumber = "Property Number: 0x";
-                            this.saflokPropertyNumber += string.Format("%02X", data[currentIndex + 2]);
-                            this.saflokPropertyNumber += string.Format("%02X", data[currentIndex + 3]);
+                            this.saflokPropertyNumber += string.Format("{0:X2}", data[currentIndex + 2]);
+                            this.saflokPropertyNumber += string.Format("{0:X2}", data[currentIndex + 3]);
 
                             this.saflokPropertyNumber += "\n"; // Newline
 
 						    this.saflokLockName = "Lock Name: ";
                             // 5 bytes -> the four first bytes are alphanumeric and the fifth byte is an unsigned char to indicate the lock ADA or BAS
-                            this.saflokLockName += string.Format("%c%c%c%c%c\n", (char)(data[currentIndex + 4] & 0xFF), (char)(data[currentIndex + 5] & 0xFF), (char)(data[currentIndex + 6] & 0xFF), (char)(data[currentIndex + 7] & 0xFF), (char)(data[currentIndex + 8] & 0xFF));
+                            this.saflokLockName += string.Format("{0}{1}{2}{3}{4}\n", (char)(data[currentIndex + 4] & 0xFF), (char)(data[currentIndex + 5] & 0xFF), (char)(data[currentIndex + 6] & 0xFF), (char)(data[currentIndex + 7] & 0xFF), (char)(data[currentIndex + 8] & 0xFF));
                         }
 
 				        else if (this.systemType == 1) {// ILCO
@@ -209,32 +209,32 @@ namespace DALVIREN.Droid.Activities.SafflokTesting.SafflokUtils
 
                             this.ilcoDoorIdNmbre = $"Door Id Nmbre: 0x";
 
-                            this.ilcoDoorIdNmbre += string.Format("%02X", data[currentIndex + 1]);
-                            this.ilcoDoorIdNmbre += string.Format("%02X", data[currentIndex + 2]);
-                            this.ilcoDoorIdNmbre += string.Format("%02X", data[currentIndex + 3]);
+                            this.ilcoDoorIdNmbre += string.Format("{0:X2}", data[currentIndex + 1]);
+                            this.ilcoDoorIdNmbre += string.Format("{0:X2}", data[currentIndex + 2]);
+                            this.ilcoDoorIdNmbre += string.Format("{0:X2}", data[currentIndex + 3]);
 
                             this.ilcoDoorIdNmbre += "\n";
 
                             this.ilcoLockId = "Lock Id : 0x";
 
-                            this.ilcoLockId += string.Format("%02X", data[currentIndex + 4]);
-                            this.ilcoLockId += string.Format("%02X", data[currentIndex + 5]);
-                            this.ilcoLockId += string.Format("%02X", data[currentIndex + 6]);
-                            this.ilcoLockId += string.Format("%02X", data[currentIndex + 7]);
-                            this.ilcoLockId += string.Format("%02X", data[currentIndex + 8]);
+                            this.ilcoLockId += string.Format("{0:X2}", data[currentIndex + 4]);
+                            this.ilcoLockId += string.Format("{0:X2}", data[currentIndex + 5]);
+                            this.ilcoLockId += string.Format("{0:X2}", data[currentIndex + 6]);
+                            this.ilcoLockId += string.Format("{0:X2}", data[currentIndex + 7]);
+                            this.ilcoLockId += string.Format("{0:X2}", data[currentIndex + 8]);
 
                             this.ilcoLockId += "\n";
                         }
 
-                        this.messagestring += string.Format("%02x", data[currentIndex]);
-                        this.messagestring += string.Format("%02x", data[currentIndex + 1]);
-                        this.messagestring += string.Format("%02x", data[currentIndex + 2]);
-                        this.messagestring += string.Format("%02x", data[currentIndex + 3]);
-                        this.messagestring += string.Format("%02x", data[currentIndex + 4]);
-                        this.messagestring += string.Format("%02x", data[currentIndex + 5]);
-                        this.messagestring += string.Format("%02x", data[currentIndex + 6]);
-                        this.messagestring += string.Format("%02x", data[currentIndex + 7]);
-                        this.messagestring += string.Format("%02x\n", data[currentIndex + 8]);
+                        this.messagestring += string.Format("{0:x2}", data[currentIndex]);
+                        this.messagestring += string.Format("{0:x2}", data[currentIndex + 1]);
+                        this.messagestring += string.Format("{0:x2}", data[currentIndex + 2]);
+                        this.messagestring += string.Format("{0:x2}", data[currentIndex + 3]);
+                        this.messagestring += string.Format("{0:x2}", data[currentIndex + 4]);
+                        this.messagestring += string.Format("{0:x2}", data[currentIndex + 5]);
+                        this.messagestring += string.Format("{0:x2}", data[currentIndex + 6]);
+                        this.messagestring += string.Format("{0:x2}", data[currentIndex + 7]);
+                        this.messagestring += string.Format("{0:x2}\n", data[currentIndex + 8]);
 
                         currentIndex += len;
 
@@ -246,7 +246,7 @@ namespace DALVIREN.Droid.Activities.SafflokTesting.SafflokUtils
                     {
                         // An unknown tag is only added to the hex trace, so new tags are skipped
                         // without breaking the walk.
-                        this.messagestring += string.Format("%02x ", data[currentIndex]); // Get Length
+                        this.messagestring += string.Format("{0:x2} ", data[currentIndex]); // Get Length
                         Int32 len = (int) data[currentIndex++];
 
                         if (!fits(data, currentIndex, len))
@@ -256,7 +256,7 @@ namespace DALVIREN.Droid.Activities.SafflokTesting.SafflokUtils
 
                         Int32 j = 0;
                         for (j = 0; j < len; j++) {
-                            this.messagestring += string.Format("%02x", data[currentIndex + j]);
+                            this.messagestring += string.Format("{0:x2}", data[currentIndex + j]);
                         }
 
                         this.messagestring += "\n";
@@ -430,7 +430,7 @@ namespace DALVIREN.Droid.Activities.SafflokTesting.SafflokUtils
 			} else {
 				// A denied access also looks up the matching error enum and stores it in
 				// saflokLockError. The text here does not include it.
-				this.interpretedMessagestring += string.Format("Access is not granted\nError code: %d\n", this.errorCode);
+				this.interpretedMessagestring += string.Format("Access is not granted\nError code: {0}\n", this.errorCode);
 				this.saflokLockError = SaflokLockError.fromCode(this.errorCode);
 				this.interpretedMessagestring += "Error description: Need to update ";
 			}
