@@ -33,7 +33,7 @@ namespace DALVIREN.Droid.Activities.SafflokTesting.SafflokUtils
 
 			foreach (byte b in data)
 			{
-				result += string.Format("%02X", b);
+				result += string.Format("{0:X2}", b);
 			}
 
 			return result;
