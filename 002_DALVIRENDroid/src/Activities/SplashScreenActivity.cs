@@ -37,7 +37,7 @@ namespace DALVIREN.Droid.Activities
     [IntentFilter(new[] { ActionView },
         Categories = new[] { Intent.CategoryDefault, CategoryBrowsable },
         DataScheme = "https",
-        DataHost = "applinks:residences-app.example",
+        DataHost = "residences-app.example",
         DataPathPrefix = "/cQtD")]
 
     public class SplashScreenActivity : Activity
