@@ -120,7 +120,7 @@ namespace DALVIREN.Droid.Adapters
 
             // The click reports the position captured when the row was bound.
             vh.ParentLinearLayout.Clickable = true;
-            vh.ParentLinearLayout.Click += (sender, e) => OnClick(position);
+            vh.BoundPosition = position;
         }
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
@@ -166,6 +166,7 @@ namespace DALVIREN.Droid.Adapters
             public ImageView cardTypeImageView;
             public ImageView TickImageView;
             public LinearLayout ParentLinearLayout;
+            public int BoundPosition;
 
             public SummaryPaymentListViewHolder(View itemview, Action<int> listener) : base(itemview)
             {
@@ -176,6 +177,7 @@ namespace DALVIREN.Droid.Adapters
                 // The cardNotSupported view holds the not-accepted message.
                 CardAcceptedLabelText = itemview.FindViewById<DALVIREN.Droid.CustomRenderers.DalvirenCustomTextView>(Resource.Id.cardNotSupported);
                 ParentLinearLayout = itemview.FindViewById<LinearLayout>(Resource.Id.parentLinearLayout);
+                ParentLinearLayout.Click += (sender, e) => listener(BoundPosition);
             }
         }
     }
