@@ -35,11 +35,7 @@ namespace DALVIREN.Droid.Adapters
             var item = BuyVoucherTypeList[position];
             HighlightSearchedText(viewHolder.NameTextView, item);
             viewHolder.NameTextView.Clickable = true;
-            // The tap handler passes the position captured when this row was bound.
-            viewHolder.NameTextView.Click += (o, s) =>
-            {
-                OnClick(position);
-            };
+            // The tap handler is attached once in the holder and passes the holder's current position.
         }
 
         private void HighlightSearchedText(DalvirenCustomTextView textview, string item1)
@@ -108,6 +104,7 @@ namespace DALVIREN.Droid.Adapters
             {
                 NameTextView = itemview.FindViewById<DalvirenCustomTextView>(Resource.Id.tv_name);
                 itemview.Click += (sender, e) => listener(Position);
+                NameTextView.Click += (sender, e) => listener(Position);
             }
         }
     }

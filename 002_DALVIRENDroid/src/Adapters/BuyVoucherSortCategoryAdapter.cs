@@ -43,11 +43,7 @@ namespace DALVIREN.Droid.Adapters
                 viewHolder.NameTextView.SetTextColor(Color.ParseColor("#9D9D9D"));
             }
             viewHolder.NameTextView.Clickable = true;
-            // The tap handler passes the position captured when this row was bound.
-            viewHolder.NameTextView.Click += (o, s) =>
-            {
-                OnClick(position);
-            };
+            // The tap handler is attached once in the holder and passes the holder's current position.
         }
         
 
@@ -85,6 +81,7 @@ namespace DALVIREN.Droid.Adapters
             {
                 NameTextView = itemview.FindViewById<DalvirenCustomTextView>(Resource.Id.tv_name);
                 itemview.Click += (sender, e) => listener(Position);
+                NameTextView.Click += (sender, e) => listener(Position);
             }
         }
 

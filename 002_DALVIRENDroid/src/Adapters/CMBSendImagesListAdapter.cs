@@ -54,12 +54,8 @@ namespace DALVIREN.Droid.Adapters
                 vh.mainImageView.SetImageBitmap(bitmapnew);
                 vh.mainImageView.ClipToOutline = true;
                 vh.CrossButton.Clickable = true;
-                // The handler captures the position at bind time, so after items move or are
-                // removed it can report a different photo or a stale index.
-                vh.CrossButton.Click += (object a, EventArgs c) =>
-                {
-                    mListener.CrossButtonClick(this.GalleryImagesList[position]);
-                };
+                // The cross handler is attached once in OnCreateViewHolder and reads the holder's
+                // current position when tapped.
             }
             catch (Exception exc)
             {
@@ -71,6 +67,7 @@ namespace DALVIREN.Droid.Adapters
             View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.CMBGallerySendImagesLayout, parent, false);
 
             CMBSendImagesListAdapterViewHolder vh = new CMBSendImagesListAdapterViewHolder(itemView, OnClick);
+            vh.CrossButton.Click += (object a, EventArgs c) => mListener.CrossButtonClick(this.GalleryImagesList[vh.AdapterPosition]);
 
             return vh;
         }

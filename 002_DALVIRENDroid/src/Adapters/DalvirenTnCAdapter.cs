@@ -52,7 +52,6 @@ namespace DALVIREN.Droid.Adapters
             var item = TnCList.TncConfigList[position];
             vh.TnCText.Text = item.Title;
             vh.TnCText.Clickable = true;
-            vh.TnCText.Click += (a, e) => OnClick(position);
             // Outside the DALVIREN activity, each title is bolded in full and drawn as a padded,
             // elevated card on the tncbg background.
             if (!IsfromDALVIRENActivity)
@@ -115,6 +114,7 @@ namespace DALVIREN.Droid.Adapters
             public DalvirenTnCAdapterViewHolder(View itemview, Action<int> listener) : base(itemview)
             {
                 TnCText = itemview.FindViewById<CustomRenderers.DalvirenCustomTextView>(Resource.Id.TnCTxt);
+                TnCText.Click += (a, e) => listener(Position);
 
             }
         }

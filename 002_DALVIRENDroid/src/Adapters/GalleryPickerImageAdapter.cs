@@ -60,30 +60,6 @@ namespace DALVIREN.Droid.Adapters
                 vh.btnCheck.Visibility = ViewStates.Gone;
             }
             vh.ivImage.Clickable = true;
-            vh.ivImage.Click += (object a, EventArgs c) =>
-            {
-                if (mListner.IsEnImagePostSelected(item))
-                {
-                    // Single throws if the listener reports a photo as selected but no entry with
-                    // the same ImagePath is in SelectedImageList, or if two entries share that
-                    // path.
-                    var removeItem = SelectedImageList.Single(i => i.ImagePath == item.ImagePath);
-                    SelectedImageList.Remove(removeItem);
-                    vh.btnCheck.Visibility = ViewStates.Gone;
-                    mListner.ActionOnSelectedImages(item);
-                }
-                else
-                {
-                    // When the limit is reached the tap is ignored and the listener is not
-                    // notified.
-                    if (SelectedImageList.Count < this.maxAllowedSelection)
-                    {
-                        SelectedImageList.Add(item);
-                        vh.btnCheck.Visibility = ViewStates.Visible;
-                        mListner.ActionOnSelectedImages(item);
-                    }
-                }
-            };
 
             // InJustDecodeBounds reads only the image size into options, without loading any
             // pixels.
@@ -107,6 +83,32 @@ namespace DALVIREN.Droid.Adapters
             View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.imageitemview_layout, parent, false);
 
             PickImageViewHolder vh = new PickImageViewHolder(itemView);
+            // Attached once per holder; the photo is read at the holder's current position.
+            vh.ivImage.Click += (object a, EventArgs c) =>
+            {
+                var item = ImageList[vh.AdapterPosition];
+                if (mListner.IsEnImagePostSelected(item))
+                {
+                    // Single throws if the listener reports a photo as selected but no entry with
+                    // the same ImagePath is in SelectedImageList, or if two entries share that
+                    // path.
+                    var removeItem = SelectedImageList.Single(i => i.ImagePath == item.ImagePath);
+                    SelectedImageList.Remove(removeItem);
+                    vh.btnCheck.Visibility = ViewStates.Gone;
+                    mListner.ActionOnSelectedImages(item);
+                }
+                else
+                {
+                    // When the limit is reached the tap is ignored and the listener is not
+                    // notified.
+                    if (SelectedImageList.Count < this.maxAllowedSelection)
+                    {
+                        SelectedImageList.Add(item);
+                        vh.btnCheck.Visibility = ViewStates.Visible;
+                        mListner.ActionOnSelectedImages(item);
+                    }
+                }
+            };
 
             return vh;
         }

@@ -49,10 +49,6 @@ namespace DALVIREN.Droid.Adapters
             // The topic code is stored as the view's tag alongside the title.
             interestPreferenceViewHolder.InterestPrefTextView.Tag = model.Code;
             interestPreferenceViewHolder.InterestPrefTextView.Clickable = true;
-            interestPreferenceViewHolder.InterestPrefTextView.Click += (s, arg) =>
-            {
-                OnClick(model);
-            };
         }
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
@@ -62,6 +58,7 @@ namespace DALVIREN.Droid.Adapters
             var itemView = LayoutInflater.From(parent.Context).
                         Inflate(Resource.Layout.interest_preference_item, parent, false);
             var vh = new InterestPreferenceViewHolder(itemView, OnClick);
+            vh.InterestPrefTextView.Click += (s, arg) => OnClick(InterestPrefList[vh.AdapterPosition]);
             return vh;
         }
 

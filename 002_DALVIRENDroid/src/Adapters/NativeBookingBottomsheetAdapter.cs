@@ -83,11 +83,7 @@ namespace DALVIREN.Droid.Adapters
             {
                 itemholder.BottomTextLineView.Visibility = Android.Views.ViewStates.Visible;
             }
-            // A new handler is added on every bind, and it captures this bind's position.
-            itemholder.ItemRelativeLayout.Click += (a, c) =>
-            {
-                this.OnClick(position);
-            };
+            // The tap handler is attached once in the holder and passes the holder's current position.
         }
 
         /// <summary>
@@ -158,6 +154,7 @@ namespace DALVIREN.Droid.Adapters
                 TickImageview = itemview.FindViewById<ImageView>(Resource.Id.TickImageview);
                 BottomTextLineView = itemview.FindViewById<Android.Views.View>(Resource.Id.BottomTextLineView);
                 ItemRelativeLayout = itemview.FindViewById<Android.Widget.RelativeLayout>(Resource.Id.ItemRelativeLayout);
+                ItemRelativeLayout.Click += (a, c) => listener(Position);
             }
         }
     }

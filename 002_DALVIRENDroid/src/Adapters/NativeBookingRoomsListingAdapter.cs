@@ -121,36 +121,6 @@ namespace DALVIREN.Droid.Adapters
                 viewHolder.StayOptionTextView.Text = nativebookingviewmodel.Language.NB_Property_Result_Per_Night_text;
             }
            
-            // Handlers are added with += on every bind and never removed. A recycled holder
-            // gathers several handlers, and one tap can run each of them.
-            viewHolder.RoomHeaderNextButton.Click += (sender, e) =>
-            {
-                // The loader is started and stopped around a call on the same thread. It stays
-                // visible only while GoToRoomsDetailsFragment runs.
-                DalvirenProgressIndicator.Instance.ShowProgressIndicator(context, true);
-                mListerner.GoToRoomsDetailsFragment(SelectedAaprtment);
-                DalvirenProgressIndicator.Instance.StopLoader();
-            };
-
-            viewHolder.RoomsRateDropdownLL.Click += (a, c) =>
-            {
-                // Tapping toggles the rates section. The divider and arrow follow its visibility.
-                if (viewHolder.RatesLinearLayout.Visibility == ViewStates.Gone)
-                {
-                    viewHolder.DividerLine.Visibility = ViewStates.Visible;
-                    viewHolder.RatesLinearLayout.Visibility = ViewStates.Visible;
-                    viewHolder.RoomsRateDownArrow.SetImageResource(Resource.Drawable.arrow_up);
-
-                    viewHolder.RatesLinearLayout.Visibility = ViewStates.Visible;
-                }
-                else
-                {
-                    viewHolder.DividerLine.Visibility = ViewStates.Gone;
-                    viewHolder.RatesLinearLayout.Visibility = ViewStates.Gone;
-                    viewHolder.RoomsRateDownArrow.SetImageResource(Resource.Drawable.ic_caret_right);
-                }
-            };
-
             // Expanding only happens here. A row that does not match is left in whatever expanded
             // state its recycled holder had.
             if (SelectedApartmentRate != null)
@@ -173,6 +143,35 @@ namespace DALVIREN.Droid.Adapters
         {
             View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.bookingroomrooms_cardview_design, parent, false);
             var viewHolder = new RoomsListViewHolder(itemView, OnClick);
+            // The handlers are attached once per holder; the room is read at the holder's current
+            // position when tapped.
+            viewHolder.RoomHeaderNextButton.Click += (sender, e) =>
+            {
+                // The loader is started and stopped around a call on the same thread. It stays
+                // visible only while GoToRoomsDetailsFragment runs.
+                DalvirenProgressIndicator.Instance.ShowProgressIndicator(context, true);
+                mListerner.GoToRoomsDetailsFragment(apartmentList[viewHolder.AdapterPosition]);
+                DalvirenProgressIndicator.Instance.StopLoader();
+            };
+
+            viewHolder.RoomsRateDropdownLL.Click += (a, c) =>
+            {
+                // Tapping toggles the rates section. The divider and arrow follow its visibility.
+                if (viewHolder.RatesLinearLayout.Visibility == ViewStates.Gone)
+                {
+                    viewHolder.DividerLine.Visibility = ViewStates.Visible;
+                    viewHolder.RatesLinearLayout.Visibility = ViewStates.Visible;
+                    viewHolder.RoomsRateDownArrow.SetImageResource(Resource.Drawable.arrow_up);
+
+                    viewHolder.RatesLinearLayout.Visibility = ViewStates.Visible;
+                }
+                else
+                {
+                    viewHolder.DividerLine.Visibility = ViewStates.Gone;
+                    viewHolder.RatesLinearLayout.Visibility = ViewStates.Gone;
+                    viewHolder.RoomsRateDownArrow.SetImageResource(Resource.Drawable.ic_caret_right);
+                }
+            };
             return viewHolder;
         }
 

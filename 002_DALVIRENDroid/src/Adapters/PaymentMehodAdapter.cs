@@ -101,22 +101,6 @@ namespace DALVIREN.Droid.Adapters
 			}
 
 			vh.DeleteText.Clickable = true;
-            // The card is captured when the row is bound. The listener receives the CreditCard
-            // object itself, not its position, so removing other cards does not change which card
-            // is deleted.
-            vh.DeleteText.Click += (sender, args) =>
-            {
-                mListener.OnSelectionDeleteCard(currentcredit);
-            };
-            vh.SetDefaultText.Click += (sender, args) =>
-            {
-                // The default card never reaches the listener. This check is what guarantees that
-                // when the label is tapped.
-                if (currentcredit.IsDefault == false)
-                {
-                    mListener.OnSelectionDefaultCard(currentcredit);
-                }
-            };
         }
 
        /// <summary>
@@ -129,6 +113,22 @@ namespace DALVIREN.Droid.Adapters
         {
             View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.payment_method_list_item, parent, false);
             PaymentMehodAdapterViewHolder vh = new PaymentMehodAdapterViewHolder(itemView, OnClick);
+            // The handlers are attached once per holder and read the card at the holder's current
+            // position when tapped. The listener receives the CreditCard object itself, not its
+            // position.
+            vh.DeleteText.Click += (sender, args) =>
+            {
+                mListener.OnSelectionDeleteCard(PaymentList[vh.AdapterPosition]);
+            };
+            vh.SetDefaultText.Click += (sender, args) =>
+            {
+                // The default card never reaches the listener. This check is what guarantees that
+                // when the label is tapped.
+                if (PaymentList[vh.AdapterPosition].IsDefault == false)
+                {
+                    mListener.OnSelectionDefaultCard(PaymentList[vh.AdapterPosition]);
+                }
+            };
             return vh;
         }
 

@@ -54,13 +54,9 @@ namespace DALVIREN.Droid.Adapters
             var post = position + 1;
             vh.ApartmentName.Text = langReservation.Account_activity_invoice_room_number + ":" + post + " " + roomCharge.ApartmentName;
 
-            // Taps on the charges label report the position bound here. Taps elsewhere on the row
-            // go through the holder's row listener.
+            // Taps on the charges label, like taps elsewhere on the row, go through the holder's
+            // listener, attached once, which reports the holder's current position.
             vh.ChargesLabel.Clickable = true;
-            vh.ChargesLabel.Click += (object sender, EventArgs e) =>
-            {
-                OnClick(position);
-            };
 
         }
 
@@ -111,6 +107,7 @@ namespace DALVIREN.Droid.Adapters
                 OtherChargesValue = itemview.FindViewById<DalvirenCustomTextView>(Resource.Id.OtherChargesValue);
                 TaxLabel = itemview.FindViewById<DalvirenCustomTextView>(Resource.Id.TaxLabel);
                 TaxValue = itemview.FindViewById<DalvirenCustomTextView>(Resource.Id.TaxValue);
+                ChargesLabel.Click += (sender, e) => listener(base.Position);
                 itemview.Click += (sender, e) => listener(base.Position);
             }
         }

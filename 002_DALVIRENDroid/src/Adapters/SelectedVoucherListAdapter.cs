@@ -49,14 +49,6 @@ namespace DALVIREN.Droid.Adapters
             recyclerViewHolder.voucherExpirationDate.Text = vouchersViewModel.GetDisplayExpiryDate(redeemVoucher);
             recyclerViewHolder.voucherViewTC.Text = language.Redeem_view_TnC;
             recyclerViewHolder.voucherViewTC.Clickable = true;
-            // The terms tap does nothing when no listener was supplied.
-            recyclerViewHolder.voucherViewTC.Click += (o, s) =>
-            {
-                if(mListener != null)
-                {
-                    mListener.GoToViewTncPage(redeemVoucher);
-                }
-            };
             // Eligible vouchers get the view model subtitle in dark text. Ineligible ones are
             // greyed, with the minimum-spend error in red.
             if (redeemVoucher.IsEligible)
@@ -158,6 +150,15 @@ namespace DALVIREN.Droid.Adapters
             View itemView = LayoutInflater.From(parent.Context)
                 .Inflate(Resource.Layout.list_item_voucher_payment, parent, false);
             var vh = new RecyclerViewHolder(itemView, OnClick);
+            // The terms tap, attached once per holder, reads the voucher at the holder's current
+            // position; it does nothing when no listener was supplied.
+            vh.voucherViewTC.Click += (o, s) =>
+            {
+                if(mListener != null)
+                {
+                    mListener.GoToViewTncPage((RedeemVoucher)_voucherList[vh.AdapterPosition]);
+                }
+            };
             return vh;
         }
 

@@ -71,21 +71,20 @@ namespace DALVIREN.Droid.CustomRenderers
             string nightsLabel = BillInfo.NoOfNights > 1 ? langReservation.Summary_payment_nights_text : langReservation.Reservation_details_night;
             vh.ChargesLabel.Text = string.Format("{0} ({1} {2})", langReservation.Account_activity_invoice_charges, BillInfo.NoOfNights, nightsLabel);
             vh.RoomSelectCheckBox.Checked = BillInfo.IsSelected;
-            // Adds a handler on every bind; with GetItemViewType returning the position, each row
-            // has its own view type, so holders are not shared between positions.
-            vh.RoomSelectCheckBox.Click += (a, c) =>
-            {
-                // The captured BillInfo is mutated directly, so the caller sees selections through
-                // its own list.
-                BillInfo.IsSelected = vh.RoomSelectCheckBox.Checked;
-                OnClick(position);
-            };
         }
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             View itemview = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.reservation_response_holder, parent, false);
             ReservationResponseViewHolder vh = new ReservationResponseViewHolder(itemview);
+            // Attached once per holder; the row is read at the holder's current position.
+            vh.RoomSelectCheckBox.Click += (a, c) =>
+            {
+                // The list item is mutated directly, so the caller sees selections through its
+                // own list.
+                ReservationsList[vh.AdapterPosition].IsSelected = vh.RoomSelectCheckBox.Checked;
+                OnClick(vh.AdapterPosition);
+            };
             return vh;
         }
 

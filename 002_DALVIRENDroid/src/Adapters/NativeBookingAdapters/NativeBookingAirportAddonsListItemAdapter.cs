@@ -56,24 +56,6 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
             string currency = PreferenceDataHelper.Instance?.GetMemberDashboardPreferences()?.currency ?? "CNY";
             viewHolder.amountTv.Text = selectedItem.DisplayTotalPricePrefCurr;
             viewHolder.radioButton.Tag = selectedItem.Description;
-            viewHolder.moreDetailsTV.Click += (a, c) =>
-            {
-                // The expanded state is read from the link text itself: text equal to the "more
-                // details" string means collapsed, anything else means expanded.
-                if (viewHolder.moreDetailsTV.Text.Equals(_nativeBookingViewModel.Language.NB_Airport_Add_On_more_details))
-                {
-                    // int.MaxValue removes the line limit so the full description shows.
-                    viewHolder.descrriptionTV.SetMaxLines(int.MaxValue);
-                    viewHolder.moreDetailsTV.Text = _nativeBookingViewModel.Language.NB_Property_Details_less_details;
-                    viewHolder.moreDetailsTV.SetCompoundDrawablesWithIntrinsicBounds(null, null, context.GetDrawable(Resource.Drawable.ic_minus), null);
-                }
-                else
-                {
-                    viewHolder.descrriptionTV.SetMaxLines(3);
-                    viewHolder.moreDetailsTV.Text = _nativeBookingViewModel.Language.NB_Airport_Add_On_more_details;
-                    viewHolder.moreDetailsTV.SetCompoundDrawablesWithIntrinsicBounds(null, null, context.GetDrawable(Resource.Drawable.ic_add), null);
-                }
-            };
             // When ClearTVSelected is set, every row shows unchecked whatever the model's
             // IsAirportTranferSelected says.
             if (ClearTVSelected == true)
@@ -98,6 +80,25 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
             // Radio clicks are routed to OnClick, which does nothing; selection is reported
             // through checkchangeEvent.
             var vh = new NativeBookingAirportAddonsListItemViewHolder(newshview, OnClick, context);
+            // The toggle is attached once per holder, so a rebind does not stack another one.
+            vh.moreDetailsTV.Click += (a, c) =>
+            {
+                // The expanded state is read from the link text itself: text equal to the "more
+                // details" string means collapsed, anything else means expanded.
+                if (vh.moreDetailsTV.Text.Equals(_nativeBookingViewModel.Language.NB_Airport_Add_On_more_details))
+                {
+                    // int.MaxValue removes the line limit so the full description shows.
+                    vh.descrriptionTV.SetMaxLines(int.MaxValue);
+                    vh.moreDetailsTV.Text = _nativeBookingViewModel.Language.NB_Property_Details_less_details;
+                    vh.moreDetailsTV.SetCompoundDrawablesWithIntrinsicBounds(null, null, context.GetDrawable(Resource.Drawable.ic_minus), null);
+                }
+                else
+                {
+                    vh.descrriptionTV.SetMaxLines(3);
+                    vh.moreDetailsTV.Text = _nativeBookingViewModel.Language.NB_Airport_Add_On_more_details;
+                    vh.moreDetailsTV.SetCompoundDrawablesWithIntrinsicBounds(null, null, context.GetDrawable(Resource.Drawable.ic_add), null);
+                }
+            };
             return vh;
         }
 
