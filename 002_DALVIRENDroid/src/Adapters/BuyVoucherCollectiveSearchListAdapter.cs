@@ -45,7 +45,10 @@ namespace DALVIREN.Droid.Adapters
             var vh = holder as BuyVoucherCountryListViewHolder;
             HighlightSearchedText(vh.NameTextView, BuyVoucherTypeList[position]);
             vh.NameTextView.Clickable = true;
-            vh.NameTextView.Click += (a, e) => OnClick(position);
+            if (vh.NameClickHandler != null)
+                vh.NameTextView.Click -= vh.NameClickHandler;
+            vh.NameClickHandler = (a, e) => OnClick(position);
+            vh.NameTextView.Click += vh.NameClickHandler;
         }
 
         void HighlightSearchedText(DalvirenCustomTextView textview, BuyVoucherCollectiveSearchItemAndroid item)
@@ -121,6 +124,8 @@ namespace DALVIREN.Droid.Adapters
         public class BuyVoucherCountryListViewHolder : RecyclerView.ViewHolder
         {
             public DalvirenCustomTextView NameTextView { get; set; }
+
+            internal EventHandler NameClickHandler;
 
             public BuyVoucherCountryListViewHolder(View itemview, Action<int> listener) : base(itemview)
             {
