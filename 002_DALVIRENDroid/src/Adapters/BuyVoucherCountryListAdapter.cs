@@ -35,11 +35,15 @@ namespace DALVIREN.Droid.Adapters
 
             HighlightSearchedText(viewHolder.NameTextView, BuyVoucherTypeList[position]);
             viewHolder.NameTextView.Clickable = true;
-            // The tap handler passes the position captured when this row was bound.
-            viewHolder.NameTextView.Click += (o, s) =>
+            // The tap handler is attached once per holder and passes the position captured when this row was first bound.
+            if (!viewHolder.NameClickAttached)
             {
-                OnClick(position);
-            };
+                viewHolder.NameClickAttached = true;
+                viewHolder.NameTextView.Click += (o, s) =>
+                {
+                    OnClick(position);
+                };
+            }
         }
 
         /// <summary>
@@ -101,6 +105,8 @@ namespace DALVIREN.Droid.Adapters
         public class BuyVoucherCountryListViewHolder : RecyclerView.ViewHolder
         {
             public DalvirenCustomTextView NameTextView { get; set; }
+
+            public bool NameClickAttached { get; set; }
 
             public BuyVoucherCountryListViewHolder(View itemview, Action<int> listener) : base(itemview)
             {
