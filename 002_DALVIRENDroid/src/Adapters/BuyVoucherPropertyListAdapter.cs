@@ -40,10 +40,13 @@ namespace DALVIREN.Droid.Adapters
             }
             viewHolder.NameTextView.Clickable = true;
             // The title tap raises ItemClick with the position captured at bind time.
-            viewHolder.NameTextView.Click += (o, s) =>
+            if (viewHolder.NameClick != null)
+                viewHolder.NameTextView.Click -= viewHolder.NameClick;
+            viewHolder.NameClick = (o, s) =>
             {
                 OnClick(position);
             };
+            viewHolder.NameTextView.Click += viewHolder.NameClick;
             HighlightSearchedText(viewHolder.NameTextView, item);
         }
 
@@ -115,6 +118,8 @@ namespace DALVIREN.Droid.Adapters
         public class BuyVoucherPropertyListViewHolder : RecyclerView.ViewHolder
         {
             public DalvirenCustomTextView NameTextView { get; set; }
+
+            public EventHandler NameClick;
 
             public BuyVoucherPropertyListViewHolder(View itemview, Action<int> listener) : base(itemview)
             {
