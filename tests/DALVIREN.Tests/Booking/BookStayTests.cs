@@ -99,6 +99,24 @@ namespace DALVIREN.Tests.Booking
         }
 
         [Fact]
+        public async Task APayLaterStayAfterAPrepaidOneHasNothingToPayNow()
+        {
+            await BookingKit.StartAsGuestAsync();
+            var prepaid = BookingKit.NewBooking();
+            prepaid.Dates(BookingKit.Monday(11), 2, adults: 1);
+            await prepaid.ChooseRoomAsync("SGORC", "DLX", "SAVER");
+            Assert.True(await prepaid.PriceDistribution());
+            Assert.NotEqual("0", prepaid.PaymentInfoModel.TotalPayableAmountPropertyCurrency);
+
+            var later = BookingKit.NewBooking();
+            later.Dates(BookingKit.Monday(11), 2, adults: 1);
+            var room = await later.ChooseRoomAsync("SGCEN", "STU", "FLEX");
+            Assert.True(await later.PriceDistribution());
+            Assert.Equal("0", later.PaymentInfoModel.TotalPayableAmountPropertyCurrency);
+            Assert.Equal(room.TotalPayableLaterRoomWisePropertyCurrency, later.PaymentInfoModel.TotalPropertyCurrencyAmount);
+        }
+
+        [Fact]
         public async Task AVoucherTakesItsShareOffAndIsSpentWhenTheBookingIsConfirmed()
         {
             var vm = await BookingKit.SignInAsync();
