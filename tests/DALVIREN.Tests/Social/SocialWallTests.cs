@@ -95,6 +95,22 @@ namespace DALVIREN.Tests.Social
         }
 
         [Fact]
+        public async Task JoiningAPostFromTheWallShowsInMyActivity()
+        {
+            var wall = await OpenWall(new WallScreen());
+            wall.ViewType = FeedType.MyActivity;
+            Assert.True(await wall.GetPostAsync(true));
+            var mine = wall.LstOwnMessages.First(p => p.PostId == "900101");
+            for (int i = 0; i < 2; i++)
+            {
+                var joined = mine.IsJoined;
+                Assert.True(await wall.JoinOrUnJoinPostAsync(wall.LstOthersMessages.First(p => p.PostId == "900101")));
+                Assert.Equal(!joined, mine.IsJoined);
+                Assert.Equal(wall.LstOthersMessages.First(p => p.PostId == "900101").TotalOfJoin, mine.TotalOfJoin);
+            }
+        }
+
+        [Fact]
         public async Task GuestChoosesAFreeNicknameAndAnAvatar()
         {
             var wall = await OpenWall(new WallScreen());
