@@ -69,5 +69,17 @@ namespace DALVIREN.Tests.Account
             await new LoginViewModel().FetchMemberDashboardDataAsync(User);
             Assert.Equal("", PreferenceDataHelper.Instance.GetStringFor("profilePicture"));
         }
+
+        [Fact]
+        public async Task PhotoSentAgainAfterATokenRefreshKeepsOnePrefix()
+        {
+            await Session.SignInAsync();
+            AppStart.Register();
+            server.Store.ExpireToken(User.token);
+
+            Assert.True((await APIHelper.GetInstance().RestService.UploadProfilePicture(new UploadProfielmageInput { memberId = "100001", base64Image = "iVBORw0KGgo=" }, User.token)).IsSuccess);
+            await new LoginViewModel().FetchMemberDashboardDataAsync(User);
+            Assert.Equal("data:image/png;base64,iVBORw0KGgo=", PreferenceDataHelper.Instance.GetStringFor("profilePicture"));
+        }
     }
 }
