@@ -29,6 +29,7 @@ using View = Android.Views.View;
 using TextView = Android.Widget.TextView;
 using DALVIREN.Droid.CustomRenderers;
 using static DALVIREN.Droid.PlatformHelper.DALVIRENAnalytics.GuestAnalytics;
+using DALVIREN.Droid.AndroidHelpers;
 
 namespace DALVIREN.Droid.Activities.Fragments
 {
@@ -226,10 +227,7 @@ namespace DALVIREN.Droid.Activities.Fragments
                 if (!offers.Contains("M"))
                 {
                     MarketingConsentLL.Visibility = ViewStates.Visible;
-                    if ((int)Build.VERSION.SdkInt >= 24)
-                        MarketingConsentTV.SetText(Html.FromHtml(AppConfigHelper.Current.MarketingConsentForLoginOrJoinAndBookCase, FromHtmlOptions.ModeCompact).ToString(), Android.Widget.TextView.BufferType.Normal);
-                    else
-                        MarketingConsentTV.SetText(Html.FromHtml(AppConfigHelper.Current.MarketingConsentForLoginOrJoinAndBookCase).ToString(), Android.Widget.TextView.BufferType.Normal);
+                    MarketingConsentTV.SetText(HtmlTextHelper.FromHtmlCompact(AppConfigHelper.Current.MarketingConsentForLoginOrJoinAndBookCase).ToString(), Android.Widget.TextView.BufferType.Normal);
                     MarketingConsentTV.SetTextColor(Android.Graphics.Color.ParseColor("#000000"));
 
                 }

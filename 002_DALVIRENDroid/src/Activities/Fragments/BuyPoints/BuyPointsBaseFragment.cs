@@ -28,6 +28,7 @@ using Android.Text.Method;
 using Android.Webkit;
 using Android.Util;
 using System.Threading.Tasks;
+using DALVIREN.Droid.AndroidHelpers;
 
 namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
 {
@@ -500,16 +501,10 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
             BtnMakePayment.Text = lanaguge.Buy_points_confirm;
             Lbl_Yourconfirmation.Text = lanaguge.Buy_points_member_email_desc;
             LblTermsTitle.Text = lanaguge.Buy_points_TnC;
-            if ((int)Build.VERSION.SdkInt >= 24)
-                AgreementConsentTextView.SetText(
-                            Html.FromHtml(
-                              buyPointViewModel?.LoginType == LoginType.NoLogin ? AppConfigHelper.Current.MarketingConsentForBookAsGuestCase :
-                              AppConfigHelper.Current.MarketingConsentForLoginOrJoinAndBookCase, FromHtmlOptions.ModeCompact), TextView.BufferType.Normal);
-            else
-                AgreementConsentTextView.SetText(
-                            Html.FromHtml(
-                              buyPointViewModel?.LoginType == LoginType.NoLogin ? AppConfigHelper.Current.MarketingConsentForBookAsGuestCase :
-                              AppConfigHelper.Current.MarketingConsentForLoginOrJoinAndBookCase), TextView.BufferType.Normal);
+            AgreementConsentTextView.SetText(
+                        HtmlTextHelper.FromHtmlCompact(
+                          buyPointViewModel?.LoginType == LoginType.NoLogin ? AppConfigHelper.Current.MarketingConsentForBookAsGuestCase :
+                          AppConfigHelper.Current.MarketingConsentForLoginOrJoinAndBookCase), TextView.BufferType.Normal);
 
             BillingFirstName.Hint = string.Empty;
             BillingLastName.Hint = string.Empty;

@@ -32,6 +32,7 @@ using Xamarin.Essentials;
 using Microsoft.AppCenter.Crashes;
 using Android.Support.V4.Widget;
 using Plugin.CurrentActivity;
+using DALVIREN.Droid.AndroidHelpers;
 
 namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
 {
@@ -904,10 +905,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
             // The consent text comes from app configuration and differs for guests and for members
             // or joining users. The HTML is converted to plain text, so any links become plain
             // text.
-            if ((int)Build.VERSION.SdkInt >= 24)
-                this.GalrerelMailingTextView.SetText(Html.FromHtml(this.bVCartViewModel?.LoginType == LoginType.GuestLogin ? AppConfigHelper.Current.MarketingConsentForBookAsGuestCase : AppConfigHelper.Current.MarketingConsentForLoginOrJoinAndBookCase, FromHtmlOptions.ModeCompact).ToString(), TextView.BufferType.Normal);
-            else
-                this.GalrerelMailingTextView.SetText(Html.FromHtml(this.bVCartViewModel?.LoginType == LoginType.GuestLogin ? AppConfigHelper.Current.MarketingConsentForBookAsGuestCase : AppConfigHelper.Current.MarketingConsentForLoginOrJoinAndBookCase).ToString(), TextView.BufferType.Normal);
+            this.GalrerelMailingTextView.SetText(HtmlTextHelper.FromHtmlCompact(this.bVCartViewModel?.LoginType == LoginType.GuestLogin ? AppConfigHelper.Current.MarketingConsentForBookAsGuestCase : AppConfigHelper.Current.MarketingConsentForLoginOrJoinAndBookCase).ToString(), TextView.BufferType.Normal);
             this.BillingNameAssistTextView.Text = bVCartViewModel.Language.Buy_vouchers_name_assist;
             this.NonLoggeedInPaymentText.Text = this.bVCartViewModel.Language.Buy_points_recipient_payment_billing_info_desc;
             this.BubbleMessage.Text = this.bVCartViewModel.Language.Buy_points_payment_unsuccessful_msg;

@@ -21,6 +21,7 @@ using Android.Graphics;
 using Task = System.Threading.Tasks.Task;
 using DALVIREN.Core.Models.CopyWrite;
 using Android.Net;
+using DALVIREN.Droid.AndroidHelpers;
 namespace DALVIREN.Droid.Activities.Fragments.MaintainTier
 {
     /// <summary>
@@ -194,10 +195,7 @@ namespace DALVIREN.Droid.Activities.Fragments.MaintainTier
 
             // Marketing consent text comes from app config HTML; ToString drops any spans, so only
             // plain text is shown.
-            if ((int)Build.VERSION.SdkInt >= 24)
-                AgreementConsentTextView.SetText(Html.FromHtml(AppConfigHelper.Current.MarketingConsentForLoginOrJoinAndBookCase, FromHtmlOptions.ModeCompact).ToString(), TextView.BufferType.Normal);
-            else
-                AgreementConsentTextView.SetText(Html.FromHtml(AppConfigHelper.Current.MarketingConsentForLoginOrJoinAndBookCase).ToString(), TextView.BufferType.Normal);
+            AgreementConsentTextView.SetText(HtmlTextHelper.FromHtmlCompact(AppConfigHelper.Current.MarketingConsentForLoginOrJoinAndBookCase).ToString(), TextView.BufferType.Normal);
         }
 
         private void TnCcheck_CheckedChange(object sender, CompoundButton.CheckedChangeEventArgs e)

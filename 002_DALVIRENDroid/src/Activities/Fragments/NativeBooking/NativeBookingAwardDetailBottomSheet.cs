@@ -7,6 +7,7 @@ using Android.Widget;
 using DALVIREN.Core.Models.Output;
 using DALVIREN.Droid.CustomRenderers;
 using static Android.Support.Design.Widget.BottomSheetDialog;
+using DALVIREN.Droid.AndroidHelpers;
 
 namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 {
@@ -57,10 +58,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             TitleTextView.Text = listOfAwards.Title;
             // The summary is parsed as HTML and then converted to plain text with ToString, so
             // tags are removed and no styling is kept. FromHtml with flags is used only on API 24 and above.
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 24)
-                SummaryTextView.SetText(Android.Text.Html.FromHtml(listOfAwards.Summary, FromHtmlOptions.ModeCompact).ToString(), TextView.BufferType.Normal);
-            else
-                SummaryTextView.SetText(Android.Text.Html.FromHtml(listOfAwards.Summary).ToString(), TextView.BufferType.Normal);
+            SummaryTextView.SetText(HtmlTextHelper.FromHtmlCompact(listOfAwards.Summary).ToString(), TextView.BufferType.Normal);
         }
 
         public void ShowBootomSheetDialog()

@@ -23,6 +23,7 @@ using DALVIREN.Core.ViewModels.ReservationModule;
 using DALVIREN.Droid.CustomRenderers;
 using DALVIREN.Droid.LocalStorage;
 using FragmentTransaction = Android.Support.V4.App.FragmentTransaction;
+using DALVIREN.Droid.AndroidHelpers;
 
 namespace DALVIREN.Droid.Activities.Fragments.Registration
 {
@@ -248,10 +249,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
 
             // Compact HTML mode renders the configured consent text, and ToString then drops its
             // spans. Only the plain text is shown.
-            if ((int)Build.VERSION.SdkInt >= 24)
-                AgreementConsentLabel.SetText(Html.FromHtml(AppConfigHelper.Current.MarketingConsentForLoginOrJoinAndBookCase, FromHtmlOptions.ModeCompact).ToString(), TextView.BufferType.Normal);
-            else
-                AgreementConsentLabel.SetText(Html.FromHtml(AppConfigHelper.Current.MarketingConsentForLoginOrJoinAndBookCase).ToString(), TextView.BufferType.Normal);
+            AgreementConsentLabel.SetText(HtmlTextHelper.FromHtmlCompact(AppConfigHelper.Current.MarketingConsentForLoginOrJoinAndBookCase).ToString(), TextView.BufferType.Normal);
             PersonalDetailTitleLabel.Text = langRegistrationReservation.Registration_form_personal_details;
             AddressTitleLabel.Text = langRegistrationReservation.Checkout_address;
             RegistrationPageTitleMessage.Text = langRegistrationReservation.Upcoming_multiple_reservation_registration_form_make_sure_details_correct;

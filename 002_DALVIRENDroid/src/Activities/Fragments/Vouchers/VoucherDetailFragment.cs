@@ -19,6 +19,7 @@ using DALVIREN.Droid.PlatformHelper.DALVIRENAnalytics;
 using DALVIREN.Droid.LocalStorage;
 using FFImageLoading;
 using static Android.Support.V4.App.FragmentTransaction;
+using DALVIREN.Droid.AndroidHelpers;
 
 namespace DALVIREN.Droid.Activities.Fragments.Vouchers
 {
@@ -241,10 +242,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Vouchers
             MessageTextView.Text = voucherModal.description;
             // The description is set twice. This Html-parsed plain-text value overwrites the raw
             // one on the line above. ModeCompact is used only on API 24 and above.
-            if ((int)Build.VERSION.SdkInt >= 24)
-                MessageTextView.SetText(Html.FromHtml(voucherModal.description, FromHtmlOptions.ModeCompact).ToString(), TextView.BufferType.Normal);
-            else
-                MessageTextView.SetText(Html.FromHtml(voucherModal.description).ToString(), TextView.BufferType.Normal);
+            MessageTextView.SetText(HtmlTextHelper.FromHtmlCompact(voucherModal.description).ToString(), TextView.BufferType.Normal);
             if (voucherModal.imageUrl != null)
             {
                 // Loads the image only when a URL is present. If loading fails, the
