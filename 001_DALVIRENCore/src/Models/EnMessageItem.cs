@@ -86,8 +86,8 @@ namespace DALVIREN.Core.Models
         {
             // Computed from the encrypted member id on every read.
             get => SocialWallService.GetAvatarUrlByEncryptedId(MemberIdEncryptedMB);
-            // The setter stores the value in a private field; reads still compute the URL.
-            set => avatarUrl = value;
+            // A set value is not kept; reads always compute the URL.
+            set { }
         }
 
         [DataMember(Name = "guestPost", EmitDefaultValue = false)]
@@ -438,8 +438,6 @@ namespace DALVIREN.Core.Models
         public bool IsUploadedItem { get; set; }
 
         private string duration;
-        private string avatarUrl;
-        private int numberOfJoinedGuest;
         private DateTime timeDuration;
         private List<string> contentImages;
         private MessageStatus messageStatus;

@@ -72,9 +72,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
             {
                 IsBusy = true;
                 // Refreshes the token before any reservation call uses User.token.
-                var refreshTask = AppConfigHelper.Current?.GetLatestRefreshTokenAsync();
-                if (refreshTask != null)
-                    await refreshTask;
+                await (AppConfigHelper.Current?.GetLatestRefreshTokenAsync() ?? Task.CompletedTask);
                 var localReservations = PreferenceDataHelper.Instance.GetUpcomingReservations();
                 isReservationAvailable = localReservations != null && localReservations.Count > 0;
                 // Stored reservations are trusted first; the service is only called when none are

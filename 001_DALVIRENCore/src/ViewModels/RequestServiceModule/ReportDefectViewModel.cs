@@ -111,12 +111,12 @@ namespace DALVIREN.Core.ViewModels.RequestServiceModule
             {
                 // RequestedDate, written by DateTime.Now.ToString(), is read back as a date, so
                 // the order follows the calendar; text that does not parse goes last.
-                nonLabeledReauests = nonLabeledReauests.OrderByDescending(x => DateTime.TryParse(x.RequestedDate, out var date) ? date : DateTime.MinValue).ToList();
+                nonLabeledReauests = nonLabeledReauests.OrderByDescending(x => RequestServiceViewModel.ParseRequestedDate(x.RequestedDate)).ToList();
                 MemberReportedDefects.AddRange(nonLabeledReauests);
             }
             if (labeledRequests != null && labeledRequests.Count > 0)
             {
-                labeledRequests = labeledRequests.OrderByDescending(x => DateTime.TryParse(x.RequestedDate, out var date) ? date : DateTime.MinValue).ToList();
+                labeledRequests = labeledRequests.OrderByDescending(x => RequestServiceViewModel.ParseRequestedDate(x.RequestedDate)).ToList();
                 MemberReportedDefects.AddRange(labeledRequests);
             }
         }

@@ -234,7 +234,7 @@ namespace DALVIREN.Core.ViewModels.RequestServiceModule
             }
         }
 
-        private static DateTime ParseRequestedDate(string value)
+        internal static DateTime ParseRequestedDate(string value)
         {
             DateTime parsed;
             return DateTime.TryParse(value, CultureInfo.CurrentCulture, DateTimeStyles.None, out parsed) ? parsed : DateTime.MinValue;
