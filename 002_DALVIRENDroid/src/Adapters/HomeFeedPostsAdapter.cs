@@ -97,8 +97,9 @@ namespace DALVIREN.Droid.Adapters
                 }
                 else
                 {
-                    // The overlay image and the fourth layout's clickable flag are left as the
-                    // last bind set them. Only the count text is hidden.
+                    // The fourth layout's clickable flag is left as the last bind set it. The
+                    // overlay image and the count text are hidden.
+                    viewHolder.FourthImageChildView.Visibility = ViewStates.Gone;
                     viewHolder.MaxImageCount.Visibility = ViewStates.Gone;
                 }
 
