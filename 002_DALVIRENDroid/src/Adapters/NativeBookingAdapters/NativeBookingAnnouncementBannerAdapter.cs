@@ -52,7 +52,7 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
                   "<body>" + tempList1[position].AnnouncementDescription + "</body" +
                    " </html>";
             // Each bind reloads the WebView, replacing whatever a recycled holder showed before.
-            newHolder.announcenmentdescriptionLabel.LoadData(fullHtml, "text/html", "UTF-8");
+            newHolder.announcenmentdescriptionLabel.LoadDataWithBaseURL(null, fullHtml, "text/html", "UTF-8", null);
             // The counter is 1-based: position 0 of 5 items shows "(1/5)".
             var countcount = position + 1;
             String annocountString = "(" + countcount.ToString() + "/" + tempList1.Count.ToString() + ")";
