@@ -96,6 +96,7 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
                 // unlike the other amounts.
                 if (!string.IsNullOrEmpty(keyValuePair.Value.TotalVoucherRedeemedRoomWisePropertyCurrency) && keyValuePair.Value.TotalVoucherRedeemedRoomWisePropertyCurrency != "0")
                 {
+                    viewHolder.VoucherRedeemedRelLayout.Visibility = Android.Views.ViewStates.Visible;
                     viewHolder.VoucherReedemedLabel.Text = nativeBookingViewModel.Language.NB_Price_Breakdown_voucher_redeemed;
                     viewHolder.VoucherReedemedValue.Text = keyValuePair.Value.TotalVoucherRedeemedRoomWisePropertyCurrency;
                 }
