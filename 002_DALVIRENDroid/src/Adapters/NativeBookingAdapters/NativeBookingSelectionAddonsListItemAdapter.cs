@@ -133,11 +133,14 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
         /// </summary>
         void OnClick(int pos)
         {
+            // pos comes from the holder's Position, which can be -1 while the adapter is updating;
+            // indexing the list with it would throw, so such a click is ignored.
+            if (pos < 0)
+                return;
+
             if (ItemClick != null)
                 ItemClick(this, pos);
 
-            // pos comes from the holder's Position, which can be -1 while the adapter is updating;
-            // indexing the list with it would throw.
             AddOnList addOn = AddonsList[pos];
             mListener.CallAddOnsDetailsFromScreen(addOn, pos, MaxOccupancyCount);
         }
