@@ -96,8 +96,8 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
         {
             // Each position has its own view type (see GetItemViewType), so a holder bound here is
-            // only ever rebound for the same room. That is why the Gone states and appended tax
-            // rows below are never reset for a different room.
+            // only ever rebound for the same room. That is why the Gone states below are never
+            // reset for a different room.
             var holderItem = holder as NativeBookingSummaryChargesViewHolder;
 
             var tempAddOnsList = new List<AddOnList>();
@@ -126,6 +126,7 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
             if (selectedRoom.Value.Taxes?.Count > 0)
             {
                 holderItem.FeesTaxesTitleTV.Visibility = ViewStates.Visible;
+                holderItem.FeesTaxsLL.RemoveAllViews();
                 // One description/amount row is added per tax entry, in the order of the Taxes
                 // list.
                 for (int i = 0; i < selectedRoom.Value.Taxes.Count; i++)
