@@ -33,25 +33,28 @@ namespace DALVIREN.Droid.Adapters
         {
             FilterListViewHolder viewHolder = holder as FilterListViewHolder;
 
-            // The title comes from the position, not from tempList1; row 2, for example, shows
-            // "Brands2".
-            viewHolder.FilterTitleTextView.Text = "Brands" + position.ToString();
+            // The title comes from tempList1 at the row's position.
+            viewHolder.FilterTitleTextView.Text = tempList1[position];
 
-            // The handler is added on every bind, so a recycled row that is bound again may toggle
-            // more than once per tap.
-            viewHolder.FilterTitleTextView.Click += (a, c) => { 
-                if(viewHolder.FilterTypeListItem.Visibility == Android.Views.ViewStates.Gone)
-                {
-                    viewHolder.FilterTypeListItem.Visibility = Android.Views.ViewStates.Visible;
-                    viewHolder.FilterTitleTextView.SetCompoundDrawablesWithIntrinsicBounds(null,null, context.GetDrawable(Resource.Drawable.ic_highlight_03_up_arrow),null);
-                    itemlistdummydata = new List<string> { "A", "B", "C", "D", "E", "F", "G", "H", "IAdapter" };
-                }
-                else
-                {
-                    viewHolder.FilterTypeListItem.Visibility = Android.Views.ViewStates.Gone;
-                    viewHolder.FilterTitleTextView.SetCompoundDrawablesWithIntrinsicBounds(null, null, context.GetDrawable(Resource.Drawable.ic_highlight_02_down_arrow), null);
-                }
-            };
+            // The handler is added once per holder, so a recycled row that is bound again still
+            // toggles once per tap.
+            if (!viewHolder.ClickHooked)
+            {
+                viewHolder.ClickHooked = true;
+                viewHolder.FilterTitleTextView.Click += (a, c) => { 
+                    if(viewHolder.FilterTypeListItem.Visibility == Android.Views.ViewStates.Gone)
+                    {
+                        viewHolder.FilterTypeListItem.Visibility = Android.Views.ViewStates.Visible;
+                        viewHolder.FilterTitleTextView.SetCompoundDrawablesWithIntrinsicBounds(null,null, context.GetDrawable(Resource.Drawable.ic_highlight_03_up_arrow),null);
+                        itemlistdummydata = new List<string> { "A", "B", "C", "D", "E", "F", "G", "H", "IAdapter" };
+                    }
+                    else
+                    {
+                        viewHolder.FilterTypeListItem.Visibility = Android.Views.ViewStates.Gone;
+                        viewHolder.FilterTitleTextView.SetCompoundDrawablesWithIntrinsicBounds(null, null, context.GetDrawable(Resource.Drawable.ic_highlight_02_down_arrow), null);
+                    }
+                };
+            }
         }
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
@@ -79,6 +82,7 @@ namespace DALVIREN.Droid.Adapters
         {
             public DalvirenCustomTextView FilterTitleTextView;
             public RecyclerView FilterTypeListItem;
+            public bool ClickHooked;
             public FilterListViewHolder(Android.Views.View itemview, Action<int> listener) : base(itemview)
             {
                 FilterTitleTextView = itemview.FindViewById<DalvirenCustomTextView>(Resource.Id.FilterTitleTextView);
