@@ -47,8 +47,8 @@ namespace DALVIREN.Droid.Adapters
         {
             var viewHolder = holder as NativeBookingFilterListItemAdapterViewHolder;
             viewHolder.ItemTextView.Text = tempList1[position];
-            // Only ClearAllFlag sets Checked to false; when the option is not in the selected list
-            // the box is left as it was, so a recycled holder can keep a tick from an earlier row.
+            // ClearAllFlag unticks every row; otherwise the box follows the saved selection, so a
+            // recycled holder does not keep a tick from an earlier row.
             if (ClearAllFlag)
             {
                 viewHolder.ItemCheckBox.Checked = false;
@@ -57,14 +57,11 @@ namespace DALVIREN.Droid.Adapters
             {
                 // isFromApartment picks which model holds the saved selection: ApartmentInfoModel
                 // here, PropertyInfoModel otherwise.
-                if (nativeBookingViewModel.ApartmentInfoModel.IsFilterCategoryPresentInSelectedList(filterCategories, tempList1[position]))
-                {
-                    viewHolder.ItemCheckBox.Checked = true;
-                }
+                viewHolder.ItemCheckBox.Checked = nativeBookingViewModel.ApartmentInfoModel.IsFilterCategoryPresentInSelectedList(filterCategories, tempList1[position]);
             }
-            else if (nativeBookingViewModel.PropertyInfoModel.IsFilterCategoryPresentInSelectedList(filterCategories, tempList1[position]))
+            else
             {
-                viewHolder.ItemCheckBox.Checked = true;
+                viewHolder.ItemCheckBox.Checked = nativeBookingViewModel.PropertyInfoModel.IsFilterCategoryPresentInSelectedList(filterCategories, tempList1[position]);
             }
 
             // Holders are reused, so the handler from the previous bind is removed first; without
