@@ -108,6 +108,8 @@ namespace DALVIREN.Droid.Adapters
             // in the not-supported label.
             if (item.Enabled)
             {
+                vh.CardDateLabelText.Alpha = 1f;
+                vh.CardLabelText.Alpha = 1f;
                 vh.CardAcceptedLabelText.Visibility = ViewStates.Gone;
             }
             else

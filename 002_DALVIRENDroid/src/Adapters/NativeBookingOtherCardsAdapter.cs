@@ -95,10 +95,11 @@ namespace DALVIREN.Droid.Adapters
                     viewHolder.cardTypeImageView.SetImageDrawable(context.GetDrawable(Resource.Drawable.ICON));
                 }
 
-                // The enabled branch hides the label but does not reset Alpha, so a holder once
-                // bound to a disabled card stays at half opacity when reused for an enabled one.
+                // The enabled branch hides the label and resets Alpha, so a holder once bound to
+                // a disabled card is at full opacity when reused for an enabled one.
                 if (item.IsEnabled)
                 {
+                    viewHolder.CardNameTextView.Alpha = 1f;
                     viewHolder.CardAcceptedLabelText.Visibility = ViewStates.Gone;
 
                 }

@@ -110,12 +110,14 @@ namespace DALVIREN.Droid.Adapters
 
 			if (item.Enabled)
 			{
+                vh.CardDateLabelText.Alpha = (float)1.0;
+                vh.CardLabelText.Alpha = (float)1.0;
                 vh.CardAcceptedLabelText.Visibility = ViewStates.Gone;
 			}
             else
 			{
-                // Alpha is only ever set here. Because GetItemViewType gives every position its
-                // own view type, a holder is only rebound to the position it was created for.
+                // Alpha is set in both branches, because a holder can be bound again after the
+                // list is replaced and the card at its position may have changed.
                 vh.CardDateLabelText.Alpha = (float)0.5;
                 vh.CardLabelText.Alpha = (float)0.5;
 
