@@ -63,6 +63,10 @@ namespace DALVIREN.Droid.Adapters
                 nbpsectionadapter.ItemClick += (sender, e) => mListerner.CallPropertyDetailsFromScreen(arrayListItem.Value[e]);
                 vh.ActualPropertyListView.SetAdapter(nbpsectionadapter);
             }
+            else
+            {
+                vh.ActualPropertyListView.SetAdapter(null);
+            }
 
         }
 

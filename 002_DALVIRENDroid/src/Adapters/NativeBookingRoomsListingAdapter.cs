@@ -65,12 +65,16 @@ namespace DALVIREN.Droid.Adapters
             mLayoutManager1 = new LinearLayoutManager(context);
             viewHolder.RatesList.SetLayoutManager(mLayoutManager1);
 
-            // With no rate plans the adapter is not replaced. A recycled holder can still show the
+            // With no rate plans the adapter is removed, so a recycled holder does not show the
             // rates of the room type it showed before.
             if (SelectedAaprtment.RatePlan?.Count > 0)
             {
                 NativeBookingRoomRatesAdapter roomratesadapter = new NativeBookingRoomRatesAdapter(SelectedAaprtment, context, SelectedAaprtment.RatePlan, Roomlistener, nativebookingviewmodel,position);
                 viewHolder.RatesList.SetAdapter(roomratesadapter);
+            }
+            else
+            {
+                viewHolder.RatesList.SetAdapter(null);
             }
 
 
