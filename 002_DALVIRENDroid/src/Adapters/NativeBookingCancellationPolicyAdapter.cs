@@ -48,7 +48,8 @@ namespace DALVIREN.Droid.Adapters
             viewHolder.TotalChargesTV.Text = nativebookingviewmodel.Language.NB_Booking_Cancellation_total_charges_incl_tax;
             viewHolder.BookingPolicesTitle.Text = nativebookingviewmodel.Language.NB_Booking_Cancellation_booking_policies;
             // Only tags equal to the localized non-refundable text are inflated into the flex
-            // layout. Views are added on each bind without first clearing the earlier ones.
+            // layout. The layout is cleared first, so views from earlier binds are removed.
+            viewHolder.RateTagsFlexLayout.RemoveAllViews();
             if (selectedRoomWithDetails.Value.DisplayRateTags != null && selectedRoomWithDetails.Value.DisplayRateTags.Count > 0)
             {
                 viewHolder.RateTagsFlexLayout.Visibility = Android.Views.ViewStates.Visible;
@@ -75,8 +76,8 @@ namespace DALVIREN.Droid.Adapters
             viewHolder.BookingPolicesDesc.Text = selectedRoomWithDetails.Value.GuaranteeDescription + "\n" + selectedRoomWithDetails.Value.CancellationDescription;
 
             // Monthly and extended-stay unavailability hide the policies and grey the title and
-            // charges. The else branch only hides the message; it does not restore the colours or
-            // the policy layout.
+            // charges. The else branch hides the message and shows the policy layout again; it
+            // does not restore the colours.
             if(selectedRoomWithDetails.Value.RoomErrorType == NativeBookingRoomErrorType.Monthly_Not_Available || selectedRoomWithDetails.Value.RoomErrorType == NativeBookingRoomErrorType.Extended_Stay_Not_Available)
             {
                 viewHolder.BookingPolicyRelLayout.Visibility = Android.Views.ViewStates.Gone;
@@ -89,6 +90,7 @@ namespace DALVIREN.Droid.Adapters
             else
             {
                 viewHolder.NoRoomAvailableTV.Visibility = Android.Views.ViewStates.Gone;
+                viewHolder.BookingPolicyRelLayout.Visibility = Android.Views.ViewStates.Visible;
             }
 
             // The last-row test uses the view model's DisplaySelectedRoomsList count, not

@@ -85,11 +85,12 @@ namespace DALVIREN.Droid.Adapters
 
             }
 
-            // Only the container visibility is switched back on below. If EarnPointsTV was hidden
-            // earlier by a plan without points, it stays hidden when the holder is reused.
+            // The container and EarnPointsTV are both switched back on below, so a holder reused
+            // after a plan without points shows the text again.
             if (!string.IsNullOrEmpty(current.DisplayEarnUptoPoints))
             {
                 myholder.EarnPointsRelLayout.Visibility = ViewStates.Visible;
+                myholder.EarnPointsTV.Visibility = ViewStates.Visible;
                 myholder.EarnPointsTV.Text = current.DisplayEarnUptoPoints;
             }
             else
@@ -109,11 +110,15 @@ namespace DALVIREN.Droid.Adapters
                 myholder.BonusPointsRelLayout.Visibility = ViewStates.Gone;
 
             }
-            // The divider is hidden on the last item only. Nothing turns it visible again, so a
-            // recycled holder that was once last keeps it hidden.
+            // The divider is hidden on the last item only and shown on every other, so a
+            // recycled holder that was once last shows it again.
             if (position == ratePlanList.Count - 1)
             {
                 myholder.RatesDividerLine.Visibility = ViewStates.Gone;
+            }
+            else
+            {
+                myholder.RatesDividerLine.Visibility = ViewStates.Visible;
             }
 
 
@@ -146,8 +151,9 @@ namespace DALVIREN.Droid.Adapters
             }
 
             // A new tag view is inflated and added for each non-empty tag on every bind. The flex
-            // layout is not cleared first, so views from earlier binds of this holder stay in
-            // place. Empty or null tag strings are skipped.
+            // layout is cleared first, so views from earlier binds of this holder are removed.
+            // Empty or null tag strings are skipped.
+            myholder.RateTagsFlexLayout.RemoveAllViews();
             if (current.DisplayRateTags != null && current.DisplayRateTags.Count > 0)
             {
                 myholder.RateTagsFlexLayout.Visibility = ViewStates.Visible;

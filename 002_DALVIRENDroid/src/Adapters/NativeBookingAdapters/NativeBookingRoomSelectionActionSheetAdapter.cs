@@ -93,6 +93,10 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
             {
                 vh.DividerLine.Visibility = ViewStates.Gone;
             }
+            else
+            {
+                vh.DividerLine.Visibility = ViewStates.Visible;
+            }
 
             // A null gallery leaves the thumbnail untouched. An empty gallery, or a blank first
             // path, skips loading, but clipping and scaling are still applied.
