@@ -67,14 +67,6 @@ namespace DALVIREN.Droid.Adapters
                 viewHolder.mainImageView.ClipToOutline = true;
 
                 viewHolder.CrossButton.Clickable = true;
-
-                // A new Click handler is added on every bind and none is ever removed. After
-                // repeated binds of the same holder, one tap calls CrossButtonClick once per bind.
-                // The captured position refers to the position at bind time.
-                viewHolder.CrossButton.Click += delegate
-                {
-                    mListener.CrossButtonClick(GalleryImagesList[position]);
-                };
             }catch(Exception e)
             {
 
@@ -87,6 +79,14 @@ namespace DALVIREN.Droid.Adapters
                         Inflate(Resource.Layout.HomeFeedImageSelectedListItem, parent, false);
 
             NewPostImagesListAdapterViewHolder vh = new NewPostImagesListAdapterViewHolder(itemView, OnClick);
+
+            // The Click handler is added once per holder and reads the holder's current position on tap.
+            vh.CrossButton.Click += delegate
+            {
+                int pos = vh.AdapterPosition;
+                if (pos >= 0 && pos < GalleryImagesList.Count)
+                    mListener.CrossButtonClick(GalleryImagesList[pos]);
+            };
 
             return vh;
         }
