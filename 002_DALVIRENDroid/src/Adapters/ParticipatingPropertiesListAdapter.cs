@@ -49,7 +49,11 @@ namespace DALVIREN.Droid.Adapters
             // The country name is the tag of the container. FindViewWithTag checks the view itself
             // before its children, so the lookup in the click handler finds this container.
             vh.BaseVerticalLayout.Tag =country.CountryName;
-            vh.CaptionTextView.Click += delegate (object sender, EventArgs args)
+            if (vh.CaptionClickHandler != null)
+            {
+                vh.CaptionTextView.Click -= vh.CaptionClickHandler;
+            }
+            vh.CaptionClickHandler = delegate (object sender, EventArgs args)
             {
                 var item = vh.BaseVerticalLayout.FindViewWithTag(country.CountryName);
                 if (item != null)
@@ -70,6 +74,7 @@ namespace DALVIREN.Droid.Adapters
                     }
                 }
             };
+            vh.CaptionTextView.Click += vh.CaptionClickHandler;
 
             //for cities
             var list1 = CountriesList[position].CityList;
@@ -114,7 +119,7 @@ namespace DALVIREN.Droid.Adapters
                 {
                     vh.BaseVerticalLayout.AddView(cityview);
                 }
-                else if (vh.BaseVerticalLayout.FindViewWithTag(city.CityName + ExtraTagForSameCityCountry) == null) {
+                else if (city.CityName.ToLower().Equals(country.CountryName.ToLower()) && vh.BaseVerticalLayout.FindViewWithTag(city.CityName + ExtraTagForSameCityCountry) == null) {
                     vh.BaseVerticalLayout.AddView(cityview);
                 }
             }
@@ -162,6 +167,7 @@ namespace DALVIREN.Droid.Adapters
             public DalvirenCustomTextView CaptionTextView { get; set; }
             public LinearLayout BaseVerticalLayout { get; set; }
             public View DividerLine { get; set; }
+            public EventHandler CaptionClickHandler { get; set; }
 
             public ParticipatingPropertiesViewHolder(View itemview)
                 : base(itemview)
