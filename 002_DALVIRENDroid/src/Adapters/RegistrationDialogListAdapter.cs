@@ -52,10 +52,13 @@ namespace DALVIREN.Droid.Adapters
 
             // The handler captures this bind's reservation. A CheckBox toggles before its click
             // handlers run, so Checked holds the state after the tap.
-            vh.RoomSelectCheckbox.Click += (object sender, EventArgs e) =>
+            if (vh.RoomSelectHandler != null)
+                vh.RoomSelectCheckbox.Click -= vh.RoomSelectHandler;
+            vh.RoomSelectHandler = (object sender, EventArgs e) =>
             {
                 SelectionListener.SelectedRooms(currentReservation, vh.RoomSelectCheckbox.Checked);
             };
+            vh.RoomSelectCheckbox.Click += vh.RoomSelectHandler;
         }
 
         // Called when RecyclerView needs a new ViewHolder of the given type to represent an item.
@@ -93,6 +96,7 @@ namespace DALVIREN.Droid.Adapters
 
             public DalvirenCustomTextView RoomTypeText { get; set; }
             public CheckBox RoomSelectCheckbox;
+            public EventHandler RoomSelectHandler;
 
             public ReservationDialogListViewHolder(View itemview, Action<int> listener) : base(itemview)
             {
