@@ -114,10 +114,13 @@ namespace DALVIREN.Droid.Adapters
             // This is the row's click path. The holder constructor receives a listener but never
             // attaches it. The position passed is the one bound here.
             vh.ParentLinearLayout.Clickable = true;
-            vh.ParentLinearLayout.Click += (object sender, EventArgs e) =>
+            if (vh.RowClickHandler != null)
+                vh.ParentLinearLayout.Click -= vh.RowClickHandler;
+            vh.RowClickHandler = (object sender, EventArgs e) =>
             {
                 OnClick(position);
             };
+            vh.ParentLinearLayout.Click += vh.RowClickHandler;
 
         }
 
@@ -167,6 +170,7 @@ namespace DALVIREN.Droid.Adapters
             public DalvirenCustomTextView CardAcceptedLabelText;
             public ImageView TickImageView;
             public LinearLayout ParentLinearLayout;
+            public EventHandler RowClickHandler;
 
             public SummaryPaymentListViewHolder(View itemview, Action<int> listener) : base(itemview)
             {
