@@ -327,6 +327,7 @@ namespace DALVIREN.Droid.AndroidHelpers
         public void CancelAlarm(Context context, KeyValuePair<int, Reservation> notificationId)
         {
             Intent intent = new Intent(context, typeof(DalvirenLocalNotificationReceiver));
+            intent.SetAction("com.theascott.dalviren.action.SHOW_NOTIFICATION");
 
             var _alarmManager = (AlarmManager)context.GetSystemService(Context.AlarmService);
             PendingIntent pendingIntent = PendingIntent.GetBroadcast(context, notificationId.Key, intent, PendingIntentFlags.CancelCurrent | PendingIntentFlags.Mutable);
