@@ -53,8 +53,8 @@ namespace DALVIREN.Droid.CustomRenderers
             SelectedCommentMessage = enMessageComment;
 
             InitializeViews();
-            // This has to run after InitializeViews, because it may show the delete row that
-            // HideRemoveButton hid.
+            // This has to run after InitializeViews, because it sets the rows' visibility from the
+            // options list and HideRemoveButton.
             InitializeDataWithPostOptions();
         }
 
@@ -106,7 +106,7 @@ namespace DALVIREN.Droid.CustomRenderers
                 }
                 else if (SelectedOptionsList[i].PostOption.Equals(PostOption.Deletemessage))
                 {
-                    deleteSelectionText.Visibility = ViewStates.Visible;
+                    deleteSelectionText.Visibility = HideRemoveButton ? ViewStates.Gone : ViewStates.Visible;
                     deleteSelectionText.Text = SelectedOptionsList[i].DisplayText;
                     deleteSelectionText.Enabled = SelectedOptionsList[i].Enable;
                 }
