@@ -77,7 +77,8 @@ namespace DALVIREN.Droid.CustomRenderers
                 crossButtonImageView.Click += BtnPopupCancel_Click;
             }
             dalvirenCustomButton.Click += OkListener;
-            dalvirenCustomButton.Text = okButtonText;
+            if (okButtonText != null)
+                dalvirenCustomButton.Text = okButtonText;
            
         }
 
