@@ -53,6 +53,7 @@ namespace DALVIREN.Droid.CustomRenderers
             popupDialog.Window.SetLayout(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
             langForgotPassword = (LangForgotPassword)DALVIRENApplication.Current.LanguageHelper.getLanguageData(new LangForgotPassword());
             InitializeViews();
+            dalvirenCustomButton.Click += oklistener;
             InitializeData(title, message);
         }
 
