@@ -31,6 +31,7 @@ namespace DALVIREN.Droid.CustomRenderers
             // Only outside touches are blocked. Cancelable is left as it is.
             popupDialog.SetCanceledOnTouchOutside(false);
             InitializeViews();
+            InitializeData(title, message);
         }
         public void ShowDialog()
         {
