@@ -14,7 +14,7 @@ using DALVIREN.Droid.Activities;
 
 namespace DALVIREN.Droid.DalvirenJPushNotification
 {
-    [BroadcastReceiver(Enabled = true, Name = "DALVIREN.Droid.DalvirenJPushNotification.DalvirenJpushBroadCastReceiver", Exported = true)]
+    [BroadcastReceiver(Enabled = true, Name = "DALVIREN.Droid.DalvirenJPushNotification.DalvirenJpushBroadCastReceiver", Exported = false)]
     [IntentFilter(new string[] { "cn.jpush.android.intent.REGISTRATION",
                                 "cn.jpush.android.intent.UNREGISTRATION",
                                 "cn.jpush.android.intent.MESSAGE_RECEIVED",
