@@ -93,7 +93,8 @@ namespace DALVIREN.Droid
                 JsonData.Add("notification", notification);
                 // The "dalviren" data value is parsed into an object so it serialises as nested
                 // JSON rather than as an escaped string.
-                JsonData["dalviren"] = JsonConvert.DeserializeObject<Dictionary<string, object>>(customData["dalviren"]);
+                if (customData.TryGetValue("dalviren", out var dalvirenValue))
+                    JsonData["dalviren"] = JsonConvert.DeserializeObject<Dictionary<string, object>>(dalvirenValue);
                 jsonStr = JsonConvert.SerializeObject(JsonData).ToString();
             }
             SendLocalNotification(jsonStr);
