@@ -59,10 +59,10 @@ namespace Com.Dranebex.Smoothdaterangepicker.Date {
 				}
 			}
 
-			[Register ("setAdapter", "(Ljava/lang/Object;)V", "GetSetRawAdapter_Ljava_lang_Object_Handler")]
+			[Register ("setAdapter", "(Landroid/widget/Adapter;)V", "GetSetRawAdapter_Ljava_lang_Object_Handler")]
 			set {
 				if (id_setAdapter_Ljava_lang_Object_ == IntPtr.Zero)
-					id_setAdapter_Ljava_lang_Object_ = JNIEnv.GetMethodID (class_ref, "setAdapter", "(Ljava/lang/Object;)V");
+					id_setAdapter_Ljava_lang_Object_ = JNIEnv.GetMethodID (class_ref, "setAdapter", "(Landroid/widget/Adapter;)V");
 				try {
 					JValue* __args = stackalloc JValue [1];
 					__args [0] = new JValue (value);
