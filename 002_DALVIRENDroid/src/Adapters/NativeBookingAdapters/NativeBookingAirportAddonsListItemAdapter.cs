@@ -56,6 +56,9 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
             string currency = PreferenceDataHelper.Instance?.GetMemberDashboardPreferences()?.currency ?? "CNY";
             viewHolder.amountTv.Text = selectedItem.DisplayTotalPricePrefCurr;
             viewHolder.radioButton.Tag = selectedItem.Description;
+            // The last bind's handler comes off before Checked is set, so setting it fires none.
+            if (viewHolder.checkedChange != null)
+                viewHolder.radioButton.CheckedChange -= viewHolder.checkedChange;
             // When ClearTVSelected is set, every row shows unchecked whatever the model's
             // IsAirportTranferSelected says.
             if (ClearTVSelected == true)
@@ -68,10 +71,11 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
             }
             // The callback receives the bound option on both check and uncheck, so the receiver
             // must tell the two apart itself.
-            viewHolder.radioButton.CheckedChange += (a, c) =>
+            viewHolder.checkedChange = (a, c) =>
             {
                 checkchangeEvent(selectedItem);
             };
+            viewHolder.radioButton.CheckedChange += viewHolder.checkedChange;
         }
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
@@ -116,6 +120,7 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
             public DalvirenCustomTextView typeTitleTv;
             public DalvirenCustomTextView descrriptionTV;
             public DalvirenCustomTextView moreDetailsTV;
+            public EventHandler<CompoundButton.CheckedChangeEventArgs> checkedChange;
 
             public NativeBookingAirportAddonsListItemViewHolder(View itemview, Action<int> listener, Context context) : base(itemview)
             {
