@@ -120,9 +120,8 @@ namespace DALVIREN.Droid.Adapters
                 vh.CardAcceptedLabelText.Text = item.ErrorMesage;
             }
 
-            // The click reports the position captured when the row was bound.
+            // The click, attached once in the holder, reports the holder's position.
             vh.ParentLinearLayout.Clickable = true;
-            vh.BoundPosition = position;
         }
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
@@ -168,7 +167,6 @@ namespace DALVIREN.Droid.Adapters
             public ImageView cardTypeImageView;
             public ImageView TickImageView;
             public LinearLayout ParentLinearLayout;
-            public int BoundPosition;
 
             public SummaryPaymentListViewHolder(View itemview, Action<int> listener) : base(itemview)
             {
@@ -179,7 +177,7 @@ namespace DALVIREN.Droid.Adapters
                 // The cardNotSupported view holds the not-accepted message.
                 CardAcceptedLabelText = itemview.FindViewById<DALVIREN.Droid.CustomRenderers.DalvirenCustomTextView>(Resource.Id.cardNotSupported);
                 ParentLinearLayout = itemview.FindViewById<LinearLayout>(Resource.Id.parentLinearLayout);
-                ParentLinearLayout.Click += (sender, e) => listener(BoundPosition);
+                ParentLinearLayout.Click += (sender, e) => listener(Position);
             }
         }
     }

@@ -45,10 +45,6 @@ namespace DALVIREN.Droid.Adapters
             var vh = holder as BuyVoucherCountryListViewHolder;
             HighlightSearchedText(vh.NameTextView, BuyVoucherTypeList[position]);
             vh.NameTextView.Clickable = true;
-            if (vh.NameClickHandler != null)
-                vh.NameTextView.Click -= vh.NameClickHandler;
-            vh.NameClickHandler = (a, e) => OnClick(position);
-            vh.NameTextView.Click += vh.NameClickHandler;
         }
 
         void HighlightSearchedText(DalvirenCustomTextView textview, BuyVoucherCollectiveSearchItemAndroid item)
@@ -125,14 +121,13 @@ namespace DALVIREN.Droid.Adapters
         {
             public DalvirenCustomTextView NameTextView { get; set; }
 
-            internal EventHandler NameClickHandler;
-
             public BuyVoucherCountryListViewHolder(View itemview, Action<int> listener) : base(itemview)
             {
                 NameTextView = itemview.FindViewById<DalvirenCustomTextView>(Resource.Id.TypeName);
 
                 // Position is read at tap time, not when the holder is created.
                 itemview.Click += (sender, e) => listener(Position);
+                NameTextView.Click += (sender, e) => listener(Position);
             }
         }
     }

@@ -35,15 +35,7 @@ namespace DALVIREN.Droid.Adapters
 
             HighlightSearchedText(viewHolder.NameTextView, BuyVoucherTypeList[position]);
             viewHolder.NameTextView.Clickable = true;
-            // The tap handler is attached once per holder and passes the position captured when this row was first bound.
-            if (!viewHolder.NameClickAttached)
-            {
-                viewHolder.NameClickAttached = true;
-                viewHolder.NameTextView.Click += (o, s) =>
-                {
-                    OnClick(position);
-                };
-            }
+            // The tap handler is attached once in the holder and passes the holder's current position.
         }
 
         /// <summary>
@@ -106,12 +98,11 @@ namespace DALVIREN.Droid.Adapters
         {
             public DalvirenCustomTextView NameTextView { get; set; }
 
-            public bool NameClickAttached { get; set; }
-
             public BuyVoucherCountryListViewHolder(View itemview, Action<int> listener) : base(itemview)
             {
                 NameTextView = itemview.FindViewById<DalvirenCustomTextView>(Resource.Id.tv_name);
                 itemview.Click += (sender, e) => listener(Position);
+                NameTextView.Click += (sender, e) => listener(Position);
             }
         }
     }

@@ -39,14 +39,7 @@ namespace DALVIREN.Droid.Adapters
                 item.PropertyName = "No property name found";
             }
             viewHolder.NameTextView.Clickable = true;
-            // The title tap raises ItemClick with the position captured at bind time.
-            if (viewHolder.NameClick != null)
-                viewHolder.NameTextView.Click -= viewHolder.NameClick;
-            viewHolder.NameClick = (o, s) =>
-            {
-                OnClick(position);
-            };
-            viewHolder.NameTextView.Click += viewHolder.NameClick;
+            // The title tap, attached once in the holder, raises ItemClick with the holder's current position.
             HighlightSearchedText(viewHolder.NameTextView, item);
         }
 
@@ -119,12 +112,11 @@ namespace DALVIREN.Droid.Adapters
         {
             public DalvirenCustomTextView NameTextView { get; set; }
 
-            public EventHandler NameClick;
-
             public BuyVoucherPropertyListViewHolder(View itemview, Action<int> listener) : base(itemview)
             {
                 NameTextView = itemview.FindViewById<DalvirenCustomTextView>(Resource.Id.tv_name);
                 itemview.Click += (sender, e) => listener(Position);
+                NameTextView.Click += (sender, e) => listener(Position);
             }
         }
     }

@@ -35,26 +35,6 @@ namespace DALVIREN.Droid.Adapters
 
             // The title comes from tempList1 at the row's position.
             viewHolder.FilterTitleTextView.Text = tempList1[position];
-
-            // The handler is added once per holder, so a recycled row that is bound again still
-            // toggles once per tap.
-            if (!viewHolder.ClickHooked)
-            {
-                viewHolder.ClickHooked = true;
-                viewHolder.FilterTitleTextView.Click += (a, c) => { 
-                    if(viewHolder.FilterTypeListItem.Visibility == Android.Views.ViewStates.Gone)
-                    {
-                        viewHolder.FilterTypeListItem.Visibility = Android.Views.ViewStates.Visible;
-                        viewHolder.FilterTitleTextView.SetCompoundDrawablesWithIntrinsicBounds(null,null, context.GetDrawable(Resource.Drawable.ic_highlight_03_up_arrow),null);
-                        itemlistdummydata = new List<string> { "A", "B", "C", "D", "E", "F", "G", "H", "IAdapter" };
-                    }
-                    else
-                    {
-                        viewHolder.FilterTypeListItem.Visibility = Android.Views.ViewStates.Gone;
-                        viewHolder.FilterTitleTextView.SetCompoundDrawablesWithIntrinsicBounds(null, null, context.GetDrawable(Resource.Drawable.ic_highlight_02_down_arrow), null);
-                    }
-                };
-            }
         }
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
@@ -65,6 +45,21 @@ namespace DALVIREN.Droid.Adapters
             // recently created row's layout manager.
             FilterTypeListItemLM= new LinearLayoutManager(context);
             viewHolder.FilterTypeListItem.SetLayoutManager(FilterTypeListItemLM);
+            // The handler is added once per holder, so a recycled row that is bound again still
+            // toggles once per tap.
+            viewHolder.FilterTitleTextView.Click += (a, c) => { 
+                if(viewHolder.FilterTypeListItem.Visibility == Android.Views.ViewStates.Gone)
+                {
+                    viewHolder.FilterTypeListItem.Visibility = Android.Views.ViewStates.Visible;
+                    viewHolder.FilterTitleTextView.SetCompoundDrawablesWithIntrinsicBounds(null,null, context.GetDrawable(Resource.Drawable.ic_highlight_03_up_arrow),null);
+                    itemlistdummydata = new List<string> { "A", "B", "C", "D", "E", "F", "G", "H", "IAdapter" };
+                }
+                else
+                {
+                    viewHolder.FilterTypeListItem.Visibility = Android.Views.ViewStates.Gone;
+                    viewHolder.FilterTitleTextView.SetCompoundDrawablesWithIntrinsicBounds(null, null, context.GetDrawable(Resource.Drawable.ic_highlight_02_down_arrow), null);
+                }
+            };
             return viewHolder;
         }
 
@@ -82,7 +77,6 @@ namespace DALVIREN.Droid.Adapters
         {
             public DalvirenCustomTextView FilterTitleTextView;
             public RecyclerView FilterTypeListItem;
-            public bool ClickHooked;
             public FilterListViewHolder(Android.Views.View itemview, Action<int> listener) : base(itemview)
             {
                 FilterTitleTextView = itemview.FindViewById<DalvirenCustomTextView>(Resource.Id.FilterTitleTextView);
