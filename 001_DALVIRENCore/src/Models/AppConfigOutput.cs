@@ -116,8 +116,7 @@ namespace DALVIREN.Core.Models
             if (newAppConfigOutput.appVersion != null)
             {
                 Version currentVersion, newVersion;
-                float currentFloat, newFloat;
-                if (!(float.TryParse(appVersion, out currentFloat) && float.TryParse(newAppConfigOutput.appVersion, out newFloat))
+                if (!(float.TryParse(appVersion, out _) && float.TryParse(newAppConfigOutput.appVersion, out _))
                     && Version.TryParse(appVersion, out currentVersion) && Version.TryParse(newAppConfigOutput.appVersion, out newVersion))
                     return newVersion > currentVersion;
 
