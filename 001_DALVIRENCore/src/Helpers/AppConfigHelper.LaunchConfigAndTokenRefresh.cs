@@ -388,8 +388,8 @@ namespace DALVIREN.Core.Helpers
                                 {
                                     DALVIRENLoger.Write("Trying to relasee GetLatestRefreshTokenAsync twise", true);
                                 }
-                                var res = new DALVIREN.Core.ViewModels.Authentication.LoginViewModel();
-                                await res.FetchMemberDashboardDataAsync(userInfo, 1);
+                                var loginViewModel = new DALVIREN.Core.ViewModels.Authentication.LoginViewModel();
+                                await loginViewModel.FetchMemberDashboardDataAsync(userInfo, 1);
                                 await ReservationManager.GetInstance().GetMemberProfile(userInfo, 1);
                                 NativeInteraction?.AppConfigSuccess();
                                 userInfo = null;
@@ -440,8 +440,8 @@ namespace DALVIREN.Core.Helpers
                                 released = true;
                                 DALVIRENLoger.Write("Semaphore released for GetLatestRefreshTokenAsync - IsTokenExpired = true", true);
                                 Crashes.TrackError(new SaveTokenData(), new Dictionary<string, string>() { ["Endpoint"] = Endpoint });
-                                var res = new DALVIREN.Core.ViewModels.Authentication.LoginViewModel();
-                                await res.FetchMemberDashboardDataAsync(AppSingletonHelper.Current.User, 1);
+                                var loginViewModel = new DALVIREN.Core.ViewModels.Authentication.LoginViewModel();
+                                await loginViewModel.FetchMemberDashboardDataAsync(AppSingletonHelper.Current.User, 1);
                                 await ReservationManager.GetInstance().GetMemberProfile(AppSingletonHelper.Current.User, 1);
                                 NativeInteraction?.AppConfigSuccess();
 

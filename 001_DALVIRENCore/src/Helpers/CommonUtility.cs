@@ -792,13 +792,13 @@ namespace DALVIREN.Core.Helpers
                 //conversion
                 if (timeZone.Contains('-') &&  propTimeZone.Split(':')[0].Length == 2)
                 {
-                    var str = propTimeZone.Split(':')[0].Replace("-", "-0");
-                    propTimeZone = str + ":" + timeZone.Split(':')[1];
+                    var hourPart = propTimeZone.Split(':')[0].Replace("-", "-0");
+                    propTimeZone = hourPart + ":" + timeZone.Split(':')[1];
                 }
                 else if (propTimeZone.Split(':')[0].Length == 1)
                 {
-                    var str = "0" + propTimeZone.Split(':')[0];
-                    propTimeZone = str + ":" + timeZone.Split(':')[1];
+                    var hourPart = "0" + propTimeZone.Split(':')[0];
+                    propTimeZone = hourPart + ":" + timeZone.Split(':')[1];
                 }
                 // Appends seconds because TimeSpan.ToString always prints hh:mm:ss.
                 propTimeZone += ":00";
@@ -871,13 +871,13 @@ namespace DALVIREN.Core.Helpers
                 //conversion
                 if (timeZone.Contains('-') &&  propTimeZone.Split(':')[0].Length == 2)
                 {
-                    var str = propTimeZone.Split(':')[0].Replace("-", "-0");
-                    propTimeZone = str + ":" + timeZone.Split(':')[1];
+                    var hourPart = propTimeZone.Split(':')[0].Replace("-", "-0");
+                    propTimeZone = hourPart + ":" + timeZone.Split(':')[1];
                 }
                 else if (propTimeZone.Split(':')[0].Length == 1)
                 {
-                    var str = "0" + propTimeZone.Split(':')[0];
-                    propTimeZone = str + ":" + timeZone.Split(':')[1];
+                    var hourPart = "0" + propTimeZone.Split(':')[0];
+                    propTimeZone = hourPart + ":" + timeZone.Split(':')[1];
                 }
                 propTimeZone += ":00";
                 var timeZones = TimeZoneInfo.GetSystemTimeZones().ToList();
@@ -1153,7 +1153,7 @@ namespace DALVIREN.Core.Helpers
             Assembly assembly = Assembly.GetExecutingAssembly();
             string resourcePath = assembly.GetManifestResourceNames().FirstOrDefault(x => x.EndsWith("publickey_prod.cer"));
 
-            string pubKeyPath = "";
+            string certificateText = "";
 
             if (!string.IsNullOrEmpty(resourcePath))
             {
@@ -1161,13 +1161,13 @@ namespace DALVIREN.Core.Helpers
                 {
                     using (StreamReader reader = new StreamReader(stream))
                     {
-                        pubKeyPath = reader.ReadToEnd();
+                        certificateText = reader.ReadToEnd();
                     }
                 }
 
                 // The certificate resource is read as text and turned back into ASCII bytes, so it
                 // must be a PEM or other ASCII encoding.
-                var cert = new X509Certificate2(Encoding.ASCII.GetBytes(pubKeyPath));
+                var cert = new X509Certificate2(Encoding.ASCII.GetBytes(certificateText));
                 RSA publicKey = cert.GetRSAPublicKey();
                 // The card text is ASCII-encoded, so any non-ASCII character becomes '?'.
                 byte[] dataToBeEncypt = Encoding.ASCII.GetBytes(cardInfo);

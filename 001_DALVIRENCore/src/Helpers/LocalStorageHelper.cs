@@ -798,7 +798,7 @@ namespace DALVIREN.Core.Helpers
         /// <returns></returns>
         public bool GetNotificationPrefrences(string accountpreferenceStr)
         {
-            bool isNotification = false;
+            bool isUnsubscribed = false;
 
             if (accountpreferenceStr != null && !accountpreferenceStr.Equals(""))
             {
@@ -808,10 +808,10 @@ namespace DALVIREN.Core.Helpers
                 {
                     // Returns the unsubscribe flag itself, so true means the member has
                     // unsubscribed. No stored data gives false.
-                    isNotification = accountpreference.preference[0].unsubscribe;
+                    isUnsubscribed = accountpreference.preference[0].unsubscribe;
                 }
             }
-            return isNotification;
+            return isUnsubscribed;
         }
 
         /// <summary>
@@ -821,7 +821,7 @@ namespace DALVIREN.Core.Helpers
         /// <returns></returns>
         public bool GetMemberOffersPrefrences(string accountpreferenceStr)
         {
-            bool isNotification = false;
+            bool hasMemberOffers = false;
 
             if (accountpreferenceStr != null && !accountpreferenceStr.Equals(""))
             {
@@ -834,12 +834,12 @@ namespace DALVIREN.Core.Helpers
                         // True only when the offers list contains the exact element "M".
                         if (accountpreference.preference[0].offers.Contains("M"))
                         {
-                            isNotification = true;
+                            hasMemberOffers = true;
                         }
                     }
                 }
             }
-            return isNotification;
+            return hasMemberOffers;
         }
 
         /// <summary>
@@ -849,7 +849,7 @@ namespace DALVIREN.Core.Helpers
         /// <returns></returns>
         public bool GetCorporateOffersPrefrences(string accountpreferenceStr)
         {
-            bool isNotification = false;
+            bool hasCorporateOffers = false;
 
             if (accountpreferenceStr != null && !accountpreferenceStr.Equals(""))
             {
@@ -862,12 +862,12 @@ namespace DALVIREN.Core.Helpers
                         // True only when the offers list contains the exact element "C".
                         if (accountpreference.preference[0].offers.Contains("C"))
                         {
-                            isNotification = true;
+                            hasCorporateOffers = true;
                         }
                     }
                 }
             }
-            return isNotification;
+            return hasCorporateOffers;
         }
 
         public bool IsApplicationLaunchConfigMatches(AppConfigOutput newAppConfigOutput, AppConfigOutput oldAppConfigoutput)

@@ -53,10 +53,10 @@ namespace DALVIREN.Core.Helpers
             return null;
         }
 
-        public void SetObjectKey<T>(string key, T resultuserInfo)
+        public void SetObjectKey<T>(string key, T value)
         {
-            string userInfo = JsonConvert.SerializeObject(resultuserInfo);
-            Preferences.Set(key, userInfo);
+            string json = JsonConvert.SerializeObject(value);
+            Preferences.Set(key, json);
         }
 
         public bool GetBoolFor(string key)
@@ -732,11 +732,11 @@ namespace DALVIREN.Core.Helpers
 
             foreach(var reservation in upcomingReservations)
             {
-                string departmentRefererenceId = LocalStorageHelper.GetMemberDefectRequestKey(memberId, reservation.RoomNumber, reservation.PmsResId);
+                string keyForDefectRequest = LocalStorageHelper.GetMemberDefectRequestKey(memberId, reservation.RoomNumber, reservation.PmsResId);
 
-                var defectRequestObject = GetStringFor(departmentRefererenceId);
+                var defectRequestObject = GetStringFor(keyForDefectRequest);
 
-                memberDefectImages.Add(departmentRefererenceId, defectRequestObject);
+                memberDefectImages.Add(keyForDefectRequest, defectRequestObject);
             }
 
 
