@@ -50,12 +50,12 @@ namespace DALVIREN.Core.Helpers
             }
         }
 
-        public string DecryptData(string clearText)
+        public string DecryptData(string cipherText)
         {
-            var cipherBytes = new byte[clearText.Length / 2];
+            var cipherBytes = new byte[cipherText.Length / 2];
             for (int i = 0; i < cipherBytes.Length; i++)
             {
-                cipherBytes[i] = Convert.ToByte(clearText.Substring(i * 2, 2), 16);
+                cipherBytes[i] = Convert.ToByte(cipherText.Substring(i * 2, 2), 16);
             }
             using (var aes = CreateAes())
             using (var decryptor = aes.CreateDecryptor())

@@ -41,7 +41,7 @@ namespace DALVIREN.Core.Interface
 
         Task<byte[]> DownloadImageAsync(string imageUrl);
 
-        Task<DalvirenResult> ChangePassword(ChangePassInput registerInput);
+        Task<DalvirenResult> ChangePassword(ChangePassInput changePassInput);
 
         Task<DalvirenResult> AccountDetails(AccountDetailsIntput accountInput, string token, int retry = 0);
 
@@ -58,7 +58,7 @@ namespace DALVIREN.Core.Interface
 
         Task<DalvirenResult> UpdateMemberPreference(UpdateAccountPreferenceInput updatePrefrenceInput, string token, int retry = 0);
 
-        Task<DalvirenResult> UploadProfilePicture(UploadProfielmageInput updatePrefrenceInput, string token, int retry = 0);
+        Task<DalvirenResult> UploadProfilePicture(UploadProfielmageInput uploadImageInput, string token, int retry = 0);
 
         /// <summary>
         /// The from argument tags which caller started the refresh and defaults to "unknown".
@@ -73,7 +73,7 @@ namespace DALVIREN.Core.Interface
 
         Task<DalvirenResult> GetReservationDetailsByResID(ReservationDetailsInput reservationDetailsInput, string token, int retry = 0);
 
-        Task<DalvirenResult> GetReservationDetailsByName(ReservationByNameInput updatePrefrenceInput, string token, int retry = 0);
+        Task<DalvirenResult> GetReservationDetailsByName(ReservationByNameInput reservationByNameInput, string token, int retry = 0);
 
         Task<DalvirenResult> EditGuest(EditGuestInput editGuestInput, string token, int retry = 0);
 

@@ -7,6 +7,6 @@ namespace DALVIREN.Core.Interface
     {
         string EncryptData(string json);
 
-        string DecryptData(string clearText);
+        string DecryptData(string cipherText);
     }
 }

@@ -13,10 +13,7 @@ namespace DALVIREN.Core.Interface
 
         bool IsValidPersonName(string personName);
 
-        /// <summary>
-        /// The parameter is named passWord, but the value checked is a referral code.
-        /// </summary>
-        bool ValidReferralCode(string passWord);
+        bool ValidReferralCode(string referralCode);
 
         bool IsValidName(string personName);
         

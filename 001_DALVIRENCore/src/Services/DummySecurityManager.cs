@@ -15,9 +15,9 @@ namespace DALVIREN.Core.Services
         {
         }
 
-        public string EncryptData(string j, string encryptionPassword)
+        public string EncryptData(string plainText, string encryptionPassword)
         {
-            string initialText = j;
+            string initialText = plainText;
             RijndaelManaged rijndaelManaged = new RijndaelManaged()
             {
                 Mode = CipherMode.CBC,
@@ -31,14 +31,14 @@ namespace DALVIREN.Core.Services
             int numBytesNeeded = (16 - ((Encoding.UTF8.GetBytes(initialText).Length) % 16));
             int length = (Encoding.UTF8.GetBytes(initialText).Length) + numBytesNeeded;
             initialText = initialText.PadRight(length, ' ');
-            byte[] encryptedPassword = Encoding.UTF8.GetBytes(initialText);
-            byte[] cipherText = rijndael.TransformFinalBlock(encryptedPassword, 0, encryptedPassword.Length);
+            byte[] paddedBytes = Encoding.UTF8.GetBytes(initialText);
+            byte[] cipherText = rijndael.TransformFinalBlock(paddedBytes, 0, paddedBytes.Length);
             string CipherTextPassword = ByteToHexString(cipherText);
             DALVIREN.Core.Helpers.DALVIRENLoger.Write("Cipher Text :: " + CipherTextPassword, false);
             DecryptData(CipherTextPassword);
             return "";
         }
-        public void DecryptData(string decryptedVal)
+        public void DecryptData(string cipherHex)
         {
             var rijndael = new RijndaelManaged
             {
@@ -49,7 +49,7 @@ namespace DALVIREN.Core.Services
             };
 
             // Convert the hex string to bytes.
-            byte[] cipherText = hexStringToByteArray(decryptedVal);
+            byte[] cipherText = hexStringToByteArray(cipherHex);
             rijndael.Key = KeyArrBytes32Value;
             rijndael.IV = IVBytes16Value;
             // Decrypt the ciphertext.

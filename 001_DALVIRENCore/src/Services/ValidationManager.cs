@@ -29,9 +29,9 @@ namespace DALVIREN.Core.Services
             return IsValidName(personName);
         }
 
-        public bool ValidReferralCode(string passWord)
+        public bool ValidReferralCode(string referralCode)
         {
-            return !string.IsNullOrEmpty(passWord) && ReferralCodeRegex.IsMatch(passWord.Trim());
+            return !string.IsNullOrEmpty(referralCode) && ReferralCodeRegex.IsMatch(referralCode.Trim());
         }
 
         public bool IsValidName(string personName)

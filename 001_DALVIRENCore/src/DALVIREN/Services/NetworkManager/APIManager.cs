@@ -210,11 +210,11 @@ namespace DALVIREN.Services.NetworkManager
             return await GetRequest(query, JwtToken.Instance().getJwtToken(jsonString), CPRVBASEURL);
         }
 
-        public async Task<DalvirenResult> ChangePassword(ChangePassInput registerInput)
+        public async Task<DalvirenResult> ChangePassword(ChangePassInput changePassInput)
         {
-            registerInput.action = "changePassword";
+            changePassInput.action = "changePassword";
 
-            var jsonString = JsonConvert.SerializeObject(registerInput);
+            var jsonString = JsonConvert.SerializeObject(changePassInput);
             jsonString = SecurityManager.Instance().EncryptData(jsonString);
 
             var query = new Dictionary<string, string>();
@@ -345,25 +345,25 @@ namespace DALVIREN.Services.NetworkManager
             return result;
         }
 
-        public async Task<DalvirenResult> UploadProfilePicture(UploadProfielmageInput updatePrefrenceInput, string token, int retry = 0)
+        public async Task<DalvirenResult> UploadProfilePicture(UploadProfielmageInput uploadImageInput, string token, int retry = 0)
         {
-            updatePrefrenceInput.messageId = createRandomString();
+            uploadImageInput.messageId = createRandomString();
             Dictionary<string, string> header = new Dictionary<string, string>();
             // The data-URI prefix is added to the input object itself before serialising, so the
             // caller's object is changed.
             var myprefix = "data:image/png;base64,";
-            var inputvalue = myprefix + updatePrefrenceInput.base64Image;
-            if (updatePrefrenceInput.base64Image == null || !updatePrefrenceInput.base64Image.StartsWith(myprefix))
-                updatePrefrenceInput.base64Image = inputvalue;
+            var inputvalue = myprefix + uploadImageInput.base64Image;
+            if (uploadImageInput.base64Image == null || !uploadImageInput.base64Image.StartsWith(myprefix))
+                uploadImageInput.base64Image = inputvalue;
 
-            var jsonString = JsonConvert.SerializeObject(updatePrefrenceInput);
+            var jsonString = JsonConvert.SerializeObject(uploadImageInput);
             header.Add(JWT_TOKEN, JwtToken.Instance().getJwtToken(jsonString, token));
-            var result = await PostRequest(header, jsonString, ODXBASEURL + UPLOAD_MEMBER_PHOTO, updatePrefrenceInput.messageId, header[JWT_TOKEN]);
+            var result = await PostRequest(header, jsonString, ODXBASEURL + UPLOAD_MEMBER_PHOTO, uploadImageInput.messageId, header[JWT_TOKEN]);
             if (result != null && result.IsUnauthorized() && result.NeedRetry(retry))
             {
                 retry += 1;
                 await AppConfigHelper.Current?.GetLatestRefreshTokenAsync(true, UPLOAD_MEMBER_PHOTO);
-                result = await UploadProfilePicture(updatePrefrenceInput, AppSingletonHelper.Current.User.token, retry);
+                result = await UploadProfilePicture(uploadImageInput, AppSingletonHelper.Current.User.token, retry);
             }
             return result;
         }
