@@ -172,8 +172,8 @@ namespace DALVIREN.Core.Services.BaseService
             }
             catch (TaskCanceledException wex)
             {
-                string errorWhat = CommonUtility.GetFunctionName(url);
-                CommonUtility.ReportLog(wex, errorWhat + " GetDataAsync");
+                string functionName = CommonUtility.GetFunctionName(url);
+                CommonUtility.ReportLog(wex, functionName + " GetDataAsync");
                 if (dalvirenResult == null)
                 {
                     dalvirenResult = new DalvirenResult();
@@ -256,8 +256,8 @@ namespace DALVIREN.Core.Services.BaseService
             }
             catch (TaskCanceledException wex)
             {
-                string errorWhat = CommonUtility.GetFunctionName(url);
-                CommonUtility.ReportLog(wex, errorWhat + " GetDataAsync");
+                string functionName = CommonUtility.GetFunctionName(url);
+                CommonUtility.ReportLog(wex, functionName + " GetDataAsync");
                 if (dalvirenResult == null)
                 {
                     dalvirenResult = new DalvirenResult();
@@ -341,8 +341,8 @@ namespace DALVIREN.Core.Services.BaseService
             }
             catch (TaskCanceledException wex)
             {
-                string errorWhat = CommonUtility.GetFunctionName(url);
-                CommonUtility.ReportLog(wex, errorWhat + " GetDataAsync");
+                string functionName = CommonUtility.GetFunctionName(url);
+                CommonUtility.ReportLog(wex, functionName + " GetDataAsync");
                 if (dalvirenResult == null)
                 {
                     dalvirenResult = new DalvirenResult();

@@ -609,8 +609,8 @@ namespace DALVIREN.Services.NetworkManager
                 var response = await HttpClient.PostAsync(baseUrl, content);
                 // Elapsed time is logged in whole seconds, using integer division of milliseconds.
                 // For example, 1999 ms is logged as 1 and 20000 ms as 20.
-                var new_apilogger = new DalvirenApiLogger(Convert.ToInt32(stopWatch.ElapsedMilliseconds /1000), response, baseUrl, msgId, jwt);
-                new_apilogger.LogApi();
+                var apiLogger = new DalvirenApiLogger(Convert.ToInt32(stopWatch.ElapsedMilliseconds /1000), response, baseUrl, msgId, jwt);
+                apiLogger.LogApi();
                 stopWatch.Stop();
                 result = new DalvirenResult();
                 result.url = baseUrl;
