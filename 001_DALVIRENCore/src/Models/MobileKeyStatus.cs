@@ -87,20 +87,20 @@ namespace DALVIREN.Core.Models
         /// </summary>
         internal bool UpdateMobiKeyNoFromComponent(string labelKey)
         {
-            bool isSameRoomNoKey = false;
-            string[] strArray = labelKey.Split(':');
-            if (strArray != null && strArray.Length > 2)
+            bool isKeyNoUpdated = false;
+            string[] labelParts = labelKey.Split(':');
+            if (labelParts != null && labelParts.Length > 2)
             {
-                long tempKeyNo = System.Convert.ToInt64(strArray[2]);
+                long labelKeyNo = System.Convert.ToInt64(labelParts[2]);
                 var currMobKeyNo = System.Convert.ToInt64(this.MobileKeyNo);
-                if (tempKeyNo > currMobKeyNo)
+                if (labelKeyNo > currMobKeyNo)
                 {
-                    this.MobileKeyNo = strArray[2];
-                    isSameRoomNoKey = true;
+                    this.MobileKeyNo = labelParts[2];
+                    isKeyNoUpdated = true;
                 }
             }
 
-            return isSameRoomNoKey;
+            return isKeyNoUpdated;
         }
 
         /// <summary>
@@ -109,17 +109,17 @@ namespace DALVIREN.Core.Models
         /// </summary>
         internal bool UpdateMobiKeyNoFromLabel(string labelKey)
         {
-            bool isSameRoomNoKey = false;
-            long tempKeyNo = System.Convert.ToInt64(labelKey);
+            bool isKeyNoUpdated = false;
+            long labelKeyNo = System.Convert.ToInt64(labelKey);
             var currMobKeyNo = System.Convert.ToInt64(this.MobileKeyNo);
 
-            if (tempKeyNo > currMobKeyNo)
+            if (labelKeyNo > currMobKeyNo)
             {
                 this.MobileKeyNo = labelKey;
-                isSameRoomNoKey = true;
+                isKeyNoUpdated = true;
             }
 
-            return isSameRoomNoKey;
+            return isKeyNoUpdated;
         }
     }
 }

@@ -49,11 +49,11 @@ namespace DALVIREN.Core.Models.Inpute
         /// 2)Update List FailureIssueKeyReservation
         /// 3)Notification Message List
         /// </summary>
-        public void UpdateAllSaflokLists(CurrentReservation currentReservation, bool issuemobilekeyflag)
+        public void UpdateAllSaflokLists(CurrentReservation currentReservation, bool isKeyIssued)
         {
             // The notification entry is updated after either outcome, so a failure is recorded for
             // later announcement as well.
-            if (issuemobilekeyflag)
+            if (isKeyIssued)
             {
                 //Update List ExistingKey Reservations
                 AddToSuccessIssuedKeyList(currentReservation); 
@@ -66,10 +66,10 @@ namespace DALVIREN.Core.Models.Inpute
 
 
             //Notification Message List
-            UpdateNotificationReservationsList(currentReservation, issuemobilekeyflag);
+            UpdateNotificationReservationsList(currentReservation, isKeyIssued);
         }
 
-        public void UpdateNotificationReservationsList(CurrentReservation currentReservation, bool issuemobilekeyflag)
+        public void UpdateNotificationReservationsList(CurrentReservation currentReservation, bool isKeyIssued)
         {
             var selectedReservaionsList = JsonConvert.DeserializeObject<List<DalvirenSaflokKeyNotificationStatus>>(
                 PreferenceDataHelper.Instance.GetStringFor("SafflokReservationNotificationSentList"),
@@ -84,7 +84,7 @@ namespace DALVIREN.Core.Models.Inpute
                 // because the lookup dereferences both directly.
                 if (selectedReservaionsList?.Find(x => x.CurrentReservation.PmsResId.Equals(currentReservation.PmsResId)) == null)
                 {
-                    var notificationReservationStatus = new DalvirenSaflokKeyNotificationStatus(currentReservation, issuemobilekeyflag, false);
+                    var notificationReservationStatus = new DalvirenSaflokKeyNotificationStatus(currentReservation, isKeyIssued, false);
                     selectedReservaionsList.Add(notificationReservationStatus);
                 }
                 else
@@ -93,7 +93,7 @@ namespace DALVIREN.Core.Models.Inpute
                     // A stored failure is upgraded when a later attempt succeeds, and the sent
                     // flag is cleared so the success gets its own notification. A stored success
                     // is never downgraded by a later failure.
-                    if (reservation != null && !reservation.IsIssueKeySuccess && issuemobilekeyflag)
+                    if (reservation != null && !reservation.IsIssueKeySuccess && isKeyIssued)
                     {
                         reservation.IsIssueKeySuccess = true;
                         reservation.IsNotificationSent = false;
@@ -103,7 +103,7 @@ namespace DALVIREN.Core.Models.Inpute
             else
             {
                 selectedReservaionsList = new List<DalvirenSaflokKeyNotificationStatus>();
-                var notificationReservationStatus = new DalvirenSaflokKeyNotificationStatus(currentReservation, issuemobilekeyflag,false);
+                var notificationReservationStatus = new DalvirenSaflokKeyNotificationStatus(currentReservation, isKeyIssued,false);
                 selectedReservaionsList.Add(notificationReservationStatus);
             }
             PreferenceDataHelper.Instance.SetStringFor("SafflokReservationNotificationSentList",
@@ -129,10 +129,10 @@ namespace DALVIREN.Core.Models.Inpute
 
             if (selectedIssuedKeyReservaionsList!=null&& selectedIssuedKeyReservaionsList?.Count>0)
             {
-                var reservation = selectedIssuedKeyReservaionsList?.FindIndex(x => x?.PmsResId.Equals(currentReservation?.PmsResId) ?? false);
-                if (reservation!=-1)
+                var reservationIndex = selectedIssuedKeyReservaionsList?.FindIndex(x => x?.PmsResId.Equals(currentReservation?.PmsResId) ?? false);
+                if (reservationIndex!=-1)
                 {
-                    selectedIssuedKeyReservaionsList.RemoveAt((int)reservation);
+                    selectedIssuedKeyReservaionsList.RemoveAt((int)reservationIndex);
                 }
             }
             PreferenceDataHelper.Instance.SetStringFor("SafflokKeyExistInSdkReservations",
@@ -151,10 +151,10 @@ namespace DALVIREN.Core.Models.Inpute
 
             if (selectedFailureKeyReservaionsList!=null && selectedFailureKeyReservaionsList?.Count>0)
             {
-                var reservation = selectedFailureKeyReservaionsList?.FindIndex(x => x?.PmsResId.Equals(currentReservation?.PmsResId) ?? false);
-                if(reservation!=-1)
+                var reservationIndex = selectedFailureKeyReservaionsList?.FindIndex(x => x?.PmsResId.Equals(currentReservation?.PmsResId) ?? false);
+                if(reservationIndex!=-1)
                 {
-                    selectedFailureKeyReservaionsList.RemoveAt((int)reservation);
+                    selectedFailureKeyReservaionsList.RemoveAt((int)reservationIndex);
                 }
             }
             PreferenceDataHelper.Instance.SetStringFor("SafflokIssueMobileKeyFailure",
@@ -172,10 +172,10 @@ namespace DALVIREN.Core.Models.Inpute
 
             if (notificationReservaionsList!=null && notificationReservaionsList?.Count>0)
             {
-                var reservation = notificationReservaionsList?.FindIndex(x => x.CurrentReservation.PmsResId.Equals(currentReservation.PmsResId));
-                if (reservation != -1)
+                var reservationIndex = notificationReservaionsList?.FindIndex(x => x.CurrentReservation.PmsResId.Equals(currentReservation.PmsResId));
+                if (reservationIndex != -1)
                 {
-                    notificationReservaionsList.RemoveAt((int)reservation);
+                    notificationReservaionsList.RemoveAt((int)reservationIndex);
                 }
             }
             PreferenceDataHelper.Instance.SetStringFor("SafflokReservationNotificationSentList",
@@ -297,7 +297,7 @@ namespace DALVIREN.Core.Models.Inpute
         /// </summary>
         public bool KeyIsExisting(CurrentReservation reservation)
         {
-            var flag = false;
+            var isKeyMissing = false;
             var existingReservationskeyList = JsonConvert.DeserializeObject<List<CurrentReservation>>(
                 PreferenceDataHelper.Instance.GetStringFor("SafflokKeyExistInSdkReservations"),
                 new JsonSerializerSettings
@@ -308,14 +308,14 @@ namespace DALVIREN.Core.Models.Inpute
             {
                 if (existingReservationskeyList?.Find(x => x?.PmsResId.Equals(reservation?.PmsResId) ?? false) == null)
                 {
-                    flag = true;
+                    isKeyMissing = true;
                 }
             }
             else if(existingReservationskeyList == null || existingReservationskeyList?.Count==0 )
             {
-                flag= true;
+                isKeyMissing= true;
             }
-            return flag;
+            return isKeyMissing;
         }
         /// <summary>
         /// Skips a PmsResId that is already present. The failure list is left as it is, so a

@@ -430,22 +430,22 @@ namespace DALVIREN.Core.Models.Output
         [JsonIgnore]
         public string Properties {
             get {
-                var Strproperty = "";
+                var propertyCodes = "";
                 foreach (var property in ParticipatingProperties ?? new List<ParticipatingProperty>())
                 {
                     // Tests the accumulated string rather than the position. If the first codes
                     // are null or empty, no leading ';' is added, and later codes still join
                     // correctly.
-                    if(string.IsNullOrEmpty(Strproperty))
+                    if(string.IsNullOrEmpty(propertyCodes))
                     {
-                        Strproperty = property.PropertyCode;
+                        propertyCodes = property.PropertyCode;
                     } 
                     else
                     {
-                        Strproperty = Strproperty + ";" + property.PropertyCode;
+                        propertyCodes = propertyCodes + ";" + property.PropertyCode;
                     }
                 }
-                return Strproperty;
+                return propertyCodes;
             }
         }
 
