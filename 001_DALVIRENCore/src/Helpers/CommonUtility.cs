@@ -163,15 +163,13 @@ namespace DALVIREN.Core.Helpers
         public List<CountryData> GetCountryListData()
         {
             var jsonString = getResourceString("DALVIREN.Core.Configurations.countryList-v2.json");
-            var countryList = JsonConvert.DeserializeObject<List<CountryData>>(jsonString).OrderBy(item => item.name).ToList();
-            return countryList;
+            return JsonConvert.DeserializeObject<List<CountryData>>(jsonString).OrderBy(item => item.name).ToList();
         }
         
         public static List<CurrencyData> GetCurrencyListData()
         {
             var jsonString = getResourceString("DALVIREN.Core.Configurations.currencyList-v2.json");
-            var currencyList = JsonConvert.DeserializeObject<List<CurrencyData>>(jsonString);
-            return currencyList;
+            return JsonConvert.DeserializeObject<List<CurrencyData>>(jsonString);
         }
 
 		public static void PrintCellData(object modelObject)
@@ -772,9 +770,7 @@ namespace DALVIREN.Core.Helpers
             currentDateTime = currentDateTime.AddMinutes(Convert.ToDouble((aTimezone.Split(':')[1]), CultureInfo.InvariantCulture));
 
             // Convert.ToDateTime parses with the current culture.
-            bool retVal = Convert.ToDateTime(aCheckInDate).Date >= currentDateTime.Date;
-
-            return retVal;
+            return Convert.ToDateTime(aCheckInDate).Date >= currentDateTime.Date;
         }
 
         /// <summary>
@@ -809,8 +805,7 @@ namespace DALVIREN.Core.Helpers
                 var nearestTimezone = timeZones.Find(x => x.BaseUtcOffset.ToString() == propTimeZone);
                 if (nearestTimezone?.Id == TimeZoneInfo.Local.Id)
                 {
-                    var tempDate = Convert.ToDateTime(dateTime);
-                    var notiDate = tempDate.AddHours(Convert.ToDouble(hours));
+                    var notiDate = dateTime.AddHours(Convert.ToDouble(hours));
                     var timeDiff = notiDate - DateTime.Now;
                     // Times already in the past give default(DateTime), which callers can use to
                     // skip scheduling.
@@ -888,8 +883,7 @@ namespace DALVIREN.Core.Helpers
                 }
                 else
                 {
-                    var updatedDate = nearestTimezone != null ? TimeZoneInfo.ConvertTime(dateTime, nearestTimezone, TimeZoneInfo.Local) : dateTime;
-                    return updatedDate;
+                    return nearestTimezone != null ? TimeZoneInfo.ConvertTime(dateTime, nearestTimezone, TimeZoneInfo.Local) : dateTime;
                 }
             }
             catch (Exception ex)
@@ -1113,13 +1107,9 @@ namespace DALVIREN.Core.Helpers
         public static string getResourceString(string resource)
         {
             Assembly assembly = typeof(CopyWriteHelper).GetTypeInfo().Assembly;
-            var str = "";
-            var reso = assembly.GetManifestResourceNames();
 
             using var stream = new StreamReader(assembly.GetManifestResourceStream(resource));
-            str = stream.ReadToEnd() ?? string.Empty;
-            
-            return str;
+            return stream.ReadToEnd() ?? string.Empty;
         }
 
         public static string GetStrinPropertyList(string [] data)
@@ -1282,8 +1272,7 @@ namespace DALVIREN.Core.Helpers
         }
         public static string GetUniqueId()
         {
-            var id = Guid.NewGuid().ToString();
-            return id;
+            return Guid.NewGuid().ToString();
         }
         /// <summary>
         /// Deep copy through JSON. Only members Newtonsoft.Json serialises survive the copy.

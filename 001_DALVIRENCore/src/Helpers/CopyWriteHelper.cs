@@ -128,8 +128,7 @@ namespace DALVIREN.Core.Helpers
             // constructor throw.
             using (var reader = new StreamReader(stream))
             {
-                string json = reader.ReadToEnd();
-                strJSON = json ?? string.Empty;
+                strJSON = reader.ReadToEnd() ?? string.Empty;
             }
 
         }
@@ -142,8 +141,7 @@ namespace DALVIREN.Core.Helpers
             string jsonString;
             using (var reader = new StreamReader(typeof(CopyWriteHelper).GetTypeInfo().Assembly.GetManifestResourceStream(filename)))
             {
-                string json = reader.ReadToEnd();
-                jsonString = json ?? string.Empty;
+                jsonString = reader.ReadToEnd() ?? string.Empty;
             }
             return jsonString;
         }
@@ -176,8 +174,7 @@ namespace DALVIREN.Core.Helpers
             List<JProperty> actProps = actualJo.Properties().ToList();
             // Only top-level property names are compared; nested objects are not walked. The
             // result is lazy and is evaluated each time it is enumerated.
-            IEnumerable<JProperty> missingKeys = expProps.Where(expected => actProps.Where(actual => actual.Name == expected.Name).Count() == 0);
-            return missingKeys;
+            return expProps.Where(expected => actProps.Where(actual => actual.Name == expected.Name).Count() == 0);
         }
 
         /// <summary>

@@ -66,7 +66,6 @@ namespace DALVIREN.Core.Helpers
                 string text = body ?? "";
                 if (text.Length > 20)
                     text = text.Substring(text.Length - 20);
-                string token = AuthToken;
 
                 var payLoad = new Dictionary<string, object>
                 {
@@ -77,7 +76,7 @@ namespace DALVIREN.Core.Helpers
                 };
 
                 // userToken is added only when a non-empty AuthToken is given.
-                if (!string.IsNullOrEmpty(token))
+                if (!string.IsNullOrEmpty(AuthToken))
                     payLoad["userToken"] = AuthToken;
 
                 return encoder.Encode(payLoad, temp);

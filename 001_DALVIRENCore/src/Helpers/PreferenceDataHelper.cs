@@ -154,8 +154,7 @@ namespace DALVIREN.Core.Helpers
         /// </summary>
         public string GetEncryptionKey(string key)
         {
-           var result= SecureStorage.GetAsync(key);
-            return result.Result;
+            return SecureStorage.GetAsync(key).Result;
         }
 
         public bool IsKeyExist(string key)

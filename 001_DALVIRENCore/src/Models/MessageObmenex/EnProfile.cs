@@ -199,8 +199,7 @@ namespace DALVIREN.Core.Models.MessageObmenex
         /// </summary>
         public bool IsAllowVisibleForSocial(string providerId)
         {
-            bool isAllow = false;
-            return isAllow;
+            return false;
         }
 
         /// <summary>
@@ -208,8 +207,7 @@ namespace DALVIREN.Core.Models.MessageObmenex
         /// </summary>
         public string ProfileEndPointForSocial(string providerId)
         {
-            string endpoint = "";
-            return endpoint;
+            return "";
         }
 
         #endregion

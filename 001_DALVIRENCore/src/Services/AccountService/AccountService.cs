@@ -351,8 +351,7 @@ namespace DALVIREN.Core.Services.AccountService
                 FullURL = string.Format("{0}/{1}", DalvirenConfig.BaseLiveDomain, GET_JCR_NODE);
 
             // This is a plain GET with no JWT and no unauthorized retry.
-            var result = await GetDataAsync(FullURL, string.Empty);
-            return result;
+            return await GetDataAsync(FullURL, string.Empty);
         }
 
         /// <summary>

@@ -916,8 +916,7 @@ namespace DALVIREN.Core.Services.ReservationService
         {
             // The format uses local time, so ids depend on the device's clock and time zone
             // setting.
-            var skipSting= ("3"+ DateTime.Now.ToString("yyyyMMddhhmmssfff"));                                      
-            return skipSting;
+            return "3"+ DateTime.Now.ToString("yyyyMMddhhmmssfff");
         }
 
         /// <summary>
