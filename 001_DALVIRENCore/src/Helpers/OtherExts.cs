@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Reflection;
 using System.Text.RegularExpressions;
 
@@ -68,7 +67,7 @@ namespace DALVIREN.Core.Helpers
             // is 1234 under US settings. Null, empty or unparseable input gives 0.
             if (!string.IsNullOrEmpty(input) && Double.TryParse(input, out var parsed))
             {
-                value = System.Convert.ToDouble(parsed, CultureInfo.InvariantCulture);
+                value = parsed;
                 return value;
             }
             return value;

@@ -418,7 +418,7 @@ namespace DALVIREN.Core.Services.BaseService
                 foreach (KeyValuePair<string, string> pair in requestParam)
                 {
                     if (pair.Key != null && pair.Value != null)
-                        param.Append(pair.Key).Append("=").Append(EncodeForUrl(pair.Value.ToString()))
+                        param.Append(pair.Key).Append("=").Append(EncodeForUrl(pair.Value))
                                         .Append("&");
                 }
                 // Drops the trailing "&". If every pair was skipped, it drops the lone "?" or "&"
