@@ -18,8 +18,8 @@ namespace DALVIREN.Core.Configurations
         public const string AccessibilityJoinNow = "Join by creating account";
 
         /// <summary>
-        /// Lines 19 and 20 hold bare role words, separate from the full labels above that already
-        /// end in "link" or "button".
+        /// These two hold bare role words, separate from the full labels above that already end
+        /// in "link" or "button".
         /// </summary>
         public const string AccessibilityLinkText = "link";
         public const string AccessibilityButtonText = "button";
@@ -28,7 +28,7 @@ namespace DALVIREN.Core.Configurations
         public const string AccessibilityMobileCodeHint = "Mobile code";
         public const string AccessibilityDropdownHint = "Drop down";
         /// <summary>
-        /// Lines 25, 27, 28 and 29 end in a trailing space that is part of the value. Trimming it
+        /// Several values below end in a trailing space that is part of the value. Trimming it
         /// would change any text built by appending to these strings.
         /// </summary>
         public const string AccessibilityEditDatefield = "Edit Date field ";

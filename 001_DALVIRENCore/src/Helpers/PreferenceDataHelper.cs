@@ -500,9 +500,9 @@ namespace DALVIREN.Core.Helpers
         }
 
         /// <summary>
-        /// Everything kept across logout is read before ClearCache at 472, because that call clears
-        /// every preference and resets the shared user. The stored userInfo is read at 465, before
-        /// SecureStorage.Remove at 474 deletes it. The defect snapshot at 469 needs the current
+        /// Everything kept across logout is read before ClearCache, because that call clears
+        /// every preference and resets the shared user. The stored userInfo is read before
+        /// SecureStorage.Remove deletes it. The defect snapshot (GetMemberDefects) needs the current
         /// user's member id and the upcoming reservations, and ClearCache wipes both.
         /// </summary>
         public void ClearUserData(bool forceLogout)
@@ -528,7 +528,7 @@ namespace DALVIREN.Core.Helpers
             string retrieveResevationKey = GetStringFor(LocalStorageHelper.GetRetriveResevationKey(backUpUser?.profile?.memberId));
 
             // Item1 maps defect image ids to their stored strings. Item2 maps defect request keys
-            // to the defect lists as JSON. Both are written back at 504 and 505.
+            // to the defect lists as JSON. Both are written back by SetMemberDefects below.
             Tuple<Dictionary<string, string>, Dictionary<string, string>> dictionaryMemberDefectRequests = GetMemberDefects();
             CommonUtility.CultureInfo = null;
 
