@@ -491,7 +491,7 @@ namespace DALVIREN.Core.Models.Inpute
         /// Updates and saves only the first entry with this PmsResId. Nothing is written when no
         /// entry matches or no list is stored.
         /// </summary>
-        public void UpdateNotificationSentStatus(string reservationPmsResId,bool flag)
+        public void UpdateNotificationSentStatus(string reservationPmsResId,bool isNotificationSent)
         {
             var selectedReservaionsList = JsonConvert.DeserializeObject<List<DalvirenSaflokKeyNotificationStatus>>(
                 PreferenceDataHelper.Instance.GetStringFor("SafflokReservationNotificationSentList"),
@@ -505,7 +505,7 @@ namespace DALVIREN.Core.Models.Inpute
                 {
                     if (reservations.CurrentReservation.PmsResId.Equals(reservationPmsResId))
                     {
-                        reservations.IsNotificationSent = flag;
+                        reservations.IsNotificationSent = isNotificationSent;
                         PreferenceDataHelper.Instance.SetStringFor("SafflokReservationNotificationSentList",
                         JsonConvert.SerializeObject(selectedReservaionsList));
                         break;
