@@ -432,23 +432,23 @@ namespace DALVIREN.Core.ViewModels.BookModule
         {
             // Adds a booked add-on that is not in the property's offer. It goes in as selected and
             // carries the "no longer available" message, so it shows with that message.
-            AddOnList item1 = new AddOnList();
+            AddOnList insertedAddOn = new AddOnList();
             if (BaseNativeBookingViewModel.AddOnsInfoModel.NativeBookingAddOnsResponse?.AddOnList == null)
             {
                 BaseNativeBookingViewModel.AddOnsInfoModel.NativeBookingAddOnsResponse.AddOnList = new List<AddOnList>();
             }
-            item1.IsAddOnSelected = true;
-            item1.DisplayTitle = addonOutput.AddOnName;
-            item1.Title = addonOutput.AddOnName;
+            insertedAddOn.IsAddOnSelected = true;
+            insertedAddOn.DisplayTitle = addonOutput.AddOnName;
+            insertedAddOn.Title = addonOutput.AddOnName;
             // The booked after-tax amount is in property currency. The preferred amount is that
             // amount times the rate, for example 100 × 1.2 gives 120.
-            item1.AddOnLineItemAmount = (addonOutput.AddOnAmountAfterTax * BaseNativeBookingViewModel.PrefCurrencyConversionRate.ToDouble()).ToString(CultureInfo.InvariantCulture);
-            item1.DisplayTotalAddOnsAmount = CommonUtility.GetAmountStringWithCurrency(item1.AddOnLineItemAmount, UserCurrency);
-            item1.Quantity = addonOutput.Quantity;
-            item1.AddOnLineItemAmountPropertyCurrency = addonOutput.AddOnAmountAfterTax.ToString(CultureInfo.InvariantCulture);
-            item1.AddOnNotAvailableErrMsg = Language.NB_Add_Ons_no_longer_available_error_msg;
-            item1.DisplaySelectedAddOnDescription = AddOnDescription(addonOutput);
-            addOnLists.Add(item1);
+            insertedAddOn.AddOnLineItemAmount = (addonOutput.AddOnAmountAfterTax * BaseNativeBookingViewModel.PrefCurrencyConversionRate.ToDouble()).ToString(CultureInfo.InvariantCulture);
+            insertedAddOn.DisplayTotalAddOnsAmount = CommonUtility.GetAmountStringWithCurrency(insertedAddOn.AddOnLineItemAmount, UserCurrency);
+            insertedAddOn.Quantity = addonOutput.Quantity;
+            insertedAddOn.AddOnLineItemAmountPropertyCurrency = addonOutput.AddOnAmountAfterTax.ToString(CultureInfo.InvariantCulture);
+            insertedAddOn.AddOnNotAvailableErrMsg = Language.NB_Add_Ons_no_longer_available_error_msg;
+            insertedAddOn.DisplaySelectedAddOnDescription = AddOnDescription(addonOutput);
+            addOnLists.Add(insertedAddOn);
         }
         
         #region AddOn Description

@@ -64,10 +64,10 @@ namespace DALVIREN.Core.ViewModels.BookModule
                 // corporate optional payment set to YES; one room without it keeps it required.
                 if (IsCorporateCodeApplied)
                 {
-                    List<KeyValuePair<Apartments, RatePlan>> IsOptionalPayment = ApartmentInfoModel.ViewSelectedRooms.FindAll(item => item.Value.CorporateOptionalPayment == Configurations.CorporateOptionalPayment.YES);
-                    if (IsOptionalPayment != null)
+                    List<KeyValuePair<Apartments, RatePlan>> optionalPaymentRooms = ApartmentInfoModel.ViewSelectedRooms.FindAll(item => item.Value.CorporateOptionalPayment == Configurations.CorporateOptionalPayment.YES);
+                    if (optionalPaymentRooms != null)
                     {
-                        if (IsOptionalPayment.Count == ApartmentInfoModel.ViewSelectedRooms.Count)
+                        if (optionalPaymentRooms.Count == ApartmentInfoModel.ViewSelectedRooms.Count)
                         {
                             ApartmentInfoModel.IsCCOptionalPayment = true;
                         }
@@ -109,7 +109,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
                                                 .ToList();
                             if (AirportGrouping != null && AirportGrouping.Count > 0)
                             {
-                                var groupingTemp = AirportGrouping.Where(item => !string.IsNullOrEmpty(item.AirportTransferGroupingKey) && item.AirportTransfer != null)
+                                var transferGroups = AirportGrouping.Where(item => !string.IsNullOrEmpty(item.AirportTransferGroupingKey) && item.AirportTransfer != null)
                                     .GroupBy(item => item.AirportTransferGroupingKey)
                                     .OrderBy(key => key.Key).ToList();
 
@@ -125,7 +125,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
                                 {
                                     AirportGrouping[0].AirportTransfer = new List<GroupedAddOnList>();
                                 }
-                                foreach (var group in groupingTemp)
+                                foreach (var group in transferGroups)
                                 {
                                     AirportGrouping[0].AirportTransfer.Add(new GroupedAddOnList { Key = group.Key, Value = CommonUtility.CreateCopyOfObject(group.ToList()) });
                                 }
@@ -229,12 +229,12 @@ namespace DALVIREN.Core.ViewModels.BookModule
                                 {
                                     if (ModifyReservation?.DisplayAddOnOutputList != null)
                                     {
-                                        foreach (var item1 in ModifyReservation.DisplayAddOnOutputList)
+                                        foreach (var bookedAddOn in ModifyReservation.DisplayAddOnOutputList)
                                         {
                                             // Codes containing "1W" or "2W" are treated as airport
                                             // transfers and matched to the room's grouped transfer
                                             // entry, not by inventory code.
-                                            if (item1.ServiceInventoryCode.Contains("1W") || item1.ServiceInventoryCode.Contains("2W"))
+                                            if (bookedAddOn.ServiceInventoryCode.Contains("1W") || bookedAddOn.ServiceInventoryCode.Contains("2W"))
                                             {
                                                 var IsChangeAddOnOptionAvailable = true;
                                                 foreach (var ItemAddOn in item.Value.AddOnList)
@@ -249,14 +249,14 @@ namespace DALVIREN.Core.ViewModels.BookModule
                                                             // group.
                                                             IsChangeAddOnOptionAvailable = false;
                                                             ItemAddOn.IsAddOnSelected = true;
-                                                            AddOnsInfoModel.ModifyAddOnValue(ItemAddOn, item1);
+                                                            AddOnsInfoModel.ModifyAddOnValue(ItemAddOn, bookedAddOn);
                                                         }
                                                     }
                                                 }
 
                                                 if (IsChangeAddOnOptionAvailable)
                                                 {
-                                                    AddOnsInfoModel.InsertAddOn(item.Value.AddOnList, item1);
+                                                    AddOnsInfoModel.InsertAddOn(item.Value.AddOnList, bookedAddOn);
                                                 }
                                             }
                                             else
@@ -265,15 +265,15 @@ namespace DALVIREN.Core.ViewModels.BookModule
                                                 // add-on by exact ServiceInventoryCode; if there is
                                                 // no match, the booked add-on is still shown by
                                                 // inserting it.
-                                                var itemAddOns = item.Value.AddOnList.FirstOrDefault(x => x.ServiceInventoryCode == item1.ServiceInventoryCode);
+                                                var itemAddOns = item.Value.AddOnList.FirstOrDefault(x => x.ServiceInventoryCode == bookedAddOn.ServiceInventoryCode);
                                                 if (itemAddOns != null)
                                                 {
                                                     itemAddOns.IsAddOnSelected = true;
-                                                    AddOnsInfoModel.ModifyAddOnValue(itemAddOns, item1);
+                                                    AddOnsInfoModel.ModifyAddOnValue(itemAddOns, bookedAddOn);
                                                 }
                                                 else
                                                 {
-                                                    AddOnsInfoModel.InsertAddOn(item.Value.AddOnList, item1);
+                                                    AddOnsInfoModel.InsertAddOn(item.Value.AddOnList, bookedAddOn);
                                                 }
                                             }
                                         }
@@ -286,7 +286,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
 
                                 // Sorting runs last, so inserted booked add-ons are placed in
                                 // Order sequence along with the offered ones.
-                                item.Value.AddOnList = item.Value.AddOnList.Select(itm1 => itm1).OrderBy(x => x.Order).ToList();
+                                item.Value.AddOnList = item.Value.AddOnList.Select(addOn => addOn).OrderBy(x => x.Order).ToList();
                             }
                         }
                         else

@@ -226,12 +226,12 @@ namespace DALVIREN.Core.ViewModels.BookModule
                     // Otherwise the else branch falls back to a city search.
                     if (ApartmentInfoModel.BookingSearchResultResponse?.PropertyList?[0].Apartments?.Count > 0)
                     {
-                        var d = ApartmentInfoModel.BookingSearchResultResponse?.PropertyList?[0].DollarPerPoint;
+                        var dollarPerPoint = ApartmentInfoModel.BookingSearchResultResponse?.PropertyList?[0].DollarPerPoint;
                         // The point and redemption conversion rates are parsed from strings held
                         // on the first property.
-                        _pointRate = d.ToDouble();
-                        var cc = ApartmentInfoModel.BookingSearchResultResponse?.PropertyList?[0].RedeemCurrencyConversionRate;
-                        _currencyConversionRate = cc.ToDouble();
+                        _pointRate = dollarPerPoint.ToDouble();
+                        var redeemConversionRate = ApartmentInfoModel.BookingSearchResultResponse?.PropertyList?[0].RedeemCurrencyConversionRate;
+                        _currencyConversionRate = redeemConversionRate.ToDouble();
                         ApartmentInfoModel.TotalAmount = string.Format("{0} ", 0);
                         ApartmentInfoModel.NoOfRoomSelected = string.Format(Language.NB_Appartment_List_selected_rates_count, 0);
                         ApartmentInfoModel.SelectedNoOfAdults = SelectedNoOfAdults > 1 ? SelectedNoOfAdults : 1;

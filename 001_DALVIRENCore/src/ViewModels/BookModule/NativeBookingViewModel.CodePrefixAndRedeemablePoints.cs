@@ -76,19 +76,19 @@ namespace DALVIREN.Core.ViewModels.BookModule
         public void SetRedeemableAmount()
         {
             int selectedRoomCount = ApartmentInfoModel.ViewSelectedRooms.Count;
-            var propetyList = ApartmentInfoModel.BookingSearchResultResponse?.PropertyList?.FirstOrDefault();
+            var firstProperty = ApartmentInfoModel.BookingSearchResultResponse?.PropertyList?.FirstOrDefault();
 
             // A property not taking part in the programme makes every rate non-redeemable
             // regardless of selection.
-            if (propetyList.DalvirenParticipating != true)
+            if (firstProperty.DalvirenParticipating != true)
             {
                 ApartmentInfoModel.IsAllSelectedRatesNPNB = true;
             }
-            else if (IsCorporateCodeApplied && !propetyList.IsPASR && !propetyList.IsCASR)
+            else if (IsCorporateCodeApplied && !firstProperty.IsPASR && !firstProperty.IsCASR)
             {
                 ApartmentInfoModel.IsAllSelectedRatesNPNB = true;
             }
-            else if (IsCorporateCodeApplied && propetyList.IsPASR == true && propetyList.IsCASR != true)
+            else if (IsCorporateCodeApplied && firstProperty.IsPASR == true && firstProperty.IsCASR != true)
             {
                 // With a corporate code on a participating property that is PASR but not CASR,
                 // COBE template rates count as non-redeemable too.
@@ -195,8 +195,8 @@ namespace DALVIREN.Core.ViewModels.BookModule
                                   {
                                       foreach (var item in AddOnItem.AirportTransfer)
                                       {
-                                          var item2 = item.Value.FirstOrDefault(item => item.IsAirportTranferSelected);
-                                          if (item2 != null)
+                                          var selectedTransfer = item.Value.FirstOrDefault(item => item.IsAirportTranferSelected);
+                                          if (selectedTransfer != null)
                                           {
                                               var selectedaddOnItem = item.Value.FirstOrDefault(item => item.IsAirportTranferSelected);
 
@@ -245,12 +245,12 @@ namespace DALVIREN.Core.ViewModels.BookModule
 
             if (IsPromoCodeApplied)
             {
-                var minimumPayment = ApartmentInfoModel.BookingSearchResultResponse.PropertyList[0]?.CCbinsupportedCardList;
+                var ccbinSupportedCard = ApartmentInfoModel.BookingSearchResultResponse.PropertyList[0]?.CCbinsupportedCardList;
                 var amount = string.IsNullOrEmpty(ApartmentInfoModel.BookingSearchResultResponse.PropertyList[0]?.MinimumPaymentAmount)
                                     ? string.Empty
                                     : ApartmentInfoModel.BookingSearchResultResponse.PropertyList[0]?.MinimumPaymentAmount;
 
-                if (amount.ToDouble() != 0 && minimumPayment != null)
+                if (amount.ToDouble() != 0 && ccbinSupportedCard != null)
                 {
                     // Points withheld for the minimum payment: rate times amount times room count
                     // divided by point rate, floored. With rate 1, amount 50, 2 rooms and point

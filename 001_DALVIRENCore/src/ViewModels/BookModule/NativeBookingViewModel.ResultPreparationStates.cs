@@ -97,15 +97,15 @@ namespace DALVIREN.Core.ViewModels.BookModule
                     // Exactly one remaining unit uses the singular "last room" text. From 2 to 5
                     // the count is formatted into the plural text.
                     Apartment.DisplayNoOfUnitRemaining = Convert.ToInt32(Apartment.NoOfUnitRemaining) > 1
-                        ? string.Format(dkn.Language.NB_Appartment_List_Last_rooms_count, Convert.ToInt32(Apartment.NoOfUnitRemaining))
-                        : dkn.Language.NB_Appartment_List_Last_room_Available;
+                        ? string.Format(Owner.Language.NB_Appartment_List_Last_rooms_count, Convert.ToInt32(Apartment.NoOfUnitRemaining))
+                        : Owner.Language.NB_Appartment_List_Last_room_Available;
                 }
 
                 // Only the first property of the search result is consulted. An empty PropertyList
                 // throws here.
-                if (!dkn.ApartmentInfoModel.BookingSearchResultResponse.PropertyList[0].DalvirenParticipating)
+                if (!Owner.ApartmentInfoModel.BookingSearchResultResponse.PropertyList[0].DalvirenParticipating)
                 {
-                    Apartment.DisplayNonDALVIRENParticipatingMsg = dkn.Language.NB_Appartment_List_DALVIREN_Non_Participating_Msg_text;
+                    Apartment.DisplayNonDALVIRENParticipatingMsg = Owner.Language.NB_Appartment_List_DALVIREN_Non_Participating_Msg_text;
                 }
 
                 if (!string.IsNullOrEmpty(Apartment.RoomInformation.ToString()))
@@ -113,9 +113,9 @@ namespace DALVIREN.Core.ViewModels.BookModule
                     Apartment.DisplayRoomInformation = OtherExts.RemoveHtmlTags(Apartment.RoomInformation.ToString());
                 }
 
-                if (!string.IsNullOrEmpty(dkn.ApartmentInfoModel.BookingSearchResultResponse.PropertyList?[0].Brandlogo))
+                if (!string.IsNullOrEmpty(Owner.ApartmentInfoModel.BookingSearchResultResponse.PropertyList?[0].Brandlogo))
                 {
-                    Apartment.DisplayBrandlogo = string.Concat(DalvirenConfig.BaseLiveDomain, dkn.ApartmentInfoModel.BookingSearchResultResponse.PropertyList?[0].Brandlogo);
+                    Apartment.DisplayBrandlogo = string.Concat(DalvirenConfig.BaseLiveDomain, Owner.ApartmentInfoModel.BookingSearchResultResponse.PropertyList?[0].Brandlogo);
                 }
 
                 if (Apartment?.RatePlan?.Count > 0)
@@ -128,7 +128,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
 
                     // With an offer and no promotion code, app-exclusive rates sort first. Within
                     // each group the order is by preferred-currency total, then by name.
-                    if (dkn.DalvirenOffer != null && string.IsNullOrEmpty(dkn.DalvirenOffer.PromotionCode))
+                    if (Owner.DalvirenOffer != null && string.IsNullOrEmpty(Owner.DalvirenOffer.PromotionCode))
                     {
                         Apartment.RatePlan = Apartment.RatePlan
                             .OrderByDescending(o => o.IsAppExclusive)
@@ -136,7 +136,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
                             .ThenBy(o => o.RatePlanName)
                             .ToList();
                     }
-                    else if (dkn.IsCorporateCodeApplied)
+                    else if (Owner.IsCorporateCodeApplied)
                     {
                         Apartment.RatePlan = Apartment.RatePlan
                             .OrderByDescending(o => o.IsCorporateRate)
@@ -149,7 +149,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
                         // When LoginType is default, rates sort by the property-currency total.
                         // Otherwise they sort by the preferred-currency total.
                         Apartment.RatePlan = Apartment.RatePlan
-                            .OrderBy(o => dkn.LoginType == default ? OtherExts.ToDouble(o.TotalStayRate) : OtherExts.ToDouble(o.TotalStayRatePrefCurr))
+                            .OrderBy(o => Owner.LoginType == default ? OtherExts.ToDouble(o.TotalStayRate) : OtherExts.ToDouble(o.TotalStayRatePrefCurr))
                             .ThenBy(o => o.RatePlanName)
                             .ToList();
                     }
@@ -212,8 +212,8 @@ namespace DALVIREN.Core.ViewModels.BookModule
 
                 // These values are stored on shared view-model state, so the last property
                 // prepared wins.
-                RoomList.dkn.PrefCurrencyConversionRate = Property.PrefCurrencyConversionRate;
-                RoomList.dkn.PropertyCurrencyCode = Property.Currency;
+                RoomList.Owner.PrefCurrencyConversionRate = Property.PrefCurrencyConversionRate;
+                RoomList.Owner.PropertyCurrencyCode = Property.Currency;
                 RoomList.IsDalvirenParticipatingProp = Property.DalvirenParticipating;
                 IsCodeApplicable = Property.IsCodeValid;
                 // A total of exactly "0.00" counts as no rate. Other spellings of zero, such as
@@ -232,7 +232,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
 
             internal RatePlan PrepareRatePlan(RatePlan rate)
             {
-                NativeBookingViewModel viewModel = RoomList.dkn;
+                NativeBookingViewModel viewModel = RoomList.Owner;
 
                 rate.DisplayPerNightRate = viewModel.GetAmountString(rate.PerNightRate, "");
                 rate.DisplayTotalStayRate = viewModel.GetAmountString(rate.TotalStayRate, "");

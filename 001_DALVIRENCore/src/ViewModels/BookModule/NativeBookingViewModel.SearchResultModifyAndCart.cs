@@ -75,14 +75,14 @@ namespace DALVIREN.Core.ViewModels.BookModule
                         // processed so far.
                         for (int i = 0; i < outerIteration; i++)
                         {
-                            var skipedProperties = PropertyInfoModel.BookingPropertyListResponse.PropertyList
+                            var batchPropertyCodes = PropertyInfoModel.BookingPropertyListResponse.PropertyList
                                                              .Skip(i * fixedIteration)
                                                              .Take(fixedIteration)
                                                              .Select(x => x.PropertyCode)
                                                              .Distinct()
                                                              .ToList();
 
-                            request.PropertyCode = skipedProperties;
+                            request.PropertyCode = batchPropertyCodes;
 
                             DalvirenResult Response = await Service.GetBookingSearchResult(request);
                             if (Response != null && Response.IsSuccess)

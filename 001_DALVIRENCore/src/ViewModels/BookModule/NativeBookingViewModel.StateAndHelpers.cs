@@ -18,7 +18,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
     {
         private sealed partial class RoomListState
         {
-            internal NativeBookingViewModel dkn;
+            internal NativeBookingViewModel Owner;
             internal bool IsDalvirenParticipatingProp;
             internal bool IsPASR;
             internal bool IsCASR;

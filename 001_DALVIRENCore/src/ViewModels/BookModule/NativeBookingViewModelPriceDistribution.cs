@@ -56,14 +56,14 @@ namespace DALVIREN.Core.ViewModels.BookModule
                     {
                         // When the slider amount does not parse and no points are chosen, 0 is
                         // sent instead of NaN.
-                        var e = double.IsNaN(SliderAmountredeemed.ToDouble()) && SliderPointsReedemed == "0" ? 0 : Convert.ToInt32(SliderAmountredeemed.ToDouble());
-                        PriceDistributionRequest.TotalAmountRedeemed = e.ToString(CultureInfo.InvariantCulture);
+                        var availableAmount = double.IsNaN(SliderAmountredeemed.ToDouble()) && SliderPointsReedemed == "0" ? 0 : Convert.ToInt32(SliderAmountredeemed.ToDouble());
+                        PriceDistributionRequest.TotalAmountRedeemed = availableAmount.ToString(CultureInfo.InvariantCulture);
                     }
 
                     else
                     {
-                        var e = double.IsNaN(SliderAmountredeemed.ToDouble()) && SliderPointsReedemed == "0" ? 0 : SliderAmountredeemed.ToDouble();
-                        PriceDistributionRequest.TotalAmountRedeemed = e.ToString(CultureInfo.InvariantCulture);
+                        var availableAmount = double.IsNaN(SliderAmountredeemed.ToDouble()) && SliderPointsReedemed == "0" ? 0 : SliderAmountredeemed.ToDouble();
+                        PriceDistributionRequest.TotalAmountRedeemed = availableAmount.ToString(CultureInfo.InvariantCulture);
                     }
 
 
