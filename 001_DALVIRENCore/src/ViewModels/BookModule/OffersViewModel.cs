@@ -300,9 +300,9 @@ namespace DALVIREN.Core.ViewModels.BookModule
             // which has no participating properties.
             if ((LstDalvirenOffer?.Count ?? 0) > SelectedOfferIndex)
             {
-                var obj = LstDalvirenOffer?[SelectedOfferIndex];
-                if (obj != null)
-                    return HandleParticipateclick(obj);
+                var offer = LstDalvirenOffer?[SelectedOfferIndex];
+                if (offer != null)
+                    return HandleParticipateclick(offer);
             }
             return new List<PropertyOffer>();
         }

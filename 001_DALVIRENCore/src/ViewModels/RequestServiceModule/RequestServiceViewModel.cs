@@ -943,17 +943,17 @@ namespace DALVIREN.Core.ViewModels.RequestServiceModule
         }
         public List<string> GetRequestIds()
         {
-            List<string> an = new List<string>();
+            List<string> requestIds = new List<string>();
             foreach (var item in MemberServiceRequests)
             {
                 // Only ids issued by the server are returned. Ids generated on the device are left
                 // out.
                 if (!item.IsNonKnowCrossRequest)
                 {
-                    an.Add(item.RequestId);
+                    requestIds.Add(item.RequestId);
                 }
             }
-            return an;
+            return requestIds;
         }
         public string GenerateOrderId()
         {

@@ -488,12 +488,12 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
                                                           select g;
 
 
-                        var fgz = groupedReservationsIterator.ToList();
+                        var stayGroups = groupedReservationsIterator.ToList();
                         groupedReservation.Clear();
-                        foreach (var _ in fgz)
+                        foreach (var stayGroup in stayGroups)
                         {
                             // Within a group, rooms are ordered by check-out date.
-                            var sorted = _.OrderBy(x => x.CheckOutDate);
+                            var sorted = stayGroup.OrderBy(x => x.CheckOutDate);
                             groupedReservation.Add(sorted.ToList());
                         }
 

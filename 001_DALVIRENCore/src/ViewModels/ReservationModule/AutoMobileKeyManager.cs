@@ -341,23 +341,23 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
                 DalvirenResult res = await APIHelper.GetInstance().RestService.IssueMobileKey(inputToIssueKey, User.token, 0);
                 if (res != null && res.IsSuccess && res.ResponseMessage != null)
                 {
-                    DalvirenMobileKeyOutput assMbroot = JsonConvert.DeserializeObject<DalvirenMobileKeyOutput>(res.ResponseMessage,
+                    DalvirenMobileKeyOutput mobileKeyOutput = JsonConvert.DeserializeObject<DalvirenMobileKeyOutput>(res.ResponseMessage,
                              new JsonSerializerSettings()
                              {
                                  Error = HandleDeserializationError
                              });
 
-                    // Deserialization errors are swallowed, so assMbroot may be only partly
+                    // Deserialization errors are swallowed, so mobileKeyOutput may be only partly
                     // filled.
-                    if (assMbroot.CredentialResponse != null)
+                    if (mobileKeyOutput.CredentialResponse != null)
                     {
-                        System.Console.WriteLine("***Auto-EndPoint Issue Mobile Key:" + assMbroot.VisionlineCredentialId);
+                        System.Console.WriteLine("***Auto-EndPoint Issue Mobile Key:" + mobileKeyOutput.VisionlineCredentialId);
                     }
                     else
                     {
-                        System.Console.WriteLine("***Auto-EndPoint Issue Mobile Key Failed:" + assMbroot?.ErrorMessage);
+                        System.Console.WriteLine("***Auto-EndPoint Issue Mobile Key Failed:" + mobileKeyOutput?.ErrorMessage);
                     }
-                    return assMbroot;
+                    return mobileKeyOutput;
                 }
                 else
                 {

@@ -254,11 +254,11 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
                             // becomes an extra last cell. It is added only when there is at least
                             // one group.
                             var reservationId = "ExplicitCancelledReservationgItemId";
-                            var set = new Reservation
+                            var placeholderReservation = new Reservation
                             {
                                 ConfirmationNumber = reservationId
                             };
-                            var newCellData = new List<Reservation> { set };
+                            var newCellData = new List<Reservation> { placeholderReservation };
 
 
                             // The last group is checked first so the placeholder cell is never

@@ -222,14 +222,14 @@ namespace DALVIREN.Core.ViewModels.SocialPost
             try
             {
 
-                HealthFormInput modeldel = ProcessInput(dalvirenQuestions, locations, resonTravel, resonOtherTravel, stateChecked);
+                HealthFormInput healthFormInput = ProcessInput(dalvirenQuestions, locations, resonTravel, resonOtherTravel, stateChecked);
 
-                modeldel.MemberId = User?.profile?.memberId ?? string.Empty;
-                modeldel.PropertyCode = PropertyCode;
+                healthFormInput.MemberId = User?.profile?.memberId ?? string.Empty;
+                healthFormInput.PropertyCode = PropertyCode;
 
                 IsBusy = true;
 
-                var response = await APIHelper.GetInstance().RestService.SubmitHealthDeclation(modeldel, User?.token, 0);
+                var response = await APIHelper.GetInstance().RestService.SubmitHealthDeclation(healthFormInput, User?.token, 0);
                 if (response?.IsSuccess ?? false)
                 {
                     return true;

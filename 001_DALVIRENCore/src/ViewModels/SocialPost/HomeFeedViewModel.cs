@@ -511,7 +511,7 @@ namespace DALVIREN.Core.ViewModels.SocialPost
         /// the end of the list was reached and this is not a refresh, when there is no network, or
         /// when enMessageItem is null.
         /// </summary>
-        public async Task<bool> GetCommentsAsync(EnMessageItem enMessageItem, bool isRefresh = false, string notificationCommentId = "", bool newLogic = false)
+        public async Task<bool> GetCommentsAsync(EnMessageItem enMessageItem, bool isRefresh = false, string notificationCommentId = "", bool useNotificationLimit = false)
         {
             if (!string.IsNullOrEmpty(notificationCommentId))
             {
@@ -580,8 +580,8 @@ namespace DALVIREN.Core.ViewModels.SocialPost
                 }
 
                 // For a notification, Limit and NumberOfYConfiguration are sent as "0" and the
-                // comment id to scroll to is passed along. newLogic is applied after this, so it
-                // overrides the "0" limit with LimitForNotification.
+                // comment id to scroll to is passed along. useNotificationLimit is applied after
+                // this, so it overrides the "0" limit with LimitForNotification.
                 if (!string.IsNullOrEmpty(notificationCommentId))
                 {
                     requestModel.NumberOfYConfiguration = "0";
@@ -589,7 +589,7 @@ namespace DALVIREN.Core.ViewModels.SocialPost
                     requestModel.IsCameFromNotification = true;
                     requestModel.CommenIdToScroll = notificationCommentId;
                 }
-                if (newLogic)
+                if (useNotificationLimit)
                 {
                     requestModel.Limit = LimitForNotification.ToString();
                 }
@@ -1562,9 +1562,9 @@ namespace DALVIREN.Core.ViewModels.SocialPost
                 // is 30 + 30 + 30 = 90. The Count check inside the loop keeps indexing within the
                 // list whatever the bound is.
                 verifiedTillIndex = LstComments.Count;
-                // newLogic makes the request ask for LimitForNotification comments instead of
-                // Limit.
-                if (await GetCommentsAsync(SelectedPost, LstComments.Count == 0, newLogic: true))
+                // useNotificationLimit makes the request ask for LimitForNotification comments
+                // instead of Limit.
+                if (await GetCommentsAsync(SelectedPost, LstComments.Count == 0, useNotificationLimit: true))
                 {
                     verifiedTillIndex += LimitForNotification;
                     for (int index = 0; index < verifiedTillIndex + LimitForNotification; index++)

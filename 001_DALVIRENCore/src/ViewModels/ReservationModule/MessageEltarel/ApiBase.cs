@@ -46,11 +46,11 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
         /// </summary>
         internal HttpClient GetHttp(string url, long? timeoutInSecond = null)
         {
-            var _ = new HttpClientHandler()
+            var handler = new HttpClientHandler()
             {
                 AllowAutoRedirect = true
             };
-            var client = new HttpClient(_);
+            var client = new HttpClient(handler);
             if (timeoutInSecond.HasValue) //set Defaul
                 client.Timeout = TimeSpan.FromSeconds(timeoutInSecond.Value);
             else
@@ -229,25 +229,25 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
         /// </summary>
         internal string GetApiUrlString(string apiFunction, IDictionary<string, object> requestParam = null)
         {
-            string msData = null;
+            string url = null;
             if (apiFunction?.Contains("http://") == true || apiFunction?.Contains("https://") == true)
             {
-                msData = apiFunction;
+                url = apiFunction;
             }
             else
             {
-                msData = $"{MainHost}{apiFunction}";
+                url = $"{MainHost}{apiFunction}";
             }
             if (requestParam != null)
             {
                 StringBuilder querySb = new StringBuilder("");
                 // A URL that already holds "?" only gets more pairs joined with "&", e.g. "/a?x=1"
                 // plus {y:2} becomes "/a?x=1&y=2".
-                if (!msData.Contains("?"))
+                if (!url.Contains("?"))
                 {
                     querySb.Append("?");
                 }
-                else if (!msData.EndsWith("?") && !msData.EndsWith("&"))
+                else if (!url.EndsWith("?") && !url.EndsWith("&"))
                 {
                     querySb.Append("&");
                 }
@@ -264,9 +264,9 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
                 // instead, and if the URL already ended in "?" or "&" and every pair was skipped,
                 // the buffer is empty and Remove throws.
                 querySb.Remove(querySb.Length - 1, 1);
-                msData += querySb.ToString();
+                url += querySb.ToString();
             }
-            return msData;
+            return url;
         }
 
         internal string EncodeForUrl(string input)
