@@ -36,7 +36,6 @@ namespace DALVIREN.Core.ViewModels.BookModule
                     ApartmentInfoModel.BookingSearchResultResponse = new BookingSearchResultResponse();
 
                 ApartmentInfoModel.CanShowAnnouncement = false;
-                //DALVIREN_2240 | BookingConfig
                 ApartmentInfoModel.IsJoinAndBook = false;
                 ApartmentInfoModel.IsContinueAsGuest = false;
                 // The finally block always clears IsBusy, including on every early return inside
@@ -369,7 +368,6 @@ namespace DALVIREN.Core.ViewModels.BookModule
                                     // of the last property processed.
                                     if (IsDalvirenParticipatingProp)
                                     {
-                                        //DALVIREN_2185
                                         rate.DisplayEarnUptoPoints = ApartmentInfoModel.EarnPointMessageInRoomList(rate, IsPASR, IsCASR, IsCorporateCodeApplied);
                                         var noPointStr = ApartmentInfoModel.NoPointVoucherTagInRoomList(rate, IsPASR, IsCASR, IsCorporateCodeApplied);
                                         if (!string.IsNullOrEmpty(noPointStr))
