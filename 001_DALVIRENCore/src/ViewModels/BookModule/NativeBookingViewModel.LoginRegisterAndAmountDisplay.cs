@@ -203,9 +203,9 @@ namespace DALVIREN.Core.ViewModels.BookModule
         #region Round Currency Rate in App (According to Currecncy Value)
         double GetRoomRoundOffValue(RatePlan item)
         {
-            // A LoginType of 0 uses the stay total in the base currency. Any other value uses the
+            // A guest login uses the stay total in the base currency. Any other login type uses the
             // total in the preferred currency.
-            return (int)LoginType == 0 ? OtherExts.ToDouble(item.TotalStayRate) : OtherExts.ToDouble(item.TotalStayRatePrefCurr);
+            return LoginType == LoginType.GuestLogin ? OtherExts.ToDouble(item.TotalStayRate) : OtherExts.ToDouble(item.TotalStayRatePrefCurr);
         }
         GroupedAddOnList GetAirportTransferDetailToConfirm(GroupedAddOnList AirportTranfer)
         {
