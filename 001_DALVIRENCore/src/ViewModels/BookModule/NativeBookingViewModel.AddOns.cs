@@ -99,8 +99,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
                                                                         .ToString(CultureInfo.InvariantCulture);
                             AddOnsInfoModel.TotalAddOnsAmount = 0;
                             AddOnsInfoModel.TotalAddOnsAmountPropertyCurrency = 0;
-                            var Currency = UserCurrency ?? "CNY";
-                            AddOnsInfoModel.DisplayTotalAmountForAddOnsWithCurrency = Currency + 0.ToString();
+                            AddOnsInfoModel.DisplayTotalAmountForAddOnsWithCurrency = (UserCurrency ?? "CNY") + 0.ToString();
 
                             // Airport transfer add-ons arrive as separate entries sharing a
                             // grouping key. They are collapsed into one entry whose

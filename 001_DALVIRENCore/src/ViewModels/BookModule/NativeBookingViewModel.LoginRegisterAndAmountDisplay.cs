@@ -38,8 +38,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
             try
             {
                 IsBusy = true;
-                var sessionTask = APIHelper.GetInstance().RestService.DoLogin(username, password);
-                var loginResult = await sessionTask;
+                var loginResult = await APIHelper.GetInstance().RestService.DoLogin(username, password);
 
                 if (loginResult != null)
                 {

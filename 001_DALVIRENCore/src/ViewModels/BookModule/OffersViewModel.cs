@@ -202,8 +202,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
             }
             else
             {
-                var ls = FileManager.GetInstance().GetCacheOffers();
-                LstDalvirenOffer.AddRange(ls);
+                LstDalvirenOffer.AddRange(FileManager.GetInstance().GetCacheOffers());
             }
         }
 

@@ -44,8 +44,7 @@ namespace DALVIREN.Core.ViewModels.RequestServiceModule
         {
             // This returns null when nothing has been stored under the key, and callers must allow
             // for it.
-            var result = JsonConvert.DeserializeObject<List<MemberServiceRequest>>(PreferenceDataHelper.Instance.GetStringFor(LocalStorageHelper.GetMemberRequestKey(memberId, roomNo)));
-            return result;
+            return JsonConvert.DeserializeObject<List<MemberServiceRequest>>(PreferenceDataHelper.Instance.GetStringFor(LocalStorageHelper.GetMemberRequestKey(memberId, roomNo)));
         }
         /// <summary>
         /// save the list of Reservations to store (Memory/Database)
@@ -100,8 +99,7 @@ namespace DALVIREN.Core.ViewModels.RequestServiceModule
         {
             // The storage key also includes the PMS reservation id, so defects are kept separately
             // per reservation even for the same member and room.
-            var result = JsonConvert.DeserializeObject<List<MemberDefect>>(PreferenceDataHelper.Instance.GetStringFor(LocalStorageHelper.GetMemberDefectRequestKey(memberId, roomNo,pmsResId)));
-            return result;
+            return JsonConvert.DeserializeObject<List<MemberDefect>>(PreferenceDataHelper.Instance.GetStringFor(LocalStorageHelper.GetMemberDefectRequestKey(memberId, roomNo,pmsResId)));
         }
         /// <summary>
         /// save the list of Reservations to store (Memory/Database)

@@ -500,8 +500,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
         }
         public List<Reservation> GetReservationsByConfirmationNumbers(List<string> confirmationNumbers)
         {
-            var existing = PreferenceDataHelper.Instance.GetUpcomingReservations().Where(p => confirmationNumbers.Any(p2 => p2 == p.ConfirmationNumber))?.ToList();
-            return existing;
+            return PreferenceDataHelper.Instance.GetUpcomingReservations().Where(p => confirmationNumbers.Any(p2 => p2 == p.ConfirmationNumber))?.ToList();
         }
 
         public PropertyInformation GetPropertyInformation(string aPropertyCode)
@@ -516,8 +515,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
 
         public List<ReservationId> GetRetrieveReservations(string memberId)
         {
-            var reservationIds = PreferenceDataHelper.Instance.GetObjectFromKey<List<ReservationId>>(LocalStorageHelper.GetRetriveResevationKey(memberId));
-            return reservationIds;
+            return PreferenceDataHelper.Instance.GetObjectFromKey<List<ReservationId>>(LocalStorageHelper.GetRetriveResevationKey(memberId));
         }
 
         public void SaveRetrieveReservation(ReservationId reservationId, string memberId)
@@ -712,8 +710,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
                 keyIssueInput.MemberId = User.profile.memberId;
                 keyIssueInput.EndpointId = endPoint;
 
-                var apiResponse = await DALVIREN.Helper.APIHelper.GetInstance().RestService.IssueMobileKey(keyIssueInput, User.token);
-                return apiResponse;
+                return await DALVIREN.Helper.APIHelper.GetInstance().RestService.IssueMobileKey(keyIssueInput, User.token);
             }
             catch (Exception ex)
             {
@@ -737,8 +734,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
                     KeyExpiryTime = sdkCheckOutDateTime,
                     EndPointId = endPoint
                 };
-                var apiResponse = await DALVIREN.Helper.APIHelper.GetInstance().RestService.GetKeyStatus(keyStatusInput, User.token);
-                return apiResponse;
+                return await DALVIREN.Helper.APIHelper.GetInstance().RestService.GetKeyStatus(keyStatusInput, User.token);
             }
             catch (Exception ex)
             {
@@ -896,8 +892,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
         }
         public List<MobileKeyStatus> GetAllMobileKeyStatuses()
         {
-            var mobileKeyStatuses = JsonConvert.DeserializeObject<List<MobileKeyStatus>>(PreferenceDataHelper.Instance.GetStringFor("deviceMobilekey"), new JsonSerializerSettings { Error = HandleDeserializationError });
-            return mobileKeyStatuses;
+            return JsonConvert.DeserializeObject<List<MobileKeyStatus>>(PreferenceDataHelper.Instance.GetStringFor("deviceMobilekey"), new JsonSerializerSettings { Error = HandleDeserializationError });
         }
 
         public void SaveOrUpdateMobileKeystatus(MobileKeyStatus mobileKeyStatus)
@@ -972,8 +967,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule
 
         public GoGreenCache GetGoGreenCacheStatus(string confirmationNumber)
         {
-            var goGreenState = JsonConvert.DeserializeObject<GoGreenCache>(PreferenceDataHelper.Instance.GetStringFor(LocalStorageHelper.GetGoGreenCachekey(User.profile.memberId, confirmationNumber)), new JsonSerializerSettings { Error = HandleDeserializationError });
-            return goGreenState;
+            return JsonConvert.DeserializeObject<GoGreenCache>(PreferenceDataHelper.Instance.GetStringFor(LocalStorageHelper.GetGoGreenCachekey(User.profile.memberId, confirmationNumber)), new JsonSerializerSettings { Error = HandleDeserializationError });
         }
 
         public void SaveGoGreenCacheStatus(string confirmationNumber, bool enabled)

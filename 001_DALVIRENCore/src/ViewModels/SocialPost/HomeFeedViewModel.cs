@@ -353,8 +353,7 @@ namespace DALVIREN.Core.ViewModels.SocialPost
             }
             try
             {
-                var temp = $"******* List count: {LstOthersMessages?.Count}";
-                Console.WriteLine(temp);
+                Console.WriteLine($"******* List count: {LstOthersMessages?.Count}");
                 IsFetching = true;
                 IsBusy = true;
                 if (!string.IsNullOrEmpty(ObmenexUserData?.Token))
@@ -416,8 +415,7 @@ namespace DALVIREN.Core.ViewModels.SocialPost
                             {
 
                                 LstOthersMessages?.AddRange(resultJsonData.Content.Items ?? new List<EnMessageItem>());
-                                var temp1 = $"********************* List Items Receied count: {resultJsonData?.Content?.Items?.Count}";
-                                Console.WriteLine(temp1);
+                                Console.WriteLine($"********************* List Items Receied count: {resultJsonData?.Content?.Items?.Count}");
                                 // The end of the list is reached only when the server reports a
                                 // count of 0. A short but non-empty page still allows another
                                 // fetch.

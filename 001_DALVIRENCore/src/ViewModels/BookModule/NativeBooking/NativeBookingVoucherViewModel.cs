@@ -83,8 +83,7 @@ namespace DALVIREN.Core.ViewModels.BookModule.NativeBooking
                 // Zero or negative amounts produce an empty string, so "(-0)" is never shown.
                 if (SelectedVoucher != null && VoucherRedeemAmount > 0)
                 {
-                    var _tempAmount = BaseNativeBookingViewModel.GetAmountStringWithProprtyCurrency(VoucherRedeemAmount.ToString(CultureInfo.InvariantCulture));
-                    amount = $"(-{_tempAmount})";
+                    amount = $"(-{BaseNativeBookingViewModel.GetAmountStringWithProprtyCurrency(VoucherRedeemAmount.ToString(CultureInfo.InvariantCulture))})";
                 }
 
                 return amount;
@@ -419,8 +418,7 @@ namespace DALVIREN.Core.ViewModels.BookModule.NativeBooking
                 request.RedeemJourney = IsRedeeemVoucherJourney;
                 // Spaces are removed only for the request. The code the user typed is put back on
                 // the result further down.
-                var _tempVoucherCode = voucherCode.Replace(" ", "");
-                request.VoucherCode = _tempVoucherCode;
+                request.VoucherCode = voucherCode.Replace(" ", "");
                 request.Token = BaseNativeBookingViewModel.User?.token;
                 if (IsRedeeemVoucherJourney)
                 {

@@ -70,7 +70,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
                 var url = GetApiUrlString(apiFunction, requestParam);
                 // Constructing a Uri throws on a malformed address, so a bad URL ends up in the
                 // catch block before any request is sent.
-                var temp = new Uri(url);
+                _ = new Uri(url);
 
                 var json = JsonConvert.SerializeObject(messageBoard, Formatting.None);
                 // SerializeObject(null) yields "null", not an empty string, so a null board still
@@ -99,7 +99,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
             try
             {
                 var fullUrl = GetApiUrlString(url, null);
-                var temp = new Uri(fullUrl);
+                _ = new Uri(fullUrl);
 
                 var json = JsonConvert.SerializeObject(dataJson, Formatting.None);
                 var content = string.IsNullOrEmpty(json) ? null : new StringContent(json, System.Text.Encoding.UTF8, "application/json");
@@ -126,7 +126,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
             try
             {
                 var fullUrl = GetApiUrlString(url, null);
-                var temp = new Uri(fullUrl);
+                _ = new Uri(fullUrl);
 
                 var httpClient = GetHttp(fullUrl);
                 AddHeaders(httpClient, headers, fullUrl);
@@ -150,7 +150,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
             try
             {
                 var fullUrl = GetApiUrlString(url, null);
-                var temp = new Uri(fullUrl);
+                _ = new Uri(fullUrl);
 
                 var json = JsonConvert.SerializeObject(messageBoard, Formatting.None);
                 var content = string.IsNullOrEmpty(json) ? null : new StringContent(json, System.Text.Encoding.UTF8, "application/json");
