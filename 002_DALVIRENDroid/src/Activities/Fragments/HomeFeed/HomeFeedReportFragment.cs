@@ -55,7 +55,7 @@ namespace DALVIREN.Droid.Activities.Fragments.HomeFeed
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            View view = inflater.Inflate(2131493025, container, false);
+            View view = inflater.Inflate(Resource.Layout.homefeed_report_fragment, container, false);
             InitializeViews(view);
             InitializeData();
             return view;

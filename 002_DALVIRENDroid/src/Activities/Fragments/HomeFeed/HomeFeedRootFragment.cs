@@ -62,7 +62,7 @@ namespace DALVIREN.Droid.Activities.Fragments.HomeFeed
         {
             // The layout is referenced by a raw resource id, so it must match the generated
             // Resource value if layouts are added or renamed.
-            View view = inflater.Inflate(2131493026, container, false);
+            View view = inflater.Inflate(Resource.Layout.homefeed_root_fragment, container, false);
             InitializeViews(view);
             InitiailizeViewModel();
             SetProfilePicture();

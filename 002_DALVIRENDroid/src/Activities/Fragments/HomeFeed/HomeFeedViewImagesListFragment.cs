@@ -35,7 +35,7 @@ namespace DALVIREN.Droid.Activities.Fragments.HomeFeed
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            View view = inflater.Inflate(2131493031, container, false);
+            View view = inflater.Inflate(Resource.Layout.homefeed_view_images_list_fragment, container, false);
             InitializeView(view);
             InitializeData();
             ChangeStatusBarColor();
