@@ -942,12 +942,12 @@ namespace DALVIREN.Droid.Activities.Fragments.HomeFeed
 
         public override void OnActivityResult(int requestCode, int resultCode, Intent data)
         {
-            // -1 is Activity.Result.Ok. The post-detail flag is cleared for any camera result.
+            // The post-detail flag is cleared for any camera result.
             if (requestCode == REQUEST_CAMERA)
             {
                 DashboardActivity dashboardActivity = (DashboardActivity)Activity;
                 if (dashboardActivity != null) dashboardActivity.CameraActivityOpenFromPostDetailFlag = false;
-                if (resultCode == -1) ProcessCameraImage();
+                if (resultCode == (int)Android.App.Result.Ok) ProcessCameraImage();
             }
             else
                 DALVIREN.Core.Helpers.DALVIRENLoger.WriteLine("On activity result ", false);

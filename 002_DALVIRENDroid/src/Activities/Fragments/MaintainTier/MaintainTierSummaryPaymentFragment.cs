@@ -360,7 +360,7 @@ namespace DALVIREN.Droid.Activities.Fragments.MaintainTier
 
         public override void OnActivityResult(int requestCode, int resultCode, Intent data)
         {
-            if (resultCode == 0) return;
+            if (resultCode == (int)Result.Canceled) return;
             if (requestCode == 3000)
             {
                 if (resultCode == (int)Result.Ok)

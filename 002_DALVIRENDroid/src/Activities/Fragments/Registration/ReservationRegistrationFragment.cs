@@ -1229,8 +1229,8 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
         {
             base.OnActivityResult(requestCode, resultCode, data);
 
-            // -1 is Android's RESULT_OK. A cancelled search leaves every field unchanged.
-            if (resultCode == -1)
+            // A cancelled search leaves every field unchanged.
+            if (resultCode == (int)Result.Ok)
             {
                 var clickedInput = data.GetStringExtra("TypeOfInput");
                 var selectedCountryName = data.GetStringExtra("SELECTEDCOUNTRYNAME");

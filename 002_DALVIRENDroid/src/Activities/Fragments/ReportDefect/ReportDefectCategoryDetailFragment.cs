@@ -289,14 +289,13 @@ namespace DALVIREN.Droid.Activities.Fragments.ReportDefect
 
         public override void OnActivityResult(int requestCode, int resultCode, Intent data)
         {
-            // 0 is Activity.RESULT_CANCELED and -1 is RESULT_OK, so cancelled captures are
-            // ignored.
-            if (resultCode != 0)
+            // Cancelled captures are ignored.
+            if (resultCode != (int)Result.Canceled)
             {
                 switch (requestCode)
                 {
                     case 2002:
-                        if (resultCode == -1 && data != null)
+                        if (resultCode == (int)Result.Ok && data != null)
                         {
                             // The result extra holds a key, not the image. The base64 image is
                             // read from preferences under that key.
@@ -308,7 +307,7 @@ namespace DALVIREN.Droid.Activities.Fragments.ReportDefect
                     case 2003:
                         try
                         {
-                            if (resultCode == -1 && data != null)
+                            if (resultCode == (int)Result.Ok && data != null)
                             {
                                 String message = (string)data.Extras.Get("MESSAGE");
                                 String messagestring = PreferenceDataHelper.Instance.GetStringFor(message);

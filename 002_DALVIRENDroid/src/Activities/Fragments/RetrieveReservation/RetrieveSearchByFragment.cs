@@ -300,13 +300,13 @@ namespace DALVIREN.Droid.Activities.Fragments.RetrieveReservation
 
         public override void OnActivityResult(int requestCode, int resultCode, Intent data)
         {
-            // 0 is Result.Canceled, so a cancelled child screen is ignored. -1 is Result.Ok.
-            if (resultCode != 0)
+            // A cancelled child screen is ignored.
+            if (resultCode != (int)Result.Canceled)
             {
                 switch (requestCode)
                 {
                     case Select_Property_Filter_Item:
-                        if (resultCode == -1 && data != null)
+                        if (resultCode == (int)Result.Ok && data != null)
                         {
                             String propertyItem = data.GetStringExtra("SELECTEDPROPERTYNAME");
                             if (propertyItem != null && !propertyItem.Equals(""))
@@ -321,7 +321,7 @@ namespace DALVIREN.Droid.Activities.Fragments.RetrieveReservation
                         }
                         break;
                     case Retrieve_Reservation_Error_Screen:
-                        if (resultCode == -1 && data != null)
+                        if (resultCode == (int)Result.Ok && data != null)
                         {
                             String message = data.GetStringExtra("MESSAGE");
                             // When the result screen reports an added reservation, the same

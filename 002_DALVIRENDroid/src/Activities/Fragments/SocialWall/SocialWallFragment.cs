@@ -347,14 +347,13 @@ namespace DALVIREN.Droid.Activities.Fragments.SocialWall
 
         public override void OnActivityResult(int requestCode, int resultCode, Intent data)
         {
-            // A resultCode of 0 means cancelled and is ignored. The cases below also require -1
-            // (OK) and non-null data.
-            if (resultCode != 0)
+            // A cancelled result is ignored. The cases below also require Ok and non-null data.
+            if (resultCode != (int)Result.Canceled)
             {
                 switch (requestCode)
                 {
                     case 2002:
-                        if (resultCode == -1 && data != null)
+                        if (resultCode == (int)Result.Ok && data != null)
                         {
                             // The camera screen returns a preference key rather than the image
                             // itself. The base64 image is read from preferences under that key.
@@ -368,7 +367,7 @@ namespace DALVIREN.Droid.Activities.Fragments.SocialWall
                         // are logged and sent to App Center, and no upload happens.
                         try
                         {
-                            if (resultCode == -1 && data != null)
+                            if (resultCode == (int)Result.Ok && data != null)
                             {
                                 string key = (string)data.Extras.Get("MESSAGE");
                                 string imgbase64String = PreferenceDataHelper.Instance.GetStringFor(key);
