@@ -152,7 +152,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Events
         {
             try
             {
-                if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+                if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
                     return;
 
                 Activity.Window.DecorView.SystemUiVisibility = ((StatusBarVisibility)SystemUiFlags.LayoutFullscreen);
@@ -170,7 +170,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Events
             {
                 // Returning early on old devices still reaches base.OnStop, because that call sits
                 // outside the try block.
-                if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+                if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
                     return;
 
                 Activity.Window.DecorView.SystemUiVisibility = ((StatusBarVisibility)SystemUiFlags.LayoutFullscreen);

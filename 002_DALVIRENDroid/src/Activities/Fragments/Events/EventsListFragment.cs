@@ -246,7 +246,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Events
             {
                 // SetStatusBarColor and the system UI flags used below need API 21 or later, so
                 // older devices skip this.
-                if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+                if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
                     return;
 
                 // Each assignment to SystemUiVisibility replaces the previous one rather than

@@ -219,7 +219,7 @@ namespace DALVIREN.Droid.Activities.Fragments.HealthDeclaration
 
         void ChangeStatusBarColor()
         {
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 21)
+            if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Lollipop)
             {
                 Activity.Window.ClearFlags(WindowManagerFlags.TranslucentStatus);
                 Activity.Window.AddFlags(WindowManagerFlags.DrawsSystemBarBackgrounds);

@@ -135,7 +135,7 @@ namespace DALVIREN.Droid.Activities.Fragments.HomeFeed
         void ChangeStatusBarColor()
         {
             // Status bar colour calls need API 21 or later; older versions keep the current bar.
-            if ((int)Build.VERSION.SdkInt < 21) //API-21
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop) //API-21
                 return;
 
             Activity.Window.ClearFlags(WindowManagerFlags.TranslucentStatus);
@@ -155,7 +155,7 @@ namespace DALVIREN.Droid.Activities.Fragments.HomeFeed
 
         void SwitchToOriginalStatusBarColor()
         {
-            if ((int)Build.VERSION.SdkInt < 21) //API-21
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop) //API-21
                 return;
 
             Activity.Window.ClearFlags(WindowManagerFlags.TranslucentStatus);

@@ -158,7 +158,7 @@ namespace DALVIREN.Droid.Activities.Fragments.LearnMore
             try
             {
                 // Status bar colour calls need API 21, so older devices keep the default bar.
-                if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+                if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
                 {
                     return;
                 }
@@ -476,7 +476,7 @@ namespace DALVIREN.Droid.Activities.Fragments.LearnMore
         {
             try
             {
-                if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+                if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
                 {
                     return;
                 }
@@ -583,7 +583,7 @@ namespace DALVIREN.Droid.Activities.Fragments.LearnMore
         {
             try
             {
-                if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+                if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
                 {
                     return;
                 }

@@ -60,7 +60,7 @@ namespace DALVIREN.Droid.Activities.Fragments.LearnMore
         {
             // Status bar colour and light icons need API 21 or later; older devices keep the
             // default bar.
-            if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
             {
                 return;
             }

@@ -77,7 +77,7 @@ namespace DALVIREN.Droid.Activities.Fragments.MobileKey
         }
         private void ChangeStatusBarColor()
         {
-            if ((int)Build.VERSION.SdkInt < 21)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
             {
                 return;
             }

@@ -124,7 +124,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Notifications
 
         private void ChangeStatusBarColor()
         {
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 21)
+            if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Lollipop)
             {
                 Activity.Window.DecorView.SystemUiVisibility = (Android.Views.StatusBarVisibility)SystemUiFlags.LayoutFullscreen;
                 Activity.Window.SetStatusBarColor(new Color(this.Activity.GetColor(Android.Resource.Color.Transparent)));

@@ -224,7 +224,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Notifications
             try
             {
                 // Below API 21 the status bar colour cannot be set, so the method returns early.
-                if ((int)Build.VERSION.SdkInt < 21)
+                if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
                 {
                     return;
                 }

@@ -152,7 +152,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Notifications
         {
             try {
                 // Status bar color APIs need API 21 or later.
-                if ((int)Android.OS.Build.VERSION.SdkInt >= 21)
+                if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Lollipop)
                 {
                     Activity.Window.ClearFlags(WindowManagerFlags.TranslucentStatus);
                     Activity.Window.AddFlags(WindowManagerFlags.DrawsSystemBarBackgrounds);

@@ -79,7 +79,7 @@ namespace DALVIREN.Droid.Activities.Fragments.ReportDefect
         private void ChangeStatusBarColor()
         {
             // Window.SetStatusBarColor needs API 21, so earlier versions keep the current bar.
-            if ((int)Build.VERSION.SdkInt < 21)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
                 return;
 
             Activity.Window.ClearFlags(WindowManagerFlags.TranslucentStatus);
@@ -113,7 +113,7 @@ namespace DALVIREN.Droid.Activities.Fragments.ReportDefect
 
         private void SwitchToOriginalStatusBarColor()
         {
-            if ((int)Build.VERSION.SdkInt < 21)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
                 return;
 
             // The order matters here. The second SystemUiVisibility assignment replaces

@@ -92,7 +92,7 @@ namespace DALVIREN.Droid.Activities.Fragments.ReportDefect
 
         private void ChangeStatusBarColor()
         {
-            if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
                 return;
 
             // The translucent flag is cleared and the draw-system-bar-backgrounds flag is added.

@@ -67,7 +67,7 @@ namespace DALVIREN.Droid.Activities.Fragments.RequestService
         }
         private void ChangeStatusBarColor()
         {
-            if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
             {
                 return;
             }

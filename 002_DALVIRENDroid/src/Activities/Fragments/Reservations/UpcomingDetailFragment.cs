@@ -309,7 +309,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Reservations
 
         public void UpdateStatusBarColor()
         {
-            if ((int)Build.VERSION.SdkInt < 21)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
                 return;
             Activity.Window.SetStatusBarColor(new Color(Activity.GetColor(Resource.Color.DalvirenColorCocoaBrown)));
         }

@@ -297,7 +297,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Vouchers
 
         private void ChangeStatusBarColor()
         {
-            if ((int)Build.VERSION.SdkInt < 21)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
                 return;
 
             Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)SystemUiFlags.LayoutFullscreen;
