@@ -692,7 +692,7 @@ namespace DALVIREN.Droid.Activities.Fragments.HomeFeed
                 InputMethodManager imm = (InputMethodManager)Context.GetSystemService(Context.InputMethodService);
 
                 // v may be null here; the surrounding catch turns any failure into a log entry.
-                imm.HideSoftInputFromWindow(v?.WindowToken, 0);
+                imm.HideSoftInputFromWindow(v?.WindowToken, HideSoftInputFlags.None);
             }
             catch (Exception)
             {

@@ -387,7 +387,7 @@ namespace DALVIREN.Droid.Activities.Fragments.RetrieveReservation
             InputMethodManager inputMethodManager = (InputMethodManager)Activity.GetSystemService(Context.InputMethodService);
             View currentFocus = Activity.CurrentFocus;
             if (currentFocus != null)
-                inputMethodManager.HideSoftInputFromWindow(currentFocus.WindowToken, 0);
+                inputMethodManager.HideSoftInputFromWindow(currentFocus.WindowToken, HideSoftInputFlags.None);
         }
 
         /// <summary>

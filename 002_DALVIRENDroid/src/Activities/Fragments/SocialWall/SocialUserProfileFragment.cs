@@ -331,7 +331,7 @@ namespace DALVIREN.Droid.Activities.Fragments.SocialWall
                 // Any failure here, including a missing input service, is only logged, so closing
                 // the screen never throws from OnStop.
                 InputMethodManager imm = ((this.Context.GetSystemService("input_method")) as InputMethodManager);
-                imm.HideSoftInputFromWindow(v?.WindowToken, 0);
+                imm.HideSoftInputFromWindow(v?.WindowToken, HideSoftInputFlags.None);
             }
             catch (Exception)
             {
