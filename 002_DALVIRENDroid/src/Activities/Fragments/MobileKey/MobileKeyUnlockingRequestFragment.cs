@@ -235,7 +235,7 @@ namespace DALVIREN.Droid.Activities.Fragments.MobileKey
             // scanning resumes.
             var frag = new MobileKeySettingsFragment(DALVIRENApplication.Current.assaMobiKeys, mobileKeySettingsViewModel, this, _timer?.Enabled ?? false);
             transaction.Add(Resource.Id.flMenuContainer, frag);
-            transaction.SetTransition((int)Android.Support.V4.App.FragmentTransaction.TransitFragmentOpen);
+            transaction.SetTransition(Android.Support.V4.App.FragmentTransaction.TransitFragmentOpen);
             transaction.AddToBackStack(null);
             // CommitAllowingStateLoss lets the transaction go through even after state has been
             // saved. Back-stack state may be lost if the activity is recreated.

@@ -212,7 +212,7 @@ namespace DALVIREN.Droid.Activities.Fragments.ReportDefect
                 failureDialog = new DalvirenSuccessDialog(this.Activity, languageReportDefect.Unexpected_error_popup_title, languageReportDefect.Unexpected_error_popup_message, OnFailureOkClik);
             }
             var width = (int)(Resources.DisplayMetrics.WidthPixels * 0.8);
-            failureDialog.GetPopupDialog().Window.SetLayout(width, (int)ViewGroup.LayoutParams.WrapContent);
+            failureDialog.GetPopupDialog().Window.SetLayout(width, ViewGroup.LayoutParams.WrapContent);
             failureDialog.ShowDialog();
         }
 

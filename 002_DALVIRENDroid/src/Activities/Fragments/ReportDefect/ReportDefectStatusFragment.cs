@@ -287,7 +287,7 @@ namespace DALVIREN.Droid.Activities.Fragments.ReportDefect
             // The dialog takes 80% of the screen width; for example, a 1080 px wide screen gives
             // 864 px.
             var width = (int)(Resources.DisplayMetrics.WidthPixels * 0.8);
-            successDialog.GetPopupDialog().Window.SetLayout(width, (int)ViewGroup.LayoutParams.WrapContent);
+            successDialog.GetPopupDialog().Window.SetLayout(width, ViewGroup.LayoutParams.WrapContent);
             successDialog.ShowDialog();
         }
 

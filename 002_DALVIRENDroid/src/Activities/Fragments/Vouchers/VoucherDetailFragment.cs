@@ -101,7 +101,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Vouchers
             ReedemButton.Clickable = true;
             ReedemButton.Click += ReedemButton_Click;
 
-            ParticipatingLabel = (DalvirenCustomTextView)view.FindViewById<DalvirenCustomTextView>(Resource.Id.learnmore_participating_properties_link_textview);
+            ParticipatingLabel = view.FindViewById<DalvirenCustomTextView>(Resource.Id.learnmore_participating_properties_link_textview);
             ParticipatingLabel.Clickable = true;
             ParticipatingLabel.Click += ParticipatingLabel_Click;
 
