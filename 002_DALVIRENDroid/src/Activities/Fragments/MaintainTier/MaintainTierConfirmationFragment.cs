@@ -281,8 +281,7 @@ namespace DALVIREN.Droid.Activities.Fragments.MaintainTier
                 });
 
                 // The receipt bytes are written to the file unchanged.
-                var asyncResult = await maintainUpgradeTierViewModel.DownloadReceiptAsync();
-                var result = asyncResult;
+                var result = await maintainUpgradeTierViewModel.DownloadReceiptAsync();
 
                 // The loader is stopped here after a successful download. An exception goes
                 // straight to the catch, which stops it there.

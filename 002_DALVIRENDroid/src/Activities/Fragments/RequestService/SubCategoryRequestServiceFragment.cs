@@ -142,8 +142,7 @@ namespace DALVIREN.Droid.Activities.Fragments.RequestService
             isSubmitting = true;
             DalvirenProgressIndicator.Instance.ShowProgressIndicator(Activity, true);
             SubmitRequestOutput response = null;
-            var task = await serviceViewModel.SubmitMemberServiceRequests(platformRequestInput);
-            response = task;
+            response = await serviceViewModel.SubmitMemberServiceRequests(platformRequestInput);
             DalvirenProgressIndicator.Instance.StopLoader();
             isSubmitting = false;
             string subCategoriesString = "";
