@@ -884,9 +884,9 @@ namespace DALVIREN.Droid.Activities.Fragments.HealthDeclaration
         /// true means the questions could not be loaded, and the dialog's button leaves the screen.
         /// false means submission failed, and the button only closes the dialog.
         /// </summary>
-        private void ShowFailureDialog(bool flag)
+        private void ShowFailureDialog(bool questionsNotLoaded)
         {
-            if (flag)
+            if (questionsNotLoaded)
             {
 
 

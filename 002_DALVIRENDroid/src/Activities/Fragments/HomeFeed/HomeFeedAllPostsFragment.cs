@@ -192,7 +192,7 @@ namespace DALVIREN.Droid.Activities.Fragments.HomeFeed
                 IsLazyLoadingStarted = false;
             }
         }
-        async void InitializeOthersMessagesList(bool flag)
+        async void InitializeOthersMessagesList(bool isRefresh)
         {
             // The view model serves several feeds, so it is switched to AllPosts before every
             // fetch.
@@ -203,7 +203,7 @@ namespace DALVIREN.Droid.Activities.Fragments.HomeFeed
            });
 
             var activity = Activity;
-            bool success = await homeFeedViewModel.GetPostAsync(flag);
+            bool success = await homeFeedViewModel.GetPostAsync(isRefresh);
             activity?.RunOnUiThread(() =>
             {
                 DalvirenProgressIndicator.Instance.StopLoader();

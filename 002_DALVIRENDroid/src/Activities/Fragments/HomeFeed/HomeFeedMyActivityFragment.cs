@@ -199,17 +199,17 @@ namespace DALVIREN.Droid.Activities.Fragments.HomeFeed
         }
 
         /// <summary>
-        /// flag: true for a first-page refresh, false for the next page. The list itself is not
+        /// isRefresh: true for a first-page refresh, false for the next page. The list itself is not
         /// updated here; the view model is expected to call back into ReloadPosts.
         /// </summary>
-        private async void InitializeOwnMessagesList(bool flag)
+        private async void InitializeOwnMessagesList(bool isRefresh)
         {
             Activity.RunOnUiThread(() =>
             {
                 DalvirenProgressIndicator.Instance.ShowProgressIndicator(Activity, true);
             });
             var activity = Activity;
-            var notEmptyList = await homeFeedViewModel.GetPostAsync(flag);
+            var notEmptyList = await homeFeedViewModel.GetPostAsync(isRefresh);
             activity?.RunOnUiThread(() =>
             {
                 DalvirenProgressIndicator.Instance.StopLoader();

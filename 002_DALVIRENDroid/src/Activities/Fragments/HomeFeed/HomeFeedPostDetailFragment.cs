@@ -674,15 +674,15 @@ namespace DALVIREN.Droid.Activities.Fragments.HomeFeed
         }
 
         /// <summary>
-        /// flag is passed through to GetCommentsAsync; the first load passes true and paging passes
+        /// isRefresh is passed through to GetCommentsAsync; the first load passes true and paging passes
         /// false. callUpdateBlueDot also refetches the post details after the comments.
         /// </summary>
-        async void LoadCommentsList(bool flag, bool callUpdateBlueDot)
+        async void LoadCommentsList(bool isRefresh, bool callUpdateBlueDot)
         {
             Activity.RunOnUiThread(() =>
             {
             });
-            await homeFeedViewModel.GetCommentsAsync(homeFeedViewModel.SelectedPost, flag);
+            await homeFeedViewModel.GetCommentsAsync(homeFeedViewModel.SelectedPost, isRefresh);
             if (callUpdateBlueDot)
             {
                 await homeFeedViewModel.GetPostDetailsAsync(homeFeedViewModel.SelectedPost);

@@ -81,12 +81,12 @@ namespace DALVIREN.Droid.Activities.Fragments.IntererstPreference
 			Droid.CustomRenderers.DalvirenProgressIndicator.Instance.ShowProgressIndicator(this.Activity, true);
 			// The loader is stopped only after the save completes; an exception from the save
 			// would leave it on screen.
-			var flag = await this.preferenceViewModel.SaveInterestPreference();
+			var isSaved = await this.preferenceViewModel.SaveInterestPreference();
 			Droid.CustomRenderers.DalvirenProgressIndicator.Instance.StopLoader();
 
 			string previousInterestPreferences = "";
 			string selectedInterestPreferences = "";
-			if (flag)
+			if (isSaved)
 			{
 				// Titles are joined with " , " and a trailing separator, e.g. "Music , Travel , ".
 				// previousInterestPreferences stays empty when nothing was toggled in this

@@ -13,6 +13,6 @@ namespace DALVIREN.Droid.Activities.Fragments.MobileKey
     /// </summary>
     public interface IMobileKeySettingsFragment
     {
-        void RemoveMobileKeySuccess(bool flag);
+        void RemoveMobileKeySuccess(bool isRemoved);
     }
 }

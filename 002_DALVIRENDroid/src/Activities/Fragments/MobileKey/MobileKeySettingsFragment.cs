@@ -143,9 +143,9 @@ namespace DALVIREN.Droid.Activities.Fragments.MobileKey
         /// Callback from the key count screen after a key is removed. On success the key list is
         /// reloaded and the fields are refreshed.
         /// </summary>
-        public void RemoveMobileKeySuccess(bool flag)
+        public void RemoveMobileKeySuccess(bool isRemoved)
         {
-            if (flag) { 
+            if (isRemoved) { 
                 mobileKeySettingsViewModel.LstKeyCodes = assaMobiKeys?.GetKeyCardNumbersList();
                 InitializeData();
             }

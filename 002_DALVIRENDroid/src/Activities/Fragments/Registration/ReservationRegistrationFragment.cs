@@ -349,11 +349,11 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
             {
                 // IsVisible also decides whether a handler is attached. A hidden field never
                 // writes back, so it keeps the value it arrived with.
-                var flag = item.IsVisible;
+                var isVisible = item.IsVisible;
                 switch (item.FieldName.Trim())
                 {
                     case "firstName":
-                        if (flag)
+                        if (isVisible)
                         {
                             FirstNameValue.TextChanged += (a, c) =>
                                                             {
@@ -368,11 +368,11 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
                         // The page title is the pre-filled first name followed by the localized
                         // closure text. It is set once and does not follow later edits.
                         RegistrationPageTitle.Text = item.FieldValue + langRegistrationReservation.Registration_form_step_closure_title;
-                        ShowFields(FirstNameLabel, FirstNameValue, flag, item.FieldValue, langRegistrationReservation.Reg_form_frist_name, item.IsMandatory);
+                        ShowFields(FirstNameLabel, FirstNameValue, isVisible, item.FieldValue, langRegistrationReservation.Reg_form_frist_name, item.IsMandatory);
                         break;
 
                     case "lastName":
-                        if (flag)
+                        if (isVisible)
                         {
                             LastNameValue.TextChanged += (a, c) =>
                                                             {
@@ -381,7 +381,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
                                                             };
                         }
 
-                        ShowFields(LastNameLabel, LastNameValue, flag, item.FieldValue, langRegistrationReservation.Reg_form_last_name, item.IsMandatory);
+                        ShowFields(LastNameLabel, LastNameValue, isVisible, item.FieldValue, langRegistrationReservation.Reg_form_last_name, item.IsMandatory);
                         break;
 
                     case "countryOfResidence":
@@ -391,11 +391,11 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
                         CountryData countryData = DALVIRENApplication.Current.commonUtilityHelper.GetCountryDataFromCode(string.IsNullOrEmpty(item.FieldValue) ? "" : item.FieldValue);
                         if (countryData != null)
                         {
-                            ShowFields(PersonalCountryLabel, PersonalCountryValue, flag, countryData.name, langRegistrationReservation.Reg_form_country, item.IsMandatory);
+                            ShowFields(PersonalCountryLabel, PersonalCountryValue, isVisible, countryData.name, langRegistrationReservation.Reg_form_country, item.IsMandatory);
                         }
                         else
                         {
-                            ShowFields(PersonalCountryLabel, PersonalCountryValue, flag, item.FieldValue, langRegistrationReservation.Reg_form_country, item.IsMandatory);
+                            ShowFields(PersonalCountryLabel, PersonalCountryValue, isVisible, item.FieldValue, langRegistrationReservation.Reg_form_country, item.IsMandatory);
                         }
 
                         // The picker is wired even when the field is hidden. The view stores the
@@ -410,7 +410,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
                         break;
 
                     case "birthDay":
-                        ShowFields(BirthDayLabel, BirthdayValue, flag, item.FieldValue, langRegistrationReservation.Reg_form_birthday, item.IsMandatory);
+                        ShowFields(BirthDayLabel, BirthdayValue, isVisible, item.FieldValue, langRegistrationReservation.Reg_form_birthday, item.IsMandatory);
                         // ShowFields first shows the raw server value, and SetDate then replaces
                         // it with dd/MM/yyyy. If parsing fails, the raw value stays on screen.
                         if (!string.IsNullOrEmpty(item.FieldValue))
@@ -418,7 +418,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
                             SetDate(BirthdayValue, item.FieldValue);
                         }
 
-                        if (flag)
+                        if (isVisible)
                         {
                             BirthdayValue.Clickable = true;
                             BirthdayValue.Click += (a, c) =>
@@ -436,7 +436,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
                         break;
 
                     case "email":
-                        if (flag)
+                        if (isVisible)
                         {
                             EmailValue.TextChanged += (a, c) =>
                                                         {
@@ -447,11 +447,11 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
                                                         };
                         }
 
-                        ShowFields(EmailLabel, EmailValue, flag, item.FieldValue, langRegistrationReservation.Reg_form_email, item.IsMandatory);
+                        ShowFields(EmailLabel, EmailValue, isVisible, item.FieldValue, langRegistrationReservation.Reg_form_email, item.IsMandatory);
                         break;
 
                     case "passport":
-                        if (flag)
+                        if (isVisible)
                         {
                             PassportNoValue.TextChanged += (a, c) =>
                                                             {
@@ -460,18 +460,18 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
                                                             };
                         }
 
-                        ShowFields(PassportNoLabel, PassportNoValue, flag, item.FieldValue, langRegistrationReservation.Reg_form_passport, item.IsMandatory);
+                        ShowFields(PassportNoLabel, PassportNoValue, isVisible, item.FieldValue, langRegistrationReservation.Reg_form_passport, item.IsMandatory);
                         break;
 
                     case "nationality":
                         CountryData countryName = DALVIRENApplication.Current.commonUtilityHelper.GetCountryDataFromCode(string.IsNullOrEmpty(item.FieldValue) ? "" : item.FieldValue);
                         if (countryName != null)
                         {
-                            ShowFields(NationalityLabel, NationalityValue, flag, countryName.name, langRegistrationReservation.Reg_form_travel_document, item.IsMandatory);
+                            ShowFields(NationalityLabel, NationalityValue, isVisible, countryName.name, langRegistrationReservation.Reg_form_travel_document, item.IsMandatory);
                         }
                         else
                         {
-                            ShowFields(NationalityLabel, NationalityValue, flag, item.FieldValue, langRegistrationReservation.Reg_form_travel_document, item.IsMandatory);
+                            ShowFields(NationalityLabel, NationalityValue, isVisible, item.FieldValue, langRegistrationReservation.Reg_form_travel_document, item.IsMandatory);
                         }
 
                         NationalityValue.Clickable = true;
@@ -484,7 +484,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
 
                     case "visaNumber":
 
-                        if (flag)
+                        if (isVisible)
                         {
                             VisaNumberValue.TextChanged += (a, c) =>
                                                             {
@@ -493,17 +493,17 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
                                                             };
                         }
 
-                        ShowFields(VisaNumberLabel, VisaNumberValue, flag, item.FieldValue, langRegistrationReservation.Reg_form_visa_number, item.IsMandatory);
+                        ShowFields(VisaNumberLabel, VisaNumberValue, isVisible, item.FieldValue, langRegistrationReservation.Reg_form_visa_number, item.IsMandatory);
                         break;
 
                     case "visaExpire":
-                        ShowFields(VisaExpiryLabel, VisaExpiryValue, flag, item.FieldValue, langRegistrationReservation.Reg_form_visa_expiry, item.IsMandatory);
+                        ShowFields(VisaExpiryLabel, VisaExpiryValue, isVisible, item.FieldValue, langRegistrationReservation.Reg_form_visa_expiry, item.IsMandatory);
                         if (!string.IsNullOrEmpty(item.FieldValue))
                         {
                             SetDate(VisaExpiryValue, item.FieldValue);
                         }
 
-                        if (flag)
+                        if (isVisible)
                         {
                             VisaExpiryValue.Clickable = true;
                             VisaExpiryValue.Click += (a, c) =>
@@ -517,7 +517,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
                         break;
 
                     case "streetNameAndNumber":
-                        if (flag)
+                        if (isVisible)
                         {
                             AdressStreetValue.TextChanged += (a, c) =>
                                                             {
@@ -526,11 +526,11 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
                                                             };
                         }
 
-                        ShowFields(AdressStreetLabel, AdressStreetValue, flag, item.FieldValue, langRegistrationReservation.Reg_form_street, item.IsMandatory);
+                        ShowFields(AdressStreetLabel, AdressStreetValue, isVisible, item.FieldValue, langRegistrationReservation.Reg_form_street, item.IsMandatory);
                         break;
 
                     case "unitOrApartment":
-                        if (flag)
+                        if (isVisible)
                         {
                             AddressUnitValue.TextChanged += (a, c) =>
                                                             {
@@ -539,11 +539,11 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
                                                             };
                         }
 
-                        ShowFields(AddressUnitLabel, AddressUnitValue, flag, item.FieldValue, langRegistrationReservation.Reg_form_apartment, item.IsMandatory);
+                        ShowFields(AddressUnitLabel, AddressUnitValue, isVisible, item.FieldValue, langRegistrationReservation.Reg_form_apartment, item.IsMandatory);
                         break;
 
                     case "city":
-                        if (flag)
+                        if (isVisible)
                         {
                             AddressCityValue.TextChanged += (a, c) =>
                                                             {
@@ -552,11 +552,11 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
                                                             };
                         }
 
-                        ShowFields(AddressCityLabel, AddressCityValue, flag, item.FieldValue, langRegistrationReservation.Reg_form_city, item.IsMandatory);
+                        ShowFields(AddressCityLabel, AddressCityValue, isVisible, item.FieldValue, langRegistrationReservation.Reg_form_city, item.IsMandatory);
                         break;
 
                     case "postalCode":
-                        if (flag)
+                        if (isVisible)
                         {
                             AddressPostalValue.TextChanged += (a, c) =>
                                                             {
@@ -565,18 +565,18 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
                                                             };
                         }
 
-                        ShowFields(AddressPostalLabel, AddressPostalValue, flag, item.FieldValue, langRegistrationReservation.Reg_form_postal, item.IsMandatory);
+                        ShowFields(AddressPostalLabel, AddressPostalValue, isVisible, item.FieldValue, langRegistrationReservation.Reg_form_postal, item.IsMandatory);
                         break;
 
                     case "country":
                         CountryData countryDataFromCode = DALVIRENApplication.Current.commonUtilityHelper.GetCountryDataFromCode(string.IsNullOrEmpty(item.FieldValue) ? "" : item.FieldValue);
                         if (countryDataFromCode != null)
                         {
-                            ShowFields(AddressCountryLabel, AddressCountryValue, flag, countryDataFromCode.name, langRegistrationReservation.Reg_form_country, item.IsMandatory);
+                            ShowFields(AddressCountryLabel, AddressCountryValue, isVisible, countryDataFromCode.name, langRegistrationReservation.Reg_form_country, item.IsMandatory);
                         }
                         else
                         {
-                            ShowFields(AddressCountryLabel, AddressCountryValue, flag, item.FieldValue, langRegistrationReservation.Reg_form_country, item.IsMandatory);
+                            ShowFields(AddressCountryLabel, AddressCountryValue, isVisible, item.FieldValue, langRegistrationReservation.Reg_form_country, item.IsMandatory);
                         }
 
                         AddressCountryValue.Clickable = true;
@@ -588,7 +588,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
                         break;
 
                     case "emergencyFirstName":
-                        if (flag)
+                        if (isVisible)
                         {
                             EmergencyFirstNameValue.TextChanged += (a, c) =>
                                                             {
@@ -597,7 +597,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
                                                             };
                         }
 
-                        ShowFields(EmergencyFirstNameLabel, EmergencyFirstNameValue, flag, item.FieldValue, langRegistrationReservation.Reg_form_frist_name, item.IsMandatory);
+                        ShowFields(EmergencyFirstNameLabel, EmergencyFirstNameValue, isVisible, item.FieldValue, langRegistrationReservation.Reg_form_frist_name, item.IsMandatory);
                         break;
 
                     case "emergencyPhoneNumber":
@@ -605,7 +605,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
                         break;
 
                     case "relationship":
-                        if (flag)
+                        if (isVisible)
                         {
                             EmergencyRelationValue.TextChanged += (a, c) =>
                                                             {
@@ -614,11 +614,11 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
                                                             };
                         }
 
-                        ShowFields(EmergencyRelationShipLabel, EmergencyRelationValue, flag, item.FieldValue, langRegistrationReservation.Reg_form_relationship, item.IsMandatory);
+                        ShowFields(EmergencyRelationShipLabel, EmergencyRelationValue, isVisible, item.FieldValue, langRegistrationReservation.Reg_form_relationship, item.IsMandatory);
                         break;
 
                     case "emergencyLastName":
-                        if (flag)
+                        if (isVisible)
                         {
                             EmergencyLastNameValue.TextChanged += (a, c) =>
                                                             {
@@ -627,7 +627,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
                                                             };
                         }
 
-                        ShowFields(EmergencyLastNameLabel, EmergencyLastNameValue, flag, item.FieldValue, langRegistrationReservation.Reg_form_last_name, item.IsMandatory);
+                        ShowFields(EmergencyLastNameLabel, EmergencyLastNameValue, isVisible, item.FieldValue, langRegistrationReservation.Reg_form_last_name, item.IsMandatory);
                         break;
 
                     default:
@@ -645,10 +645,10 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
         /// "", and a mandatory label gets a red "*" appended, for example "First name*". When
         /// hidden, both views are Gone and the value is left untouched.
         /// </summary>
-        void ShowFields(DalvirenCustomTextView label, DalvirenCustomEditText value, bool flag,
+        void ShowFields(DalvirenCustomTextView label, DalvirenCustomEditText value, bool isVisible,
                         string valuetobediaplyed, string labelvalue, bool isMandatory)
         {
-            if (flag)
+            if (isVisible)
             {
                 label.Visibility = ViewStates.Visible;
                 value.Visibility = ViewStates.Visible;
@@ -693,10 +693,10 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
         /// Same rules as the EditText overload, for values that are tapped to pick, such as a
         /// country or a date, rather than typed.
         /// </summary>
-        void ShowFields(DalvirenCustomTextView label, DalvirenCustomTextView value, bool flag,
+        void ShowFields(DalvirenCustomTextView label, DalvirenCustomTextView value, bool isVisible,
                       string valuetobediaplyed, string labelvalue, bool isMandatory)
         {
-            if (flag)
+            if (isVisible)
             {
                 label.Visibility = ViewStates.Visible;
                 value.Visibility = ViewStates.Visible;

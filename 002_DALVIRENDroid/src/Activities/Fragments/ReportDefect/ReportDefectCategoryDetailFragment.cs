@@ -352,12 +352,12 @@ namespace DALVIREN.Droid.Activities.Fragments.ReportDefect
         /// Passing false disables both camera and gallery entry points, which enforces the
         /// single-photo limit until the selection is removed.
         /// </summary>
-        void UpdateLayoutBackgrounds(bool flag)
+        void UpdateLayoutBackgrounds(bool isEnabled)
         {
-            CameraLayout.Enabled = flag;
-            GalleryImageLayout.Enabled = flag;
-            CameraLayout.Clickable = flag;
-            GalleryImageLayout.Clickable = flag;
+            CameraLayout.Enabled = isEnabled;
+            GalleryImageLayout.Enabled = isEnabled;
+            CameraLayout.Clickable = isEnabled;
+            GalleryImageLayout.Clickable = isEnabled;
         }
     }
 }

@@ -164,9 +164,9 @@ namespace DALVIREN.Droid.Activities.Fragments.SafflokMobileKey
         /// After a key removal, the connection state follows whether any mobile keys remain, e.g. 0
         /// keys → "no".
         /// </summary>
-        public void RemoveMobileKeySuccess(bool flag)
+        public void RemoveMobileKeySuccess(bool isRemoved)
         {
-            if (flag)
+            if (isRemoved)
             {
                 InitializeData();
                 ActiveKeyConnectionVal.Text = mobileKeySettingsViewModel.DeviceMobileKeyInfo.LstMobileKeys.Count > 0 ? mobileKeySettingsViewModel.Language.Mobile_key_yes_option : mobileKeySettingsViewModel.Language.Mobile_key_no_option;

@@ -12,7 +12,7 @@ namespace DALVIREN.Droid.Activities.Fragments.SafflokMobileKey
     /// </summary>
     public interface ISafflockKeySettingsFragment
     {
-        void RemoveMobileKeySuccess(bool flag);
+        void RemoveMobileKeySuccess(bool isRemoved);
 
         void SynchroniseSettingsFragment();
     }
