@@ -215,12 +215,12 @@ namespace DALVIREN.Droid.Activities.Fragments.IntererstPreference
                 
 			// Regular text followed by a bold part; the bold span covers the whole second string
 			// only.
-			SpannableString str1 = new SpannableString(this.preferenceViewModel?.Language?.Preferences_interest_description_regular_text);
-			preferDescriptionText.Append(str1);
+			SpannableString regularText = new SpannableString(this.preferenceViewModel?.Language?.Preferences_interest_description_regular_text);
+			preferDescriptionText.Append(regularText);
                 
-			SpannableString str2 = new SpannableString(this.preferenceViewModel?.Language?.Preferences_interest_description_bold_text);
-			str2.SetSpan(new Android.Text.Style.StyleSpan(Android.Graphics.TypefaceStyle.Bold), 0, str2.Length(), SpanTypes.ExclusiveExclusive);
-			preferDescriptionText.Append(str2);
+			SpannableString boldText = new SpannableString(this.preferenceViewModel?.Language?.Preferences_interest_description_bold_text);
+			boldText.SetSpan(new Android.Text.Style.StyleSpan(Android.Graphics.TypefaceStyle.Bold), 0, boldText.Length(), SpanTypes.ExclusiveExclusive);
+			preferDescriptionText.Append(boldText);
                 
 			this.InterestHeaderLabel.SetText(preferDescriptionText, Android.Widget.TextView.BufferType.Spannable);
 		}

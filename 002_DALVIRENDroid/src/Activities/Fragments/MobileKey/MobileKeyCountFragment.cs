@@ -98,13 +98,13 @@ namespace DALVIREN.Droid.Activities.Fragments.MobileKey
             SpannableStringBuilder builder = new SpannableStringBuilder();
             // The title is bold and the description normal, joined by one newline. Both come from
             // the language bundle, so a missing label leaves that part blank.
-            SpannableString str1 = new SpannableString(viewModel?.Language?.Mobile_key_count_no_keys_available_title);
-            str1.SetSpan(new StyleSpan(Android.Graphics.TypefaceStyle.Bold), 0, str1.Length(), SpanTypes.ExclusiveExclusive);
-            builder.Append(str1);
+            SpannableString titleText = new SpannableString(viewModel?.Language?.Mobile_key_count_no_keys_available_title);
+            titleText.SetSpan(new StyleSpan(Android.Graphics.TypefaceStyle.Bold), 0, titleText.Length(), SpanTypes.ExclusiveExclusive);
+            builder.Append(titleText);
             builder.Append("\n");
-            SpannableString str2 = new SpannableString(viewModel?.Language?.Mobile_key_count_no_keys_available_description);
-            str2.SetSpan(new StyleSpan(Android.Graphics.TypefaceStyle.Normal), 0, str2.Length(), SpanTypes.ExclusiveExclusive);
-            builder.Append(str2);
+            SpannableString descriptionText = new SpannableString(viewModel?.Language?.Mobile_key_count_no_keys_available_description);
+            descriptionText.SetSpan(new StyleSpan(Android.Graphics.TypefaceStyle.Normal), 0, descriptionText.Length(), SpanTypes.ExclusiveExclusive);
+            builder.Append(descriptionText);
             NodataTextView.SetText(builder, TextView.BufferType.Spannable);
         }
         public override void SetCopyRightLanguage()

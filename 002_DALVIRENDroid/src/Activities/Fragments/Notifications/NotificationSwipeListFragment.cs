@@ -203,15 +203,15 @@ namespace DALVIREN.Droid.Activities.Fragments.Notifications
             // spreading to text added later.
             SpannableStringBuilder builder = new SpannableStringBuilder();
 
-            SpannableString str1 = new SpannableString(notificationViewModel.Language.Notifications_no_recent_notification);
-            str1.SetSpan(new StyleSpan(TypefaceStyle.Bold), 0, str1.Length(), SpanTypes.ExclusiveExclusive);
-            builder.Append(str1);
+            SpannableString headingText = new SpannableString(notificationViewModel.Language.Notifications_no_recent_notification);
+            headingText.SetSpan(new StyleSpan(TypefaceStyle.Bold), 0, headingText.Length(), SpanTypes.ExclusiveExclusive);
+            builder.Append(headingText);
 
             builder.Append("\n");
 
-            SpannableString str2 = new SpannableString(notificationViewModel.Language.Notifications_your_updates_will_appear_hear);
-            str2.SetSpan(new StyleSpan(TypefaceStyle.Normal), 0, str2.Length(), SpanTypes.ExclusiveExclusive);
-            builder.Append(str2);
+            SpannableString hintText = new SpannableString(notificationViewModel.Language.Notifications_your_updates_will_appear_hear);
+            hintText.SetSpan(new StyleSpan(TypefaceStyle.Normal), 0, hintText.Length(), SpanTypes.ExclusiveExclusive);
+            builder.Append(hintText);
 
             NodataTextView.SetText(builder, TextView.BufferType.Spannable);
         }

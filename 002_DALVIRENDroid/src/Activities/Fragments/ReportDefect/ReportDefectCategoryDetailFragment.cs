@@ -247,12 +247,12 @@ namespace DALVIREN.Droid.Activities.Fragments.ReportDefect
             TitleView.Text = reportDefectViewModel.GetTitleFromDefectCategory(SelectedReportDefectService.CategoryId);
             // A trailing asterisk marks the field as required, and only that last character is
             // coloured red.
-            string copyText1 = languageReportDefect.Report_defect_category_detailed_view_description + "*";
+            string descriptionText = languageReportDefect.Report_defect_category_detailed_view_description + "*";
             var cs = new SpannableStringBuilder();
-            SpannableString ss1 = new SpannableString(copyText1);
-            ss1.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), copyText1.Length - 1, copyText1.Length, (SpanTypes)0);
-            cs.Append(ss1);
-            DescriptionLabel.SetText(ss1, TextView.BufferType.Spannable);
+            SpannableString descriptionSpan = new SpannableString(descriptionText);
+            descriptionSpan.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), descriptionText.Length - 1, descriptionText.Length, (SpanTypes)0);
+            cs.Append(descriptionSpan);
+            DescriptionLabel.SetText(descriptionSpan, TextView.BufferType.Spannable);
             AttachmentLabel.Text = languageReportDefect.Report_defect_category_detailed_view_attachment_added_attachment_optional;
             SubmitButton.Text = languageReportDefect.Report_defect_category_detailed_view_submit;
             DescriptionValue.Hint = languageReportDefect.Report_defect_category_detailed_view_enter_description_here;

@@ -260,20 +260,20 @@ namespace DALVIREN.Droid.Activities.Fragments.ReportDefect
         {
             var copytext = DefectViewModel.Language.Report_defect_status_empty_no_request_available;
 
-            var str = copytext.Split("\n");
+            var lines = copytext.Split("\n");
             var sb = new SpannableStringBuilder();
-            for (int i = 0; i < str.Length; i++)
+            for (int i = 0; i < lines.Length; i++)
             {
-                SpannableString ss1 = new SpannableString(str[i]);
+                SpannableString lineText = new SpannableString(lines[i]);
                 if (i == 0)
                 {
-                    ss1.SetSpan(new StyleSpan(TypefaceStyle.Bold), 0, ss1.Length(), SpanTypes.ExclusiveExclusive);
+                    lineText.SetSpan(new StyleSpan(TypefaceStyle.Bold), 0, lineText.Length(), SpanTypes.ExclusiveExclusive);
                 }
                 else if (i == 1)
                 {
-                    ss1.SetSpan(new StyleSpan(TypefaceStyle.Normal), 0, ss1.Length(), SpanTypes.ExclusiveExclusive);
+                    lineText.SetSpan(new StyleSpan(TypefaceStyle.Normal), 0, lineText.Length(), SpanTypes.ExclusiveExclusive);
                 }
-                sb.Append(ss1);
+                sb.Append(lineText);
                 sb.Append("\n");
             }
             this.NodataTextView.SetText(sb, TextView.BufferType.Spannable);
