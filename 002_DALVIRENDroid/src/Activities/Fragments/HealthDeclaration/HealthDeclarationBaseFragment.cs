@@ -540,11 +540,11 @@ namespace DALVIREN.Droid.Activities.Fragments.HealthDeclaration
         }
 
       
-        private void OpenCountryListActivity(string s, string selectedText, string CountryTag, string linearlayoutTag)
+        private void OpenCountryListActivity(string typeOfInput, string selectedText, string CountryTag, string linearlayoutTag)
         {
             var cusCountryIntent = new Android.Content.Intent(Activity, typeof(CountrySearchFragment));
 
-            cusCountryIntent.PutExtra("TypeOfInput", s);
+            cusCountryIntent.PutExtra("TypeOfInput", typeOfInput);
             cusCountryIntent.PutExtra("SelectedText", selectedText);
             cusCountryIntent.PutExtra("CountryTag", CountryTag);
             cusCountryIntent.PutExtra("AddressTag", linearlayoutTag);
@@ -1013,10 +1013,10 @@ namespace DALVIREN.Droid.Activities.Fragments.HealthDeclaration
             // change or the first answered question.
             if (!isFormStarted)
             {
-                foreach (var item123 in healthDeclarationViewModel.LstReservation)
+                foreach (var reservation in healthDeclarationViewModel.LstReservation)
                 {
                     var analytics = GuestAnalytics.GetAnalyticsInstance();
-                    analytics.TrackCTAForm("started", "declaration", "health declaration", -1, item123, -1, "", eventId);
+                    analytics.TrackCTAForm("started", "declaration", "health declaration", -1, reservation, -1, "", eventId);
                 }
                 isFormStarted = true;
             }

@@ -93,8 +93,8 @@ namespace DALVIREN.Droid.Activities.Fragments.HomeFeed
             {
                 Id = SelectedCommentItem.CommentId;
             }
-            var SelectedRadioText = AnswersRadioGroup.CheckedRadioButtonId;
-            RadioButton SelectedRadioBtn = (RadioButton)AnswersRadioGroup.FindViewById(SelectedRadioText);
+            var SelectedRadioId = AnswersRadioGroup.CheckedRadioButtonId;
+            RadioButton SelectedRadioBtn = (RadioButton)AnswersRadioGroup.FindViewById(SelectedRadioId);
             // Each radio button's Tag holds the reason Id set in InitializeData; the cast needs a
             // checked button with that Tag.
             var SelectedReasonId = (int)SelectedRadioBtn?.Tag;
@@ -122,8 +122,8 @@ namespace DALVIREN.Droid.Activities.Fragments.HomeFeed
             failureDialog = new DalvirenSuccessDialog(Activity, homeFeedViewModel.Language.Unexpected_error_popup_title, homeFeedViewModel.Language.Unexpected_error_popup_message
                                 , OnFailureOkClik);
             // The dialog is 80% of screen width, e.g. 864 px on a 1080 px wide screen.
-            int width1 = (int)((float)(Resources.DisplayMetrics.WidthPixels) * 0.8);
-            failureDialog.GetPopupDialog().Window.SetLayout(width1, ViewGroup.LayoutParams.WrapContent);
+            int width = (int)((float)(Resources.DisplayMetrics.WidthPixels) * 0.8);
+            failureDialog.GetPopupDialog().Window.SetLayout(width, ViewGroup.LayoutParams.WrapContent);
             failureDialog.ShowDialog();
         }
 

@@ -65,8 +65,8 @@ namespace DALVIREN.Droid.Activities.Fragments.HomeFeed
             AddPhotosButton = view.FindViewById<DalvirenCustomButton>(Resource.Id.activity_dashboard_common_bottom_save_button);
             AddPhotosButton.Click += AddPhotosButton_Click;
             PhotosRecyclerView.HasFixedSize = true;
-            var layoutManager1 = new GridLayoutManager(this.Context, 3);
-            PhotosRecyclerView.SetLayoutManager(layoutManager1);
+            var layoutManager = new GridLayoutManager(this.Context, 3);
+            PhotosRecyclerView.SetLayoutManager(layoutManager);
             BackButton = view.FindViewById<ImageView>(Resource.Id.activity_dashboard_top_bar_back_button);
             BackButton.Clickable = true;
             BackButton.Click += (s, e) =>

@@ -37,7 +37,7 @@ namespace DALVIREN.Droid.Activities.Fragments.LearnMore
     public class LearnMoreFragment : Fragment, ILearnMoreFragmentChange
     {
 
-        OffersViewModel offerViewModelU;
+        OffersViewModel offersViewModel;
         DalvirenCustomTextView StayFromLabel;
         DalvirenCustomTextView StayFromValue;
         DalvirenCustomTextView OfferFromLabel;
@@ -71,7 +71,7 @@ namespace DALVIREN.Droid.Activities.Fragments.LearnMore
         }
         public LearnMoreFragment(OffersViewModel offersViewModel1, DalvirenOffer dalvirenOffer, int position)
         {
-            offerViewModelU = offersViewModel1;
+            offersViewModel = offersViewModel1;
             DalvirenCurrentOffer = dalvirenOffer;
             Position = position;
 
@@ -86,13 +86,13 @@ namespace DALVIREN.Droid.Activities.Fragments.LearnMore
             var rootView = inflater.Inflate(Resource.Layout.Activity_Fragment_display_offer_details, null);
             // Created only when the parameterless or bool constructor was used; an empty view
             // model supplies the language strings but has no offer list.
-            if(offerViewModelU == null)
-                offerViewModelU = new OffersViewModel();
+            if(offersViewModel == null)
+                offersViewModel = new OffersViewModel();
             if(LearnMoreHandler == null)
                 LearnMoreHandler = new Handler();
             if(nativebookingviewmodel == null)
                 nativebookingviewmodel = new NativeBookingViewModel();
-            langOffers = offerViewModelU.Language;
+            langOffers = offersViewModel.Language;
             LocalStorageUtility localStorageUtility = LocalStorageUtility.GetInstance();
             // The flag passed to the bool constructor is always overwritten here, so guest mode on
             // this screen follows stored profile availability, not the caller.
@@ -214,7 +214,7 @@ namespace DALVIREN.Droid.Activities.Fragments.LearnMore
         private void ViewTermsLabel_Click(object sender, EventArgs e)
         {
             FragmentTransaction transaction = Activity.SupportFragmentManager.BeginTransaction();
-            transaction.Add(Resource.Id.Activity_FragmentContentHolder, new LearnMoreViewTermsFragment(offerViewModelU, this,DalvirenCurrentOffer));
+            transaction.Add(Resource.Id.Activity_FragmentContentHolder, new LearnMoreViewTermsFragment(offersViewModel, this,DalvirenCurrentOffer));
             transaction.SetTransition(FragmentTransaction.TransitFragmentOpen);
             transaction.AddToBackStack(null);
             transaction.Commit();
@@ -297,7 +297,7 @@ namespace DALVIREN.Droid.Activities.Fragments.LearnMore
                 AdobeAnalytics.GetInstance().TrackScreen(AdobeAnalytics.ScreenNames.LearnMoreTNCScreen);
                 // Position is zero-based, so the first offer is reported as "1" out of the total
                 // offer count.
-                GuestAnalytics.GetAnalyticsInstance().TrackCTAOfferVoucher("Book now", (int)DALVIREN.Core.Enums.DalvirenViewTags.GuestViewOfferLearnmore, DalvirenCurrentOffer,null, (Position+1).ToString(), offerViewModelU.LstDalvirenOffer.Count.ToString());
+                GuestAnalytics.GetAnalyticsInstance().TrackCTAOfferVoucher("Book now", (int)DALVIREN.Core.Enums.DalvirenViewTags.GuestViewOfferLearnmore, DalvirenCurrentOffer,null, (Position+1).ToString(), offersViewModel.LstDalvirenOffer.Count.ToString());
                 StartActivity(new Intent(intent));
             }
             else
@@ -315,7 +315,7 @@ namespace DALVIREN.Droid.Activities.Fragments.LearnMore
                     }
                 }
                 intent.PutExtra("displayToChannel", lstDisplayToChannel);
-                GuestAnalytics.GetAnalyticsInstance().TrackCTAOfferVoucher("Book now", (int)DalvirenViewTags.DALVIRENViewOfferLearnmore, DalvirenCurrentOffer,null, (Position+1).ToString(), offerViewModelU.LstDalvirenOffer.Count.ToString());
+                GuestAnalytics.GetAnalyticsInstance().TrackCTAOfferVoucher("Book now", (int)DalvirenViewTags.DALVIRENViewOfferLearnmore, DalvirenCurrentOffer,null, (Position+1).ToString(), offersViewModel.LstDalvirenOffer.Count.ToString());
                 AdobeAnalytics.GetInstance().TrackScreen(AdobeAnalytics.ScreenNames.LearnMoreTNCScreen);
                 StartActivity(new Intent(intent));
             }
@@ -325,7 +325,7 @@ namespace DALVIREN.Droid.Activities.Fragments.LearnMore
             // HandleParticipateclick runs synchronously, so the loader only shows for the duration
             // of that call on the UI thread.
             DalvirenProgressIndicator.Instance.ShowProgressIndicator(Activity,true);
-            List<PropertyOffer> participatingList = offerViewModelU.HandleParticipateclick(DalvirenCurrentOffer);
+            List<PropertyOffer> participatingList = offersViewModel.HandleParticipateclick(DalvirenCurrentOffer);
             DalvirenProgressIndicator.Instance.StopLoader();
 
             if (continueAsGuestFlag)
@@ -333,7 +333,7 @@ namespace DALVIREN.Droid.Activities.Fragments.LearnMore
             else
                 AdobeAnalytics.GetInstance().TrackScreen(AdobeAnalytics.ScreenNames.ParticipatingPropertyScreen);
             FragmentTransaction transaction = Activity.SupportFragmentManager.BeginTransaction();
-            transaction.Add(Resource.Id.Activity_FragmentContentHolder, new ParticipatingListFragment(offerViewModelU, participatingList, this));
+            transaction.Add(Resource.Id.Activity_FragmentContentHolder, new ParticipatingListFragment(offersViewModel, participatingList, this));
             transaction.SetTransition(FragmentTransaction.TransitFragmentOpen);
             transaction.AddToBackStack(null);
             // Commits allowing state loss so a click arriving after the activity saved its state

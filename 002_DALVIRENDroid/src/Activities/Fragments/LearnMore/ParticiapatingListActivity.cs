@@ -40,8 +40,8 @@ namespace DALVIREN.Droid.Activities.Fragments.LearnMore
             // treats the same as an empty list and so sets no adapter.
             if (Intent.GetStringExtra("OfferCountryList") != null && !Intent.GetStringExtra("OfferCountryList").Equals(""))
             {
-                var obj = Intent.GetStringExtra("OfferCountryList");
-                offerCountryList = JsonConvert.DeserializeObject<List<PropertyOffer>>(obj);
+                var offerCountryListJson = Intent.GetStringExtra("OfferCountryList");
+                offerCountryList = JsonConvert.DeserializeObject<List<PropertyOffer>>(offerCountryListJson);
             }
             // The toolbar reads offersViewModel.Language, so the view model must be built before
             // this call.

@@ -576,11 +576,11 @@ namespace DALVIREN.Droid.Activities.Fragments.MobileKey
             }
         }
 
-        private void DisplayOnFailureMobileKeyAction(MobileKeysException obj)
+        private void DisplayOnFailureMobileKeyAction(MobileKeysException exception)
         {
             ShowToast("DisplayOnFailureMobileKeyAction ");
             UpdateUiForFailure(FailureString = "DisplayOnFailureMobileKeyAction ");
-            DALVIRENLoger.LogMobileKeyStatus(MobileKeyLogState.EndPointResponseCarrierAssigned, mobileKeySettingsViewModel?.LstLabels, "Code: " + obj?.ErrorCode + " Message: " + obj?.Message);
+            DALVIRENLoger.LogMobileKeyStatus(MobileKeyLogState.EndPointResponseCarrierAssigned, mobileKeySettingsViewModel?.LstLabels, "Code: " + exception?.ErrorCode + " Message: " + exception?.Message);
         }
 
         /// <summary>

@@ -1217,10 +1217,10 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
         /// Opens the country search screen. TypeOfInput is echoed back in the result and decides
         /// which field OnActivityResult updates. SelectedText passes the current display value.
         /// </summary>
-        void OpenCountryListActivity(String s, String selectedText)
+        void OpenCountryListActivity(String typeOfInput, String selectedText)
         {
             Intent intent = new Intent(Activity, typeof(CountrySearchFragment));
-            intent.PutExtra("TypeOfInput", s);
+            intent.PutExtra("TypeOfInput", typeOfInput);
             intent.PutExtra("SelectedText", selectedText);
             StartActivityForResult(intent, 0);
         }

@@ -84,15 +84,15 @@ namespace DALVIREN.Droid.Activities.Fragments.RetrieveReservation
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            View V = inflater.Inflate(Resource.Layout.fragment_retrieve_reservation_by_name, null);
+            View view = inflater.Inflate(Resource.Layout.fragment_retrieve_reservation_by_name, null);
             langReservation = (LangReservation)DALVIRENApplication.Current.LanguageHelper.getLanguageData(new LangReservation());
             localStorage = LocalStorageUtility.GetInstance();
             // One id per form view ties the loaded, started and submitted events together.
             eventId = DALVIRENAnalyticsEventConstant.GetAnalyticsInstance().GenerateSerialNumber();
-            this.InitializeView(V);
+            this.InitializeView(view);
             InitializeData();
             SetCopyRightLanguage();
-            return V;
+            return view;
         }
 
         void InitializeView(View view)

@@ -47,11 +47,11 @@ namespace DALVIREN.Droid.Activities.Fragments.SafflokMobileKey
         MobileKeyInfo DeletedMobileKeyInfo;
         #endregion
 
-        public SafflockMobileKeyCountFragment(SafLockMobileKeySettingsViewModel viewModel1, ISafflockKeySettingsFragment listner, ISafflockMobileKeyRequestFragment llistener, CurrentReservation selectedReserervation)
+        public SafflockMobileKeyCountFragment(SafLockMobileKeySettingsViewModel viewModel1, ISafflockKeySettingsFragment listner, ISafflockMobileKeyRequestFragment requestFragmentListener, CurrentReservation selectedReserervation)
         {
             this.viewModel = viewModel1;
             this.mListener = listner;
-            this.keyrequestmainfrgamentlistener = llistener;
+            this.keyrequestmainfrgamentlistener = requestFragmentListener;
             CurrentDisplayedReservation = selectedReserervation;
         }
 

@@ -293,10 +293,10 @@ namespace DALVIREN.Droid.Activities.Fragments.SocialWall
 
         void ShowRemoveHandleDialog()
         {
-            string s = localStorage.GetProfileImageBase64();
+            string profileImageBase64 = localStorage.GetProfileImageBase64();
             // The confirmation only appears when a stored photo exists. With no photo, choosing
             // "remove" does nothing after the picture dialog closes.
-            if (s != null && !s.Equals(""))
+            if (profileImageBase64 != null && !profileImageBase64.Equals(""))
             {
                 showRemoveCurrentPhotoDialog = new DalvirenCustomPopUpDialog(Activity,
                         langDashboard.Dashboard_member_active_sheet_upload_profile_picture_remote_current_photo,
