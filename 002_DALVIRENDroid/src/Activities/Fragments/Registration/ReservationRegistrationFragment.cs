@@ -138,7 +138,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
                 RegistrationFormActivity.ChangeActionBarForRegistraionForm(langRegistrationReservation.Upcoming_multiple_reservation_registration_form_title);
             }
 
-            AdobeAnalytics.GetInstance().TrackScreen((int)AdobeAnalytics.ScreenNames.CheckinRegistrationFormFragment);
+            AdobeAnalytics.GetInstance().TrackScreen(AdobeAnalytics.ScreenNames.CheckinRegistrationFormFragment);
             // Views must exist before CallRegistrationFormData, because that method shows
             // progressDialog and later fills these fields.
             InitializeViews(view);
