@@ -433,11 +433,11 @@ namespace DALVIREN.Droid.Activities.Fragments.MobileKey
         /// </summary>
         private void OnDoorFailure(int errorCode, string error)
         {
-            string str = $"Door Opening failed code==={errorCode}  error ==  {error}";
-            System.Console.WriteLine(str);
+            string failureMessage = $"Door Opening failed code==={errorCode}  error ==  {error}";
+            System.Console.WriteLine(failureMessage);
             StopTimer();
-            UpdateUiForFailure(str);
-            ShowToast(str);
+            UpdateUiForFailure(failureMessage);
+            ShowToast(failureMessage);
             // An expired credential, either by name or by one of these SDK error values, triggers
             // a new key issue for the reservation using the status endpoint.
             if (error == "CardHasExpired" || error.ToLower().Contains("expired") || error == "142" ||error =="322")
