@@ -153,9 +153,9 @@ namespace DALVIREN.Droid.Activities.Fragments
         public void OpenBuypointsFragment()
         {
             FragmentTransaction fragMentTransaction = Activity.SupportFragmentManager.BeginTransaction();
-            // The container is given as a raw resource id. This id has to match a view in the host
-            // activity's layout, or the commit fails with no view found.
-            fragMentTransaction.Add(2131297410, new BuyPointsBaseFragment(this, 2131297410));
+            // The container has to be a view in the host activity's layout, or the commit fails with
+            // no view found.
+            fragMentTransaction.Add(Resource.Id.DASHBOARD_FrameLayout, new BuyPointsBaseFragment(this, Resource.Id.DASHBOARD_FrameLayout));
             fragMentTransaction.SetTransition(FragmentTransaction.TransitFragmentOpen);
             fragMentTransaction.AddToBackStack(null);
             fragMentTransaction.Commit();
@@ -198,8 +198,8 @@ namespace DALVIREN.Droid.Activities.Fragments
         public void OpenBuyVoucherFragment()
         {
             FragmentTransaction fragMentTransaction = Activity.SupportFragmentManager.BeginTransaction();
-            fragMentTransaction.Add(2131297410,
-                new BuyVoucherListFragment(this, 2131297410));
+            fragMentTransaction.Add(Resource.Id.DASHBOARD_FrameLayout,
+                new BuyVoucherListFragment(this, Resource.Id.DASHBOARD_FrameLayout));
             fragMentTransaction.SetTransition(FragmentTransaction.TransitFragmentOpen);
             fragMentTransaction.AddToBackStack(null);
             fragMentTransaction.Commit();
