@@ -274,9 +274,8 @@ namespace DALVIREN.Droid.Activities.Fragments
                 var BuyPointsLang = BuyPointViewModel.Current.Language;
                 BuyPointsFailureDialog = new DalvirenSuccessDialog(Activity, BuyPointsLang.Buy_points_title, BuyPointsLang.Buy_points_reached_max_points, BuyPointsFailureOk_Click);
                 // The dialog is 80% of the screen width, so a 1080 px wide screen gives 864 px.
-                // The -2 height is WrapContent.
                 var width_withComposer = (int)(Resources.DisplayMetrics.WidthPixels * 0.8);
-                BuyPointsFailureDialog.GetPopupDialog().Window.SetLayout(width_withComposer, -2);
+                BuyPointsFailureDialog.GetPopupDialog().Window.SetLayout(width_withComposer, ViewGroup.LayoutParams.WrapContent);
                 BuyPointsFailureDialog.ShowDialog();
             }
             else
@@ -284,7 +283,7 @@ namespace DALVIREN.Droid.Activities.Fragments
 
                 BuyPointsFailureDialog = new DalvirenSuccessDialog(Activity, langDashboard.Unexpected_error_popup_title, langDashboard.Unexpected_error_popup_message, BuyPointsFailureOk_Click);
                 var width_withComposer = (int)(Resources.DisplayMetrics.WidthPixels * 0.8);
-                BuyPointsFailureDialog.GetPopupDialog().Window.SetLayout(width_withComposer, -2);
+                BuyPointsFailureDialog.GetPopupDialog().Window.SetLayout(width_withComposer, ViewGroup.LayoutParams.WrapContent);
                 BuyPointsFailureDialog.ShowDialog();
             }
         }

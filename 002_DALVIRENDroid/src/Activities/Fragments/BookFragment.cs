@@ -288,10 +288,10 @@ namespace DALVIREN.Droid.Activities.Fragments
             {
                 var accountActivationMessage = langBookView.NB_Company_Representative_Booking_Restriction_popup_desc;
                 BookingRestrictedPopup = new DalvirenSuccessDialog(Activity, langBookView.NB_Company_Representative_Booking_Restriction_popup_title, accountActivationMessage, langBookView.NB_Company_Representative_Booking_Restriction_popup_Ok);
-                // The popup is 80% of the screen width, e.g. 864 px on a 1080 px wide screen; -2
-                // is WRAP_CONTENT, so the height follows the content.
+                // The popup is 80% of the screen width, e.g. 864 px on a 1080 px wide screen, and
+                // its height follows the content.
                 var width = (int)(Resources.DisplayMetrics.WidthPixels * 0.80);
-                BookingRestrictedPopup.GetPopupDialog().Window.SetLayout(width, -2);
+                BookingRestrictedPopup.GetPopupDialog().Window.SetLayout(width, ViewGroup.LayoutParams.WrapContent);
                 BookingRestrictedPopup.ShowDialog();
                 return;
             }
@@ -461,14 +461,14 @@ namespace DALVIREN.Droid.Activities.Fragments
                 var buyPointLanguage = BuyPointViewModel.Current.Language;
                 BuyPointsFailureDialog = new DalvirenSuccessDialog(Activity, buyPointLanguage.Buy_points_title, buyPointLanguage.Buy_points_reached_max_points, BuyPointsFailureOk_Click);
                 var width = (int)(Resources.DisplayMetrics.WidthPixels * 0.80);
-                BuyPointsFailureDialog.GetPopupDialog().Window.SetLayout(width, -2);
+                BuyPointsFailureDialog.GetPopupDialog().Window.SetLayout(width, ViewGroup.LayoutParams.WrapContent);
                 BuyPointsFailureDialog.ShowDialog();
             }
             else
             {
                 BuyPointsFailureDialog = new DalvirenSuccessDialog(Activity, langDashboard.Unexpected_error_popup_title, langDashboard.Unexpected_error_popup_message, BuyPointsFailureOk_Click);
                 var width = (int)(Resources.DisplayMetrics.WidthPixels * 0.80);
-                BuyPointsFailureDialog.GetPopupDialog().Window.SetLayout(width, -2);
+                BuyPointsFailureDialog.GetPopupDialog().Window.SetLayout(width, ViewGroup.LayoutParams.WrapContent);
                 BuyPointsFailureDialog.ShowDialog();
             }
         }

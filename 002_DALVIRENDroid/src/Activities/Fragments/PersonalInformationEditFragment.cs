@@ -547,9 +547,9 @@ namespace DALVIREN.Droid.Activities.Fragments
         private void ShowSuccessDialog()
         {
             successDialog = new DalvirenSuccessDialog(Activity, langAccountDetails.Account_details_settings_personal_information, langAccountDetails.Genric_Success_message, BtnSuccessOkClick);
-            // The dialog is 80% of the screen width. The -2 height wraps its content.
+            // The dialog is 80% of the screen width, and its height wraps its content.
             int width = (int)(Resources.DisplayMetrics.WidthPixels * 0.8);
-            successDialog.GetPopupDialog().Window.SetLayout(width, -2);
+            successDialog.GetPopupDialog().Window.SetLayout(width, ViewGroup.LayoutParams.WrapContent);
             successDialog.ShowDialog();
         }
 
@@ -557,7 +557,7 @@ namespace DALVIREN.Droid.Activities.Fragments
         {
             failureDialog = new DalvirenSuccessDialog(Activity, langAccountDetails.Account_details_settings_personal_information, langAccountDetails.Unexpected_error_popup_message, OnFailureOkClik);
             int width = (int)(Resources.DisplayMetrics.WidthPixels * 0.8);
-            failureDialog.GetPopupDialog().Window.SetLayout(width, -2);
+            failureDialog.GetPopupDialog().Window.SetLayout(width, ViewGroup.LayoutParams.WrapContent);
             failureDialog.ShowDialog();
         }
 

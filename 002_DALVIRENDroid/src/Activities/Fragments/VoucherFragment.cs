@@ -193,7 +193,7 @@ namespace DALVIREN.Droid.Activities.Fragments
 			// The pop-up is 80% of the screen width, e.g. 1080 px gives 864 px. A height of -2
 			// means WRAP_CONTENT.
 			var width = (int)(Resources.DisplayMetrics.WidthPixels * 0.8);
-			addVoucherDialog.GetPopupDialog().Window.SetLayout(width, -2);
+			addVoucherDialog.GetPopupDialog().Window.SetLayout(width, ViewGroup.LayoutParams.WrapContent);
 			addVoucherDialog.ShowDialog();
 		}
 
@@ -228,7 +228,7 @@ namespace DALVIREN.Droid.Activities.Fragments
 			ResponseDialog = new DalvirenSuccessDialog(Activity, _VouchersViewModel.Language.Unexpected_error_popup_title, 
 				_VouchersViewModel.Language.Unexpected_error_popup_message, BtnFailureOkClick);
 			var width = (int)(Resources.DisplayMetrics.WidthPixels * 0.8);
-			ResponseDialog.GetPopupDialog().Window.SetLayout(width, -2);
+			ResponseDialog.GetPopupDialog().Window.SetLayout(width, ViewGroup.LayoutParams.WrapContent);
 			ResponseDialog.ShowDialog();
 		}
 
@@ -307,7 +307,7 @@ namespace DALVIREN.Droid.Activities.Fragments
 			failureDialog = new DalvirenSuccessDialog(Activity, _VouchersViewModel.Language.Redeem_voucher_voucher_added,
 			   _VouchersViewModel.Language.Buy_vouchers_successfully_added_your_voucher, OnFailureOkClik);
 			var width = (int)(Resources.DisplayMetrics.WidthPixels * 0.8);
-			failureDialog.GetPopupDialog().Window.SetLayout(width, -2);
+			failureDialog.GetPopupDialog().Window.SetLayout(width, ViewGroup.LayoutParams.WrapContent);
 			failureDialog.ShowDialog();
 		}
 

@@ -25,14 +25,12 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
         public EditGuestBuyVoucherDialog(Context context, string title,string message)
         {
             popupDialog = new DalvirenBaseDialog(context);
-            // Window feature 1 is passed as a raw number. It must be requested before
-            // SetContentView.
-            popupDialog.RequestWindowFeature(1);
+            // The feature must be requested before SetContentView.
+            popupDialog.RequestWindowFeature((int)WindowFeatures.NoTitle);
             popupDialog.SetContentView(Resource.Layout.TermsAndConditionVouchersCustomLayout);
             popupDialog.Window.SetSoftInputMode(SoftInput.AdjustResize);
-            // -1 and -2 are the MatchParent and WrapContent layout constants: full width, height
-            // fitted to the content.
-            popupDialog.Window.SetLayout(-1, -2);
+            // Full width, height fitted to the content.
+            popupDialog.Window.SetLayout(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
             // Language data is fetched with a LangAccountDetails key and then cast to
             // LangBuyVoucher. The cast throws if the helper returns another type.
             langbuyvoucher = (LangBuyVoucher)DALVIRENApplication.Current.LanguageHelper.getLanguageData(new Core.Models.CopyWrite.LangAccountDetails());

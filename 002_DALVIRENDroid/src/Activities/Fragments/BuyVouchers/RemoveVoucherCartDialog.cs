@@ -30,12 +30,11 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
         public RemoveVoucherCartDialog(Context context, string title, string message, EventHandler deactivatelistener)
         {
             popupDialog = new DalvirenBaseDialog(context);
-            popupDialog.RequestWindowFeature(1);
+            popupDialog.RequestWindowFeature((int)WindowFeatures.NoTitle);
             popupDialog.SetContentView(Resource.Layout.RemoveCartItemCustomLayout);
             popupDialog.Window.SetSoftInputMode(SoftInput.AdjustResize);
-            // -1 and -2 are the MatchParent and WrapContent layout constants, giving a full-width
-            // dialog with height fitted to the content.
-            popupDialog.Window.SetLayout(-1, -2);
+            // A full-width dialog with height fitted to the content.
+            popupDialog.Window.SetLayout(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
             // Language data is fetched with a LangAccountDetails key and cast to LangBuyVoucher.
             // The cast throws if the helper returns another type.
             langbuyvoucher = (LangBuyVoucher)DALVIRENApplication.Current.LanguageHelper.getLanguageData(new Core.Models.CopyWrite.LangAccountDetails());
