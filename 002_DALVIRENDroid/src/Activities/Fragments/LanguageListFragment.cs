@@ -98,9 +98,9 @@ namespace DALVIREN.Droid.Activities.Fragments
             BackButton = view.FindViewById<ImageView>(Resource.Id.back_button);
             SaveButton = view.FindViewById<DalvirenCustomButton>(Resource.Id.saveBtn);
 
-            // The value 1 is the vertical orientation, which matches the vertical
-            // LinearLayoutManager set in InitializeData.
-            ExpiringPointsRecyclerView.AddItemDecoration(new DividerItemDecoration(ExpiringPointsRecyclerView.Context, 1));
+            // The vertical orientation matches the vertical LinearLayoutManager set in
+            // InitializeData.
+            ExpiringPointsRecyclerView.AddItemDecoration(new DividerItemDecoration(ExpiringPointsRecyclerView.Context, DividerItemDecoration.Vertical));
             SaveButton.Enabled = false;
 
         }

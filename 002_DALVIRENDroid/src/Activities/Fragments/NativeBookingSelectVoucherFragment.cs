@@ -471,7 +471,7 @@ namespace DALVIREN.Droid.Activities.Fragments
                 var imm = (InputMethodManager)Context.GetSystemService(Context.InputMethodService);
                 // When v is null a null token is passed. Any failure is logged and swallowed,
                 // because hiding the keyboard is only cosmetic.
-                imm.HideSoftInputFromWindow(v?.WindowToken, 0);
+                imm.HideSoftInputFromWindow(v?.WindowToken, HideSoftInputFlags.None);
             }
             catch (Exception)
             {

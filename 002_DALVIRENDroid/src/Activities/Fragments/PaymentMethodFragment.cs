@@ -343,9 +343,9 @@ namespace DALVIREN.Droid.Activities.Fragments
 
         public override void OnActivityResult(int requestCode, int resultCode, Intent data)
         {
-            // A resultCode of 0 means the payment page was cancelled and nothing is processed. A
-            // missing or empty TransactionId is also ignored.
-            if (resultCode != 0)
+            // A cancelled payment page is not processed, and a missing or empty TransactionId is
+            // also ignored.
+            if (resultCode != (int)Result.Canceled)
             {
                 if (requestCode == 3000)
                 {

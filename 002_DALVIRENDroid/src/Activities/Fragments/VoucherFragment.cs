@@ -341,7 +341,7 @@ namespace DALVIREN.Droid.Activities.Fragments
 				InputMethodManager inputMethodManager = (InputMethodManager)this.Context.GetSystemService(Context.InputMethodService); 
 				// When v is null the window token is null, and the exception, if any, is caught
 				// below.
-				inputMethodManager.HideSoftInputFromWindow(v?.WindowToken, 0);
+				inputMethodManager.HideSoftInputFromWindow(v?.WindowToken, HideSoftInputFlags.None);
 			}
 			catch (Exception)
 			{

@@ -413,7 +413,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
         {
             // Only an OK result for request 3000 with data is handled; a cancelled or empty result
             // leaves the screen unchanged.
-            if (resultCode != 0 && requestCode == 3000 && resultCode == (int)Result.Ok && data != null)
+            if (resultCode != (int)Result.Canceled && requestCode == 3000 && resultCode == (int)Result.Ok && data != null)
             {
                 // The extra holds the transaction id, which is passed on as the status check
                 // argument.

@@ -116,7 +116,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
                 // Visibility flags are reset before the colour is set, and then the
                 // light-status-bar flag is applied, so that dark icons show on the light page
                 // background.
-                Activity.Window.DecorView.SystemUiVisibility = 0;
+                Activity.Window.DecorView.SystemUiVisibility = StatusBarVisibility.Visible;
                 Activity.Window.SetStatusBarColor(new Color(Activity.GetColor(Resource.Color.OtherPageTabBg)));
                 Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)SystemUiFlags.LightStatusBar;
             }

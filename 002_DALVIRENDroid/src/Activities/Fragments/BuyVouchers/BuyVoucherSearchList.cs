@@ -381,7 +381,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
                 // Failures here, such as a detached fragment with no Context, are logged and
                 // swallowed so that hiding the keyboard never interrupts a search.
                 var inputManager = (Android.Views.InputMethods.InputMethodManager)Context.GetSystemService(Android.Content.Context.InputMethodService);
-                inputManager.HideSoftInputFromWindow(v?.WindowToken, 0);
+                inputManager.HideSoftInputFromWindow(v?.WindowToken, Android.Views.InputMethods.HideSoftInputFlags.None);
             }
             catch (System.Exception)
             {
