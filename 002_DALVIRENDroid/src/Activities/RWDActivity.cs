@@ -210,7 +210,7 @@ namespace DALVIREN.Droid.Activities
                 ActionBarBackButton.Visibility = ViewStates.Visible;
                 this.Window.SetStatusBarColor(new Color(GetColor(Resource.Color.dalviren_red)));
                 ActionBarTitleText.SetTextColor(new Color(GetColor(Resource.Color.dalvirenBurgundy)));
-                ActionBar.SetBackgroundDrawable(new ColorDrawable(Color.ParseColor("#FFFFFF")));
+                ActionBar.SetBackgroundDrawable(new ColorDrawable(Color.White));
                 ActionBarTitleText.SetBackgroundColor(new Color(GetColor(Resource.Color.dalviren_red)));
 
                 NoInternetCustomTextView.Text = "Your internet connection is restored";
@@ -242,7 +242,7 @@ namespace DALVIREN.Droid.Activities
 
         private void InitializeToolbar()
         {
-            ActionBar.SetBackgroundDrawable(new ColorDrawable(Color.ParseColor("#FFFFFF")));
+            ActionBar.SetBackgroundDrawable(new ColorDrawable(Color.White));
             var inflator = LayoutInflater.From(this);
             var v = inflator.Inflate(Resource.Layout.WebViewActionBar, null);
             ActionBar.DisplayOptions = ActionBarDisplayOptions.ShowCustom;

@@ -228,7 +228,7 @@ namespace DALVIREN.Droid.Activities.Fragments
                 {
                     MarketingConsentLL.Visibility = ViewStates.Visible;
                     MarketingConsentTV.SetText(HtmlTextHelper.FromHtmlCompact(AppConfigHelper.Current.MarketingConsentForLoginOrJoinAndBookCase).ToString(), Android.Widget.TextView.BufferType.Normal);
-                    MarketingConsentTV.SetTextColor(Android.Graphics.Color.ParseColor("#000000"));
+                    MarketingConsentTV.SetTextColor(Android.Graphics.Color.Black);
 
                 }
                 else if (offers.Contains("M"))

@@ -707,8 +707,8 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
                 BillingLastName.Focusable = true;
                 BillingFirstName.SetBackgroundResource(Resource.Drawable.DalvirenCustomBuyEditText_Border);
                 BillingLastName.SetBackgroundResource(Resource.Drawable.DalvirenCustomBuyEditText_Border);
-                BillingFirstName.SetTextColor(Color.ParseColor("#000000"));
-                BillingLastName.SetTextColor(Color.ParseColor("#000000"));
+                BillingFirstName.SetTextColor(Color.Black);
+                BillingLastName.SetTextColor(Color.Black);
             }
 
 #pragma warning disable 0618
@@ -716,7 +716,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
 #pragma warning restore 0618
             UserCORValueTV.Text = countrydetail?.name;
             UserCORValueTV.Clickable = true;
-            UserCORValueTV.SetTextColor(Color.ParseColor("#000000"));
+            UserCORValueTV.SetTextColor(Color.Black);
             UserCORValueTV.Click += delegate { OpenCountryListActivity("Country", UserCORValueTV.Text); };
 
             if (!string.IsNullOrEmpty(userProfile?.mobileNumber))

@@ -612,8 +612,8 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
 
                 this.BillingFirstName.SetBackgroundResource(Resource.Drawable.login_fields);
                 this.BillingLastName.SetBackgroundResource(Resource.Drawable.login_fields);
-                this.BillingFirstName.SetTextColor(Color.ParseColor("#000000"));
-                this.BillingLastName.SetTextColor(Color.ParseColor("#000000"));
+                this.BillingFirstName.SetTextColor(Color.Black);
+                this.BillingLastName.SetTextColor(Color.Black);
             }
             else
             {
@@ -639,7 +639,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
             var countrydata = DALVIRENApplication.Current.commonUtilityHelper.GetCountryDataFromCode(this.userProfile?.countryOfResidence);
             this.UserCORValueTV.Text = countrydata?.name;
             this.UserCORValueTV.Clickable = true;
-            this.UserCORValueTV.SetTextColor(Color.ParseColor("#000000"));
+            this.UserCORValueTV.SetTextColor(Color.Black);
             this.UserCORValueTV.Click += (a, c) =>
             {
                 OpenCountryListActivity("Country", UserCORValueTV.Text);
