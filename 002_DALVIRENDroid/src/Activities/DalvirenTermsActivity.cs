@@ -82,7 +82,7 @@ namespace DALVIREN.Droid.Activities
             string[] permissions = new string[] { Android.Manifest.Permission.PostNotifications };
             // The notification runtime permission exists only from API 33. Because this runs on
             // every OnStart, the request repeats until it is granted.
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 33 && (int)CheckSelfPermission(Android.Manifest.Permission.PostNotifications) != (int)Android.Content.PM.Permission.Granted)
+            if ((int)Android.OS.Build.VERSION.SdkInt >= 33 && CheckSelfPermission(Android.Manifest.Permission.PostNotifications) != Android.Content.PM.Permission.Granted)
             {
                 RequestPermissions(permissions, 2023);
             }

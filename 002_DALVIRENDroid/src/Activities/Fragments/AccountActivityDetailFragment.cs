@@ -254,7 +254,7 @@ namespace DALVIREN.Droid.Activities.Fragments
         {
             for(int i=0;i< SelectedPointsHistory.DispalyDescriptionList.Count; i++)
             {
-               LayoutInflater inflator = (LayoutInflater)LayoutInflater.From(this.Activity);
+               LayoutInflater inflator = LayoutInflater.From(this.Activity);
                var voucherView = inflator.Inflate(Resource.Layout.select_option_listitem, null);
                var voucherTitle = voucherView.FindViewById<DalvirenCustomTextView>(Resource.Id.option_item_textview);
                // The localized format string gets the voucher title as {0} and the quantity as

@@ -1201,7 +1201,7 @@ namespace DALVIREN.Droid.Activities.Fragments
         {
             try
             {
-                Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)(int)(SystemUiFlags.LayoutFullscreen);
+                Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)SystemUiFlags.LayoutFullscreen;
                 Activity.Window.SetStatusBarColor(localStorage.GetTierColor());
                 EnableFragmentsClick();
             }

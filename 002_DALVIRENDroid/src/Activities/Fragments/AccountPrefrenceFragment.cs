@@ -260,7 +260,7 @@ namespace DALVIREN.Droid.Activities.Fragments
             // finishes.
             EditBedroomPrefrenceFragment fragment = new EditBedroomPrefrenceFragment(preferenceViewModel, this);
             transaction.Add(Resource.Id.mainfragmentcontainer, fragment);
-            transaction.SetTransition((int)Android.Support.V4.App.FragmentTransaction.TransitFragmentOpen);
+            transaction.SetTransition(Android.Support.V4.App.FragmentTransaction.TransitFragmentOpen);
             transaction.AddToBackStack(null);
             // This commit is allowed even after the activity state has been saved, while the other
             // navigation commits here are not.
@@ -271,7 +271,7 @@ namespace DALVIREN.Droid.Activities.Fragments
         {
             var transaction = Activity.SupportFragmentManager.BeginTransaction();
             transaction.Add(Resource.Id.mainfragmentcontainer, new IntererstPreference.InterestPreferenceFragment(preferenceViewModel));
-            transaction.SetTransition((int)Android.Support.V4.App.FragmentTransaction.TransitFragmentOpen);
+            transaction.SetTransition(Android.Support.V4.App.FragmentTransaction.TransitFragmentOpen);
             transaction.AddToBackStack(null);
             transaction.Commit();
         }
@@ -559,7 +559,7 @@ namespace DALVIREN.Droid.Activities.Fragments
         {
             var transaction = Activity.SupportFragmentManager.BeginTransaction();
             transaction.Add(Resource.Id.mainfragmentcontainer, new LanguageListFragment(this));
-            transaction.SetTransition((int)Android.Support.V4.App.FragmentTransaction.TransitFragmentOpen);
+            transaction.SetTransition(Android.Support.V4.App.FragmentTransaction.TransitFragmentOpen);
             transaction.AddToBackStack(null);
             transaction.Commit();
         }
@@ -569,7 +569,7 @@ namespace DALVIREN.Droid.Activities.Fragments
 
             var transaction = Activity.SupportFragmentManager.BeginTransaction();
             transaction.Add(Resource.Id.mainfragmentcontainer, new CurrencyListFragment(this));
-            transaction.SetTransition((int)Android.Support.V4.App.FragmentTransaction.TransitFragmentOpen);
+            transaction.SetTransition(Android.Support.V4.App.FragmentTransaction.TransitFragmentOpen);
             transaction.AddToBackStack(null);
             transaction.Commit();
         }

@@ -159,9 +159,9 @@ namespace DALVIREN.Droid.Activities.Fragments
 
             // This value is replaced two lines later. The flag left in effect is LightStatusBar
             // alone, which draws dark icons on the coloured bar.
-            Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)(int)SystemUiFlags.LayoutFullscreen;
+            Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)SystemUiFlags.LayoutFullscreen;
             Activity.Window.SetStatusBarColor(new Android.Graphics.Color(Activity.GetColor(Resource.Color.new_primary)));
-            Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)(int)SystemUiFlags.LightStatusBar;
+            Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)SystemUiFlags.LightStatusBar;
 
             // This is a direct cast, so it throws if the host is not a DashboardActivity. The type
             // check that follows can only pass.

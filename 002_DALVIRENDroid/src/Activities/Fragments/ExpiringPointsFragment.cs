@@ -83,7 +83,7 @@ namespace DALVIREN.Droid.Activities.Fragments
             Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)SystemUiFlags.LayoutFullscreen;
             Activity.Window.SetStatusBarColor(new global::Android.Graphics.Color(Activity.GetColor(Resource.Color.white_color)));
 
-            ((Activity)Activity).Window.DecorView.SystemUiVisibility = (StatusBarVisibility)SystemUiFlags.LightStatusBar;
+            Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)SystemUiFlags.LightStatusBar;
         }
         private void InitializeViews(Android.Views.View view)
         {
