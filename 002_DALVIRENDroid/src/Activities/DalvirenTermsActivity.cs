@@ -251,8 +251,7 @@ namespace DALVIREN.Droid.Activities
                     StartActivity(intent);
                 }
             }
-            AdobeAnalytics analytics = AdobeAnalytics.GetInstance();
-            analytics.TrackScreen(5);
+            AdobeAnalytics.GetInstance().TrackScreen(5);
 
             // The Adobe mobile SDK and JPush start only on first acceptance. When the screen was
             // shown for updated terms they are left as they are.

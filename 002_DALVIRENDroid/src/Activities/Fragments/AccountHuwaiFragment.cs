@@ -463,9 +463,7 @@ namespace DALVIREN.Droid.Activities.Fragments
         {
             DisableFrgamentClick();
             var ft = Activity.SupportFragmentManager.BeginTransaction();
-            NotificationSwipeListFragment NotificationSwipeListFragment =
-                new NotificationSwipeListFragment(this);
-            ft.Add(Resource.Id.container_view, NotificationSwipeListFragment);
+            ft.Add(Resource.Id.container_view, new NotificationSwipeListFragment(this));
             ft.SetTransition(FragmentTransaction.TransitFragmentOpen);
             ft.AddToBackStack(null);
             ft.CommitAllowingStateLoss();
@@ -1082,8 +1080,7 @@ namespace DALVIREN.Droid.Activities.Fragments
 
             resizeImage.Compress(Bitmap.CompressFormat.Jpeg, 100, ms);
             byte[] ba = ms.ToArray();
-            string result = Base64.EncodeToString(ba, Base64Flags.Default);
-            return result;
+            return Base64.EncodeToString(ba, Base64Flags.Default);
         }
 
         /// <summary>

@@ -286,8 +286,7 @@ namespace DALVIREN.Droid.Activities.Fragments
             // screen opens.
             if (userProfile.IsCompanyRepresentative)
             {
-                var accountActivationMessage = langBookView.NB_Company_Representative_Booking_Restriction_popup_desc;
-                BookingRestrictedPopup = new DalvirenSuccessDialog(Activity, langBookView.NB_Company_Representative_Booking_Restriction_popup_title, accountActivationMessage, langBookView.NB_Company_Representative_Booking_Restriction_popup_Ok);
+                BookingRestrictedPopup = new DalvirenSuccessDialog(Activity, langBookView.NB_Company_Representative_Booking_Restriction_popup_title, langBookView.NB_Company_Representative_Booking_Restriction_popup_desc, langBookView.NB_Company_Representative_Booking_Restriction_popup_Ok);
                 // The popup is 80% of the screen width, e.g. 864 px on a 1080 px wide screen, and
                 // its height follows the content.
                 var width = (int)(Resources.DisplayMetrics.WidthPixels * 0.80);

@@ -306,9 +306,8 @@ namespace DALVIREN.Droid.Activities.Fragments
             fragmentTransaction.Detach(this);
             fragmentTransaction.Commit();
         }
-        private void CurrencyAdapterClicked(object sender, int e)
+        private void CurrencyAdapterClicked(object sender, int position)
         {
-            int position = e;
             // The position is an index into the adapter's list, which is in the same sorted order
             // built in InitializeData.
             selectedValuePair = mAdapter.CurrencyList[position];

@@ -300,10 +300,9 @@ namespace DALVIREN.Droid.Activities.Fragments
             trans.Commit();
         }
 
-        private void LanguageAdapterClicked(object sender, int e)
+        private void LanguageAdapterClicked(object sender, int position)
         {
-            var clickedPos = e;
-            var selectedDict = this.mAdapter.LanguageList[clickedPos];
+            var selectedDict = this.mAdapter.LanguageList[position];
             updateListener.UpdateAccountPrefrences();
         }
 

@@ -1194,8 +1194,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
 
         private void SetConsentLayoutVisibility()
         {
-            var preference = localStorage.GetMemberOffersPrefrences();
-            if (preference)
+            if (localStorage.GetMemberOffersPrefrences())
             {
                 AgreeConsentLayout.Visibility = ViewStates.Gone;
             }
@@ -1214,16 +1213,14 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
         private bool IsPasswordValid()
         {
             var passwordCharactorCheck = this.PasswordEditText.Text;
-            bool isValidPassword = DALVIRENApplication.Current.ValidationService.IsValidPassword(passwordCharactorCheck);
-            return isValidPassword;
+            return DALVIRENApplication.Current.ValidationService.IsValidPassword(passwordCharactorCheck);
         }
 
         private bool IsPasswordMatches()
         {
             // The match is checked only while the confirm field has focus. Editing the first
             // password afterwards does not re-check the confirmation.
-            bool isMatches = this.PasswordEditText.Text.Equals(this.ReenterPasswordEditText.Text);
-            return isMatches;
+            return this.PasswordEditText.Text.Equals(this.ReenterPasswordEditText.Text);
         }
 
         public void GoBackBaseScreen()

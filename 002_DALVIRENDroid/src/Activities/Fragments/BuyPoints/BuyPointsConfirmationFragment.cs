@@ -258,8 +258,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
                     DalvirenProgressIndicator.Instance.ShowProgressIndicator(Activity, true);
                 });
 
-                var pdfData = await buyPointViewModel.DownloadReceiptAsync();
-                var pdfBytes = pdfData;
+                var pdfBytes = await buyPointViewModel.DownloadReceiptAsync();
 
                 // This runs only after a successful download. If DownloadReceiptAsync throws, the
                 // loader is not stopped here.
@@ -279,7 +278,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
                 Java.IO.File file = new Java.IO.File(Android.OS.Environment.ExternalStorageDirectory + "/" + pdfFileName);
                 if (!file.Exists())
                 {
-                    var created = file.CreateNewFile();
+                    file.CreateNewFile();
                 }
 
                 // The stream is not closed if Write throws, because Close is not in a finally
@@ -372,8 +371,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
         void SetOrderId()
         {
             SpannableStringBuilder textLabel = new SpannableStringBuilder();
-            var text1 = new Android.Text.SpannableString(langBuyPoint.Buy_points_confirmation_order_id);
-            textLabel.Append(text1);
+            textLabel.Append(new Android.Text.SpannableString(langBuyPoint.Buy_points_confirmation_order_id));
 
             int textSize = Activity.Resources.GetDimensionPixelSize(Resource.Dimension.dynamicPt22);
 

@@ -371,8 +371,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
 
                 // The first tuple item is registration text and the second is the payment page
                 // URL. Either may be empty.
-                var paymentTuple = await bVCartViewModel.MakePaymentAsync();
-                MakePaymentTuple = paymentTuple;
+                MakePaymentTuple = await bVCartViewModel.MakePaymentAsync();
                 if (this.bVCartViewModel?.LoginType == LoginType.MemberLogin)
                 {
                     // The && binds tighter than ||. The profile is updated when first name, last
@@ -1499,8 +1498,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
         /// </summary>
         private void SetConsentLayoutVisibility()
         {
-            bool flag = this.localStorage.GetMemberOffersPrefrences();
-            if (flag)
+            if (this.localStorage.GetMemberOffersPrefrences())
             {
                 this.AgreeConsentLayout.Visibility = ViewStates.Gone;
                 return;
@@ -1545,9 +1543,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
         private bool IsPasswordValid()
         {
             string password = this.PasswordEditText.Text;
-            bool PasswordValid = DALVIRENApplication.Current.ValidationService.IsValidPassword(password);
-
-            return PasswordValid;
+            return DALVIRENApplication.Current.ValidationService.IsValidPassword(password);
         }
         /// <summary>
         /// This is an ordinal, case-sensitive comparison. An empty confirmation matches only an

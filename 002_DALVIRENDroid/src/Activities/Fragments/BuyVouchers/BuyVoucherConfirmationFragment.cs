@@ -298,7 +298,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
                 Java.IO.File file = new Java.IO.File(filePath);
                 if (!file.Exists())
                 {
-                    var exists = file.CreateNewFile();
+                    file.CreateNewFile();
                 }
                 Java.IO.FileOutputStream outputStream = new Java.IO.FileOutputStream(file);
                 outputStream.Write(PdfBytes);

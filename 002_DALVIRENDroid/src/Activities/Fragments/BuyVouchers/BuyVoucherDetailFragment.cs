@@ -298,7 +298,6 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
         {
             if (buyVoucherViewModel.VoucherDetail.Content != null)
             {
-                var VoucherDetail = buyVoucherViewModel.VoucherDetail.Content.VoucherDetails;
                 var voucherTabs = buyVoucherViewModel.VoucherDetail.Content.LstVoucherTabs;
                 for (int i = 0; i < voucherTabs.Count; i++)
                 {

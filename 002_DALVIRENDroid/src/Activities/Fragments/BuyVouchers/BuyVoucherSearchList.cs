@@ -274,7 +274,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
                 this.Activity.RunOnUiThread(() => CustomRenderers.DalvirenProgressIndicator.Instance.ShowProgressIndicator(this.Activity, true));
                 // The result is not checked. The screen closes whether or not the search reports
                 // success.
-                var success = await buyVoucherViewModel.SearchRegionChanged(section, row, searchValue);
+                await buyVoucherViewModel.SearchRegionChanged(section, row, searchValue);
                 this.Activity.RunOnUiThread(() => CustomRenderers.DalvirenProgressIndicator.Instance.StopLoader());
                 // The activity may be gone after the await, hence the null check here.
                 this.Activity?.OnBackPressed();

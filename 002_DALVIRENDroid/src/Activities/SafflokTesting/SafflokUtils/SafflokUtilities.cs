@@ -49,9 +49,7 @@ namespace DALVIREN.Droid.Activities.SafflokTesting.SafflokUtils
         {
             // The instance comes from the LEGIC factory each time. This method holds no reference
             // of its own.
-            ILegicMobileSdkManager legicMobileSdkManager = LegicMobileSdkManagerFactory.GetInstance(context);
-
-            return legicMobileSdkManager;
+            return LegicMobileSdkManagerFactory.GetInstance(context);
         }
 
         public static void setPushToken(string pushToken) 
