@@ -133,14 +133,14 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
         bool isFormStarted = false;
         private long mLastClickTime;
        
-        public BuyPointsBaseFragment(IUpdateComeBackBuyPoints listener, int ContainerViewId1)
+        public BuyPointsBaseFragment(IUpdateComeBackBuyPoints listener, int containerViewId)
         {
             // The view model is a shared singleton. Its user-entered fields are cleared when this
             // fragment is constructed, so a new visit does not inherit a previous session's
             // values.
             BuyPointViewModel.Current.DisposeUserElements();
             mListener = listener;
-            ContainerViewId = ContainerViewId1;
+            ContainerViewId = containerViewId;
         }
         public BuyPointsBaseFragment()
         {
@@ -363,9 +363,9 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
             ReceipientEmailAddress.TextChanged += (sender, e) =>
             {
                 buyPointViewModel.RecipentEmail = ReceipientEmailAddress.Text;
-                bool flag3 = DALVIRENApplication.Current.ValidationService.IsValidEmail(ReceipientEmailAddress.Text);
+                bool isValidEmail = DALVIRENApplication.Current.ValidationService.IsValidEmail(ReceipientEmailAddress.Text);
 
-                if (flag3)
+                if (isValidEmail)
                 {
                     recipientwrongFormEmailTxtView.Visibility = ViewStates.Gone;
                     EnableMakePaymentButton(buyPointViewModel.IsFormValid());
@@ -648,9 +648,9 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
         /// The agreement checkbox is a hard requirement on top of form validity. Callers pass false
         /// to force the button off while a field is invalid.
         /// </summary>
-        private void EnableMakePaymentButton(bool flag)
+        private void EnableMakePaymentButton(bool isFormValid)
         {
-            if (AgrrementChk.Checked && flag)
+            if (AgrrementChk.Checked && isFormValid)
             {
                 BtnMakePayment.Enabled = true;
             }
@@ -723,12 +723,12 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
             {
                 // Same split as on confirm: "code|number" is preferred, otherwise the number is
                 // split on a space. For example, a stored "+65|91234567" gives "+65" as the code
-                // and "91234567" as the number. A value with neither separator throws on v[1].
-                string[] v = (userProfile?.mobileNumber.Contains("|") == true)
+                // and "91234567" as the number. A value with neither separator throws on parts[1].
+                string[] parts = (userProfile?.mobileNumber.Contains("|") == true)
                             ? userProfile?.mobileNumber.Split(new Char[] { '|' })
                             : userProfile?.mobileNumber.Split(new Char[] { ' ' });
-                UserMobileCodeTV.Text = v[0];
-                UserContactNoET.Text = v[1];
+                UserMobileCodeTV.Text = parts[0];
+                UserContactNoET.Text = parts[1];
                 buyPointViewModel.ContactNumberCode = UserMobileCodeTV.Text;
                 buyPointViewModel.ContactNumber = UserContactNoET.Text;
                 // A number taken from the saved profile counts as already distinct, so the
@@ -818,11 +818,11 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
                         {
                             // Stored mobile numbers are either "code|number" or "code number";
                             // index 1 is the local part. A value with neither separator gives a
-                            // one-element array and v[1] throws.
-                            string[] v = (userProfile?.mobileNumber.Contains("|") == true)
+                            // one-element array and parts[1] throws.
+                            string[] parts = (userProfile?.mobileNumber.Contains("|") == true)
                                         ? userProfile?.mobileNumber.Split(new Char[] { '|' })
                                         : userProfile?.mobileNumber.Split(new Char[] { ' ' });
-                            buyPointViewModel.ContactNumber = v[1];
+                            buyPointViewModel.ContactNumber = parts[1];
                         }
                     }
 
@@ -1075,9 +1075,9 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
             else if (SendReceiptEmail.HasFocus)
             {
                 buyPointViewModel.ReceiptMailId = SendReceiptEmail.Text;
-                bool flag = DALVIRENApplication.Current.ValidationService.IsValidEmail(SendReceiptEmail.Text);
+                bool isValidEmail = DALVIRENApplication.Current.ValidationService.IsValidEmail(SendReceiptEmail.Text);
 
-                if (flag)
+                if (isValidEmail)
                 {
                     EmailReceiptWrongFormat.Visibility = ViewStates.Gone;
                 }
@@ -1146,8 +1146,8 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
             }
             else if (PasswordEditText.HasFocus)
             {
-                var flag = IsPasswordValid();
-                if (flag)
+                var isPasswordValid = IsPasswordValid();
+                if (isPasswordValid)
                 {
                     buyPointViewModel.Password = PasswordEditText.Text;
                     PasswordValidationtextView.Visibility = ViewStates.Gone;
@@ -1167,9 +1167,9 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
             }
             else if (ReenterPasswordEditText.HasFocus)
             {
-                var flag = IsPasswordMatches();
+                var passwordsMatch = IsPasswordMatches();
 
-                if (flag)
+                if (passwordsMatch)
                 {
                     buyPointViewModel.ReEnterPassword = ReenterPasswordEditText.Text;
                     PasswordMismatchErrortv.Visibility = ViewStates.Gone;
@@ -1227,10 +1227,10 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
         {
             OnBackClicked();
         }
-        private void OpenCountryListActivity(string s, string selectedText)
+        private void OpenCountryListActivity(string typeOfInput, string selectedText)
         {
             var intent = new Intent(Activity, typeof(CountrySearchFragment));
-            intent.PutExtra("TypeOfInput", s);
+            intent.PutExtra("TypeOfInput", typeOfInput);
             intent.PutExtra("SelectedText", selectedText);
             StartActivityForResult(intent, 0);
         }
@@ -1246,9 +1246,9 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
             {
                 if (!string.IsNullOrEmpty(BillingEmailIdMember.Text))
                 {
-                    bool flag2 = await buyPointViewModel.UserAlreadyExistsAsync(BillingEmailIdMember.Text, true);
+                    bool emailExists = await buyPointViewModel.UserAlreadyExistsAsync(BillingEmailIdMember.Text, true);
 
-                    if (flag2)
+                    if (emailExists)
                     {
                         buyPointViewModel.IsEmailDistinct = false;
                         MemberEmailWrongText.Visibility = ViewStates.Visible;
@@ -1274,9 +1274,9 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
 
         private void CheckEmailIdValidations()
         {
-            bool flag2 = DALVIRENApplication.Current.ValidationService.IsValidEmail(BillingEmailIdMember.Text);
+            bool isValidEmail = DALVIRENApplication.Current.ValidationService.IsValidEmail(BillingEmailIdMember.Text);
 
-            if (flag2)
+            if (isValidEmail)
             {
                 MemberEmailWrongText.Visibility = ViewStates.Gone;
                 if (buyPointViewModel.JoinDalvirenForFreeAndEnjoy)
@@ -1322,9 +1322,9 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
             // Numbers are looked up as "dialcode|number". This is the same format the profile
             // parser splits on.
             var mobileNumber = MobileNumberTextView.Text + "|" + MobileNumberEditText.Text;
-            bool flag2 = await buyPointViewModel.UserAlreadyExistsAsync(mobileNumber, false);
+            bool numberExists = await buyPointViewModel.UserAlreadyExistsAsync(mobileNumber, false);
             buyPointViewModel.ContactNumber = MobileNumberEditText.Text;
-            if (flag2)
+            if (numberExists)
             {
                 buyPointViewModel.IsContactNumberDistinct = false;
                 MobileExistErrortv.Visibility = ViewStates.Visible;
@@ -1353,9 +1353,9 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
             // This value is kept so the confirm handler can tell whether the user changed the
             // number compared with the profile.
             Loggedinusermobilenumber = UserMobileCodeTV.Text + "|" + UserContactNoET.Text;
-            bool flag2 = await buyPointViewModel.UserAlreadyExistsAsync(Loggedinusermobilenumber, false);
+            bool numberExists = await buyPointViewModel.UserAlreadyExistsAsync(Loggedinusermobilenumber, false);
             buyPointViewModel.ContactNumber = UserContactNoET.Text;
-            if (flag2)
+            if (numberExists)
             {
                 buyPointViewModel.IsContactNumberDistinct = false;
                 UserContactNoExistTV.Visibility = ViewStates.Visible;

@@ -115,9 +115,9 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
             ChangeStatusBarColor();
             // The direct cast throws if the host is not a DashboardActivity, so the null check
             // only covers a detached fragment.
-            var addPointActivity = (DashboardActivity)Activity;
-            if (addPointActivity != null)
-                addPointActivity.HideTabBar();
+            var dashboardActivity = (DashboardActivity)Activity;
+            if (dashboardActivity != null)
+                dashboardActivity.HideTabBar();
         }
         void InitializeViews(View view)
         {

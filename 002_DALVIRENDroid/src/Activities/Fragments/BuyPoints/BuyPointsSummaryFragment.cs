@@ -417,12 +417,12 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
             {
                 // The extra holds the transaction id, which is passed on as the status check
                 // argument.
-                string responseValue = data.GetStringExtra("TransactionId");
-                ProcessRedirectUrl(responseValue);
+                string transactionId = data.GetStringExtra("TransactionId");
+                ProcessRedirectUrl(transactionId);
             }
         }
 
-        async void ProcessRedirectUrl(string Redirectedurl)
+        async void ProcessRedirectUrl(string transactionId)
         {
             Activity.RunOnUiThread(() =>
             {
@@ -430,7 +430,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
             });
             // The status check decides the outcome; a false result shows the unsuccessful note in
             // place of the confirmation.
-            bool transactionOk = await buyPointViewModel.GetTransactionStatusAsync(Redirectedurl);
+            bool transactionOk = await buyPointViewModel.GetTransactionStatusAsync(transactionId);
             Activity.RunOnUiThread(() =>
             {
                 DalvirenProgressIndicator.Instance.StopLoader();
