@@ -39,7 +39,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
     public class BuyVoucherCartFragment : DalvirenBaseFragment, ICartViewModelInteraction, IBuyVoucherCartListener, IBuyVoucherCartEditDeleteDialog, ITextWatcher
     {
         private RecyclerView SelectedVouchersList, VoucherChargesList, CardsListView;
-        private LinearLayoutManager PaymentVerticalLManager, VerticalLayoutManager, VerticalLayoutManager1;
+        private LinearLayoutManager PaymentVerticalLManager, VerticalLayoutManager, SelectedVouchersLayoutManager;
         private DalvirenCustomButton MakePaymentButton;
         private BVCartViewModel bVCartViewModel;
         private LocalStorageUtility localStorage;
@@ -83,9 +83,9 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
         private BuyVoucherCartEditDeleteDialog buyVoucherCartEditDeleteDialog;
         private RemoveVoucherFromCartDialog removeVoucherDialog;
         private DalvirenSuccessDialog failureDialog;
-        public BuyVoucherCartFragment(int ContainerViewId1, IUdapteCartIconData listner)
+        public BuyVoucherCartFragment(int containerViewId, IUdapteCartIconData listner)
         {
-            ContainerViewId = ContainerViewId1;
+            ContainerViewId = containerViewId;
             mListener = listner;
         }
 
@@ -272,10 +272,10 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
         {
             SelectedVouchersList.NestedScrollingEnabled = false;
             VoucherChargesList.NestedScrollingEnabled = false;
-             VerticalLayoutManager1 = new LinearLayoutManager(Activity);
+             SelectedVouchersLayoutManager = new LinearLayoutManager(Activity);
             VerticalLayoutManager = new LinearLayoutManager(Activity);
             PaymentVerticalLManager = new LinearLayoutManager(Activity);
-            SelectedVouchersList.SetLayoutManager(VerticalLayoutManager1);
+            SelectedVouchersList.SetLayoutManager(SelectedVouchersLayoutManager);
             VoucherChargesList.SetLayoutManager(VerticalLayoutManager);
             CardsListView.SetLayoutManager(PaymentVerticalLManager);
 
@@ -400,8 +400,8 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
                                     // a space, and the second part is the local number. For
                                     // example, "+65|91234567" gives "91234567". A value with no
                                     // separator has no second part, so indexing [1] throws.
-                                    var Temp = this.userProfile?.mobileNumber.Contains("|") == true ? this.userProfile?.mobileNumber.Split('|') : this.userProfile?.mobileNumber.Split(' ');
-                                    this.bVCartViewModel.ContactNumber = Temp[1];
+                                    var parts = this.userProfile?.mobileNumber.Contains("|") == true ? this.userProfile?.mobileNumber.Split('|') : this.userProfile?.mobileNumber.Split(' ');
+                                    this.bVCartViewModel.ContactNumber = parts[1];
                                 }
                             }
                         }
@@ -424,10 +424,10 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
                     // through OnActivityResult with request code 3000.
                     if (!string.IsNullOrEmpty(MakePaymentTuple?.Item2))
                     {
-                        Intent i = new Intent(Activity, typeof(RWDActivity));
-                        i.PutExtra("LoadUrl", MakePaymentTuple?.Item2);
-                        i.PutExtra("ActionBarLabel", "Payment");
-                        StartActivityForResult(i, 3000);
+                        Intent intent = new Intent(Activity, typeof(RWDActivity));
+                        intent.PutExtra("LoadUrl", MakePaymentTuple?.Item2);
+                        intent.PutExtra("ActionBarLabel", "Payment");
+                        StartActivityForResult(intent, 3000);
                         // Once the payment page is opened, the voucher error check below is
                         // skipped. The outcome is decided later from the returned transaction id.
                         return;
@@ -648,9 +648,9 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
             {
                 // The stored number uses the same "code|number" or "code number" shape: part 0
                 // goes to the dial-code view and part 1 to the number field.
-                var TempNumberArray = this.userProfile?.mobileNumber.Contains("|") == true ? this.userProfile?.mobileNumber.Split('|') : this.userProfile?.mobileNumber.Split(' ');
-                this.UserMobileCodeTV.Text = TempNumberArray[0];
-                this.UserContactNoET.Text = TempNumberArray[1];
+                var parts = this.userProfile?.mobileNumber.Contains("|") == true ? this.userProfile?.mobileNumber.Split('|') : this.userProfile?.mobileNumber.Split(' ');
+                this.UserMobileCodeTV.Text = parts[0];
+                this.UserContactNoET.Text = parts[1];
 
                 this.bVCartViewModel.ContactNumberCode = this.UserMobileCodeTV.Text;
                 this.bVCartViewModel.ContactNumber = this.UserContactNoET.Text;
@@ -704,9 +704,9 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
         {
             // The lookup key is the dial code and the number joined by '|', the same shape that
             // profile numbers are split on elsewhere in this class.
-            string user = this.MobileNumberTextView.Text + "|" + (this.MobileNumberEditText.Text);
+            string mobileNumber = this.MobileNumberTextView.Text + "|" + (this.MobileNumberEditText.Text);
             // The second argument is false here, while the email checks pass true.
-            bool isuserexists = await bVCartViewModel.UserAlreadyExistsAsync(user, false);
+            bool isuserexists = await bVCartViewModel.UserAlreadyExistsAsync(mobileNumber, false);
             this.bVCartViewModel.ContactNumber = this.MobileNumberEditText.Text;
             if (isuserexists)
             {
@@ -757,15 +757,15 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
             EnableMakePaymentButton(bVCartViewModel.IsFormValid());
         }
         /// <summary>
-        /// The country picker is opened for a result with request code 1000. s must be "Country" or
-        /// "CountryCode" for OnActivityResult to act on the result.
+        /// The country picker is opened for a result with request code 1000. typeOfInput must be
+        /// "Country" or "CountryCode" for OnActivityResult to act on the result.
         /// </summary>
-        private void OpenCountryListActivity(string s, string selectedText)
+        private void OpenCountryListActivity(string typeOfInput, string selectedText)
         {
-            Intent intent1 = new Intent(Activity, typeof(CountrySearchFragment));
-            intent1.PutExtra("TypeOfInput", s);
-            intent1.PutExtra("SelectedText", selectedText);
-            StartActivityForResult(intent1, 1000);
+            Intent intent = new Intent(Activity, typeof(CountrySearchFragment));
+            intent.PutExtra("TypeOfInput", typeOfInput);
+            intent.PutExtra("SelectedText", selectedText);
+            StartActivityForResult(intent, 1000);
         }
 
         private void ViewTermsConditions_Click(object sender, EventArgs e)
@@ -850,47 +850,47 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
                 this.LblJoinGalrerel.Text = bVCartViewModel.Language.Buy_vouchers_join_galrerel_rewards;
             }
 
-            var recepientName = new SpannableString(bVCartViewModel.Language.Buy_vouchers_first_name);
+            var starSpan = new SpannableString(bVCartViewModel.Language.Buy_vouchers_first_name);
             // The span covers only the final character, from Length - 1 to Length. For example,
             // "Name*" has only '*' coloured.
-            recepientName.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), bVCartViewModel.Language.Buy_vouchers_first_name.Length - 1, bVCartViewModel.Language.Buy_vouchers_first_name.Length, 0);
-            strBuilder.Append(recepientName);
-            this.FirstNameLabel.SetText(recepientName, TextView.BufferType.Spannable);
-            recepientName = new SpannableString(bVCartViewModel.Language.Buy_vouchers_last_name);
-            recepientName.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), bVCartViewModel.Language.Buy_vouchers_last_name.Length - 1, bVCartViewModel.Language.Buy_vouchers_last_name.Length, 0);
-            strBuilder.Append(recepientName);
-            this.LastNameLabel.SetText(recepientName, TextView.BufferType.Spannable);
-            recepientName = new SpannableString(bVCartViewModel.Language.Buy_vouchers_member_email);
-            recepientName.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), bVCartViewModel.Language.Buy_vouchers_member_email.Length - 1, bVCartViewModel.Language.Buy_vouchers_member_email.Length, 0);
-            strBuilder.Append(recepientName);
-            this.EmailLabel.SetText(recepientName, TextView.BufferType.Spannable);
-            recepientName = new SpannableString(bVCartViewModel.Language.Buy_vouchers_country_Region_of_Residence);
-            recepientName.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), bVCartViewModel.Language.Buy_vouchers_country_Region_of_Residence.Length - 1, bVCartViewModel.Language.Buy_vouchers_country_Region_of_Residence.Length, 0);
-            strBuilder.Append(recepientName);
-            this.Countrytv.SetText(recepientName, TextView.BufferType.Spannable);
+            starSpan.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), bVCartViewModel.Language.Buy_vouchers_first_name.Length - 1, bVCartViewModel.Language.Buy_vouchers_first_name.Length, 0);
+            strBuilder.Append(starSpan);
+            this.FirstNameLabel.SetText(starSpan, TextView.BufferType.Spannable);
+            starSpan = new SpannableString(bVCartViewModel.Language.Buy_vouchers_last_name);
+            starSpan.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), bVCartViewModel.Language.Buy_vouchers_last_name.Length - 1, bVCartViewModel.Language.Buy_vouchers_last_name.Length, 0);
+            strBuilder.Append(starSpan);
+            this.LastNameLabel.SetText(starSpan, TextView.BufferType.Spannable);
+            starSpan = new SpannableString(bVCartViewModel.Language.Buy_vouchers_member_email);
+            starSpan.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), bVCartViewModel.Language.Buy_vouchers_member_email.Length - 1, bVCartViewModel.Language.Buy_vouchers_member_email.Length, 0);
+            strBuilder.Append(starSpan);
+            this.EmailLabel.SetText(starSpan, TextView.BufferType.Spannable);
+            starSpan = new SpannableString(bVCartViewModel.Language.Buy_vouchers_country_Region_of_Residence);
+            starSpan.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), bVCartViewModel.Language.Buy_vouchers_country_Region_of_Residence.Length - 1, bVCartViewModel.Language.Buy_vouchers_country_Region_of_Residence.Length, 0);
+            strBuilder.Append(starSpan);
+            this.Countrytv.SetText(starSpan, TextView.BufferType.Spannable);
              // The guest residence text starts empty. The form treats this as "no country chosen"
              // until the picker returns.
              this.CountryTextView.Text = "";
 
-            recepientName = new SpannableString(bVCartViewModel.Language.Buy_vouchers_EU_Resident);
-            recepientName.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), bVCartViewModel.Language.Buy_vouchers_EU_Resident.Length - 1, bVCartViewModel.Language.Buy_vouchers_EU_Resident.Length, 0);
-            strBuilder.Append(recepientName);
-            this.SingaporeCustomTextView.SetText(recepientName, TextView.BufferType.Spannable);
+            starSpan = new SpannableString(bVCartViewModel.Language.Buy_vouchers_EU_Resident);
+            starSpan.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), bVCartViewModel.Language.Buy_vouchers_EU_Resident.Length - 1, bVCartViewModel.Language.Buy_vouchers_EU_Resident.Length, 0);
+            strBuilder.Append(starSpan);
+            this.SingaporeCustomTextView.SetText(starSpan, TextView.BufferType.Spannable);
 
-            recepientName = new SpannableString(bVCartViewModel.Language.Buy_vouchers_contact_number);
-            recepientName.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), bVCartViewModel.Language.Buy_vouchers_contact_number.Length - 1, bVCartViewModel.Language.Buy_vouchers_contact_number.Length, 0);
-            strBuilder.Append(recepientName);
-            this.ContactNumberText.SetText(recepientName, TextView.BufferType.Spannable);
+            starSpan = new SpannableString(bVCartViewModel.Language.Buy_vouchers_contact_number);
+            starSpan.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), bVCartViewModel.Language.Buy_vouchers_contact_number.Length - 1, bVCartViewModel.Language.Buy_vouchers_contact_number.Length, 0);
+            strBuilder.Append(starSpan);
+            this.ContactNumberText.SetText(starSpan, TextView.BufferType.Spannable);
 
-            recepientName = new SpannableString(bVCartViewModel.Language.Buy_vouchers_password);
-            recepientName.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), bVCartViewModel.Language.Buy_vouchers_password.Length - 1, bVCartViewModel.Language.Buy_vouchers_password.Length, 0);
-            strBuilder.Append(recepientName);
-            this.Passwordtv.SetText(recepientName, TextView.BufferType.Spannable);
+            starSpan = new SpannableString(bVCartViewModel.Language.Buy_vouchers_password);
+            starSpan.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), bVCartViewModel.Language.Buy_vouchers_password.Length - 1, bVCartViewModel.Language.Buy_vouchers_password.Length, 0);
+            strBuilder.Append(starSpan);
+            this.Passwordtv.SetText(starSpan, TextView.BufferType.Spannable);
 
-            recepientName = new SpannableString(bVCartViewModel.Language.Buy_vouchers_confirm_password);
-            recepientName.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), bVCartViewModel.Language.Buy_vouchers_confirm_password.Length - 1, bVCartViewModel.Language.Buy_vouchers_confirm_password.Length, 0);
-            strBuilder.Append(recepientName);
-            this.ReenterPasstv.SetText(recepientName, TextView.BufferType.Spannable);
+            starSpan = new SpannableString(bVCartViewModel.Language.Buy_vouchers_confirm_password);
+            starSpan.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), bVCartViewModel.Language.Buy_vouchers_confirm_password.Length - 1, bVCartViewModel.Language.Buy_vouchers_confirm_password.Length, 0);
+            strBuilder.Append(starSpan);
+            this.ReenterPasstv.SetText(starSpan, TextView.BufferType.Spannable);
 
             this.MobileExistErrortv.Text = this.bVCartViewModel.Language.Buy_points_contact_exists;
             this.YesRadioButton.Text = bVCartViewModel.Language.Buy_vouchers_yes;
@@ -918,23 +918,23 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
             this.ReferalTextView.Text = this.bVCartViewModel.Language.Buy_vouchers_referral_code;
             ReferelEditText.Hint = "";
             MorePaymentOptionTextView.Text = bVCartViewModel.Language.Buy_vouchers_more_payment_options;
-            recepientName = new SpannableString(bVCartViewModel.Language.Buy_vouchers_country_Region_of_Residence);
-            recepientName.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), bVCartViewModel.Language.Buy_vouchers_country_Region_of_Residence.Length - 1, bVCartViewModel.Language.Buy_vouchers_country_Region_of_Residence.Length, 0);
-            strBuilder.Append(recepientName);
-            this.UserCORTV.SetText(recepientName, TextView.BufferType.Spannable);
-            recepientName = new SpannableString(bVCartViewModel.Language.Buy_vouchers_contact_number);
-            recepientName.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), bVCartViewModel.Language.Buy_vouchers_contact_number.Length - 1, bVCartViewModel.Language.Buy_vouchers_contact_number.Length, 0);
-            strBuilder.Append(recepientName);
-            this.UserContactNoTitleTV.SetText(recepientName, TextView.BufferType.Spannable);
+            starSpan = new SpannableString(bVCartViewModel.Language.Buy_vouchers_country_Region_of_Residence);
+            starSpan.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), bVCartViewModel.Language.Buy_vouchers_country_Region_of_Residence.Length - 1, bVCartViewModel.Language.Buy_vouchers_country_Region_of_Residence.Length, 0);
+            strBuilder.Append(starSpan);
+            this.UserCORTV.SetText(starSpan, TextView.BufferType.Spannable);
+            starSpan = new SpannableString(bVCartViewModel.Language.Buy_vouchers_contact_number);
+            starSpan.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), bVCartViewModel.Language.Buy_vouchers_contact_number.Length - 1, bVCartViewModel.Language.Buy_vouchers_contact_number.Length, 0);
+            strBuilder.Append(starSpan);
+            this.UserContactNoTitleTV.SetText(starSpan, TextView.BufferType.Spannable);
         }
 
         private void SetNodataTextView()
         {
             var strBuilder = new SpannableStringBuilder();
-            SpannableString recepientName = new SpannableString(bVCartViewModel.Language.Buy_vouchers_your_cart_is_empty);
+            SpannableString emptyCartText = new SpannableString(bVCartViewModel.Language.Buy_vouchers_your_cart_is_empty);
 
-            recepientName.SetSpan(new StyleSpan(TypefaceStyle.Bold), 0, recepientName.Length(), SpanTypes.ExclusiveExclusive);
-            strBuilder.Append(recepientName);
+            emptyCartText.SetSpan(new StyleSpan(TypefaceStyle.Bold), 0, emptyCartText.Length(), SpanTypes.ExclusiveExclusive);
+            strBuilder.Append(emptyCartText);
             NodataTextView.SetText(strBuilder, TextView.BufferType.Spannable);
 
         }
@@ -1082,9 +1082,9 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
         }
         private bool CheckValidityForName()
         {
-            bool boolFirstName = DALVIRENApplication.Current.ValidationService.IsValidName(BillingFirstName.Text);
-            bool boolLastName = DALVIRENApplication.Current.ValidationService.IsValidName(BillingLastName.Text);
-            if (boolFirstName && boolLastName)
+            bool isFirstNameValid = DALVIRENApplication.Current.ValidationService.IsValidName(BillingFirstName.Text);
+            bool isLastNameValid = DALVIRENApplication.Current.ValidationService.IsValidName(BillingLastName.Text);
+            if (isFirstNameValid && isLastNameValid)
             {
                 return true;
             }
@@ -1094,10 +1094,10 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
         /// The button is enabled only when the agreement box is ticked, the given form state is
         /// valid, and both billing names pass name validation. Any false input disables it.
         /// </summary>
-        private void EnableMakePaymentButton(bool flag)
+        private void EnableMakePaymentButton(bool isFormValid)
         {
-            bool chkForGalrerelMailingCheckbox = CheckValidityForName();
-            if (AgrrementChk.Checked && flag&& chkForGalrerelMailingCheckbox)
+            bool areNamesValid = CheckValidityForName();
+            if (AgrrementChk.Checked && isFormValid&& areNamesValid)
             {
                 MakePaymentButton.Enabled = AgrrementChk.Checked;
             }
@@ -1112,12 +1112,12 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
         /// </summary>
         private bool CheckForError()
         {
-            bool chk = true;
+            bool noErrors = true;
             foreach (var voucher in bVCartViewModel?.LstCartItems)
             {
                 if (!string.IsNullOrEmpty(voucher.ErrorCode))
                 {
-                    chk = false;
+                    noErrors = false;
                     BubbleMessage.Visibility = ViewStates.Visible;
                     RegistrationBubbleMessage.Visibility = ViewStates.Gone;
                     break;
@@ -1125,12 +1125,12 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
                 }
                 else
                 {
-                    chk = true;
+                    noErrors = true;
                     BubbleMessage.Visibility = ViewStates.Gone;
                     RegistrationBubbleMessage.Visibility = ViewStates.Gone;
                 }
             }
-            return chk;
+            return noErrors;
         }
         
 
@@ -1216,8 +1216,8 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
             else if (SendReceiptEmail.HasFocus)
             {
                 bVCartViewModel.ReceiptMailId = this.SendReceiptEmail.Text;
-                var emailid = DALVIRENApplication.Current.ValidationService.IsValidEmail(this.SendReceiptEmail.Text);
-                if (emailid)
+                var isValidEmail = DALVIRENApplication.Current.ValidationService.IsValidEmail(this.SendReceiptEmail.Text);
+                if (isValidEmail)
                 {
                     this.EmailReceiptWrongFormat.Visibility = ViewStates.Gone;
                 }
@@ -1372,27 +1372,27 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
                 {
                     // The picker echoes back the TypeOfInput it was opened with. This tells a
                     // dial-code pick ("CountryCode") from a residence pick ("Country").
-                    string stringExtra = data.GetStringExtra("TypeOfInput");
-                    string stringExtra2 = data.GetStringExtra("SELECTEDCOUNTRYNAME");
-                    string stringExtra3 = data.GetStringExtra("SELECTEDCOUNTRYCODE");
-                    string stringExtra4 = data.GetStringExtra("SELECTEDCOUNTRYDIALCODE");
+                    string typeOfInput = data.GetStringExtra("TypeOfInput");
+                    string countryName = data.GetStringExtra("SELECTEDCOUNTRYNAME");
+                    string countryCode = data.GetStringExtra("SELECTEDCOUNTRYCODE");
+                    string dialCode = data.GetStringExtra("SELECTEDCOUNTRYDIALCODE");
                     // Guests edit the registration form views, while members edit the residence
                     // and contact views. The same result is routed to different controls.
                     if (bVCartViewModel?.LoginType == LoginType.GuestLogin)
                     {
-                        if (stringExtra.Equals("CountryCode"))
+                        if (typeOfInput.Equals("CountryCode"))
                         {
-                            MobileNumberTextView.Text = stringExtra4;
-                            bVCartViewModel.ContactNumberCode = stringExtra4;
+                            MobileNumberTextView.Text = dialCode;
+                            bVCartViewModel.ContactNumberCode = dialCode;
                             EnableMakePaymentButton(bVCartViewModel.IsFormValid());
                         }
-                        else if (stringExtra.Equals("Country"))
+                        else if (typeOfInput.Equals("Country"))
                         {
-                            CountryTextView.Text = stringExtra2;
-                            bVCartViewModel.CountryCode = stringExtra3;
+                            CountryTextView.Text = countryName;
+                            bVCartViewModel.CountryCode = countryCode;
                             // The contact-number row is shown only for residence code "CN". For
                             // any other country it is hidden.
-                            if (stringExtra3.Equals("CN"))
+                            if (countryCode.Equals("CN"))
                             {
                                 MobileNumberLayout.Visibility = ViewStates.Visible;
                                 ContactNumberText.Visibility = ViewStates.Visible;
@@ -1407,19 +1407,19 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
                     }
                     else
                     {
-                        if (stringExtra.Equals("CountryCode"))
+                        if (typeOfInput.Equals("CountryCode"))
                         {
-                            UserMobileCodeTV.Text = stringExtra4;
-                            bVCartViewModel.ContactNumberCode = stringExtra4;
+                            UserMobileCodeTV.Text = dialCode;
+                            bVCartViewModel.ContactNumberCode = dialCode;
                             EnableMakePaymentButton(bVCartViewModel.IsFormValid());
                         }
-                        else if (stringExtra.Equals("Country"))
+                        else if (typeOfInput.Equals("Country"))
                         {
-                            UserCORValueTV.Text = stringExtra2;
-                            bVCartViewModel.CountryCode = stringExtra3;
+                            UserCORValueTV.Text = countryName;
+                            bVCartViewModel.CountryCode = countryCode;
                             // This follows the same CN-only rule as the guest branch, applied to
                             // the member contact row.
-                            if (stringExtra3.Equals("CN"))
+                            if (countryCode.Equals("CN"))
                             {
                                 UserContactNoLL.Visibility = ViewStates.Visible;
                                 UserContactNoTitleTV.Visibility = ViewStates.Visible;
@@ -1453,13 +1453,13 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
         /// The argument passed in is the "TransactionId" extra from the payment page, not a URL.
         /// The view model turns it into a success or failure result.
         /// </summary>
-        private async void ProcessRedirectUrl(string Redirectedurl)
+        private async void ProcessRedirectUrl(string transactionId)
         {
             Activity.RunOnUiThread(() =>
             {
                 DalvirenProgressIndicator.Instance.ShowProgressIndicator(Activity, true);
             });
-            bool isSuccessFulPayment = await bVCartViewModel.GetTransactionStatusAsync(Redirectedurl);
+            bool isSuccessFulPayment = await bVCartViewModel.GetTransactionStatusAsync(transactionId);
             Activity.RunOnUiThread(() =>
             {
                 DalvirenProgressIndicator.Instance.StopLoader();
@@ -1507,8 +1507,8 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
         }
         private bool CheckEmailIdValidations()
         {
-            bool successe = DALVIRENApplication.Current.ValidationService.IsValidEmail(this.BillingEmailIdMember.Text);
-            if (successe)
+            bool isValidEmail = DALVIRENApplication.Current.ValidationService.IsValidEmail(this.BillingEmailIdMember.Text);
+            if (isValidEmail)
             {
                 this.MemberEmailWrongText.Visibility = ViewStates.Gone;
                 if (this.bVCartViewModel.JoinDalvirenForFreeAndEnjoy)
@@ -1538,7 +1538,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
                 this.MemberEmailWrongText.Visibility = ViewStates.Visible;
 
             }
-            return successe;
+            return isValidEmail;
         }
         private bool IsPasswordValid()
         {
@@ -1551,8 +1551,8 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
         /// </summary>
         private bool IsPasswordMatches()
         {
-            string password = ReenterPasswordEditText.Text;
-            return PasswordEditText.Text.Equals(password);
+            string reenteredPassword = ReenterPasswordEditText.Text;
+            return PasswordEditText.Text.Equals(reenteredPassword);
         }
 
         /// <summary>
@@ -1624,19 +1624,19 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
             {
                 while (true)
                 {
-                    Android.Support.V4.App.Fragment sf = Activity.SupportFragmentManager.FindFragmentById(ContainerViewId);
-                    var t = Activity.SupportFragmentManager.BeginTransaction();
-                    if (sf is BuyVoucherListFragment)
+                    Android.Support.V4.App.Fragment topFragment = Activity.SupportFragmentManager.FindFragmentById(ContainerViewId);
+                    var transaction = Activity.SupportFragmentManager.BeginTransaction();
+                    if (topFragment is BuyVoucherListFragment)
                     {
                         break;
                     }
-                    else if (sf != null)
+                    else if (topFragment != null)
                     {
-                        t.Remove(sf);
+                        transaction.Remove(topFragment);
                         // CommitNow applies the removal at once, so the next FindFragmentById sees
                         // the fragment underneath. A deferred Commit would return the same
                         // fragment again and the loop would never end.
-                        t.CommitNow();
+                        transaction.CommitNow();
                     }
                     else
                     {
