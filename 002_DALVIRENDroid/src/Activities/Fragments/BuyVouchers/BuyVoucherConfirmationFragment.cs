@@ -39,7 +39,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
         private static readonly int REQUEST_STORAGE = 5002;
         private RecyclerView SelectedVouchersList;
         private LinearLayoutManager VerticalLayoutManager;
-        private LinearLayoutManager VerticalLayoutManager1;
+        private LinearLayoutManager SelectedVouchersLayoutManager;
         private int ContainerViewId;
 
         private DalvirenCustomTextView TitleText;
@@ -66,11 +66,11 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
         /// All state comes in through the constructor, not through arguments, so the view model
         /// must be non-null before OnCreateView, which dereferences it without checks.
         /// </summary>
-        public BuyVoucherConfirmationFragment(BVCartViewModel bVCartViewModel1, int ContainerViewId1, string registrationMessage1)
+        public BuyVoucherConfirmationFragment(BVCartViewModel bVCartViewModel, int containerViewId, string registrationMessage)
         {
-            ContainerViewId = ContainerViewId1;
-            bVCartViewModel = bVCartViewModel1;
-            registrationMessage = registrationMessage1;
+            ContainerViewId = containerViewId;
+            this.bVCartViewModel = bVCartViewModel;
+            this.registrationMessage = registrationMessage;
         }
 
         public override void OnCreate(Bundle savedInstanceState) => base.OnCreate(savedInstanceState);
@@ -99,8 +99,8 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
             // Nested scrolling is turned off so the list does not scroll on its own inside the
             // page layout.
             SelectedVouchersList.NestedScrollingEnabled = false;
-            VerticalLayoutManager1 = new LinearLayoutManager(Activity);
-            SelectedVouchersList.SetLayoutManager(VerticalLayoutManager1);
+            SelectedVouchersLayoutManager = new LinearLayoutManager(Activity);
+            SelectedVouchersList.SetLayoutManager(SelectedVouchersLayoutManager);
             ChargesRecyclerView = view.FindViewById<RecyclerView>(Resource.Id.ChargesRecyclerView);
             VerticalLayoutManager = new LinearLayoutManager(Activity);
             ChargesRecyclerView.NestedScrollingEnabled = false;

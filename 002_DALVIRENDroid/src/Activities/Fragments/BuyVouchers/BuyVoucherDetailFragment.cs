@@ -53,9 +53,9 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
         /// The selected voucher is written into the shared view model, so every fragment opened
         /// from here with the same view model sees this voucher as the current one.
         /// </summary>
-        public BuyVoucherDetailFragment(BuyVoucher buyVouchers, int ContainerViewId1, DALVIREN.Core.ViewModels.BuyModule.BuyVoucherViewModel buyVoucherViewMode, IUdapteCartIconData listener)
+        public BuyVoucherDetailFragment(BuyVoucher buyVouchers, int containerViewId, DALVIREN.Core.ViewModels.BuyModule.BuyVoucherViewModel buyVoucherViewMode, IUdapteCartIconData listener)
         {
-            ContainerViewId = ContainerViewId1;
+            ContainerViewId = containerViewId;
             buyVoucherViewModel = buyVoucherViewMode;
             buyVoucherViewModel.SelectedVoucher = buyVouchers;
             mListener = listener;

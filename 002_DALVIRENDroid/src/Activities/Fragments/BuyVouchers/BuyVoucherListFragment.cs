@@ -51,10 +51,10 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
         private ImageView DotImageView;
         private long mLastClickTime = 0;
 
-        public BuyVoucherListFragment(IUpdateComeBackBuyPoints listener, int ContainerViewId1)
+        public BuyVoucherListFragment(IUpdateComeBackBuyPoints listener, int containerViewId)
         {
             mListener = listener;
-            ContainerViewId = ContainerViewId1;
+            ContainerViewId = containerViewId;
             buyVoucherViewModel = new BuyVoucherViewModel(this);
         }
 
@@ -77,7 +77,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
             return view;
         }
 
-        private async void CallGetVouchersListApi(bool flag)
+        private async void CallGetVouchersListApi(bool fetchMetaData)
         {
             // Set before the first await so that a scroll-to-end during this load cannot start a
             // second page request. DidReceiveSuccess or DidReceiveFailure clears it again.
@@ -86,7 +86,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
             // The search box is cleared before searching. After the results arrive,
             // OnSearchListitemSelection refills it from SearchResponse.SelectedSearchText.
             SearchEditText.Text = string.Empty;
-            if (flag)
+            if (fetchMetaData)
             {
                 // Metadata (categories and sort options) is fetched only on first load. A filter
                 // reset passes false, so the existing categories and sort options are kept and
@@ -369,13 +369,13 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
         private void SetNodataTextView()
         {
             SpannableStringBuilder stringBuilder = new SpannableStringBuilder();
-            SpannableString title1 = new SpannableString(buyVoucherViewModel.Language.Buy_vouchers_no_vouchers_match_your_search);
-            title1.SetSpan(new StyleSpan(TypefaceStyle.Bold), 0, title1.Length(), SpanTypes.ExclusiveExclusive);
-            stringBuilder.Append(title1);
-            SpannableString title2 = new SpannableString(buyVoucherViewModel.Language.Buy_vouchers_search_again_using_other_keyword);
+            SpannableString noMatchText = new SpannableString(buyVoucherViewModel.Language.Buy_vouchers_no_vouchers_match_your_search);
+            noMatchText.SetSpan(new StyleSpan(TypefaceStyle.Bold), 0, noMatchText.Length(), SpanTypes.ExclusiveExclusive);
+            stringBuilder.Append(noMatchText);
+            SpannableString searchAgainText = new SpannableString(buyVoucherViewModel.Language.Buy_vouchers_search_again_using_other_keyword);
             // Only the first line is bold. The second line is appended after a newline, outside
             // the bold span.
-            stringBuilder.Append("\n" + title2);
+            stringBuilder.Append("\n" + searchAgainText);
             NodataTextView.SetText(stringBuilder, TextView.BufferType.Spannable);
         }
 
@@ -445,8 +445,8 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
             // counts as the default. For example, with options [A, B, C] and C selected, the index
             // is 2 and the dot shows; with A selected, the index is 0 and the dot is hidden; -1
             // means nothing is selected, or there are no options.
-            int selectedCategory = buyVoucherViewModel?.LstVoucherSortOptions?.FindLastIndex(p => p.IsSelected == true) ?? -1;
-            if (selectedCategory != -1 && selectedCategory != 0)
+            int selectedSortIndex = buyVoucherViewModel?.LstVoucherSortOptions?.FindLastIndex(p => p.IsSelected == true) ?? -1;
+            if (selectedSortIndex != -1 && selectedSortIndex != 0)
             {
                 DotImageView.Visibility = ViewStates.Visible;
             }

@@ -49,11 +49,11 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
         /// The view model and listener are held for the life of the fragment. The container id is
         /// stored here but not read in this class.
         /// </summary>
-        public BuyVoucherSearchList(int ContainerViewId1, BuyVoucherViewModel buyVoucherViewModel1, IBuyVoucherListener listsener)
+        public BuyVoucherSearchList(int containerViewId, BuyVoucherViewModel buyVoucherViewModel, IBuyVoucherListener listsener)
         {
-            this.buyVoucherViewModel = buyVoucherViewModel1;
+            this.buyVoucherViewModel = buyVoucherViewModel;
             mListener = listsener;
-            this.ContainerViewId = ContainerViewId1;
+            this.ContainerViewId = containerViewId;
         }
 
         public override void OnCreate(Bundle savedInstanceState)
@@ -144,45 +144,45 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
             buyvoucherCollectiveSearchList.Clear();
             if (buyVoucherViewModel?.SearchResponse?.LstCountries?.Count > 0)
             {
-                var item = new BuyVoucherCollectiveSearchItemAndroid() { DisplayItemName = buyVoucherViewModel?.Language?.Buy_vouchers_country, DisplaySection = (int)BuyVoucherCollectiveSearchItemAndroid.ItemSection.SectionTitle };
-                buyvoucherCollectiveSearchList.Add(item);
+                var countryTitle = new BuyVoucherCollectiveSearchItemAndroid() { DisplayItemName = buyVoucherViewModel?.Language?.Buy_vouchers_country, DisplaySection = (int)BuyVoucherCollectiveSearchItemAndroid.ItemSection.SectionTitle };
+                buyvoucherCollectiveSearchList.Add(countryTitle);
                 for (int i = 0; i < buyVoucherViewModel?.SearchResponse?.LstCountries?.Count; i++)
                 {
-                    var item1 = new BuyVoucherCollectiveSearchItemAndroid();
-                    var dataItem = buyVoucherViewModel?.SearchResponse?.LstCountries[i];
-                    item1.DisplayItemName = dataItem.CountryName;
-                    item1.DisplayItemCode = dataItem.CountryCode;
-                    item1.DisplayItemIsSelectedProperty = dataItem.IsSelected;
-                    item1.DisplaySection = (int)BuyVoucherCollectiveSearchItemAndroid.ItemSection.Country;
-                    buyvoucherCollectiveSearchList.Add(item1);
+                    var countryRow = new BuyVoucherCollectiveSearchItemAndroid();
+                    var country = buyVoucherViewModel?.SearchResponse?.LstCountries[i];
+                    countryRow.DisplayItemName = country.CountryName;
+                    countryRow.DisplayItemCode = country.CountryCode;
+                    countryRow.DisplayItemIsSelectedProperty = country.IsSelected;
+                    countryRow.DisplaySection = (int)BuyVoucherCollectiveSearchItemAndroid.ItemSection.Country;
+                    buyvoucherCollectiveSearchList.Add(countryRow);
                 }
             }
             if (buyVoucherViewModel?.SearchResponse?.LstCities?.Count > 0)
             {
-                var item2 = new BuyVoucherCollectiveSearchItemAndroid() { DisplayItemName = buyVoucherViewModel?.Language?.Buy_vouchers_city, DisplaySection = (int)BuyVoucherCollectiveSearchItemAndroid.ItemSection.SectionTitle };
-                buyvoucherCollectiveSearchList.Add(item2);
+                var cityTitle = new BuyVoucherCollectiveSearchItemAndroid() { DisplayItemName = buyVoucherViewModel?.Language?.Buy_vouchers_city, DisplaySection = (int)BuyVoucherCollectiveSearchItemAndroid.ItemSection.SectionTitle };
+                buyvoucherCollectiveSearchList.Add(cityTitle);
                 for (int i = 0; i < buyVoucherViewModel?.SearchResponse?.LstCities?.Count; i++)
                 {
-                    var item3 = new BuyVoucherCollectiveSearchItemAndroid();
-                    var dataItem1 = buyVoucherViewModel?.SearchResponse?.LstCities[i];
-                    item3.DisplayItemName = dataItem1;
-                    item3.DisplaySection = (int)BuyVoucherCollectiveSearchItemAndroid.ItemSection.City;
-                    buyvoucherCollectiveSearchList.Add(item3);
+                    var cityRow = new BuyVoucherCollectiveSearchItemAndroid();
+                    var city = buyVoucherViewModel?.SearchResponse?.LstCities[i];
+                    cityRow.DisplayItemName = city;
+                    cityRow.DisplaySection = (int)BuyVoucherCollectiveSearchItemAndroid.ItemSection.City;
+                    buyvoucherCollectiveSearchList.Add(cityRow);
                 }
             }
             if (buyVoucherViewModel?.SearchResponse?.LstProperties?.Count > 0)
             {
-                var item4 = new BuyVoucherCollectiveSearchItemAndroid() { DisplayItemName = buyVoucherViewModel?.Language?.Buy_vouchers_property, DisplaySection = (int)BuyVoucherCollectiveSearchItemAndroid.ItemSection.SectionTitle };
-                buyvoucherCollectiveSearchList.Add(item4);
+                var propertyTitle = new BuyVoucherCollectiveSearchItemAndroid() { DisplayItemName = buyVoucherViewModel?.Language?.Buy_vouchers_property, DisplaySection = (int)BuyVoucherCollectiveSearchItemAndroid.ItemSection.SectionTitle };
+                buyvoucherCollectiveSearchList.Add(propertyTitle);
                 for (int i = 0; i < buyVoucherViewModel?.SearchResponse?.LstProperties?.Count; i++)
                 {
-                    var item5 = new BuyVoucherCollectiveSearchItemAndroid();
-                    var dataItem2 = buyVoucherViewModel?.SearchResponse?.LstProperties[i];
-                    item5.DisplayItemName = dataItem2.PropertyName;
-                    item5.DisplayItemCode = dataItem2.PropertyCode;
-                    item5.DisplayItemIsSelectedProperty = dataItem2.IsSelected;
-                    item5.DisplaySection = (int)BuyVoucherCollectiveSearchItemAndroid.ItemSection.Property;
-                    buyvoucherCollectiveSearchList.Add(item5);
+                    var propertyRow = new BuyVoucherCollectiveSearchItemAndroid();
+                    var property = buyVoucherViewModel?.SearchResponse?.LstProperties[i];
+                    propertyRow.DisplayItemName = property.PropertyName;
+                    propertyRow.DisplayItemCode = property.PropertyCode;
+                    propertyRow.DisplayItemIsSelectedProperty = property.IsSelected;
+                    propertyRow.DisplaySection = (int)BuyVoucherCollectiveSearchItemAndroid.ItemSection.Property;
+                    buyvoucherCollectiveSearchList.Add(propertyRow);
                 }
             }
             // The adapter is replaced only when something matched. With no matches, the previously

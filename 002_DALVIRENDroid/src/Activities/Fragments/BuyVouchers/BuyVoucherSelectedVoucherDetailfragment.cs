@@ -79,11 +79,11 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
         /// Edit-mode constructor, used for an entry already in the cart. EditableBuyVoucher is set
         /// here, so InitializeData calls UpdateData. ContainerViewId is not stored, and it stays 0.
         /// </summary>
-        public BuyVoucherSelectedVoucherDetailfragment(int ContainerViewId1, InCartVocuher SelectedVoucher, IBuyVoucherCartListener cartlistener1, IUdapteCartIconData listener)
+        public BuyVoucherSelectedVoucherDetailfragment(int containerViewId, InCartVocuher SelectedVoucher, IBuyVoucherCartListener cartListener, IUdapteCartIconData listener)
         {
             EditableBuyVoucher = true;
             bVPurchaseOptionViewModel = new BVPurchaseOptionViewModel(SelectedVoucher, this);
-            CartListener = cartlistener1;
+            CartListener = cartListener;
             mListener = listener;
         }
 
@@ -92,10 +92,10 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
         /// so the cart-recalculation call in AddToCartBtn_Click is skipped through its
         /// null-conditional.
         /// </summary>
-        public BuyVoucherSelectedVoucherDetailfragment(int ContainerViewId1, BuyVoucherViewModel buyVoucherViewModel1, IUdapteCartIconData listener)
+        public BuyVoucherSelectedVoucherDetailfragment(int containerViewId, BuyVoucherViewModel buyVoucherViewModel, IUdapteCartIconData listener)
         {
-            bVPurchaseOptionViewModel = new BVPurchaseOptionViewModel(buyVoucherViewModel1.SelectedVoucher, this);
-            ContainerViewId = ContainerViewId1;
+            bVPurchaseOptionViewModel = new BVPurchaseOptionViewModel(buyVoucherViewModel.SelectedVoucher, this);
+            ContainerViewId = containerViewId;
             mListener = listener;
         }
 
@@ -229,8 +229,8 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
             // quantity error label is refreshed.
             if (bVPurchaseOptionViewModel.IsFormValid)
             {
-                var Flag = CheckValidity();
-                if (!Flag)
+                var isValid = CheckValidity();
+                if (!isValid)
                 {
                     AddToCartButtonEnable(false);
                     return;
@@ -276,8 +276,8 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
 
             if (bVPurchaseOptionViewModel.IsFormValid)
             {
-                var Flag = CheckValidity();
-                if (!Flag)
+                var isValid = CheckValidity();
+                if (!isValid)
                 {
                     AddToCartButtonEnable(false);
                     return;
@@ -775,21 +775,21 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
         /// In edit mode, a true request only leads to a quantity check against the expanded row. A
         /// false request always disables the button.
         /// </summary>
-        void AddToCartButtonEnable(bool flag)
+        void AddToCartButtonEnable(bool enable)
         {
             if (EditableBuyVoucher)
             {
-                if (flag)
+                if (enable)
                 {
                     ReloadCartButtonByErros();
                 }
                 else
                 {
-                    AddToCartBtn.Enabled = flag;
+                    AddToCartBtn.Enabled = enable;
                 }
                 return;
             }
-            AddToCartBtn.Enabled = flag;
+            AddToCartBtn.Enabled = enable;
         }
 
         /// <summary>
