@@ -1024,11 +1024,11 @@ namespace DALVIREN.Droid.Activities.Fragments
         /// change only after the server reports success, so a failed call leaves the stored photo
         /// as it was. The success dialog appears only for an upload, not for a removal.
         /// </summary>
-        async void UploadMemberDashboardPhoto(string Croppedbitmap)
+        async void UploadMemberDashboardPhoto(string base64Image)
         {
             UploadProfielmageInput profileImageInput = new UploadProfielmageInput();
             profileImageInput.memberId = localStorage.GetuserProfile().memberId;
-            profileImageInput.base64Image = Croppedbitmap;
+            profileImageInput.base64Image = base64Image;
             // The progress dialog is shown and dismissed on the UI thread, because the
             // continuation after the await may be the only code that touches it.
             Activity.RunOnUiThread(() =>
@@ -1053,10 +1053,10 @@ namespace DALVIREN.Droid.Activities.Fragments
                     if (progressDialog.IsShowing)
                         progressDialog.Dismiss();
                 });
-                if (!string.IsNullOrEmpty(Croppedbitmap))
+                if (!string.IsNullOrEmpty(base64Image))
                 {
                     ShowErrorMessages(langDashboard.Genric_Success_message_title, langDashboard.Genric_Success_message, true);
-                    localStorage.UpdateProfilePhotoInLocalStorage(Croppedbitmap);
+                    localStorage.UpdateProfilePhotoInLocalStorage(base64Image);
                 }
                 else
                 {

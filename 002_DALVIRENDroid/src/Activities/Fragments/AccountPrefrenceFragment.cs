@@ -401,12 +401,12 @@ namespace DALVIREN.Droid.Activities.Fragments
         /// <summary>
         /// Registers or deregisters the device push token with the server.
         /// </summary>
-        async void SendTokenToServer(bool flag)
+        async void SendTokenToServer(bool register)
         {
             // With no stored token, nothing is sent to the notification service.
             var userToken = LocalStorageUtility.GetInstance().GetFirebaseDeviceToken(DashboardActivity.JPUSH_TOKEN_TYPE_KEY);
             if (!string.IsNullOrEmpty(userToken))
-                await DalvirenNotificationManager.Instance.RegisterOrDeResigsterDevice(userToken, PlatformType.Android, flag ? RegisterDeviceType.JPNotificationRegister : RegisterDeviceType.JPNotificationDeRegister, ServiceProvider.JPush);
+                await DalvirenNotificationManager.Instance.RegisterOrDeResigsterDevice(userToken, PlatformType.Android, register ? RegisterDeviceType.JPNotificationRegister : RegisterDeviceType.JPNotificationDeRegister, ServiceProvider.JPush);
         }
 
         /// <summary>

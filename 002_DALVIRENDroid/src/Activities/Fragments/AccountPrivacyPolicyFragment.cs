@@ -38,9 +38,9 @@ namespace DALVIREN.Droid.Activities.Fragments
         LangDashboard langDashboard;
         LocalStorageUtility localStorage;
 
-        public AccountPrivacyPolicyFragment(LangDashboard langDashboard1)
+        public AccountPrivacyPolicyFragment(LangDashboard langDashboard)
         {
-            langDashboard = langDashboard1;
+            this.langDashboard = langDashboard;
         }
 
         public override void OnCreate(Bundle savedInstanceState)

@@ -28,7 +28,7 @@ namespace DALVIREN.Droid.Activities.Fragments
     /// </summary>
     public class CurrencyListFragment : Android.Support.V4.App.Fragment,CurrencyAdapterChangeInterface
     {
-        private Android.Support.V7.Widget.RecyclerView ExpiringPointsRecyclerView;
+        private Android.Support.V7.Widget.RecyclerView CurrencyRecyclerView;
         private ImageView BackButton;
         private LocalStorageUtility localStorage;
         private Android.Support.V7.Widget.RecyclerView.LayoutManager mLayoutManager;
@@ -38,7 +38,7 @@ namespace DALVIREN.Droid.Activities.Fragments
         private DalvirenCustomButton SaveButton;
         private Preference StoredPref;
         private AccountPreference acountPrefrence;
-        CurrencyData selectedValuePair;
+        CurrencyData selectedCurrency;
         private AlertDialog progressDialog;
         private DalvirenSuccessDialog successDialog;
         private DalvirenSuccessDialog failureDialog;
@@ -91,16 +91,16 @@ namespace DALVIREN.Droid.Activities.Fragments
         }
         private void InitializeViews(View view)
         {
-            ExpiringPointsRecyclerView = view.FindViewById<Android.Support.V7.Widget.RecyclerView>(Resource.Id.ExpiringPoints_recyclerView);
+            CurrencyRecyclerView = view.FindViewById<Android.Support.V7.Widget.RecyclerView>(Resource.Id.ExpiringPoints_recyclerView);
             Title_textView = view.FindViewById<DalvirenCustomTextView>(Resource.Id.currency_list_Title_textView);
             BackButton = view.FindViewById<ImageView>(Resource.Id.currency_list_back_imageView);
 
             this.SaveButton = view.FindViewById<DalvirenCustomButton>(Resource.Id.preference_Save_btn);
 
-            ExpiringPointsRecyclerView.AddItemDecoration(new Android.Support.V7.Widget.DividerItemDecoration(ExpiringPointsRecyclerView.Context, Android.Support.V7.Widget.DividerItemDecoration.Vertical)); //Adding Divider line
+            CurrencyRecyclerView.AddItemDecoration(new Android.Support.V7.Widget.DividerItemDecoration(CurrencyRecyclerView.Context, Android.Support.V7.Widget.DividerItemDecoration.Vertical)); //Adding Divider line
 
             // Save stays disabled until OnCurrencyChange sees a currency that differs from the
-            // stored one. Until then selectedValuePair has no value to send.
+            // stored one. Until then selectedCurrency has no value to send.
             this.SaveButton.Enabled = false;
         }
         private void SetCopyRightLanguage()
@@ -115,7 +115,7 @@ namespace DALVIREN.Droid.Activities.Fragments
             acountPrefrence = localStorage.GetUserAccountPreference();
             userProfile = localStorage.GetuserProfile();
             mLayoutManager = new Android.Support.V7.Widget.LinearLayoutManager(Activity);
-            ExpiringPointsRecyclerView.SetLayoutManager(mLayoutManager); //Attaching Layout Manager to the Recyclerview
+            CurrencyRecyclerView.SetLayoutManager(mLayoutManager); //Attaching Layout Manager to the Recyclerview
 
             List<CurrencyData> currencyValues = CommonUtility.GetCurrencyListData();
             // The list is shown in ascending order of currency code.
@@ -129,7 +129,7 @@ namespace DALVIREN.Droid.Activities.Fragments
                 // choice.
                 mAdapter = new CurrencyListAdapter(currencyValues, this, localStorage.GetPreferredCurrency());
                 mAdapter.ItemClick += CurrencyAdapterClicked;
-                ExpiringPointsRecyclerView.SetAdapter(mAdapter);//Attaching Adapter To Recyclerview
+                CurrencyRecyclerView.SetAdapter(mAdapter);//Attaching Adapter To Recyclerview
             }
             Title_textView.Text = "Currency";
             BackButton.Clickable = true;
@@ -176,7 +176,7 @@ namespace DALVIREN.Droid.Activities.Fragments
                 memberInformationData.roomPreferences = StoredPref?.RoomPrefernces;
                 memberInformationData.appNotification = StoredPref.AppNotification;
             }
-            memberInformationData.currencyCode = selectedValuePair.code;
+            memberInformationData.currencyCode = selectedCurrency.code;
 
             // Dialog calls are marshalled to the UI thread because this method resumes after
             // awaits.
@@ -195,9 +195,9 @@ namespace DALVIREN.Droid.Activities.Fragments
                     acountPrefrence.preference.Count > 0)
                 {
                     // Only the first preference entry holds the currency that is kept locally.
-                    acountPrefrence.preference[0].currency = selectedValuePair.code;
+                    acountPrefrence.preference[0].currency = selectedCurrency.code;
                     localStorage.UpdateAccountPreferences(acountPrefrence);
-                    localStorage.UpdatememberDashboardCurrency(selectedValuePair.code);  // TO AVoid calling member Dashbaord
+                    localStorage.UpdatememberDashboardCurrency(selectedCurrency.code);  // TO AVoid calling member Dashbaord
                     
                     
                 }
@@ -211,7 +211,7 @@ namespace DALVIREN.Droid.Activities.Fragments
                     dashboardResponse = await DALVIRENApplication.Current.RestService.GetMemberDashBoardInfo(
                         localStorage.GetUserToken(),
                         localStorage.GetuserProfile().memberId,
-                        selectedValuePair.code,
+                        selectedCurrency.code,
                         acountPrefrence.preference[0].language,
                         0);
                 }
@@ -223,8 +223,8 @@ namespace DALVIREN.Droid.Activities.Fragments
                     string PreferenceCategory = "Personal Preferences";
                     // For example, choosing EUR records "Currency : EUR" under "Personal
                     // Preferences".
-                    string isChecked = "Currency : " + selectedValuePair.code;
-                    GuestAnalytics.GetAnalyticsInstance().TrackPreferences(PreferenceCategory, isChecked);
+                    string preferenceDetails = "Currency : " + selectedCurrency.code;
+                    GuestAnalytics.GetAnalyticsInstance().TrackPreferences(PreferenceCategory, preferenceDetails);
                     MemberDashboardOutput dashboardData = JsonConvert.DeserializeObject<MemberDashboardOutput>(dashboardResponse.ResponseMessage);
 
                     if (dashboardData != null)
@@ -310,7 +310,7 @@ namespace DALVIREN.Droid.Activities.Fragments
         {
             // The position is an index into the adapter's list, which is in the same sorted order
             // built in InitializeData.
-            selectedValuePair = mAdapter.CurrencyList[position];
+            selectedCurrency = mAdapter.CurrencyList[position];
         }
 
         public void OnCurrencyChange(CurrencyData currency)
@@ -324,7 +324,7 @@ namespace DALVIREN.Droid.Activities.Fragments
             }
             else
             {
-                this.selectedValuePair = currency;
+                this.selectedCurrency = currency;
                 this.SaveButton.Enabled = true;
             }
             

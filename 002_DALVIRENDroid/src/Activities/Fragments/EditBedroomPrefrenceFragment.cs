@@ -20,9 +20,9 @@ namespace DALVIREN.Droid.Activities.Fragments
         LinearLayout optionsLayout;
         DalvirenCustomButton saveButton;
 
-        public EditBedroomPrefrenceFragment(PreferenceViewModel preferenceViewModel1, IUpdateAccountPrefrence listener)
+        public EditBedroomPrefrenceFragment(PreferenceViewModel preferenceViewModel, IUpdateAccountPrefrence listener)
         {
-            preferenceViewModel = preferenceViewModel1;
+            this.preferenceViewModel = preferenceViewModel;
             updateListener = listener;
         }
 

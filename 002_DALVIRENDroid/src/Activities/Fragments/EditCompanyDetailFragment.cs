@@ -281,12 +281,12 @@ namespace DALVIREN.Droid.Activities.Fragments
         /// <summary>
         /// Enables the save button or not if email not valid
         /// </summary>
-        /// <param name="val"></param>
-        public void EnableSaveButton(bool val)
+        /// <param name="enable"></param>
+        public void EnableSaveButton(bool enable)
         {
             if (IsEmailValid())
             {
-                SaveButton.Enabled = val;
+                SaveButton.Enabled = enable;
             }
             else
             {
@@ -373,21 +373,21 @@ namespace DALVIREN.Droid.Activities.Fragments
         /// any exception is only written to the console so a successful save still shows the
         /// success dialog.
         /// </summary>
-        void UpdateProfile(UserProfile inputModel)
+        void UpdateProfile(UserProfile savedProfile)
         {
             try
             {
                 var user = AppSingletonHelper.Current.User;
-                user.profile.firstName = inputModel?.firstName;
-                user.profile.lastName = inputModel?.lastName;
-                user.profile.dob = inputModel?.dob;
-                user.profile.nationality = inputModel?.nationality;
-                user.profile.contactNumber = inputModel?.mobileNumber;
-                user.profile.mobileNumber = inputModel?.mobileNumber;
-                user.profile.countryOfResidence = inputModel?.countryOfResidence;
-                user.profile.companyName = inputModel?.companyName;
-                user.profile.companyEmailAddress = inputModel?.companyEmailAddress;
-                user.profile.euResident = inputModel?.euResident;
+                user.profile.firstName = savedProfile?.firstName;
+                user.profile.lastName = savedProfile?.lastName;
+                user.profile.dob = savedProfile?.dob;
+                user.profile.nationality = savedProfile?.nationality;
+                user.profile.contactNumber = savedProfile?.mobileNumber;
+                user.profile.mobileNumber = savedProfile?.mobileNumber;
+                user.profile.countryOfResidence = savedProfile?.countryOfResidence;
+                user.profile.companyName = savedProfile?.companyName;
+                user.profile.companyEmailAddress = savedProfile?.companyEmailAddress;
+                user.profile.euResident = savedProfile?.euResident;
                 AppSingletonHelper.Current.RefreshObjectV1(user, "userInfo");
             }
             catch (Exception ex)

@@ -301,10 +301,10 @@ namespace DALVIREN.Droid.Activities.Fragments
         /// "TypeOfInput" is echoed back in the result. OnActivityResult uses it to tell a dial-code
         /// pick from a country pick. Both picks use request code 0.
         /// </summary>
-        void OpenCountryListActivity(string s, string selectedText)
+        void OpenCountryListActivity(string typeOfInput, string selectedText)
         {
             Intent intent = new Intent(Activity, typeof(CountrySearchFragment));
-            intent.PutExtra("TypeOfInput", s);
+            intent.PutExtra("TypeOfInput", typeOfInput);
             intent.PutExtra("SelectedText", selectedText);
             StartActivityForResult(intent, 0);
         }
@@ -486,22 +486,22 @@ namespace DALVIREN.Droid.Activities.Fragments
         /// Mirrors the saved profile into the app-wide user object under the "userInfo" key. Any
         /// exception here is only logged, so a failure never blocks the success dialog.
         /// </summary>
-        private void UpdateProfile(UserProfile inputModel)
+        private void UpdateProfile(UserProfile savedProfile)
         {
             try
             {
                 UserInfo currentUserInfo = AppSingletonHelper.Current.User;
-                currentUserInfo.profile.firstName = inputModel?.firstName;
-                currentUserInfo.profile.lastName = inputModel?.lastName;
-                currentUserInfo.profile.dob = inputModel?.dob;
-                currentUserInfo.profile.nationality = inputModel?.nationality;
+                currentUserInfo.profile.firstName = savedProfile?.firstName;
+                currentUserInfo.profile.lastName = savedProfile?.lastName;
+                currentUserInfo.profile.dob = savedProfile?.dob;
+                currentUserInfo.profile.nationality = savedProfile?.nationality;
                 // contactNumber and mobileNumber both get the same "code|number" string.
-                currentUserInfo.profile.contactNumber = inputModel?.mobileNumber;
-                currentUserInfo.profile.mobileNumber = inputModel?.mobileNumber;
-                currentUserInfo.profile.countryOfResidence = inputModel?.countryOfResidence;
-                currentUserInfo.profile.companyName = inputModel?.companyName;
-                currentUserInfo.profile.companyEmailAddress = inputModel?.companyEmailAddress;
-                currentUserInfo.profile.euResident = inputModel?.euResident;
+                currentUserInfo.profile.contactNumber = savedProfile?.mobileNumber;
+                currentUserInfo.profile.mobileNumber = savedProfile?.mobileNumber;
+                currentUserInfo.profile.countryOfResidence = savedProfile?.countryOfResidence;
+                currentUserInfo.profile.companyName = savedProfile?.companyName;
+                currentUserInfo.profile.companyEmailAddress = savedProfile?.companyEmailAddress;
+                currentUserInfo.profile.euResident = savedProfile?.euResident;
                 AppSingletonHelper.Current.RefreshObjectV1(currentUserInfo, "userInfo");
 
             }
@@ -744,16 +744,16 @@ namespace DALVIREN.Droid.Activities.Fragments
         {
             successDialog = new DalvirenSuccessDialog(Activity, langAccountDetails.Account_details_settings_contact_details, langAccountDetails.Genric_Success_message, BtnSuccessOkClick);
             // The dialog is 80% of the screen width, for example 1080 px wide gives 864 px.
-            int alertTwotWidth = (int)(Resources.DisplayMetrics.WidthPixels * 0.80);
-            successDialog.GetPopupDialog().Window.SetLayout(alertTwotWidth, ViewGroup.LayoutParams.WrapContent);
+            int width = (int)(Resources.DisplayMetrics.WidthPixels * 0.80);
+            successDialog.GetPopupDialog().Window.SetLayout(width, ViewGroup.LayoutParams.WrapContent);
             successDialog.ShowDialog();
         }
 
         private void ShowFailureDialog()
         {
             failureDialog = new DalvirenSuccessDialog(Activity, langAccountDetails.Account_details_settings_contact_details, langAccountDetails.Unexpected_error_popup_message, OnFailureOkClik);
-            int alertTwotWidth = (int)(Resources.DisplayMetrics.WidthPixels * 0.80);
-            failureDialog.GetPopupDialog().Window.SetLayout(alertTwotWidth, ViewGroup.LayoutParams.WrapContent);
+            int width = (int)(Resources.DisplayMetrics.WidthPixels * 0.80);
+            failureDialog.GetPopupDialog().Window.SetLayout(width, ViewGroup.LayoutParams.WrapContent);
             failureDialog.ShowDialog();
         }
         /// <summary>
@@ -793,10 +793,10 @@ namespace DALVIREN.Droid.Activities.Fragments
         /// </summary>
         private async void CallMobileExistenceData(string mobilenumber)
         {
-            DalvirenResult getAccountDetailsApi = await DALVIRENApplication.Current.RestService.CheckUserMobileNumberExist(mobilenumber);
-            if (!mobilenumber.Equals("") && getAccountDetailsApi.IsSuccess)
+            DalvirenResult existenceResponse = await DALVIRENApplication.Current.RestService.CheckUserMobileNumberExist(mobilenumber);
+            if (!mobilenumber.Equals("") && existenceResponse.IsSuccess)
             {
-                UserExistenceOutput userExistenceOutput = (UserExistenceOutput)JsonConvert.DeserializeObject(getAccountDetailsApi.ResponseMessage, typeof(UserExistenceOutput));
+                UserExistenceOutput userExistenceOutput = (UserExistenceOutput)JsonConvert.DeserializeObject(existenceResponse.ResponseMessage, typeof(UserExistenceOutput));
 
                 if (userExistenceOutput.exist)
                 {

@@ -28,7 +28,7 @@ namespace DALVIREN.Droid.Activities.Fragments
     /// </summary>
     public class LanguageListFragment : Android.Support.V4.App.Fragment, LanguageAdapterChangeInterface
     {
-        private RecyclerView ExpiringPointsRecyclerView;
+        private RecyclerView LanguageRecyclerView;
         private ImageView BackButton;
         private LocalStorageUtility localStorage;
         private RecyclerView.LayoutManager mLayoutManager;
@@ -92,7 +92,7 @@ namespace DALVIREN.Droid.Activities.Fragments
 
         private void InitializeViews(View view)
         {
-            ExpiringPointsRecyclerView = view.FindViewById<RecyclerView>(Resource.Id.language_list_fragment_recycler_view);
+            LanguageRecyclerView = view.FindViewById<RecyclerView>(Resource.Id.language_list_fragment_recycler_view);
             Title_textView = view.FindViewById<DalvirenCustomTextView>(Resource.Id.ContactGrouproot_title);
 
             BackButton = view.FindViewById<ImageView>(Resource.Id.back_button);
@@ -100,7 +100,7 @@ namespace DALVIREN.Droid.Activities.Fragments
 
             // The vertical orientation matches the vertical LinearLayoutManager set in
             // InitializeData.
-            ExpiringPointsRecyclerView.AddItemDecoration(new DividerItemDecoration(ExpiringPointsRecyclerView.Context, DividerItemDecoration.Vertical));
+            LanguageRecyclerView.AddItemDecoration(new DividerItemDecoration(LanguageRecyclerView.Context, DividerItemDecoration.Vertical));
             SaveButton.Enabled = false;
 
         }
@@ -109,7 +109,7 @@ namespace DALVIREN.Droid.Activities.Fragments
         {
             localStorage = LocalStorageUtility.GetInstance();
             mLayoutManager = new Android.Support.V7.Widget.LinearLayoutManager(Activity);
-            ExpiringPointsRecyclerView.SetLayoutManager(mLayoutManager);
+            LanguageRecyclerView.SetLayoutManager(mLayoutManager);
             StoredPref = localStorage.GetUserPreference();
             acountPrefrence = localStorage.GetUserAccountPreference();
             userProfile = localStorage.GetuserProfile();
@@ -125,7 +125,7 @@ namespace DALVIREN.Droid.Activities.Fragments
                 mAdapter = new LanguageListAdapter(languageList, preferredLanguage, this);
                 mAdapter.ItemClick += LanguageAdapterClicked;
 
-                ExpiringPointsRecyclerView.SetAdapter(mAdapter);
+                LanguageRecyclerView.SetAdapter(mAdapter);
             }
 
 
@@ -214,11 +214,11 @@ namespace DALVIREN.Droid.Activities.Fragments
 
                     // This hard cast throws if the host is not a DashboardActivity; the null check
                     // only covers a detached fragment.
-                    var accountActivity = (DashboardActivity)Activity;
+                    var dashboardActivity = (DashboardActivity)Activity;
 
-                    if (accountActivity != null)
+                    if (dashboardActivity != null)
                     {
-                        accountActivity.UpdateLocalNotificaitonStr();
+                        dashboardActivity.UpdateLocalNotificaitonStr();
                     }
                 }
 

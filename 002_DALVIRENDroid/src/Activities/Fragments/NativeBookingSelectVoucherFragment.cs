@@ -59,10 +59,10 @@ namespace DALVIREN.Droid.Activities.Fragments
         /// containerViewId is where the terms fragment gets added. The view model must already hold
         /// Language and VoucherInfoModel, since OnCreateView reads both before anything is loaded.
         /// </summary>
-        public NativeBookingSelectVoucherFragment(int containerViewId1, NativeBookingViewModel nativebookingviewmodel1, INativeBookingSummaryPaymentFragment summaryPaymentListener)
+        public NativeBookingSelectVoucherFragment(int containerViewId, NativeBookingViewModel nativebookingviewmodel, INativeBookingSummaryPaymentFragment summaryPaymentListener)
         {
-            this.nativebookingviewmodel = nativebookingviewmodel1;
-            this.containerViewId = containerViewId1;
+            this.nativebookingviewmodel = nativebookingviewmodel;
+            this.containerViewId = containerViewId;
             this.SummaryPaymentListener = summaryPaymentListener;
         }
 
@@ -405,8 +405,8 @@ namespace DALVIREN.Droid.Activities.Fragments
         public void ShowCannotAddVoucherPopup(RedeemVoucher voucher, Action OkAction)
         {
             var title = voucher.VoucherEnTitle ?? voucher.VoucherCode;
-            var meg = string.Format(this.nativebookingviewmodel.Language.Redeem_voucher_voucher_failed_to_added_to_my_voucher_next_reservation, title);
-            failureDialog = new DalvirenSuccessDialog(this.Activity, nativebookingviewmodel.Language.NB_Redeem_voucher_voucher_cannot_add_to_my_voucher, meg, nativebookingviewmodel.Language.Go_green_ok, OkAction);
+            var msg = string.Format(this.nativebookingviewmodel.Language.Redeem_voucher_voucher_failed_to_added_to_my_voucher_next_reservation, title);
+            failureDialog = new DalvirenSuccessDialog(this.Activity, nativebookingviewmodel.Language.NB_Redeem_voucher_voucher_cannot_add_to_my_voucher, msg, nativebookingviewmodel.Language.Go_green_ok, OkAction);
             int width = (int)(base.Resources.DisplayMetrics.WidthPixels * 0.8);
             failureDialog.GetPopupDialog().Window.SetLayout(width, WindowManagerLayoutParams.WrapContent);
             failureDialog.ShowDialog();
@@ -418,7 +418,7 @@ namespace DALVIREN.Droid.Activities.Fragments
                 this.dalvirenTwoHandlersPopUpDialog.HideDialog();
             }
         }
-        public void GoToViewTncPage(RedeemVoucher redeemVoucher1)
+        public void GoToViewTncPage(RedeemVoucher redeemVoucher)
         {
             // Taps closer together than 1000 ms are dropped, so two taps cannot stack two terms
             // fragments. ElapsedRealtime is monotonic, so clock changes do not affect this.
@@ -430,7 +430,7 @@ namespace DALVIREN.Droid.Activities.Fragments
             var fragmentTransaction = this.Activity.SupportFragmentManager.BeginTransaction();
             // Add puts the terms fragment on top of this one rather than replacing it. It is
             // pushed on the back stack, so Back returns here with this fragment's state intact.
-            fragmentTransaction.Add(this.containerViewId, new NativeBookingSelectVoucherViewTncFragment(this.nativebookingviewmodel, redeemVoucher1, this));
+            fragmentTransaction.Add(this.containerViewId, new NativeBookingSelectVoucherViewTncFragment(this.nativebookingviewmodel, redeemVoucher, this));
             fragmentTransaction.AddToBackStack(null);
             fragmentTransaction.Commit();
         }

@@ -101,9 +101,9 @@ namespace DALVIREN.Droid.Activities.Fragments
 
                 // A direct cast throws if the host is not a DashboardActivity, so the null check
                 // only covers a missing Activity.
-                DashboardActivity fragment = (DashboardActivity)Activity;
-                if (fragment != null)
-                    fragment.HideTabBar();
+                DashboardActivity dashboardActivity = (DashboardActivity)Activity;
+                if (dashboardActivity != null)
+                    dashboardActivity.HideTabBar();
             }
         }
         /// <summary>
@@ -369,11 +369,11 @@ namespace DALVIREN.Droid.Activities.Fragments
         /// The argument is the transaction id from the payment page, not a URL. A false status
         /// shows the same "failed to add card" dialog used for a missing payment URL.
         /// </summary>
-        private async void ProcessRedirectUrl(string Redirectedurl)
+        private async void ProcessRedirectUrl(string transactionId)
         {
             DalvirenProgressIndicator.Instance.ShowProgressIndicator(this.Activity, true);
 
-            var responseBool = await creditCardsViewModel.GetTransactionStatus(Redirectedurl);
+            var responseBool = await creditCardsViewModel.GetTransactionStatus(transactionId);
             DalvirenProgressIndicator.Instance.StopLoader();
             if (responseBool)
             {
@@ -406,9 +406,9 @@ namespace DALVIREN.Droid.Activities.Fragments
         /// </summary>
         public override void OnStop()
         {
-            DashboardActivity fragment = (DashboardActivity)Activity;
-            if (fragment != null)
-                fragment.ShowTabBar();
+            DashboardActivity dashboardActivity = (DashboardActivity)Activity;
+            if (dashboardActivity != null)
+                dashboardActivity.ShowTabBar();
 
             base.OnStop();
         }

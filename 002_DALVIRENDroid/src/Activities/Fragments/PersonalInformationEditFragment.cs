@@ -60,10 +60,10 @@ namespace DALVIREN.Droid.Activities.Fragments
         private int SelectedDay;
 
 
-        public PersonalInformationEditFragment(UpdateProfileData updateDataListeners,bool IsFromWelcomeScreen1)
+        public PersonalInformationEditFragment(UpdateProfileData updateDataListeners,bool isFromWelcomeScreen)
         {
             UpdateListsener = updateDataListeners;
-            IsFromWelcomeScreen = IsFromWelcomeScreen1;
+            IsFromWelcomeScreen = isFromWelcomeScreen;
         }
 
         public override void OnCreate(Bundle savedInstanceState)
@@ -397,9 +397,9 @@ namespace DALVIREN.Droid.Activities.Fragments
             }
         }
 
-        public void EnableSaveButton(bool val)
+        public void EnableSaveButton(bool enable)
         {
-            SaveButton.Enabled = val;
+            SaveButton.Enabled = enable;
         }
 
         public void AfterTextChanged(IEditable s)
@@ -518,23 +518,23 @@ namespace DALVIREN.Droid.Activities.Fragments
             }
         }
 
-        private void UpdateProfile(UserProfile inputModel)
+        private void UpdateProfile(UserProfile savedProfile)
         {
             try
             {
                 // Mirrors the saved profile into the shared user object under "userInfo". Failures
                 // are only written to the console.
                 var User = AppSingletonHelper.Current.User;
-                User.profile.firstName = inputModel?.firstName;
-                User.profile.lastName = inputModel?.lastName;
-                User.profile.dob = inputModel?.dob;
-                User.profile.nationality = inputModel?.nationality;
-                User.profile.contactNumber = inputModel?.mobileNumber;
-                User.profile.mobileNumber = inputModel?.mobileNumber;
-                User.profile.countryOfResidence = inputModel?.countryOfResidence;
-                User.profile.companyName = inputModel?.companyName;
-                User.profile.companyEmailAddress = inputModel?.companyEmailAddress;
-                User.profile.euResident = inputModel?.euResident;
+                User.profile.firstName = savedProfile?.firstName;
+                User.profile.lastName = savedProfile?.lastName;
+                User.profile.dob = savedProfile?.dob;
+                User.profile.nationality = savedProfile?.nationality;
+                User.profile.contactNumber = savedProfile?.mobileNumber;
+                User.profile.mobileNumber = savedProfile?.mobileNumber;
+                User.profile.countryOfResidence = savedProfile?.countryOfResidence;
+                User.profile.companyName = savedProfile?.companyName;
+                User.profile.companyEmailAddress = savedProfile?.companyEmailAddress;
+                User.profile.euResident = savedProfile?.euResident;
                 AppSingletonHelper.Current.RefreshObjectV1(User, "userInfo");
             }
             catch (System.Exception e)
@@ -613,10 +613,10 @@ namespace DALVIREN.Droid.Activities.Fragments
         }
 
 
-        private void OpenCountryListActivity(string s,string selectedText)
+        private void OpenCountryListActivity(string typeOfInput,string selectedText)
         {
             Android.Content.Intent intent = new Android.Content.Intent(Activity, typeof(CountrySearchFragment));
-            intent.PutExtra("TypeOfInput", s);
+            intent.PutExtra("TypeOfInput", typeOfInput);
             intent.PutExtra("SelectedText", selectedText);
             // The request code is 3005. OnActivityResult does not check it and relies on the
             // TypeOfInput extra instead.

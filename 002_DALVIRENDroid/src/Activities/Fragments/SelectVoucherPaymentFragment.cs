@@ -167,9 +167,9 @@ namespace DALVIREN.Droid.Activities.Fragments
         /// </summary>
         void VoucherListAdapter_ItemClick(object sender, int e)
         {
-            var vehicle = vouchersViewModel.LstRedeemVoucher[e];
-            if(vehicle.IsEligible)
-                VoucherSelected(vehicle);
+            var voucher = vouchersViewModel.LstRedeemVoucher[e];
+            if(voucher.IsEligible)
+                VoucherSelected(voucher);
         }
 
         private void ShowUnexpectedError()
@@ -388,7 +388,7 @@ namespace DALVIREN.Droid.Activities.Fragments
         /// Taps less than 1000 ms apart are ignored, so a double tap does not stack two terms
         /// pages.
         /// </summary>
-        public void GoToViewTncPage(RedeemVoucher redeemVoucher1)
+        public void GoToViewTncPage(RedeemVoucher redeemVoucher)
         {
             if (SystemClock.ElapsedRealtime() - mLastClickTime < 1000)
             {
@@ -396,13 +396,13 @@ namespace DALVIREN.Droid.Activities.Fragments
             }
             mLastClickTime = SystemClock.ElapsedRealtime();
 
-            FragmentTransaction Jobtransaction = Activity.SupportFragmentManager.BeginTransaction();
-            Jobtransaction.Add(Resource.Id.lloTutorial, new SelectVoucherViewTncFragment(vouchersViewModel, redeemVoucher1, this));
+            FragmentTransaction transaction = Activity.SupportFragmentManager.BeginTransaction();
+            transaction.Add(Resource.Id.lloTutorial, new SelectVoucherViewTncFragment(vouchersViewModel, redeemVoucher, this));
 
             // Added rather than replaced, so this fragment stays underneath and its state is kept
             // for the return.
-            Jobtransaction.AddToBackStack(null);//This fragment will be added to BackStack so we can come back to this fragment again(When Press back button 2nd time)
-            Jobtransaction.Commit();
+            transaction.AddToBackStack(null);//This fragment will be added to BackStack so we can come back to this fragment again(When Press back button 2nd time)
+            transaction.Commit();
         }
 
         /// <summary>
@@ -476,14 +476,14 @@ namespace DALVIREN.Droid.Activities.Fragments
         {
             var span = new SpannableStringBuilder();
 
-            SpannableString word1 = new SpannableString(vouchersViewModel.Language.Redeem_vouchers_no_voucher_available);
+            SpannableString noVoucherText = new SpannableString(vouchersViewModel.Language.Redeem_vouchers_no_voucher_available);
             // Only the first line is bold. The span covers exactly that text and does not extend
             // to later appended text.
-            word1.SetSpan(new StyleSpan(TypefaceStyle.Bold), 0, word1.Length(), SpanTypes.ExclusiveExclusive);
-            span.Append(word1);
+            noVoucherText.SetSpan(new StyleSpan(TypefaceStyle.Bold), 0, noVoucherText.Length(), SpanTypes.ExclusiveExclusive);
+            span.Append(noVoucherText);
             span.Append("\n");
-            SpannableString word2 = new SpannableString(vouchersViewModel.Language.Redeem_vouchers_enter_voucher_code_or_browse);
-            span.Append(word2);
+            SpannableString findMoreText = new SpannableString(vouchersViewModel.Language.Redeem_vouchers_enter_voucher_code_or_browse);
+            span.Append(findMoreText);
 
             NodataTextView.SetText(span, TextView.BufferType.Spannable);
         }

@@ -399,10 +399,10 @@ namespace DALVIREN.Droid.Activities.Fragments
         private async void SendTokenToServer()
         {
             // Nothing is sent when no push token of this type is stored.
-            var nn = LocalStorageUtility.GetInstance().GetFirebaseDeviceToken(DashboardActivity.JPUSH_TOKEN_TYPE_KEY);
-            if (!string.IsNullOrEmpty(nn))
+            var deviceToken = LocalStorageUtility.GetInstance().GetFirebaseDeviceToken(DashboardActivity.JPUSH_TOKEN_TYPE_KEY);
+            if (!string.IsNullOrEmpty(deviceToken))
             {
-                await DalvirenNotificationManager.Instance.RegisterOrDeResigsterDevice(nn, PlatformType.Android, RegisterDeviceType.logout, ServiceProvider.JPush);
+                await DalvirenNotificationManager.Instance.RegisterOrDeResigsterDevice(deviceToken, PlatformType.Android, RegisterDeviceType.logout, ServiceProvider.JPush);
             }
         }
 

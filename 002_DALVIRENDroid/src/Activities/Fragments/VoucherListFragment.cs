@@ -32,12 +32,12 @@ namespace DALVIREN.Droid.Activities.Fragments
 		LinearLayout NodataLayout;
 		DalvirenCustomTextView NodataTextView;
 
-        public VoucherListFragment(VoucherType voucherType, List<VoucherModal> voucherList, IVoucherFragment listener, VouchersViewModel _VouchersViewModel1)
+        public VoucherListFragment(VoucherType voucherType, List<VoucherModal> voucherList, IVoucherFragment listener, VouchersViewModel vouchersViewModel)
 		{
 			_VoucherType = voucherType;
 			_voucherList = voucherList;
 			VoucherListener = listener;
-			_VouchersViewModel = _VouchersViewModel1;
+			_VouchersViewModel = vouchersViewModel;
         }
 
 		public override void OnCreate(Bundle savedInstanceState)
@@ -141,13 +141,13 @@ namespace DALVIREN.Droid.Activities.Fragments
 		{
 			SpannableStringBuilder builder = new SpannableStringBuilder();
 
-			SpannableString boldStyleBankName = new SpannableString(_VouchersViewModel.Language.Voucher_no_voucher_available);
+			SpannableString noVoucherText = new SpannableString(_VouchersViewModel.Language.Voucher_no_voucher_available);
 
 			// The whole message is bold: the span runs from 0 to the string length.
 			// ExclusiveExclusive keeps the style off text inserted at either edge.
-			boldStyleBankName.SetSpan(new StyleSpan(TypefaceStyle.Bold), 0, boldStyleBankName.Length(), SpanTypes.ExclusiveExclusive);
+			noVoucherText.SetSpan(new StyleSpan(TypefaceStyle.Bold), 0, noVoucherText.Length(), SpanTypes.ExclusiveExclusive);
 
-			builder.Append(boldStyleBankName);
+			builder.Append(noVoucherText);
 			
 
 			NodataTextView.SetText(builder, TextView.BufferType.Spannable);
