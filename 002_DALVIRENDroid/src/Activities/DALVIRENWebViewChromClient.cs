@@ -14,11 +14,11 @@ namespace DALVIREN.Droid.Activities
         private AlertDialog mProgress;
         private string ActionBarLabel;
         private Activity activity;
-        public DALVIRENWebViewChromClient(AlertDialog progressDialog, string ActionBarLabel1, Activity activity1)
+        public DALVIRENWebViewChromClient(AlertDialog progressDialog, string actionBarLabel, Activity activity)
         {
             mProgress = progressDialog;
-            ActionBarLabel = ActionBarLabel1;
-            this.activity = activity1;
+            ActionBarLabel = actionBarLabel;
+            this.activity = activity;
         }
         public override bool OnCreateWindow(WebView view, bool isDialog, bool isUserGesture, Android.OS.Message resultMsg)
         {

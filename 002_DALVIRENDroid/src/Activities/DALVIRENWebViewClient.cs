@@ -30,13 +30,13 @@ namespace DALVIREN.Droid.Activities
             // continued.
             handler.Cancel();
         }
-        public DALVIRENWebViewClient(ProgressBar ActivityProgressBar1, AlertDialog progressDialog, string ActionBarLabel1, Activity activity1, RWDActivityInterface rwdinterface1, string messagelogsid)
+        public DALVIRENWebViewClient(ProgressBar activityProgressBar, AlertDialog progressDialog, string actionBarLabel, Activity activity, RWDActivityInterface rwdinterface, string messagelogsid)
         {
             mProgress = progressDialog;
-            ActionBarLabel = ActionBarLabel1;
-            activity = activity1;
-            ActivityProgressBar = ActivityProgressBar1;
-            rwdinterface = rwdinterface1;
+            ActionBarLabel = actionBarLabel;
+            this.activity = activity;
+            ActivityProgressBar = activityProgressBar;
+            this.rwdinterface = rwdinterface;
             LogsMessageId = messagelogsid;
         }
 

@@ -31,7 +31,7 @@ namespace DALVIREN.Droid.Activities
         private DalvirenCustomTextView PageContentTextView;
         private LangTermsNCondition langTermsModel;
         private bool HasUpdatedData;
-        private Button aButton;
+        private Button AcceptButton;
         private DalvirenCustomTextView DontAllowTextView;
         private Android.Support.V7.Widget.RecyclerView TnCRecyclerview;
         private Android.Support.V7.Widget.LinearLayoutManager mLayoutManager;
@@ -93,16 +93,16 @@ namespace DALVIREN.Droid.Activities
             // follows the terms entries in the config.
             if (!(DalvirenConnectivityHelper.Current?.IsNetworkAvailable ?? false))
             {
-                aButton.Enabled = false;
-                DalvirenPopupDialog missingFields = null;
+                AcceptButton.Enabled = false;
+                DalvirenPopupDialog noInternetDialog = null;
                 try
                 {
-                    missingFields = new DalvirenPopupDialog(this, langTermsModel.Tnc_galrerel_no_internet_error_title, langTermsModel.Tnc_galrerel_no_internet_error_message);
+                    noInternetDialog = new DalvirenPopupDialog(this, langTermsModel.Tnc_galrerel_no_internet_error_title, langTermsModel.Tnc_galrerel_no_internet_error_message);
                     // The popup is 90% of the screen width, for example 972 px on a 1080 px wide
                     // screen.
                     int Width = (int)(Resources.DisplayMetrics.WidthPixels * 0.9);
-                    missingFields.GetPopupDialog().Window.SetLayout(Width, ViewGroup.LayoutParams.WrapContent);
-                    missingFields.ShowDialog();
+                    noInternetDialog.GetPopupDialog().Window.SetLayout(Width, ViewGroup.LayoutParams.WrapContent);
+                    noInternetDialog.ShowDialog();
                 }
                 catch (WindowManagerBadTokenException e)
                 {
@@ -111,7 +111,7 @@ namespace DALVIREN.Droid.Activities
             }
             else
             {
-                aButton.Enabled = TncConfigOutput?.TncConfigList?.Count > 0;
+                AcceptButton.Enabled = TncConfigOutput?.TncConfigList?.Count > 0;
             }
         }
         private void ChangeStatusBarColor()
@@ -129,8 +129,8 @@ namespace DALVIREN.Droid.Activities
 
         private void InitializeViews()
         {
-            aButton = FindViewById<Button>(Resource.Id.btnAcceptNTearms);
-            aButton.Click += AcceptButtonClicked;
+            AcceptButton = FindViewById<Button>(Resource.Id.btnAcceptNTearms);
+            AcceptButton.Click += AcceptButtonClicked;
 
             TnCRecyclerview = FindViewById<Android.Support.V7.Widget.RecyclerView>(Resource.Id.TnCRecyclerview);
             mLayoutManager = new Android.Support.V7.Widget.LinearLayoutManager(this);
@@ -145,11 +145,11 @@ namespace DALVIREN.Droid.Activities
             // empty list keeps it disabled even with network.
             if (!(DalvirenConnectivityHelper.Current?.IsNetworkAvailable ?? false) || TncConfigOutput?.TncConfigList == null || TncConfigOutput.TncConfigList.Count == 0)
             {
-                aButton.Enabled = false;
+                AcceptButton.Enabled = false;
             }
             else
             {
-                aButton.Enabled = true;
+                AcceptButton.Enabled = true;
             }
 
             PageTitleTextView = FindViewById<DalvirenCustomTextView>(Resource.Id.pageTitleTextView);
@@ -223,7 +223,7 @@ namespace DALVIREN.Droid.Activities
                 PageTitleTextView.Text = langTermsModel.UpdatedTitleText;
             }
             PageContentTextView.Text = langTermsModel.DescriptionText;
-            aButton.Text = langTermsModel.AcceptButtonText;
+            AcceptButton.Text = langTermsModel.AcceptButtonText;
             DontAllowTextView.Text = langTermsModel.Tnc_galrerel_dont_accept;
         }
         private void AcceptButtonClicked(object sender, EventArgs args)

@@ -216,14 +216,14 @@ namespace DALVIREN.Droid.Activities
                 NoInternetCustomTextView.Text = "Your internet connection is restored";
                 NoInternetLinearLayout.Visibility = ViewStates.Visible;
                 NoInternetCustomTextView.SetCompoundDrawablesWithIntrinsicBounds(GetDrawable(Resource.Drawable.wifi_on), null, null, null);
-                var runnable1 = new Java.Lang.Runnable(() =>
+                var runnable = new Java.Lang.Runnable(() =>
                 {
                     if (NoInternetLinearLayout.Visibility == ViewStates.Visible)
                     {
                         NoInternetLinearLayout.Visibility = ViewStates.Gone;
                     }
                 });
-                NoInternetHandler.PostDelayed(runnable1, 3000);
+                NoInternetHandler.PostDelayed(runnable, 3000);
             }
         }
 
@@ -244,18 +244,18 @@ namespace DALVIREN.Droid.Activities
         {
             ActionBar.SetBackgroundDrawable(new ColorDrawable(Color.White));
             var inflator = LayoutInflater.From(this);
-            var v = inflator.Inflate(Resource.Layout.WebViewActionBar, null);
+            var actionBarView = inflator.Inflate(Resource.Layout.WebViewActionBar, null);
             ActionBar.DisplayOptions = ActionBarDisplayOptions.ShowCustom;
-            ActionBar.CustomView = v;
+            ActionBar.CustomView = actionBarView;
 
-            ActionBarBackground = v.FindViewById<RelativeLayout>(Resource.Id.dalvirenActionBarLayout);
-            ActionBarTitleText = v.FindViewById<DalvirenCustomTextView>(Resource.Id.dalvirenActionBarTitle);
+            ActionBarBackground = actionBarView.FindViewById<RelativeLayout>(Resource.Id.dalvirenActionBarLayout);
+            ActionBarTitleText = actionBarView.FindViewById<DalvirenCustomTextView>(Resource.Id.dalvirenActionBarTitle);
             ActionBarTitleText.Text = langModel.web_view_title_galrerel_star_rewards;
             if (!string.IsNullOrEmpty(BuyPointsTitleLabel))
             {
                 ActionBarTitleText.Text = BuyPointsTitleLabel;
             }
-            ActionBarBackButton = v.FindViewById<ImageView>(Resource.Id.rwdBackButton);
+            ActionBarBackButton = actionBarView.FindViewById<ImageView>(Resource.Id.rwdBackButton);
 
             ActionBarBackButton.SetImageDrawable(GetDrawable(Resource.Drawable.Back_Button_Red));
             ActionBarBackButton.Clickable = true;
@@ -485,22 +485,22 @@ namespace DALVIREN.Droid.Activities
 
         private void ShowPopUps(string data)
         {
-            AlertDialog.Builder builder1 = new AlertDialog.Builder(this);
-            builder1.SetMessage(data);
-            builder1.SetTitle("Selectable text");
-            builder1.SetCancelable(true);
-            builder1.SetPositiveButton("Ok", (c, ev) =>
+            AlertDialog.Builder builder = new AlertDialog.Builder(this);
+            builder.SetMessage(data);
+            builder.SetTitle("Selectable text");
+            builder.SetCancelable(true);
+            builder.SetPositiveButton("Ok", (c, ev) =>
             {
-                builder1.Dispose();
+                builder.Dispose();
             });
-            AlertDialog alert1 = builder1.Create();
-            alert1.Show();
+            AlertDialog alert = builder.Create();
+            alert.Show();
             try
             {
-                View title = alert1.FindViewById(global::Android.Resource.Id.Message);
-                if (title is TextView titleText)
+                View messageView = alert.FindViewById(global::Android.Resource.Id.Message);
+                if (messageView is TextView messageText)
                 {
-                    titleText.SetTextIsSelectable(true);
+                    messageText.SetTextIsSelectable(true);
                 }
             }
             catch (Exception)

@@ -86,7 +86,7 @@ namespace DALVIREN.Droid.Activities
             // Essentials also needs the permission forwarding below.
             Plugin.CurrentActivity.CrossCurrentActivity.Current.Init(this, savedInstanceState);
             SetContentView(Resource.Layout.activity_splash);
-            ImageView gifImage1 = FindViewById<ImageView>(Resource.Id.gifImageSplash);
+            ImageView splashImageView = FindViewById<ImageView>(Resource.Id.gifImageSplash);
             Xamarin.Essentials.Platform.Init(this, savedInstanceState);
             // The lambdas hand out this activity and its Application whenever MobileKeys code asks
             // for them.
@@ -131,7 +131,7 @@ namespace DALVIREN.Droid.Activities
 
 
             // Show the splash image
-            gifImage1.SetImageResource(Resource.Drawable.InitialSplashScreen);
+            splashImageView.SetImageResource(Resource.Drawable.InitialSplashScreen);
         }
 
         /// <summary>
