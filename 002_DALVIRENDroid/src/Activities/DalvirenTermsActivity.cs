@@ -118,7 +118,7 @@ namespace DALVIREN.Droid.Activities
         {
             // SetStatusBarColor and DrawsSystemBarBackgrounds need API 21, so older devices keep
             // the theme colour.
-            if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
                 return;
             var window = Window;
             // The status bar colour is drawn only with this flag set and translucency cleared.

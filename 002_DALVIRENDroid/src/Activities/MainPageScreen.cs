@@ -68,7 +68,7 @@ namespace DALVIREN.Droid.Activities
         {
             // SetStatusBarColor and DrawsSystemBarBackgrounds need API 21 or later, so older
             // devices keep the theme's status bar.
-            if ((int)Android.OS.Build.VERSION.SdkInt < 21) {
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop) {
                 return;
             }
 

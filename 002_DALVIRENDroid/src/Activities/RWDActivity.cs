@@ -229,7 +229,7 @@ namespace DALVIREN.Droid.Activities
 
         private void ChangeStatusBarColor()
         {
-            if ((int)Build.VERSION.SdkInt < 21)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
             {
                 return;
             }

@@ -81,7 +81,7 @@ namespace DALVIREN.Droid.Activities.Fragments
         }
         private void ChangeStatusBarColor()
         {
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 21)
+            if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Lollipop)
             {
                 Activity.Window.ClearFlags(WindowManagerFlags.TranslucentStatus);
                 Activity.Window.AddFlags(WindowManagerFlags.DrawsSystemBarBackgrounds);

@@ -303,7 +303,7 @@ namespace DALVIREN.Droid.Activities.Fragments
         /// </summary>
         private void ChangeStatusBarColor()
         {
-            if ((int)(Build.VERSION.SdkInt) < 21)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
             {
                 return;
             }

@@ -97,7 +97,7 @@ namespace DALVIREN.Droid.Activities.Fragments
             {
                 // The window flags below need API 21, so older devices keep their default status
                 // bar.
-                if((int)Build.VERSION.SdkInt < 21)
+                if(Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
                 {
                     return;
                 }

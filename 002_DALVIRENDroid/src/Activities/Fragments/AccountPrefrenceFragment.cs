@@ -155,7 +155,7 @@ namespace DALVIREN.Droid.Activities.Fragments
         /// </summary>
         private void ChangeStatusBarColor()
         {
-            if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
                 return;
             Activity.Window.ClearFlags(WindowManagerFlags.TranslucentStatus);
             Activity.Window.AddFlags(WindowManagerFlags.DrawsSystemBarBackgrounds);

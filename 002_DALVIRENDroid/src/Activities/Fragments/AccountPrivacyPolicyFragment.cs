@@ -132,7 +132,7 @@ namespace DALVIREN.Droid.Activities.Fragments
         /// </summary>
         private void ChangeStatusBarColor()
         {
-            if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
                 return;
 
             this.Activity.Window.ClearFlags(WindowManagerFlags.TranslucentStatus);

@@ -63,7 +63,7 @@ namespace DALVIREN.Droid.Activities.Fragments
         private void ChangeStatusBarColor()
         {
             // Status bar colour calls need API 21 or later; older devices keep the default bar.
-            if ((int)Build.VERSION.SdkInt < 21)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
                 return;
 
             Activity.Window.ClearFlags(WindowManagerFlags.TranslucentStatus);

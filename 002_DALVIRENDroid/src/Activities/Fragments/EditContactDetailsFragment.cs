@@ -151,7 +151,7 @@ namespace DALVIREN.Droid.Activities.Fragments
 
             // SetStatusBarColor and these window flags need API 21 or later, so older devices keep
             // their default bar.
-            if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
                 return;
 
             Activity.Window.ClearFlags(WindowManagerFlags.TranslucentStatus);

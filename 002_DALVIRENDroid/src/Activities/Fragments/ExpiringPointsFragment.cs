@@ -74,7 +74,7 @@ namespace DALVIREN.Droid.Activities.Fragments
         {
             // Window.SetStatusBarColor and the system bar background flag exist only from API 21,
             // so older devices keep their default bar.
-            if ((int)Build.VERSION.SdkInt < 21) return;
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop) return;
             Activity.Window.ClearFlags(WindowManagerFlags.TranslucentStatus);
             Activity.Window.AddFlags(WindowManagerFlags.DrawsSystemBarBackgrounds);
             // Assigning SystemUiVisibility replaces the whole flag set, so this value is

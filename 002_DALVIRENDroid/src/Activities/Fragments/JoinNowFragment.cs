@@ -87,7 +87,7 @@ namespace DALVIREN.Droid.Activities.Fragments
         {
             try
             {
-                if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+                if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
                 {
                     return;
                 }

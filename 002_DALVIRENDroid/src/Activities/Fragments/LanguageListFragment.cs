@@ -80,7 +80,7 @@ namespace DALVIREN.Droid.Activities.Fragments
 
         private void ChangeStatusBarColor()
         {
-            if ((int)Build.VERSION.SdkInt >= 21)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
             {
                 Activity.Window.ClearFlags(WindowManagerFlags.TranslucentStatus);
                 Activity.Window.AddFlags(WindowManagerFlags.DrawsSystemBarBackgrounds);

@@ -109,7 +109,7 @@ namespace DALVIREN.Droid.Activities.Fragments
         {
             // Status bar color and light icons need API 21 and above. Lower versions keep the
             // activity's bar as it is.
-            if ((int)Build.VERSION.SdkInt >= 21)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
             {
                 Activity.Window.ClearFlags(WindowManagerFlags.TranslucentStatus);
                 Activity.Window.AddFlags(WindowManagerFlags.DrawsSystemBarBackgrounds);

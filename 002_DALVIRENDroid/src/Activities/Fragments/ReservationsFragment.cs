@@ -97,7 +97,7 @@ namespace DALVIREN.Droid.Activities.Fragments
         /// </summary>
         private void changeStatusBarColor()
         {
-            if ((int)Build.VERSION.SdkInt < 21) return;
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop) return;
             Activity.Window.ClearFlags(WindowManagerFlags.TranslucentStatus);
             Activity.Window.AddFlags(WindowManagerFlags.DrawsSystemBarBackgrounds);
             Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)(Android.Views.SystemUiFlags.LayoutFullscreen);
@@ -187,7 +187,7 @@ namespace DALVIREN.Droid.Activities.Fragments
         {
             try
             {
-                if ((int)Build.VERSION.SdkInt < 21) 
+                if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop) 
                     return;
                 Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)(Android.Views.SystemUiFlags.LayoutFullscreen);
                 Activity.Window.SetStatusBarColor(new Color(Activity.GetColor(Resource.Color.DalvirenColorCocoaBrown)));

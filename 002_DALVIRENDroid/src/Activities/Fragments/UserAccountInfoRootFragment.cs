@@ -94,7 +94,7 @@ namespace DALVIREN.Droid.Activities.Fragments
         {
             // Window.SetStatusBarColor and the system bar flags below need API 21 or later, so
             // older devices keep the default status bar.
-            if ((int)Build.VERSION.SdkInt < 21)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
             {
                 return;
             }

@@ -85,7 +85,7 @@ namespace DALVIREN.Droid.Activities.Fragments
 		{
 			// Window.SetStatusBarColor and Context.GetColor need API 21 or newer. Below that the
 			// window is left alone and the tab bar is not hidden either.
-			if ((int)Build.VERSION.SdkInt < 21)
+			if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
 			{
 				return;
 			}

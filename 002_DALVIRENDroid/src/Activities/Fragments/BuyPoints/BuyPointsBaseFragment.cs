@@ -189,7 +189,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
         /// </summary>
         private void ChangeStatusBarColor()
         {
-            if ((int)Build.VERSION.SdkInt < 21)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
             {
                 return;
             }

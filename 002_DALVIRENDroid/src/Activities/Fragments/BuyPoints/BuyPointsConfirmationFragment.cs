@@ -98,7 +98,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyPoints
         {
             // Window.SetStatusBarColor and these system bar flags need API 21 or later, so older
             // devices keep the default status bar.
-            if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
                 return;
             Activity.Window.ClearFlags(WindowManagerFlags.TranslucentStatus);
             Activity.Window.AddFlags(WindowManagerFlags.DrawsSystemBarBackgrounds);

@@ -84,7 +84,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
         {
             // Transparent status bars and Window.SetStatusBarColor need API 21 or later; older
             // devices keep the default bar.
-            if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
             {
                 return;
             }
@@ -414,7 +414,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
         {
             try
             {
-                if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+                if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
                 {
                     return;
                 }

@@ -98,7 +98,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
         {
             // Window.SetStatusBarColor exists only from API 21, so older devices keep the current
             // status bar.
-            if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
             {
                 return;
             }
@@ -110,7 +110,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
 
         private void ReInitializeStatusBar()
         {
-            if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
             {
                 return;
             }

@@ -111,7 +111,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
             {
                 // The status-bar colour and light-status-bar flag need API 21 or higher. The catch
                 // below swallows any failure, so styling problems never break the screen.
-                if ((int)(Build.VERSION.SdkInt) < 21) //21 for Android 5.0
+                if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
                     return;
                 // Visibility flags are reset before the colour is set, and then the
                 // light-status-bar flag is applied, so that dark icons show on the light page

@@ -832,7 +832,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
         {
             // API 21 is the first level that has Window.SetStatusBarColor, so older devices skip
             // this block.
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 21)
+            if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Lollipop)
             {
                 Activity.Window.ClearFlags(WindowManagerFlags.TranslucentStatus);
                 Activity.Window.AddFlags(WindowManagerFlags.DrawsSystemBarBackgrounds);
@@ -852,7 +852,7 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
 
         private void ReInitializeStatusBar()
         {
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 21)
+            if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Lollipop)
             {
                 Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)(SystemUiFlags.LayoutFullscreen);
                 Activity.Window.SetStatusBarColor(new global::Android.Graphics.Color(Activity.GetColor(Android.Resource.Color.Transparent)));
