@@ -56,7 +56,8 @@ namespace DALVIREN.Droid.Activities.Fragments.BuyVouchers
             // wired; each new view creation attaches a fresh handler to a fresh adapter.
             imagelistadapter.ItemClick += Itemlistadpter_ItemClick;
             // The null-conditionals stop before the indexer, so an empty gallery list throws here
-            // rather than yielding null; line 62 already dereferences the chain without them.
+            // rather than yielding null; the adapter set-up above already dereferences the chain
+            // without them.
             var Selectedimage = buyVoucherViewModel.VoucherDetail?.Content?.VoucherDetails?.LstGalleryImages[0];
             // The counter is 1-based: the first photo of a 5-image gallery shows "1/5".
             int Selected_index = 1;
