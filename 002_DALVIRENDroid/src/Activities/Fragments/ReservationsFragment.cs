@@ -687,14 +687,14 @@ namespace DALVIREN.Droid.Activities.Fragments
                     while (true)
                     {
                         var currentFragment = Activity.SupportFragmentManager.FindFragmentById(Resource.Id.DASHBOARD_FrameLayout);
-                        var fragmentManager = Activity.SupportFragmentManager.BeginTransaction();
+                        var transaction = Activity.SupportFragmentManager.BeginTransaction();
                         if (currentFragment is ReservationsFragment)
                             break;
 
                         if (currentFragment != null)
                         {
-                            fragmentManager.Remove(currentFragment);
-                            fragmentManager.CommitNow();
+                            transaction.Remove(currentFragment);
+                            transaction.CommitNow();
                         }
                     }
                 }
@@ -874,14 +874,14 @@ namespace DALVIREN.Droid.Activities.Fragments
                     while (true)
                     {
                         var currentFragment = Activity.SupportFragmentManager.FindFragmentById(Resource.Id.DASHBOARD_FrameLayout);
-                        var fragmentManager = Activity.SupportFragmentManager.BeginTransaction();
+                        var transaction = Activity.SupportFragmentManager.BeginTransaction();
                         if (currentFragment is ReservationsFragment)
                             break;
 
                         if (currentFragment != null)
                         {
-                            fragmentManager.Remove(currentFragment);
-                            fragmentManager.CommitNow();
+                            transaction.Remove(currentFragment);
+                            transaction.CommitNow();
                         }
                     }
 
@@ -907,14 +907,14 @@ namespace DALVIREN.Droid.Activities.Fragments
                     while (true)
                     {
                         var currentFragment = Activity.SupportFragmentManager.FindFragmentById(Resource.Id.DASHBOARD_FrameLayout);
-                        var fragmentManager = Activity.SupportFragmentManager.BeginTransaction();
+                        var transaction = Activity.SupportFragmentManager.BeginTransaction();
                         if (currentFragment is ReservationsFragment)
                             break;
 
                         if (currentFragment != null)
                         {
-                            fragmentManager.Remove(currentFragment);
-                            fragmentManager.CommitNow();
+                            transaction.Remove(currentFragment);
+                            transaction.CommitNow();
                         }
                     }
 
@@ -942,14 +942,14 @@ namespace DALVIREN.Droid.Activities.Fragments
                     while (true)
                     {
                         var currentFragment = Activity.SupportFragmentManager.FindFragmentById(Resource.Id.DASHBOARD_FrameLayout);
-                        var fragmentManager = Activity.SupportFragmentManager.BeginTransaction();
+                        var transaction = Activity.SupportFragmentManager.BeginTransaction();
                         if (currentFragment is ReservationsFragment)
                             break;
 
                         if (currentFragment != null)
                         {
-                            fragmentManager.Remove(currentFragment);
-                            fragmentManager.CommitNow();
+                            transaction.Remove(currentFragment);
+                            transaction.CommitNow();
                         }
                     }
 
@@ -1059,7 +1059,7 @@ namespace DALVIREN.Droid.Activities.Fragments
 
         }
 
-        private void DisplayOnFailureMobileKeyAction(MobileKeysException obj)
+        private void DisplayOnFailureMobileKeyAction(MobileKeysException exception)
         {
             DALVIREN.Core.Helpers.DALVIRENLoger.WriteLine("UpDateEndPoint fails");
 
