@@ -1072,14 +1072,12 @@ namespace DALVIREN.Droid.Activities.Fragments
 
         public DALVIRENDeviceInformation DeviceInformation()
         {
-            DALVIRENDeviceInformation deviceInfo = new DALVIRENDeviceInformation
+            return new DALVIRENDeviceInformation
             {
                 DeviceType = "Android",
                 DeviceName = Xamarin.Essentials.DeviceInfo.Name,
                 DeviceId = DALVIRENApplication.Current.GetDeviceId()
             };
-
-            return deviceInfo;
         }
 
         /// <summary>
