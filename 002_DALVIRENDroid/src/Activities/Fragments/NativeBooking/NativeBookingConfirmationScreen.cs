@@ -569,7 +569,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         {
             if ((int)VERSION.SdkInt < 21)
                 return;
-            Activity.Window.DecorView.SystemUiVisibility = 0;
+            Activity.Window.DecorView.SystemUiVisibility = StatusBarVisibility.Visible;
             Activity.Window.SetStatusBarColor(new Color(Activity.GetColor(Resource.Color.app_primary_color)));
             Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)SystemUiFlags.LightStatusBar;
         }

@@ -246,9 +246,9 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 
                 // Visibility is cleared, then set to 8192, the light-status-bar flag, so dark
                 // icons show over the colored bar.
-                Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)0;
+                Activity.Window.DecorView.SystemUiVisibility = StatusBarVisibility.Visible;
                 Activity.Window.SetStatusBarColor(new Android.Graphics.Color(Activity.GetColor(Resource.Color.colorDalviren_primary)));
-                Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)8192;
+                Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)SystemUiFlags.LightStatusBar;
             }
             catch (System.Exception)
             {

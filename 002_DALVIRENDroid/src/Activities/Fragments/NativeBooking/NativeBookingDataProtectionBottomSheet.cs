@@ -211,11 +211,11 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             if ((int)Android.OS.Build.VERSION.SdkInt < 21)
                 return;
 
-            Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)0;
+            Activity.Window.DecorView.SystemUiVisibility = StatusBarVisibility.Visible;
             // While this sheet is shown the bar is transparent; UpdateStatusBar restores the
             // primary color when the sheet is destroyed.
             Activity.Window.SetStatusBarColor(new Android.Graphics.Color(Activity.GetColor(Android.Resource.Color.Transparent)));
-            Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)8192;
+            Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)SystemUiFlags.LightStatusBar;
         }
 
         /// <summary>
@@ -241,9 +241,9 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             if ((int)Android.OS.Build.VERSION.SdkInt < 21)
                 return;
 
-            Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)0;
+            Activity.Window.DecorView.SystemUiVisibility = StatusBarVisibility.Visible;
             Activity.Window.SetStatusBarColor(new Android.Graphics.Color(Activity.GetColor(Resource.Color.colorDalviren_primary)));
-            Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)8192;
+            Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)SystemUiFlags.LightStatusBar;
         }
     }
 }

@@ -119,7 +119,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                 {
                     // Visibility flags are reset to zero first so that only LightStatusBar is left
                     // set, giving dark icons on the light bar colour.
-                    Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)0;
+                    Activity.Window.DecorView.SystemUiVisibility = StatusBarVisibility.Visible;
                     Activity.Window.SetStatusBarColor(new Android.Graphics.Color(Activity.GetColor(Resource.Color.filterscreenstatusbar)));
                     Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)SystemUiFlags.LightStatusBar;
                 }

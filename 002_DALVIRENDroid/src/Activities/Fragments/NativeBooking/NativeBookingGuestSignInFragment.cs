@@ -231,7 +231,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             {
                 if ((int)Build.VERSION.SdkInt >= 21)
                 {
-                    Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)0;
+                    Activity.Window.DecorView.SystemUiVisibility = StatusBarVisibility.Visible;
                     Activity.Window.SetStatusBarColor(new Android.Graphics.Color(Activity.GetColor(Resource.Color.filterscreenstatusbar)));
                     Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)SystemUiFlags.LightStatusBar;
                 }

@@ -130,9 +130,9 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         {
             if ((int)Android.OS.Build.VERSION.SdkInt < 21)
                 return;
-            this.Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)0;
+            this.Activity.Window.DecorView.SystemUiVisibility = StatusBarVisibility.Visible;
             this.Activity.Window.SetStatusBarColor(new Android.Graphics.Color(this.Activity.GetColor(Android.Resource.Color.Transparent)));
-            this.Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)8192;
+            this.Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)SystemUiFlags.LightStatusBar;
         }
 
         /// <summary>
@@ -154,9 +154,9 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         {
             if ((int)Android.OS.Build.VERSION.SdkInt < 21)
                 return;
-            this.Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)0;
+            this.Activity.Window.DecorView.SystemUiVisibility = StatusBarVisibility.Visible;
             this.Activity.Window.SetStatusBarColor(new Android.Graphics.Color(this.Activity.GetColor(Resource.Color.yellowCTAColor)));
-            this.Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)8192;
+            this.Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)SystemUiFlags.LightStatusBar;
         }
 
         #endregion FragmentLifeCycle

@@ -190,7 +190,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 
             // Flags are reset before the colour is set and then light-status-bar is applied, so
             // the icons come out dark on the primary colour.
-            Activity.Window.DecorView.SystemUiVisibility = 0;
+            Activity.Window.DecorView.SystemUiVisibility = StatusBarVisibility.Visible;
             Activity.Window.SetStatusBarColor(new Color(Activity.GetColor(Resource.Color.clrPrimary)));
             Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)SystemUiFlags.LightStatusBar;
         }

@@ -295,7 +295,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                 // Status bar colour and light icons need API 21 or higher.
                 if ((int)Build.VERSION.SdkInt < 21)
                     return;
-                Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)0;
+                Activity.Window.DecorView.SystemUiVisibility = StatusBarVisibility.Visible;
                 Activity.Window.SetStatusBarColor(new Color(Activity.GetColor(Resource.Color.Primarycolor_70)));
                 Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)SystemUiFlags.LightStatusBar;
             }

@@ -137,7 +137,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                 return;
             // Flags are cleared before LightStatusBar is set, so no earlier flags remain. Dark
             // status icons then draw over the colored bar.
-            Activity.Window.DecorView.SystemUiVisibility = 0;
+            Activity.Window.DecorView.SystemUiVisibility = StatusBarVisibility.Visible;
             Activity.Window.SetStatusBarColor(new Color(Activity.GetColor(Resource.Color.asrblue)));
             Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)SystemUiFlags.LightStatusBar;
         }
