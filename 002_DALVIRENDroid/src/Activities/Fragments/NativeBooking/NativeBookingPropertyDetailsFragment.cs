@@ -178,9 +178,9 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 
             PropertyDetailScrollView = (ScrollView)view.FindViewById(Resource.Id.property_scrollview);
 
-            AdditionalInfoBottomDividerLine = (View)view.FindViewById(Resource.Id.additionalInfo_divider);
-            ViewMoreFacilitiesDividerLine = (View)view.FindViewById(Resource.Id.viewMoreFacilitiesDividerLine);
-            FacilitiesAmenitiesTopDividerLine = (View)view.FindViewById(Resource.Id.facilitiesAmenitiesTitle_divider);
+            AdditionalInfoBottomDividerLine = view.FindViewById(Resource.Id.additionalInfo_divider);
+            ViewMoreFacilitiesDividerLine = view.FindViewById(Resource.Id.viewMoreFacilitiesDividerLine);
+            FacilitiesAmenitiesTopDividerLine = view.FindViewById(Resource.Id.facilitiesAmenitiesTitle_divider);
         }
 
         void InitializeData()
@@ -553,7 +553,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         {
             var trans = Activity.SupportFragmentManager.BeginTransaction();
             trans.Add(containerViewId, new NativeBookingGuestReviewFragment(containerViewId, nativeBookingViewModel));
-            trans.SetTransition((int)Android.Support.V4.App.FragmentTransaction.TransitFragmentOpen);
+            trans.SetTransition(Android.Support.V4.App.FragmentTransaction.TransitFragmentOpen);
             trans.AddToBackStack(null);
             trans.Commit();
         }
@@ -562,7 +562,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         {
             var trans = Activity.SupportFragmentManager.BeginTransaction();
             trans.Add(containerViewId, new NativeBookingPropertyLocationFragment(containerViewId, nativeBookingViewModel, SelectedProperty));
-            trans.SetTransition((int)Android.Support.V4.App.FragmentTransaction.TransitFragmentOpen);
+            trans.SetTransition(Android.Support.V4.App.FragmentTransaction.TransitFragmentOpen);
             trans.AddToBackStack(null);
             trans.Commit();
         }
@@ -571,7 +571,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         {
             var trans = Activity.SupportFragmentManager.BeginTransaction();
             trans.Add(containerViewId, new NativeBookingPropertyFacilitiesDetailedFragment(containerViewId, nativeBookingViewModel, SelectedFacility));
-            trans.SetTransition((int)Android.Support.V4.App.FragmentTransaction.TransitFragmentOpen);
+            trans.SetTransition(Android.Support.V4.App.FragmentTransaction.TransitFragmentOpen);
             trans.AddToBackStack(null);
             trans.Commit();
         }
@@ -586,7 +586,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             fromViewMoreFacilities = false;
             var trans = Activity.SupportFragmentManager.BeginTransaction();
             trans.Add(containerViewId, new NativeBookingAdditionalAmenitiesFragment(containerViewId, nativeBookingViewModel, SelectedProperty, fromViewMoreFacilities));
-            trans.SetTransition((int)Android.Support.V4.App.FragmentTransaction.TransitFragmentOpen);
+            trans.SetTransition(Android.Support.V4.App.FragmentTransaction.TransitFragmentOpen);
             trans.AddToBackStack(null);
             trans.Commit();
         }
@@ -596,7 +596,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             fromViewMoreFacilities = true;
             var trans = Activity.SupportFragmentManager.BeginTransaction();
             trans.Add(containerViewId, new NativeBookingAdditionalAmenitiesFragment(containerViewId, nativeBookingViewModel, SelectedProperty, fromViewMoreFacilities));
-            trans.SetTransition((int)Android.Support.V4.App.FragmentTransaction.TransitFragmentOpen);
+            trans.SetTransition(Android.Support.V4.App.FragmentTransaction.TransitFragmentOpen);
             trans.AddToBackStack(null);
             trans.Commit();
         }

@@ -419,7 +419,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                 // This restores the opaque light status bar used by the top bar and the rest of
                 // the app. The first assignment clears the fullscreen layout flag, then
                 // LightStatusBar is set on its own, so dark status icons show on the light color.
-                Activity.Window.DecorView.SystemUiVisibility = (Android.Views.StatusBarVisibility)(StatusBarVisibility.Visible);
+                Activity.Window.DecorView.SystemUiVisibility = StatusBarVisibility.Visible;
                 Activity.Window.SetStatusBarColor(new Android.Graphics.Color(Activity.GetColor(Resource.Color.statusbar_fafafa)));
                 Activity.Window.DecorView.SystemUiVisibility = (Android.Views.StatusBarVisibility)(SystemUiFlags.LightStatusBar);
             }

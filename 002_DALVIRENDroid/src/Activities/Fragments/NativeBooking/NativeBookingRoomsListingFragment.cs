@@ -477,7 +477,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             Android.Support.V4.App.FragmentTransaction fragmentTx = Activity.SupportFragmentManager.BeginTransaction();
             fragmentTx.Add(containerViewId, new NativeBookingSearchListFragment(containerViewId, nativebookingviewmodel, nativebookingviewmodel.PropertyInfoModel.SelectedDestinationType,
                 nativebookingviewmodel.SelectedPropertyCode, nativebookingviewmodel.DisplayDestinationName, BookingSearchPropertyList, IsEditButtonClicked, IsViewPreviousSelection));
-            fragmentTx.SetTransition((int)Android.Support.V4.App.FragmentTransaction.TransitFragmentOpen);
+            fragmentTx.SetTransition(Android.Support.V4.App.FragmentTransaction.TransitFragmentOpen);
             fragmentTx.AddToBackStack(null);
             fragmentTx.Commit();
         }
