@@ -200,11 +200,9 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                 }
                 string confNo = string.Format(nativeBookingViewModel.Language.NB_Sabre_Fail_your_booking_reference_no, "");
 
-                var str1 = confNo;
-
                 SpannableStringBuilder builder = new SpannableStringBuilder();
 
-                SpannableString strr1 = new SpannableString(str1);
+                SpannableString strr1 = new SpannableString(confNo);
                 builder.Append(strr1);
                 SpannableString strr2 = new SpannableString(conformationNumber);
                 strr2.SetSpan(new StyleSpan(TypefaceStyle.Bold), 0, strr2.Length(), SpanTypes.ExclusiveExclusive);

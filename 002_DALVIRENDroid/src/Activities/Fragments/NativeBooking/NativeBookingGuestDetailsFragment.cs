@@ -555,8 +555,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 
         private void EnableButton()
         {
-            bool Status = IsFormValid();
-            ConfirmButton.Enabled = Status;
+            ConfirmButton.Enabled = IsFormValid();
 
         }
         /// <summary>
@@ -629,15 +628,13 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         {
             var password = PasswordEditText.Text;
             var confirmPassword = ConfirmPasswordET.Text;
-            bool isValid = password.Equals(confirmPassword);
-            return isValid;
+            return password.Equals(confirmPassword);
         }
 
         private bool IsPasswordValid()
         {
             var password = PasswordEditText.Text;
-            var isValid = DALVIRENApplication.Current.ValidationService.IsValidPassword(password);
-            return isValid;
+            return DALVIRENApplication.Current.ValidationService.IsValidPassword(password);
         }
 
         /// <summary>
@@ -812,11 +809,9 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         public bool IsFormValid()
         {
 
-            bool isValid = false;
             bool isUserValid = IsUserDetailsValid();
             bool isRegisterationValid = IsRegisterationDetailsValid();
-            isValid = isUserValid && isRegisterationValid;
-            return isValid;
+            return isUserValid && isRegisterationValid;
         }
 
         /// <summary>

@@ -367,8 +367,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         private void UpdateValuesAfterSekbarChanged(int progress)
         {
             _nativeBookingViewModel.GetReedemAmount(progress);
-            string pointsValueTextString = string.Format("{0} {1}\n({2})", this._nativeBookingViewModel.GetFormattedPointsString(progress.ToString()), this.langNativeBooking.NB_Redeemed_point_page_points_text, this._nativeBookingViewModel.PaymentInfoModel.AmountRedeemedDisplay);
-            PointsValueText.Text = pointsValueTextString;
+            PointsValueText.Text = string.Format("{0} {1}\n({2})", this._nativeBookingViewModel.GetFormattedPointsString(progress.ToString()), this.langNativeBooking.NB_Redeemed_point_page_points_text, this._nativeBookingViewModel.PaymentInfoModel.AmountRedeemedDisplay);
             ReedemedPointsValue.Text = string.Format("(-{0})", this._nativeBookingViewModel.PaymentInfoModel.AmountRedeemedDisplay);
             AmountDueValue.Text = _nativeBookingViewModel.PaymentInfoModel.AmountDueDisplay;
             ReedemedPointsLabel.Text = string.Format(this.langNativeBooking.NB_Redeem_Points_redeemed, this._nativeBookingViewModel.GetFormattedPointsString(progress.ToString()));

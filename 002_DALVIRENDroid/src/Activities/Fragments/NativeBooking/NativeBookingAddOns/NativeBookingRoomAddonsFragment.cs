@@ -274,8 +274,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking.NativeBookingAddOns
             {
                 // The page counts as scrollable if it can move in either direction. Any failure is
                 // treated as not scrollable, which shows the expand icon.
-                var canScroll = nestedScrollView.CanScrollVertically(1) || nestedScrollView.CanScrollVertically(-1);
-                return canScroll;
+                return nestedScrollView.CanScrollVertically(1) || nestedScrollView.CanScrollVertically(-1);
             }
             catch (Exception)
             {
@@ -361,8 +360,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking.NativeBookingAddOns
                 {
                     // Deals journeys and any flow with a selected voucher take the voucher path.
                     // Every other journey goes straight to the summary.
-                    NativeBookingJourneyType?  isJourneyTypeDeals= nativeBookingViewModel.NBJourneyType;
-                    if (isJourneyTypeDeals == NativeBookingJourneyType.DealsFlow || nativeBookingViewModel.VoucherInfoModel.SelectedVoucher != null)
+                    if (nativeBookingViewModel.NBJourneyType == NativeBookingJourneyType.DealsFlow || nativeBookingViewModel.VoucherInfoModel.SelectedVoucher != null)
                     {
                         HandleBookingFromVouchersOnNextClick();
                     }
@@ -627,8 +625,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking.NativeBookingAddOns
         {
             // Only the first room's add-ons are checked for an unavailable-error message. Null
             // anywhere along the chain yields null, which counts as no error.
-            var item = nativeBookingViewModel?.ApartmentInfoModel?.DisplaySelectedRoomsList[0].Value?.AddOnList?.Any(p => !string.IsNullOrEmpty(p.AddOnNotAvailableErrMsg));
-            return item == true;
+            return nativeBookingViewModel?.ApartmentInfoModel?.DisplaySelectedRoomsList[0].Value?.AddOnList?.Any(p => !string.IsNullOrEmpty(p.AddOnNotAvailableErrMsg)) == true;
         }
     }
 }
