@@ -31,7 +31,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         private DalvirenCustomTextView DoneTextView;
 
         RecyclerView RoomCountList;
-        LinearLayoutManager mLayoutManager1;
+        LinearLayoutManager mLayoutManager;
         /// <summary>
         /// Row values come straight from the caller's list, and a tapped position indexes the same
         /// list.
@@ -76,8 +76,8 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             RoomCountList = FindViewById<RecyclerView>(Resource.Id.RecyclerViewList);
 
             RoomCountList.NestedScrollingEnabled = false;
-            mLayoutManager1 = new LinearLayoutManager(mContext);
-            RoomCountList.SetLayoutManager(mLayoutManager1);
+            mLayoutManager = new LinearLayoutManager(mContext);
+            RoomCountList.SetLayoutManager(mLayoutManager);
         }
 
         void InitializeData()

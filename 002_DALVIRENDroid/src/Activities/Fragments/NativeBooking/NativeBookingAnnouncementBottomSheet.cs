@@ -24,7 +24,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
     {
         private ImageView DialogCrossButton;
         Android.Support.V7.Widget.RecyclerView RecyclerViewList;
-        Android.Support.V7.Widget.LinearLayoutManager mLayoutManager1;
+        Android.Support.V7.Widget.LinearLayoutManager mLayoutManager;
         DalvirenCustomTextView DismissAllTextView;
         Context mContext = null;
         NativeBookingAnnouncementBannerAdapter adapter = null;
@@ -57,8 +57,8 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             DialogCrossButton.Click += CloseButton_Click;
 
             RecyclerViewList.NestedScrollingEnabled = false;
-            mLayoutManager1 = new Android.Support.V7.Widget.LinearLayoutManager(mContext);
-            RecyclerViewList.SetLayoutManager(mLayoutManager1);
+            mLayoutManager = new Android.Support.V7.Widget.LinearLayoutManager(mContext);
+            RecyclerViewList.SetLayoutManager(mLayoutManager);
         }
 
         void ApplyButton_Click(object sender, EventArgs e)

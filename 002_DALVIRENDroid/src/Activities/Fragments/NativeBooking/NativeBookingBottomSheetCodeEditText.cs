@@ -21,7 +21,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         private DalvirenCustomTextView DoYouHaveACodeTV;
         private ImageView CodeDialogCrossButton;
         private RecyclerView CodeList;
-        private LinearLayoutManager mLayoutManager1;
+        private LinearLayoutManager mLayoutManager;
         private DalvirenCustomButton CodeApplyButton;
         private Context mContext;
         NativeBookingCodeListAdapter adapter;
@@ -75,8 +75,8 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             CodeList.NestedScrollingEnabled = false;
             // mContext is never assigned, so the layout manager and adapter receive null here
             // rather than the fragment context.
-            mLayoutManager1 = new LinearLayoutManager(this.mContext);
-            this.CodeList.SetLayoutManager(mLayoutManager1);
+            mLayoutManager = new LinearLayoutManager(this.mContext);
+            this.CodeList.SetLayoutManager(mLayoutManager);
 
         }
         /// <summary>

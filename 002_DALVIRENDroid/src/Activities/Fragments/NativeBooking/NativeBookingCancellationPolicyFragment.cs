@@ -22,7 +22,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         private DalvirenCustomTextView TopBarTitle;
         private ImageView BackButton;
         private RecyclerView RoomsRecyclerViewList;
-        private LinearLayoutManager mLayoutManager1;
+        private LinearLayoutManager mLayoutManager;
         NativeBookingViewModel nativebookingviewmodel;
         private int containerViewId;
         private DalvirenTwoHandlersPopUpDialog dalvirenTwoHandlersPopUpDialog;
@@ -60,8 +60,8 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             BackButton.Click += BackButton_Click;
             RoomsRecyclerViewList = view.FindViewById<RecyclerView>(Resource.Id.NativeBookingRoomInfoMenuRV);
             RoomsRecyclerViewList.NestedScrollingEnabled = false;
-            mLayoutManager1 = new LinearLayoutManager(Activity);
-            RoomsRecyclerViewList.SetLayoutManager(mLayoutManager1);
+            mLayoutManager = new LinearLayoutManager(Activity);
+            RoomsRecyclerViewList.SetLayoutManager(mLayoutManager);
             var Lay = view.FindViewById<LinearLayout>(Resource.Id.NativeBookingAddonParent);
             if (nativebookingviewmodel?.LoginType == Core.Configurations.LoginType.GUEST)
             {

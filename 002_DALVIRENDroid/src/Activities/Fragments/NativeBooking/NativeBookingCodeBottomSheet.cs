@@ -19,7 +19,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         private DalvirenCustomTextView DoYouHaveACodeTV;
         private ImageView CodeDialogCrossButton;
         private RecyclerView CodeList;
-        private LinearLayoutManager mLayoutManager1;
+        private LinearLayoutManager mLayoutManager;
         private DalvirenCustomButton CodeApplyButton;
         Context mContext;
         NativeBookingCodeListAdapter adapter;
@@ -53,8 +53,8 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             CodeApplyButton = FindViewById<DalvirenCustomButton>(Resource.Id.FBrowseRoomBottomDialog_submit_btn);
             CodeApplyButton.Click += CodeApplyButton_Click;
             CodeList.NestedScrollingEnabled = false;
-            mLayoutManager1 = new LinearLayoutManager(mContext);
-            CodeList.SetLayoutManager(mLayoutManager1);
+            mLayoutManager = new LinearLayoutManager(mContext);
+            CodeList.SetLayoutManager(mLayoutManager);
         }
         private void CodeDialogCrossButton_Click(object sender, System.EventArgs e)
         {

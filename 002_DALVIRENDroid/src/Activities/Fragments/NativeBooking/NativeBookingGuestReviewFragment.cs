@@ -24,7 +24,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         DalvirenCustomTextView ScreenTitle, GuestReviewReadDescTV, MoreDetailsTV, ReviewProTV, NoOfReviewsTV;
         int ContainerViewId;
         RecyclerView GuestReviewsList;
-        LinearLayoutManager mLayoutManager1;
+        LinearLayoutManager mLayoutManager;
         NativeBookingViewModel nativeBookingViewModel;
 
         /// <summary>
@@ -69,8 +69,8 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             NoOfReviewsTV = view.FindViewById<DalvirenCustomTextView>(Resource.Id.NOOfReviewTV);
             InfoIcon = view.FindViewById<ImageView>(Resource.Id.infoicon);
             GuestReviewsList = view.FindViewById<RecyclerView>(Resource.Id.GuestReviewsList);
-            mLayoutManager1 = new LinearLayoutManager(Activity);
-            GuestReviewsList.SetLayoutManager(mLayoutManager1);
+            mLayoutManager = new LinearLayoutManager(Activity);
+            GuestReviewsList.SetLayoutManager(mLayoutManager);
         }
 
         void InitializeData()

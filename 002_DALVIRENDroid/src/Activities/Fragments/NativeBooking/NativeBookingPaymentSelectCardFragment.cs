@@ -30,7 +30,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         ImageView BackButton, OtherCardImageView, OtherCardTickMark;
         DalvirenCustomTextView TitleTextView, SavedCardsTextView, OtherTextView, AddNewCardTextView;
         RecyclerView SavedCardsRecyclerView, OtherCardsRecyclerView;
-        RecyclerView.LayoutManager mLayoutManager1;
+        RecyclerView.LayoutManager SavedCardsLayoutManager;
         RecyclerView.LayoutManager OtherLayoutManager;
         DalvirenCustomButton ConfirmButton;
         List<string> tempList = new List<string>();
@@ -152,8 +152,8 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             SavedCardsTextView = view.FindViewById<DalvirenCustomTextView>(Resource.Id.savedCardsTextView);
             OtherTextView = view.FindViewById<DalvirenCustomTextView>(Resource.Id.otherTextView);
             SavedCardsRecyclerView = view.FindViewById<RecyclerView>(Resource.Id.savedCardsRecyclerView);
-            mLayoutManager1 = new LinearLayoutManager(Activity);
-            SavedCardsRecyclerView.SetLayoutManager(mLayoutManager1);
+            SavedCardsLayoutManager = new LinearLayoutManager(Activity);
+            SavedCardsRecyclerView.SetLayoutManager(SavedCardsLayoutManager);
             SavedCardsRecyclerView.NestedScrollingEnabled = false;
             OtherCardsRecyclerView = view.FindViewById<RecyclerView>(Resource.Id.otherCardsRecyclerView);
             OtherLayoutManager = new LinearLayoutManager(Activity);

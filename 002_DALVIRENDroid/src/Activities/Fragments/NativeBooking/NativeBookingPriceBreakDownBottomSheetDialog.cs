@@ -20,7 +20,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 
         private Android.Content.Context mContext;
         private RecyclerView RecyclerViewList;
-        private LinearLayoutManager mLayoutManager1;
+        private LinearLayoutManager mLayoutManager;
         private DalvirenCustomButton ApplyButton;
         private DalvirenCustomTextView ChargesTextView;
         private ImageView DropdownImageView;
@@ -75,8 +75,8 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             // Nested scrolling is turned off so the list scrolls together with the sheet's parent
             // layout rather than on its own.
             this.RecyclerViewList.NestedScrollingEnabled= false;
-            this.mLayoutManager1 = new LinearLayoutManager(this.mContext);
-            this.RecyclerViewList.SetLayoutManager(this.mLayoutManager1);
+            this.mLayoutManager = new LinearLayoutManager(this.mContext);
+            this.RecyclerViewList.SetLayoutManager(this.mLayoutManager);
             // The dropdown indicator shows only when there are 15 or more nightly entries. A null
             // NightlyRate makes the lifted comparison false, so the indicator stays hidden.
             if(selectedlistitem.Value.NightlyRate?.Count >= 15)

@@ -28,7 +28,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
     public class NativeBookingPropertyResultFragment : Android.Support.V4.App.Fragment, INativeBookingPropertyResultFragment, INativeBookingPropertySectionAdapter, DalvirenStickyHeaderItemDecoration.SectionCallback
     {
         private RecyclerView PropertyList;
-        LinearLayoutManager mLayoutManager1;
+        LinearLayoutManager mLayoutManager;
         private NativeBookingViewModel nativebookingviewmodel;
         int containerViewId;
         public DalvirenCustomTextView ShowPricePerTV, PropertyFoundTextView;
@@ -164,8 +164,8 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             // Nested scrolling is turned off so the list scrolls on its own inside its parent
             // layout.
             PropertyList.NestedScrollingEnabled = false;
-            mLayoutManager1 = new LinearLayoutManager(Activity);
-            PropertyList.SetLayoutManager(mLayoutManager1);
+            mLayoutManager = new LinearLayoutManager(Activity);
+            PropertyList.SetLayoutManager(mLayoutManager);
 
             ShowPricePerTV = view.FindViewById<DalvirenCustomTextView>(Resource.Id.text_showpricePer);
             ShowPricePerTV.Click += OpenPriceDisplayBottomDialog;

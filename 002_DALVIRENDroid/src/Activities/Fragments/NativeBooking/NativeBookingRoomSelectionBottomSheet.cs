@@ -31,7 +31,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         private DalvirenCustomTextView SortByTV;
         private ImageView DialogCrossButton;
         Android.Support.V7.Widget.RecyclerView RecyclerViewList;
-        Android.Support.V7.Widget.LinearLayoutManager mLayoutManager1;
+        Android.Support.V7.Widget.LinearLayoutManager mLayoutManager;
         INativeBookingRoomsListingFragment mListener;
         /// <summary>
         /// Supplies both the localized strings and the selected-rooms list the adapter and click
@@ -67,8 +67,8 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             // Nested scrolling is turned off so the list does not scroll separately from the
             // bottom sheet.
             RecyclerViewList.NestedScrollingEnabled = false;
-            mLayoutManager1 = new Android.Support.V7.Widget.LinearLayoutManager(mContext);
-            RecyclerViewList.SetLayoutManager(mLayoutManager1);
+            mLayoutManager = new Android.Support.V7.Widget.LinearLayoutManager(mContext);
+            RecyclerViewList.SetLayoutManager(mLayoutManager);
         }
 
         void CloseButton_Click(object sender, EventArgs e)

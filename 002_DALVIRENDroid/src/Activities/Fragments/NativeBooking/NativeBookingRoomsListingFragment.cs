@@ -31,7 +31,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         private BookingPropertyList AdapterItemSelectedProperty;
 
         RecyclerView RoomsList;
-        RecyclerView.LayoutManager mLayoutManager1;
+        RecyclerView.LayoutManager mLayoutManager;
 
         ImageView BackButton;
         ImageView EditDataButton;
@@ -168,8 +168,8 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             // Nested scrolling is off so the outer NestedScrollView scrolls the whole page and the
             // list does not scroll inside it.
             RoomsList.NestedScrollingEnabled = false;
-            mLayoutManager1 = new LinearLayoutManager(Activity);
-            RoomsList.SetLayoutManager(mLayoutManager1);
+            mLayoutManager = new LinearLayoutManager(Activity);
+            RoomsList.SetLayoutManager(mLayoutManager);
             // With no item animator, the single-item reloads from ReloadAdapter redraw in place
             // without the default change animation.
             RoomsList.SetItemAnimator(null);

@@ -25,7 +25,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         private DalvirenCustomTextView SortByTV;
         private ImageView DialogCrossButton;
         Android.Support.V7.Widget.RecyclerView RecyclerViewList;
-        Android.Support.V7.Widget.LinearLayoutManager mLayoutManager1;
+        Android.Support.V7.Widget.LinearLayoutManager mLayoutManager;
         DalvirenCustomButton ApplyButton;
 
         List<CardSupported> cardList;
@@ -72,8 +72,8 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             DialogCrossButton.Click += Cross_Button_Click;
 
             RecyclerViewList.NestedScrollingEnabled = false;
-            mLayoutManager1 = new Android.Support.V7.Widget.LinearLayoutManager(mContext);
-            RecyclerViewList.SetLayoutManager(mLayoutManager1);
+            mLayoutManager = new Android.Support.V7.Widget.LinearLayoutManager(mContext);
+            RecyclerViewList.SetLayoutManager(mLayoutManager);
         }
 
         void Cross_Button_Click(object sender, EventArgs e)

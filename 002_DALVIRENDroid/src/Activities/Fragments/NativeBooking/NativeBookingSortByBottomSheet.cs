@@ -29,7 +29,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         private DalvirenCustomTextView SortByTV;
         private ImageView DialogCrossButton;
         private RecyclerView RecyclerViewList;
-        private LinearLayoutManager mLayoutManager1;
+        private LinearLayoutManager mLayoutManager;
         private DalvirenCustomButton ApplyButton;
         INativeBookingPropertyResultFragment mListener;
         bool IsTotalStayBottomSheet;
@@ -70,8 +70,8 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             DialogCrossButton.Clickable = true;
             DialogCrossButton.Click += CloseButton_Click;
             RecyclerViewList.NestedScrollingEnabled = false;
-            mLayoutManager1 = new LinearLayoutManager(mContext);
-            RecyclerViewList.SetLayoutManager(mLayoutManager1);
+            mLayoutManager = new LinearLayoutManager(mContext);
+            RecyclerViewList.SetLayoutManager(mLayoutManager);
         }
 
         void ApplyButton_Click(object sender, EventArgs e)
