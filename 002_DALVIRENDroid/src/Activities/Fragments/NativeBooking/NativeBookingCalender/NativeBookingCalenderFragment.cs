@@ -162,12 +162,11 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking.NativeBookingCalende
                 holderLayout.SetPadding(0, 0, 0, 0);
             }
 
-            // The variable names are swapped in meaning: minCalendar is one year ahead and is
-            // passed as the end of the selectable range, while maxCalendar is today and is passed
-            // as the start.
-            Calendar minCalendar = Calendar.Instance;
-            minCalendar.Add(CalendarField.Year, 1);
-            Calendar maxCalendar = Calendar.Instance;
+            // The selectable range runs from today, passed as its start, to one year ahead, passed
+            // as its end.
+            Calendar oneYearAhead = Calendar.Instance;
+            oneYearAhead.Add(CalendarField.Year, 1);
+            Calendar today = Calendar.Instance;
             calendar = view.FindViewById<CalendarPickerView>(Resource.Id.calender_view);
 
             //button 
@@ -266,12 +265,12 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking.NativeBookingCalende
                 // Init receives (today, today plus one year), so only dates inside that window can
                 // be picked. WithSelectedDates preselects the check-in and check-out range that
                 // was worked out above.
-                calendar.Init(maxCalendar.Time, minCalendar.Time, Java.Util.TimeZone.Default, GetlocaleFromLanguageSetToCalender(), new Java.Text.SimpleDateFormat("MMMM YYYY", GetlocaleFromLanguageSetToCalender()))
+                calendar.Init(today.Time, oneYearAhead.Time, Java.Util.TimeZone.Default, GetlocaleFromLanguageSetToCalender(), new Java.Text.SimpleDateFormat("MMMM YYYY", GetlocaleFromLanguageSetToCalender()))
                     .InMode(CalendarPickerView.SelectionMode.Range).WithSelectedDates(dates);
             }
             else
             {
-                calendar.Init(maxCalendar.Time, minCalendar.Time, Java.Util.TimeZone.Default, GetlocaleFromLanguageSetToCalender(), new Java.Text.SimpleDateFormat("MMMM YYYY", GetlocaleFromLanguageSetToCalender()))
+                calendar.Init(today.Time, oneYearAhead.Time, Java.Util.TimeZone.Default, GetlocaleFromLanguageSetToCalender(), new Java.Text.SimpleDateFormat("MMMM YYYY", GetlocaleFromLanguageSetToCalender()))
                    .InMode(CalendarPickerView.SelectionMode.Range);
             }
             calendar.SetOnDateSelectedListener(this);
@@ -456,18 +455,18 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking.NativeBookingCalende
         {
             // LocalStorageUtility.CurrentLocacle is used for formatting the dates here, not the
             // calendar's own locale.
-            var dateTwo = new SimpleDateFormat("EEE, d MMM", LocalStorageUtility.CurrentLocacle);
-            var checkdate2 = new SimpleDateFormat("yyyy-MM-dd", LocalStorageUtility.CurrentLocacle);
-            string checkindate2 = dateTwo.Format(checkindate.Time);
-            string cidateval = checkdate2.Format(checkindate.Time);
-            string checkoutdate1 = dateTwo.Format(checkoutDate.Time);
-            string codateval1 = checkdate2.Format(checkoutDate.Time);
-            string parseableCodate = codateval1.ToString();
+            var displayDateFormat = new SimpleDateFormat("EEE, d MMM", LocalStorageUtility.CurrentLocacle);
+            var apiDateFormat = new SimpleDateFormat("yyyy-MM-dd", LocalStorageUtility.CurrentLocacle);
+            string checkInDisplayDate = displayDateFormat.Format(checkindate.Time);
+            string cidateval = apiDateFormat.Format(checkindate.Time);
+            string checkOutDisplayDate = displayDateFormat.Format(checkoutDate.Time);
+            string codateval = apiDateFormat.Format(checkoutDate.Time);
+            string parseableCodate = codateval.ToString();
             string parseableCidate = cidateval.ToString();
             try
             {
 
-                var parsedcodate = checkdate2.Parse(parseableCodate);
+                var parsedcodate = apiDateFormat.Parse(parseableCodate);
                 CommonUtility commonUtility = new CommonUtility();
 
                 // The view model takes the new dates only after validation has passed. Otherwise
@@ -475,7 +474,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking.NativeBookingCalende
                 if (NavigateToNextScreen)
                 {
                     nativebookingviewmodel.CheckInDate = Convert.ToDateTime(commonUtility.GetConvertedDate(cidateval, "yyyy-MM-dd"));
-                    nativebookingviewmodel.CheckOutDate = Convert.ToDateTime(commonUtility.GetConvertedDate(codateval1, "yyyy-MM-dd"));
+                    nativebookingviewmodel.CheckOutDate = Convert.ToDateTime(commonUtility.GetConvertedDate(codateval, "yyyy-MM-dd"));
                 }
 
 
@@ -483,8 +482,8 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking.NativeBookingCalende
                 DateTime parsedcidate = Convert.ToDateTime(cidateval, culture);
                 var cidatetimespan = parsedcodate.Time;
 
-                var parsedcodate1 = checkdate2.Parse(parseableCodate);
-                var codatetimespan = parsedcodate1.Time;
+                var reparsedcodate = apiDateFormat.Parse(parseableCodate);
+                var codatetimespan = reparsedcodate.Time;
 
             }
             catch (Exception ex)
@@ -506,13 +505,13 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking.NativeBookingCalende
             UpdateConfirmButton();
             try
             {
-                var checkindate1 = new SimpleDateFormat("yyyy-MM-dd", LocalStorageUtility.CurrentLocacle);
-                Calendar checkoutDate = Calendar.Instance;
-                checkoutDate.Time = date;
+                var apiDateFormat = new SimpleDateFormat("yyyy-MM-dd", LocalStorageUtility.CurrentLocacle);
+                Calendar tappedDay = Calendar.Instance;
+                tappedDay.Time = date;
                 // The tapped date is formatted as yyyy-MM-dd first, because both helpers work from
                 // that string form.
-                string checkdatedd = CommonUtility.GetNativeBookingDateFormat(checkindate1.Format(checkoutDate.Time));
-                string convertedDate = CommonUtility.GetFormattedDate(checkindate1.Format(checkoutDate.Time), "yyyy-MM-dd");
+                string checkdatedd = CommonUtility.GetNativeBookingDateFormat(apiDateFormat.Format(tappedDay.Time));
+                string convertedDate = CommonUtility.GetFormattedDate(apiDateFormat.Format(tappedDay.Time), "yyyy-MM-dd");
                 if (dateselectioncount == 1)
                 {
                     convertedCheckinDate = convertedDate;
