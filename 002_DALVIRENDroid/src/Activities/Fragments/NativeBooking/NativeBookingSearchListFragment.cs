@@ -398,19 +398,19 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                 // Index 0 is the earlier search screen. It is removed only when another instance
                 // exists, so this screen is never the one removed.
                 if (searchListFragments.Count > 1 && searchListFragments[0] != null) {
-                    var fragment1 = searchListFragments[0];
-                    var transaction1 = Activity.SupportFragmentManager.BeginTransaction();
-                    transaction1.Remove(fragment1);
+                    var fragment = searchListFragments[0];
+                    var transaction = Activity.SupportFragmentManager.BeginTransaction();
+                    transaction.Remove(fragment);
                     // CommitNow removes each fragment immediately, so later code does not see
                     // stale fragments.
-                    transaction1.CommitNow();
+                    transaction.CommitNow();
                 }
 
                 for (int i = 0; i < propertyOrRoomsListFrag.Count; i++) {
-                    var fragment2 = propertyOrRoomsListFrag[i];
-                    var transaction2 = Activity.SupportFragmentManager.BeginTransaction();
-                    transaction2.Remove(fragment2);
-                    transaction2.CommitNow();
+                    var fragment = propertyOrRoomsListFrag[i];
+                    var transaction = Activity.SupportFragmentManager.BeginTransaction();
+                    transaction.Remove(fragment);
+                    transaction.CommitNow();
                 }
             }
         }
@@ -921,12 +921,12 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             // is the one-room or maximum-adults voucher message.
             if (nativebookingviewmodel.NBJourneyType == NativeBookingJourneyType.PostReservationAndVoucher && RoomsGuestErrorTV.Visibility==ViewStates.Visible)
             {
-                string s = RoomsGuestErrorTV.Text;
-                if (s?.Equals(nativebookingviewmodel.Language.NB_Search_Confirmation_voucher_can_only_book_one_room_with_the_selected_voucher) == true)
+                string errorText = RoomsGuestErrorTV.Text;
+                if (errorText?.Equals(nativebookingviewmodel.Language.NB_Search_Confirmation_voucher_can_only_book_one_room_with_the_selected_voucher) == true)
                 {
                     EnableApplyButton(true);
                 }
-                else if (s?.Equals(string.Format(nativebookingviewmodel.Language.NB_Search_Confirmation_voucher_exceeded_maximum_adults_allowed_for_voucher , nativebookingviewmodel.VoucherInfoModel.SelectedVoucher.NoOfPax))== true)
+                else if (errorText?.Equals(string.Format(nativebookingviewmodel.Language.NB_Search_Confirmation_voucher_exceeded_maximum_adults_allowed_for_voucher , nativebookingviewmodel.VoucherInfoModel.SelectedVoucher.NoOfPax))== true)
                 {
                     EnableApplyButton(true);
                 }
@@ -1197,22 +1197,22 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             System.String stringCheckInDateToPost = dateFormat.Format(checkindate.Time);
             System.String stringCheckOutDate = simpleDateFormat.Format(checkoutDate.Time);
             System.String stringCheckOutDateToPost = dateFormat.Format(checkoutDate.Time);
-            var datestring = stringCheckOutDateToPost.ToString();
-            var datestring1 = stringCheckInDateToPost.ToString();
+            var checkOutDateString = stringCheckOutDateToPost.ToString();
+            var checkInDateString = stringCheckInDateToPost.ToString();
 
             DatesValue.Text = stringCheckInDate + " - " + stringCheckOutDate;
 
             try
             {
-                Java.Util.Date formattedDate = dateFormat.Parse(datestring);
+                Java.Util.Date formattedDate = dateFormat.Parse(checkOutDateString);
                 CommonUtility commonUtility = new CommonUtility();
                 nativebookingviewmodel.CheckInDate = Convert.ToDateTime(commonUtility.GetConvertedDate(stringCheckInDateToPost, "yyyy-MM-dd"));
                 nativebookingviewmodel.CheckOutDate = Convert.ToDateTime(commonUtility.GetConvertedDate(stringCheckOutDateToPost, "yyyy-MM-dd"));
                 System.Globalization.CultureInfo provider = new System.Globalization.CultureInfo("en-US");
-                DateTime parsedDate2 = Convert.ToDateTime(stringCheckInDateToPost, provider);
+                DateTime parsedCheckInDate = Convert.ToDateTime(stringCheckInDateToPost, provider);
                 long milliSecDate = formattedDate.Time;
-                Java.Util.Date dateum2 = dateFormat.Parse(datestring);
-                long milliSecDate1 = dateum2.Time;
+                Java.Util.Date reparsedCheckOutDate = dateFormat.Parse(checkOutDateString);
+                long reparsedMilliSecDate = reparsedCheckOutDate.Time;
             }
             catch (Exception ex)
             {
@@ -1267,7 +1267,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             }
         }
 
-        public void UpdateSortingOtion(PropertyListSortingOptions propertyListSorting,  bool flag)
+        public void UpdateSortingOtion(PropertyListSortingOptions propertyListSorting,  bool IsTotalStayBottomSheet)
         {
         }
         #endregion
