@@ -56,7 +56,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         private bool isFromVoucher;
         private NativeBookingSearchDestination SelectedDestinationType;
         private VoucherModal SelectedVoucherModal;
-        private List<KeyValuePair<NativeBookingSearchDestination, BookingSearchPropertyList>> tempList;
+        private List<KeyValuePair<NativeBookingSearchDestination, BookingSearchPropertyList>> combinedList;
         private NativeBookingSearchDestination tempnativebookingpref;
         private string tempfilterdestination;
         private string tempdisplaydestination;
@@ -67,7 +67,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         /// is created bound to this fragment, so search state is not shared with the caller.
         /// </summary>
         public NativeBookingSearchDestinationFragment(int containerViewId1, bool iscomefrompropertyscreen,
-            IUpdateComeBackBuyPoints listener, bool IsComeFromBookFragment1, INativeBookingSearchListFragment lsietner = null, NativeBookingViewModel nativebookingviewmodel1 = null, IReplaceBookParentFragment templistener = null, bool isFromVoucher1 = false, VoucherModal SelectedVoucherModal1 = null)
+            IUpdateComeBackBuyPoints listener, bool IsComeFromBookFragment1, INativeBookingSearchListFragment lsietner = null, NativeBookingViewModel nativebookingviewmodel1 = null, IReplaceBookParentFragment replaceBookParentListener = null, bool isFromVoucher1 = false, VoucherModal SelectedVoucherModal1 = null)
         {
             containerViewId = containerViewId1;
             IsComeFromPropertyScreen = iscomefrompropertyscreen;
@@ -83,7 +83,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 
             IsComeFromBookFragment = IsComeFromBookFragment1;
             nativeBookingSearchListFragmentlistener = lsietner;
-            replaceBookParentFragmentLisetener = templistener;
+            replaceBookParentFragmentLisetener = replaceBookParentListener;
             isFromVoucher = isFromVoucher1;
             SelectedVoucherModal = SelectedVoucherModal1;
         }
@@ -525,12 +525,12 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 
         /// <summary>
         /// Merges the three lists into one adapter source in a fixed order: countries, then cities,
-        /// then properties. Click positions index into tempList, so this order and the rebuild on
+        /// then properties. Click positions index into combinedList, so this order and the rebuild on
         /// each reload must match the adapter.
         /// </summary>
         private void CombineListAndSetAdapter(string text)
         {
-            tempList = new List<KeyValuePair<NativeBookingSearchDestination, BookingSearchPropertyList>>();
+            combinedList = new List<KeyValuePair<NativeBookingSearchDestination, BookingSearchPropertyList>>();
 
             if (nativebookingviewmodel?.BookingSearchListResponse?.CountryList?.Count > 0)
             {
@@ -542,7 +542,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                     list.PropertyCode = countryItem.CountryCode;
                     list.PropertyName = countryItem.CountryName;
                     list.ChildAge = countryItem.ChildAge;
-                    tempList.Add(new KeyValuePair<NativeBookingSearchDestination, BookingSearchPropertyList>(
+                    combinedList.Add(new KeyValuePair<NativeBookingSearchDestination, BookingSearchPropertyList>(
                         NativeBookingSearchDestination.COUNTRY, list));
                 }
 
@@ -560,7 +560,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                     list.PropertyName = cityItem.CityName;
                     list.ChildAge = cityItem.ChildAge;
 
-                    tempList.Add(new KeyValuePair<NativeBookingSearchDestination, BookingSearchPropertyList>(
+                    combinedList.Add(new KeyValuePair<NativeBookingSearchDestination, BookingSearchPropertyList>(
                         NativeBookingSearchDestination.CITY, list));
                 }
             }
@@ -570,16 +570,16 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 
                 foreach (var propertyItem in nativebookingviewmodel?.BookingSearchListResponse?.PropertyList)
                 {
-                    tempList.Add(new KeyValuePair<NativeBookingSearchDestination, BookingSearchPropertyList>(
+                    combinedList.Add(new KeyValuePair<NativeBookingSearchDestination, BookingSearchPropertyList>(
                         NativeBookingSearchDestination.HOTEL, propertyItem));
                 }
             }
 
-            if (tempList.Count > 0)
+            if (combinedList.Count > 0)
             {
                 // A new adapter and click handler are made on each reload. The old adapter is
-                // replaced, so clicks resolve against the new tempList.
-                CombineAdapter = new NativeBookingSearchDestinationCombineAdapter(Activity, tempList, text);
+                // replaced, so clicks resolve against the new combinedList.
+                CombineAdapter = new NativeBookingSearchDestinationCombineAdapter(Activity, combinedList, text);
                 CombineAdapter.ItemClick += CombineAdapter_ItemClick;
                 CombinedRecyclerView.SetAdapter(CombineAdapter);
                 CombinedRecyclerView.Visibility = ViewStates.Visible;
@@ -597,7 +597,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         /// </summary>
         private void CombineAdapter_ItemClick(object sender, int position)
         {
-            var item = tempList[position];
+            var item = combinedList[position];
             nativebookingviewmodel.SelectedDestionationInput = item.Value.PropertyCode;
             nativebookingviewmodel.DisplayDestinationName = item.Value.PropertyName;
 
@@ -776,12 +776,12 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             var UiCheckOutDateFormat = UiDateSimpleDateFormat.Format(checkoutDate.Time);
             var serverCheckOutDateFormat = serverSimpleDateFormat.Format(checkoutDate.Time);
 
-            var date1 = serverCheckOutDateFormat.ToString();
-            var date2 = serverCheckInDateFormat.ToString();
+            var serverCheckOutDateString = serverCheckOutDateFormat.ToString();
+            var serverCheckInDateString = serverCheckInDateFormat.ToString();
 
             try
             {
-                Date serverCheckOutDate = serverSimpleDateFormat.Parse(date1);
+                Date serverCheckOutDate = serverSimpleDateFormat.Parse(serverCheckOutDateString);
                 CommonUtility commonUtility = new CommonUtility();
                 // The view model dates are set from the server-format strings. A parse failure is
                 // logged and leaves the earlier dates as they were.
@@ -792,7 +792,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                 DateTime checkInDate = Convert.ToDateTime(serverCheckInDateFormat, usCulture);
                 long milliseconds1 = serverCheckOutDate.Time;
 
-                Date serverCheckIndate = serverSimpleDateFormat.Parse(date1);
+                Date serverCheckIndate = serverSimpleDateFormat.Parse(serverCheckOutDateString);
                 long milliseconds2 = serverCheckIndate.Time;
             }
             catch (System.Exception e)
