@@ -165,13 +165,13 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 
                 SpannableStringBuilder builder = new SpannableStringBuilder();
 
-                SpannableString str1 = new SpannableString(cancelNO);
-                builder.Append(str1);
-                SpannableString str2 = new SpannableString(cancellationNumber);
+                SpannableString labelSpan = new SpannableString(cancelNO);
+                builder.Append(labelSpan);
+                SpannableString numberSpan = new SpannableString(cancellationNumber);
                 // Only the appended numbers are bold. The label before them keeps the normal
                 // weight.
-                str2.SetSpan(new StyleSpan(TypefaceStyle.Bold), 0, str2.Length(), SpanTypes.ExclusiveExclusive);
-                builder.Append(str2);
+                numberSpan.SetSpan(new StyleSpan(TypefaceStyle.Bold), 0, numberSpan.Length(), SpanTypes.ExclusiveExclusive);
+                builder.Append(numberSpan);
 
                 CancellationValueTV.SetText(builder, TextView.BufferType.Spannable);
             }
@@ -202,11 +202,11 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 
                 SpannableStringBuilder builder = new SpannableStringBuilder();
 
-                SpannableString strr1 = new SpannableString(confNo);
-                builder.Append(strr1);
-                SpannableString strr2 = new SpannableString(conformationNumber);
-                strr2.SetSpan(new StyleSpan(TypefaceStyle.Bold), 0, strr2.Length(), SpanTypes.ExclusiveExclusive);
-                builder.Append(strr2);
+                SpannableString labelSpan = new SpannableString(confNo);
+                builder.Append(labelSpan);
+                SpannableString numberSpan = new SpannableString(conformationNumber);
+                numberSpan.SetSpan(new StyleSpan(TypefaceStyle.Bold), 0, numberSpan.Length(), SpanTypes.ExclusiveExclusive);
+                builder.Append(numberSpan);
 
                 CancellationValueTV.SetText(builder, TextView.BufferType.Spannable);
             }

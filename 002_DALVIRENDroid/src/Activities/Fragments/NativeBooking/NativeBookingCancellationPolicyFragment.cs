@@ -132,8 +132,8 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                 }, null, nativebookingviewmodel.Language.NB_Booking_Cancellation_remove_single_room_continue, nativebookingviewmodel.Language.NB_Booking_Cancellation_remove_single_room_cancel);
                 // The dialog width is 80% of the screen width, for example 864 px on a 1080 px
                 // screen.
-                var imageHeight = (int)(Resources.DisplayMetrics.WidthPixels * 0.8);
-                dalvirenTwoHandlersPopUpDialog.GetPopUpdialog().Window.SetLayout(imageHeight, ViewGroup.LayoutParams.WrapContent);
+                var width = (int)(Resources.DisplayMetrics.WidthPixels * 0.8);
+                dalvirenTwoHandlersPopUpDialog.GetPopUpdialog().Window.SetLayout(width, ViewGroup.LayoutParams.WrapContent);
                 dalvirenTwoHandlersPopUpDialog.ShowDialog();
             }
             else
@@ -162,8 +162,8 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                     // outlive this fragment.
                     GoBackToSearchListingFragment();
                 }, null, nativebookingviewmodel.Language.NB_Booking_Cancellation_remove_all_room_continue, nativebookingviewmodel.Language.NB_Booking_Cancellation_remove_all_room_cancel);
-                var imageHeight = (int)(Resources.DisplayMetrics.WidthPixels * 0.8);
-                dalvirenTwoHandlersPopUpDialog.GetPopUpdialog().Window.SetLayout(imageHeight, ViewGroup.LayoutParams.WrapContent);
+                var width = (int)(Resources.DisplayMetrics.WidthPixels * 0.8);
+                dalvirenTwoHandlersPopUpDialog.GetPopUpdialog().Window.SetLayout(width, ViewGroup.LayoutParams.WrapContent);
                 dalvirenTwoHandlersPopUpDialog.ShowDialog();
             }
         }
@@ -197,11 +197,11 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             // not run.
             for (int i = 0; i < cnt; i++)
             {
-                var temp = Fragments[i];
+                var fragment = Fragments[i];
                 // Each fragment is removed and committed at once, and one back-stack entry is
                 // popped for each fragment removed.
                 var fragTransaction = Activity.SupportFragmentManager.BeginTransaction();
-                fragTransaction.Remove(temp);
+                fragTransaction.Remove(fragment);
                 fragTransaction.CommitNow();
                 Activity.SupportFragmentManager.PopBackStack();
             }
@@ -213,8 +213,8 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         {
             base.OnResume();
             ChangeStatusBarColor();
-            DashboardActivity a = Activity as DashboardActivity;
-            a?.HideTabBar();
+            DashboardActivity dashboardActivity = Activity as DashboardActivity;
+            dashboardActivity?.HideTabBar();
         }
         private void ChangeStatusBarColor()
         {
@@ -239,8 +239,8 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             {
                 SummaryPaymentListener.UpdateChargesAfterRoomDelete(IsAnyRoomDeleted);
             }
-            DashboardActivity a = Activity as DashboardActivity;
-            a?.HideTabBar();
+            DashboardActivity dashboardActivity = Activity as DashboardActivity;
+            dashboardActivity?.HideTabBar();
         }
     }
 }

@@ -199,11 +199,11 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             // Reading it directly in OnCreateView would give zero.
             SpecialRequestValue.Post(() =>
             {
-                int position = SpecialRequestValue.LineCount;
+                int lineCount = SpecialRequestValue.LineCount;
 
                 // Requests longer than two lines start collapsed with a "more details" toggle.
                 // Shorter ones hide the toggle.
-                if (position > 2)
+                if (lineCount > 2)
                 {
                     MoreDetailsTV.Visibility = ViewStates.Visible;
                     isTextCollapsed = true;
@@ -353,21 +353,21 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 
         private void AddToCalenderLayout_Click(object sender, EventArgs e)
         {
-            Calendar cal = Calendar.Instance;
+            Calendar checkInCalendar = Calendar.Instance;
             var CheckInRequiredDate = nativebookingviewmodel.PaymentInfoModel.GetCheckInDate();
 
             // Java's Calendar month field is zero-based, while the .NET date parts are one-based,
             // so the month is shifted down by one. For example, a check-in in March (Month 3)
             // becomes month index 2. Without the shift the calendar event would land one month
             // late. In December it would roll into the next year.
-            cal.Set(CheckInRequiredDate.Year, CheckInRequiredDate.Month-1, CheckInRequiredDate.Day,
+            checkInCalendar.Set(CheckInRequiredDate.Year, CheckInRequiredDate.Month-1, CheckInRequiredDate.Day,
                 CheckInRequiredDate.Hour, CheckInRequiredDate.Minute, CheckInRequiredDate.Second);
 
-            Calendar calendar2 = Calendar.Instance;
+            Calendar checkOutCalendar = Calendar.Instance;
             var CheckOutRequiredDate = nativebookingviewmodel.PaymentInfoModel.GetCheckOutDate();
             // The check-out date gets the same zero-based month shift as check-in, so the two ends
             // of the event stay consistent.
-            calendar2.Set(CheckOutRequiredDate.Year, CheckOutRequiredDate.Month - 1, CheckOutRequiredDate.Day,
+            checkOutCalendar.Set(CheckOutRequiredDate.Year, CheckOutRequiredDate.Month - 1, CheckOutRequiredDate.Day,
                 CheckOutRequiredDate.Hour, CheckOutRequiredDate.Minute, CheckOutRequiredDate.Second);
 
             Intent intent = new Intent(Intent.ActionInsert);
@@ -375,11 +375,11 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             // The calendar insert intent expects begin and end times as epoch milliseconds. Both
             // Calendar instances take the device's default time zone, so the event uses
             // device-local wall-clock times.
-            intent.PutExtra("beginTime", cal.TimeInMillis);
+            intent.PutExtra("beginTime", checkInCalendar.TimeInMillis);
             // A timed event rather than an all-day one keeps the check-in and check-out hours from
             // the booking.
             intent.PutExtra("allDay", false);
-            intent.PutExtra("endTime", calendar2.TimeInMillis);
+            intent.PutExtra("endTime", checkOutCalendar.TimeInMillis);
             intent.PutExtra("title", this.SelectedProperty.PropertyName);
             StartActivity(intent);
 

@@ -948,15 +948,15 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                 {
                     // Signed-in bookings go through the server cart. The local selection changes
                     // only when the cart call reports success.
-                    bool isNPVoucherApplied = false;
+                    bool isCartRemoved = false;
                     if (roomcount?.Equals(nativebookingviewmodel?.Language?.NB_Appartment_List_Remove_Selected_Rooms) == true)
                     {
                         if (IsFromOnClickDelete1)
                         {
                             // On the delete path, local state changes only if the cart remove
                             // succeeds. The UI refresh below runs in any case.
-                            isNPVoucherApplied = await nativebookingviewmodel.NativeBookingCart(NativeBookingCartAction.Remove, SelectedApartment, selectedrateplan, true);
-                            if (isNPVoucherApplied)
+                            isCartRemoved = await nativebookingviewmodel.NativeBookingCart(NativeBookingCartAction.Remove, SelectedApartment, selectedrateplan, true);
+                            if (isCartRemoved)
                             {
                                 nativebookingviewmodel.ApartmentInfoModel.HandleRoomSelection(SelectedApartment, selectedrateplan, true);
                             }
