@@ -186,12 +186,12 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 
                         for (int i = 0; i < item.DisplayFacilities.Count; i++)
                         {
-                            string text1 = string.IsNullOrEmpty(item.DisplayFacilities[i].Name) ? "" : item.DisplayFacilities[i].Name;
+                            string facilityName = string.IsNullOrEmpty(item.DisplayFacilities[i].Name) ? "" : item.DisplayFacilities[i].Name;
                             // Each name ends with a space and a line break. The bullet spans only
                             // the name's characters, so an empty name gets no bullet.
-                            SpannableString str1 = new SpannableString(text1 + " " + "\n");
-                            str1.SetSpan(new BulletSpan(20, Color.ParseColor("#000000"), 5), 0, text1.Length, 0);
-                            style_builder.Append(str1);
+                            SpannableString facilitySpan = new SpannableString(facilityName + " " + "\n");
+                            facilitySpan.SetSpan(new BulletSpan(20, Color.ParseColor("#000000"), 5), 0, facilityName.Length, 0);
+                            style_builder.Append(facilitySpan);
                         }
 
                         AmenitieslistTextview.SetText(style_builder, TextView.BufferType.Spannable);

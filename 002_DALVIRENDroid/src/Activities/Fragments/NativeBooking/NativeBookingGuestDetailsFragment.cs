@@ -208,7 +208,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 
             SpannableStringBuilder builder = new SpannableStringBuilder();
 
-            SpannableString firstNameStr1, lastNameStr1, emailAddressSpan1, countryRegionSpan1, passwordSpan1, confirmPasswordSpan1;
+            SpannableString firstNameSpan, lastNameSpan, emailAddressSpan, countryRegionSpan, passwordSpan, confirmPasswordSpan;
 
             var salutationText = nativebookingviewmodel.Language.NB_Guest_Details_salutation;
             var firstName = nativebookingviewmodel.Language.NB_Guest_Details_firstname;
@@ -222,24 +222,24 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 
             // Each label's final character is drawn in red as the required marker, for example the
             // "*" in "Phone Number*".
-            firstNameStr1 = new SpannableString(firstName);
-            firstNameStr1.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), firstName.Length - 1, firstName.Length, 0);
-            FirstNameTV.SetText(firstNameStr1, TextView.BufferType.Spannable);
-            lastNameStr1 = new SpannableString(lastName);
-            lastNameStr1.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), lastName.Length - 1, lastName.Length, 0);
-            LastNameTV.SetText(lastNameStr1, TextView.BufferType.Spannable);
-            emailAddressSpan1 = new SpannableString(emailAddress);
-            emailAddressSpan1.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), emailAddress.Length - 1, emailAddress.Length, 0);
-            EmailAddressTV.SetText(emailAddressSpan1, TextView.BufferType.Spannable);
-            countryRegionSpan1 = new SpannableString(countryRegion);
-            countryRegionSpan1.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), countryRegion.Length - 1, countryRegion.Length, 0);
-            CountryTitleTV.SetText(countryRegionSpan1, TextView.BufferType.Spannable);
-            passwordSpan1 = new SpannableString(password);
-            passwordSpan1.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), password.Length - 1, password.Length, 0);
-            PasswordTitleTV.SetText(passwordSpan1, TextView.BufferType.Spannable);
-            confirmPasswordSpan1 = new SpannableString(confirmPassword);
-            confirmPasswordSpan1.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), confirmPassword.Length - 1, confirmPassword.Length, 0);
-            ConfirmPasswordTV.SetText(confirmPasswordSpan1, TextView.BufferType.Spannable);
+            firstNameSpan = new SpannableString(firstName);
+            firstNameSpan.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), firstName.Length - 1, firstName.Length, 0);
+            FirstNameTV.SetText(firstNameSpan, TextView.BufferType.Spannable);
+            lastNameSpan = new SpannableString(lastName);
+            lastNameSpan.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), lastName.Length - 1, lastName.Length, 0);
+            LastNameTV.SetText(lastNameSpan, TextView.BufferType.Spannable);
+            emailAddressSpan = new SpannableString(emailAddress);
+            emailAddressSpan.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), emailAddress.Length - 1, emailAddress.Length, 0);
+            EmailAddressTV.SetText(emailAddressSpan, TextView.BufferType.Spannable);
+            countryRegionSpan = new SpannableString(countryRegion);
+            countryRegionSpan.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), countryRegion.Length - 1, countryRegion.Length, 0);
+            CountryTitleTV.SetText(countryRegionSpan, TextView.BufferType.Spannable);
+            passwordSpan = new SpannableString(password);
+            passwordSpan.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), password.Length - 1, password.Length, 0);
+            PasswordTitleTV.SetText(passwordSpan, TextView.BufferType.Spannable);
+            confirmPasswordSpan = new SpannableString(confirmPassword);
+            confirmPasswordSpan.SetSpan(new ForegroundColorSpan(Color.ParseColor("#C10327")), confirmPassword.Length - 1, confirmPassword.Length, 0);
+            ConfirmPasswordTV.SetText(confirmPasswordSpan, TextView.BufferType.Spannable);
             JoinGalrerelTV.Text = nativebookingviewmodel.Language.NB_Guest_Details_join_galrerel_star_rewards_message;
             ReferralCodeTV.Text = nativebookingviewmodel.Language.NB_Guest_Details_referral_code;
 
@@ -314,9 +314,9 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                 {
                     // Expects the "code|number" form written by ConfirmButton_Click. Index 0 is
                     // the dial code including its "+", and index 1 is the local number.
-                    string[] str = nativebookingviewmodel.PaymentInfoModel.GuestInformation?.MobileNumber.Split('|');
-                    PhoneNumberET.Text = str[0];
-                    MobileNoET.Text = str[1];
+                    string[] phoneParts = nativebookingviewmodel.PaymentInfoModel.GuestInformation?.MobileNumber.Split('|');
+                    PhoneNumberET.Text = phoneParts[0];
+                    MobileNoET.Text = phoneParts[1];
                 }
                 SetPhoneNumberTitle(nativebookingviewmodel.PaymentInfoModel.GuestInformation?.CountryCode);
                 CountryRegionSelectedCountrycode = nativebookingviewmodel.PaymentInfoModel.GuestInformation?.CountryCode;
@@ -385,15 +385,15 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                     {
                         // Profile numbers may be separated by '|' or by a space. For example, "+65
                         // 91234567" splits into "+65" and "91234567".
-                        string[] str = nativebookingviewmodel.User.profile?.mobileNumber.Contains("|") == true ? nativebookingviewmodel.User.profile?.mobileNumber.Split('|') : nativebookingviewmodel.User.profile?.mobileNumber.Split(' ');
-                        if (str.Length > 1)
+                        string[] phoneParts = nativebookingviewmodel.User.profile?.mobileNumber.Contains("|") == true ? nativebookingviewmodel.User.profile?.mobileNumber.Split('|') : nativebookingviewmodel.User.profile?.mobileNumber.Split(' ');
+                        if (phoneParts.Length > 1)
                         {
-                            PhoneNumberET.Text = str[0];
-                            MobileNoET.Text = str[1];
+                            PhoneNumberET.Text = phoneParts[0];
+                            MobileNoET.Text = phoneParts[1];
                         }
                         else
                         {
-                            MobileNoET.Text = str[0];
+                            MobileNoET.Text = phoneParts[0];
                         }
                     }
                     Core.Models.CountryData country = DALVIRENApplication.Current.commonUtilityHelper.GetCountryDataFromCode(nativebookingviewmodel.User.profile?.countryOfResidence);
@@ -444,10 +444,10 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             }
         }
 
-        private void OpenCountryListActivity(string s, string selectedText)
+        private void OpenCountryListActivity(string typeOfInput, string selectedText)
         {
             Intent countryListIntent = new Intent(this.Activity, typeof(CountrySearchFragment));
-            countryListIntent.PutExtra("TypeOfInput", s);
+            countryListIntent.PutExtra("TypeOfInput", typeOfInput);
             countryListIntent.PutExtra("SelectedText", selectedText);
             this.StartActivityForResult(countryListIntent, 0);
         }

@@ -91,9 +91,9 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             userNameEditText.FocusChange += (object sender, View.FocusChangeEventArgs e) =>
 
             {
-                string password = userNameEditText.Text;
+                string userName = userNameEditText.Text;
                 
-                if (!string.IsNullOrEmpty(password) && !this.validate.IsValidEmail(userNameEditText.Text))
+                if (!string.IsNullOrEmpty(userName) && !this.validate.IsValidEmail(userNameEditText.Text))
                 {
                     wrongFormTxtView.Visibility = ViewStates.Visible;
                 }

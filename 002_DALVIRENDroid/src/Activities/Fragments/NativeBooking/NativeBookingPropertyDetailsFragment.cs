@@ -268,10 +268,10 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             PropertyAwardRecyclerView.SetLayoutManager(HorizontalLayoutManager);
             if (SelectedProperty.ListOfAwards?.Count > 0)
             {
-                NativeBookingPropertyAwardsAdapter adapter1 = new NativeBookingPropertyAwardsAdapter(Activity, SelectedProperty.ListOfAwards);
-                PropertyAwardRecyclerView.SetAdapter(adapter1);
+                NativeBookingPropertyAwardsAdapter awardsAdapter = new NativeBookingPropertyAwardsAdapter(Activity, SelectedProperty.ListOfAwards);
+                PropertyAwardRecyclerView.SetAdapter(awardsAdapter);
                 PropertyAwardRecyclerView.Visibility = ViewStates.Visible;
-                adapter1.ItemClick += AwardImgAdpater_ItemClick;
+                awardsAdapter.ItemClick += AwardImgAdpater_ItemClick;
             }
             else
             {
@@ -335,21 +335,21 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                 // and ExclusiveExclusive stops the bold from spreading into the appended " from
                 // <time>" text. For example, "Check-in" gets bold on 0..8 and " from 14:00" stays
                 // normal.
-                SpannableStringBuilder cleartext = new SpannableStringBuilder();
+                SpannableStringBuilder checkInText = new SpannableStringBuilder();
                 SpannableString checkIncleartext = new SpannableString(nativeBookingViewModel.Language.NB_Property_Detail_check_in);
                 checkIncleartext.SetSpan(new StyleSpan(Android.Graphics.TypefaceStyle.Bold), 0, checkIncleartext.Length(), SpanTypes.ExclusiveExclusive);
-                cleartext.Append(checkIncleartext);
+                checkInText.Append(checkIncleartext);
                 SpannableString inClearText = new SpannableString(" " + nativeBookingViewModel.Language.NB_Property_Result_From_text + " " + SelectedProperty.CheckInTime);
-                cleartext.Append(inClearText);
-                CheckInTV.SetText(cleartext, TextView.BufferType.Spannable);
+                checkInText.Append(inClearText);
+                CheckInTV.SetText(checkInText, TextView.BufferType.Spannable);
 
-                SpannableStringBuilder cleartext1 = new SpannableStringBuilder();
+                SpannableStringBuilder checkOutText = new SpannableStringBuilder();
                 SpannableString checkOutcleartext = new SpannableString(nativeBookingViewModel.Language.NB_Property_Detail_check_out);
                 checkOutcleartext.SetSpan(new StyleSpan(Android.Graphics.TypefaceStyle.Bold), 0, checkOutcleartext.Length(), SpanTypes.ExclusiveExclusive);
-                cleartext1.Append(checkOutcleartext);
+                checkOutText.Append(checkOutcleartext);
                 SpannableString outClearText = new SpannableString(" " + nativeBookingViewModel.Language.NB_Property_Result_Before_text + " " + SelectedProperty.CheckOutTime);
-                cleartext1.Append(outClearText);
-                CheckOutTV.SetText(cleartext1, TextView.BufferType.Spannable);
+                checkOutText.Append(outClearText);
+                CheckOutTV.SetText(checkOutText, TextView.BufferType.Spannable);
             }
             else
             {
@@ -436,8 +436,8 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         {
             // ActionSendto with a mailto URI limits the chooser to email apps. The address is not
             // validated, and an empty Email still opens a compose screen.
-            var uri1 = Android.Net.Uri.Parse("mailto:" + SelectedProperty.Email);
-            var intent = new Intent(Intent.ActionSendto, uri1);
+            var uri = Android.Net.Uri.Parse("mailto:" + SelectedProperty.Email);
+            var intent = new Intent(Intent.ActionSendto, uri);
             StartActivity(intent);
         }
 
@@ -445,8 +445,8 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         {
             // ActionDial only fills in the dialer and does not place the call, so no CALL_PHONE
             // permission is needed.
-            var uri1 = Android.Net.Uri.Parse("tel:" + SelectedProperty.Phone);
-            var intent = new Intent(Intent.ActionDial, uri1);
+            var uri = Android.Net.Uri.Parse("tel:" + SelectedProperty.Phone);
+            var intent = new Intent(Intent.ActionDial, uri);
             StartActivity(intent);
         }
 

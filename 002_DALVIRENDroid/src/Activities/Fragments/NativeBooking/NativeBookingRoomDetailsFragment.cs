@@ -304,14 +304,14 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                         {
                             // A null amenity name becomes an empty string, so the bullet span
                             // covers zero characters and only a blank line is added.
-                            var fet1 = string.IsNullOrEmpty(amenityGroup.Amenities[j].DisplayAmenityName) ? "" : amenityGroup.Amenities[j].DisplayAmenityName;
+                            var amenityName = string.IsNullOrEmpty(amenityGroup.Amenities[j].DisplayAmenityName) ? "" : amenityGroup.Amenities[j].DisplayAmenityName;
                             // Each item ends in a space and a line break, and the bullet spans
                             // just the name. For example, "Wi-Fi" becomes "Wi-Fi \n" with the span
                             // over 0 to 5.
-                            SpannableString stringspan = new SpannableString(fet1 + " \n");
+                            SpannableString stringspan = new SpannableString(amenityName + " \n");
                             // BulletSpan(gap 20, black, radius 5) takes a bullet radius, which is
                             // only available from API 28; older devices get the default radius.
-                            stringspan.SetSpan(Build.VERSION.SdkInt >= BuildVersionCodes.P ? new BulletSpan(20, Android.Graphics.Color.ParseColor("#000000"), 5) : new BulletSpan(20, Android.Graphics.Color.ParseColor("#000000")), 0, fet1.Length, 0);
+                            stringspan.SetSpan(Build.VERSION.SdkInt >= BuildVersionCodes.P ? new BulletSpan(20, Android.Graphics.Color.ParseColor("#000000"), 5) : new BulletSpan(20, Android.Graphics.Color.ParseColor("#000000")), 0, amenityName.Length, 0);
                             myText.Append(stringspan);
                         }
                         AmenitieslistTextview.SetText(myText, TextView.BufferType.Spannable);
