@@ -36,7 +36,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         /// Row values come straight from the caller's list, and a tapped position indexes the same
         /// list.
         /// </summary>
-        List<string> tempList;
+        List<string> roomCountList;
         RatePlan selectedrateplan;
         INativeBookingRoomsListingFragment mListener;
         Apartments SelectedApartment = null;
@@ -53,7 +53,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             
             SelectedApartment = apartments;
             mContext = context;
-            tempList = roomcountList;
+            roomCountList = roomcountList;
             selectedrateplan = selectedrateplan1;
             mListener = listener;
             language = langNativeBooking;
@@ -87,7 +87,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             DoneTextView.Click += DoneTextView_Click;
             // At this point selectedRoomCount is always null, so the adapter starts with nothing
             // marked as chosen.
-            adapter = new ApartmentRoomSelectionAdapter(mContext, tempList, selectedRoomCount, language);
+            adapter = new ApartmentRoomSelectionAdapter(mContext, roomCountList, selectedRoomCount, language);
             adapter.ItemClick += Adapter_ItemClick;
             RoomCountList.SetAdapter(adapter);
 
@@ -97,7 +97,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         {
             // Only the last tapped value is kept. The adapter is then reloaded so the highlighted
             // row follows it.
-            selectedRoomCount = tempList[pos];
+            selectedRoomCount = roomCountList[pos];
             ReloadAdapterUI();
         }
 

@@ -28,14 +28,14 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         DalvirenCustomTextView DismissAllTextView;
         Context mContext = null;
         NativeBookingAnnouncementBannerAdapter adapter = null;
-        List<Announcements> tempList = null;
+        List<Announcements> announcementList = null;
         INativeBookingRoomsListingFragment mListener;
         private LangNativeBooking langNativeBooking;
 
-        public NativeBookingAnnouncementBottomSheet(Context context, List<Announcements> tempList1, INativeBookingRoomsListingFragment listener, LangNativeBooking langNativeBooking1) : base(context)
+        public NativeBookingAnnouncementBottomSheet(Context context, List<Announcements> announcements, INativeBookingRoomsListingFragment listener, LangNativeBooking langNativeBooking1) : base(context)
         {
             mContext = context;
-            tempList = tempList1;
+            announcementList = announcements;
             mListener = listener;
             langNativeBooking = langNativeBooking1;
             // Outside taps are ignored, so the sheet closes only through the two buttons or back.
@@ -80,7 +80,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         {
             DismissAllTextView.Text = langNativeBooking.NB_Room_Announcement_dismiss_all;
             // The adapter shows the caller's list as given; this sheet never changes it.
-            adapter = new NativeBookingAnnouncementBannerAdapter(mContext, tempList);
+            adapter = new NativeBookingAnnouncementBannerAdapter(mContext, announcementList);
             RecyclerViewList.SetAdapter(adapter);
         }
 

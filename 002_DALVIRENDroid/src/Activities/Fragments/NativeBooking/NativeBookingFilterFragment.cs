@@ -143,8 +143,8 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             else
                 return nativeBookingViewModel?.PropertyInfoModel.IsApplyButtonEnabled() == true ? true : false;
         }
-        void EnableApplyButton(bool flag) 
-            => ApplyButton.Enabled = flag;
+        void EnableApplyButton(bool enabled) 
+            => ApplyButton.Enabled = enabled;
         void EnableClearAllButton()
         {
             if(isFromApartment)
@@ -233,11 +233,11 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                 if (isFromApartment)
                 {
                     NativeBookingFilterListItemAdapter itemlistadpter = new NativeBookingFilterListItemAdapter(Activity,
-                        filteritemlist, (flag, position) =>
+                        filteritemlist, (isChecked, position) =>
                         {
                             // Position indexes filteritemlist, the same list given to the adapter,
                             // so both must keep the same order.
-                            nativeBookingViewModel.ApartmentInfoModel.HandleFiltersSelection(filterCategories, filteritemlist[position], flag);
+                            nativeBookingViewModel.ApartmentInfoModel.HandleFiltersSelection(filterCategories, filteritemlist[position], isChecked);
                             // After each toggle the Apply, Clear All and header count are
                             // refreshed so they follow the model.
                             EnableApplyButton(Validate());
@@ -249,9 +249,9 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                 else
                 {
                     NativeBookingFilterListItemAdapter itemlistadpter = new NativeBookingFilterListItemAdapter(Activity,
-                        filteritemlist, (flag, position) =>
+                        filteritemlist, (isChecked, position) =>
                         {
-                            nativeBookingViewModel.PropertyInfoModel.HandleFiltersSelection(filterCategories, filteritemlist[position], flag);
+                            nativeBookingViewModel.PropertyInfoModel.HandleFiltersSelection(filterCategories, filteritemlist[position], isChecked);
                             EnableApplyButton(Validate());
                             EnableClearAllButton();
                             UpdateSelectedCountTextOnFilterHeader(SelectionCountTextview, filterCategories);

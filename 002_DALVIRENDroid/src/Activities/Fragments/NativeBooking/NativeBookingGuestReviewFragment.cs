@@ -89,8 +89,8 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             LanguageList.Add("E");
             LanguageList.Add("F");
 
-            NativeBookingGuestReviewsAdapter mAdapter1 = new NativeBookingGuestReviewsAdapter(Activity, LanguageList);
-            GuestReviewsList.SetAdapter(mAdapter1);
+            NativeBookingGuestReviewsAdapter reviewsAdapter = new NativeBookingGuestReviewsAdapter(Activity, LanguageList);
+            GuestReviewsList.SetAdapter(reviewsAdapter);
 
         }
 

@@ -382,11 +382,11 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             EarnedPointsText.Visibility = ViewStates.Gone;
             var stringBuilder = new SpannableStringBuilder();
             var pointsText = this.langNativeBooking.NB_Redeemed_point_page_points_text;
-            SpannableString span2 = new SpannableString(this._nativeBookingViewModel.GetFormattedPointsString(_nativeBookingViewModel.PaymentInfoModel.TotalPointsAvailableToRedeem.ToString()) + " " + pointsText);
-            span2.SetSpan(new StyleSpan(TypefaceStyle.Bold), 0, span2.Length(), SpanTypes.ExclusiveExclusive);
-            stringBuilder.Append(span2);
-            SpannableString span1 = new SpannableString(langNativeBooking.NB_Redeem_points_you_have);
-            stringBuilder.Append(span1);
+            SpannableString pointsSpan = new SpannableString(this._nativeBookingViewModel.GetFormattedPointsString(_nativeBookingViewModel.PaymentInfoModel.TotalPointsAvailableToRedeem.ToString()) + " " + pointsText);
+            pointsSpan.SetSpan(new StyleSpan(TypefaceStyle.Bold), 0, pointsSpan.Length(), SpanTypes.ExclusiveExclusive);
+            stringBuilder.Append(pointsSpan);
+            SpannableString youHaveSpan = new SpannableString(langNativeBooking.NB_Redeem_points_you_have);
+            stringBuilder.Append(youHaveSpan);
             YouHaveTextView.SetText(stringBuilder, BufferType.Spannable);
 
 

@@ -93,10 +93,10 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             // unaffected by closing the dialog.
             Dismiss();
 
-            var dete_data = nativebookingviewmodel.ApartmentInfoModel.DisplaySelectedRoomsList[position];
+            var roomToDelete = nativebookingviewmodel.ApartmentInfoModel.DisplaySelectedRoomsList[position];
             // Passes the entry's key and value plus the localized confirmation text. The text is
             // null if Language is missing; the null checks cover only that argument.
-            mListener.DeleteOptionButton(dete_data.Key, dete_data.Value,nativebookingviewmodel?.Language?.NB_Appartment_List_Remove_Selected_Rooms);
+            mListener.DeleteOptionButton(roomToDelete.Key, roomToDelete.Value,nativebookingviewmodel?.Language?.NB_Appartment_List_Remove_Selected_Rooms);
         }
 
         public void ShowBootomSheetDialog()

@@ -260,18 +260,18 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         /// </summary>
         void ReloadPropertyAdapterUI(KeyValuePair<PropertyListSortingOptions, bool> adpterItemClickProperty)
         {
-            Dictionary<PropertyListSortingOptions, bool> tempPara ;
+            Dictionary<PropertyListSortingOptions, bool> sortOptions ;
             if (IsTotalStayBottomSheet)
             {
-                tempPara = nativebookingviewmodel.PropertyInfoModel.GetTotalStayOptionsList();
+                sortOptions = nativebookingviewmodel.PropertyInfoModel.GetTotalStayOptionsList();
             }
             else
             {
-                tempPara = nativebookingviewmodel.PropertyInfoModel.GetSortingOptionsList(); 
+                sortOptions = nativebookingviewmodel.PropertyInfoModel.GetSortingOptionsList(); 
             }
 
             Dictionary<PropertyListSortingOptions, bool>dic = new Dictionary<PropertyListSortingOptions, bool>();
-            foreach (var p in tempPara)
+            foreach (var p in sortOptions)
             {
 
                 // Keys come from a dictionary, so Add cannot hit a duplicate.
@@ -286,18 +286,18 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         /// </summary>
         void ReloadApartmentAdapterUI(KeyValuePair<PropertyListSortingOptions, bool> adpterItemClickProperty)
         {
-            Dictionary<PropertyListSortingOptions, bool> tempPara;
+            Dictionary<PropertyListSortingOptions, bool> sortOptions;
             if (IsTotalStayBottomSheet)
             {
-                tempPara = nativebookingviewmodel.ApartmentInfoModel.GetTotalStayOptionsList();
+                sortOptions = nativebookingviewmodel.ApartmentInfoModel.GetTotalStayOptionsList();
             }
             else
             {
-                tempPara = nativebookingviewmodel.ApartmentInfoModel.GetSortingOptionsList();
+                sortOptions = nativebookingviewmodel.ApartmentInfoModel.GetSortingOptionsList();
             }
 
             Dictionary<PropertyListSortingOptions, bool> dic = new Dictionary<PropertyListSortingOptions, bool>();
-            foreach (var p in tempPara)
+            foreach (var p in sortOptions)
             {
 
                 dic.Add(p.Key, p.Key == adpterItemClickProperty.Key);
@@ -305,9 +305,9 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 
             adapter?.UpdateValues(dic);
         }
-        void EnableApplyButton(bool flag)
+        void EnableApplyButton(bool enabled)
         {
-            ApplyButton.Enabled = flag;
+            ApplyButton.Enabled = enabled;
         }
 
         public void ShowBootomSheetDialog()

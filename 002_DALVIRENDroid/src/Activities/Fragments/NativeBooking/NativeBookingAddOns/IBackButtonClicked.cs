@@ -5,6 +5,6 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking.NativeBookingAddOns
         /// <summary>
         /// Passes the add-on flag back when the back button is pressed.
         /// </summary>
-        void UpdateAddonFlag(bool flag);
+        void UpdateAddonFlag(bool isManageAddons);
     }
 }

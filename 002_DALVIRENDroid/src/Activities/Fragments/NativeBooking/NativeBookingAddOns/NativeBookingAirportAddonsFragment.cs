@@ -148,8 +148,8 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking.NativeBookingAddOns
             // Nested scrolling is turned off so the inner list scrolls with the outer page instead
             // of on its own.
             FacilitiesRecyclerView.NestedScrollingEnabled = false;
-            LinearLayoutManager staggeredGridLayoutManager = new LinearLayoutManager(Activity);
-            FacilitiesRecyclerView.SetLayoutManager(staggeredGridLayoutManager);
+            LinearLayoutManager layoutManager = new LinearLayoutManager(Activity);
+            FacilitiesRecyclerView.SetLayoutManager(layoutManager);
             NativeBookingAirportAddonsListItemAdapter adapter = new NativeBookingAirportAddonsListItemAdapter(Activity, nativeBookingViewModel,
                 addOnList, pos, ClearTVSelected, AddRadioButtonItemClick);
             FacilitiesRecyclerView.SetAdapter(adapter);

@@ -110,9 +110,9 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking.NativeBookingAddOns
             TotalAmountValue = view.FindViewById<DalvirenCustomTextView>(Resource.Id.total_amount_value_tv);
             TotalBookingTV = view.FindViewById<DalvirenCustomTextView>(Resource.Id.total_booking_title_tv);
         }
-        public void UpdateAddonFlag(bool flag) 
+        public void UpdateAddonFlag(bool isManageAddons) 
         {
-            _isManageAddons = flag;
+            _isManageAddons = isManageAddons;
             // The view model recomputes selection totals whenever the manage-add-ons flag changes.
             // The labels are not refreshed here.
             nativeBookingViewModel.AddOnsInfoModel.HandleAddOnSelection(_isManageAddons);

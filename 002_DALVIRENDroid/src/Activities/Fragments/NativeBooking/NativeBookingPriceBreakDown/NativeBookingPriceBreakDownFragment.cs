@@ -175,7 +175,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking.NativeBookingPriceBr
             DALVIRENRedeemPointsTitle.Text = nativebookingviewmodel.Language.NB_Redeem_DALVIREN_Points_Bottomsheet_title;
             // The total line uses the room-wise total in property currency, while the line above
             // uses the amount of this redemption alone.
-            var currency = nativebookingviewmodel.GetAmountStringWithProprtyCurrency(SelectedRatePlan.TotalRedeemDALVIRENPointsChargesRoomWisePropertyCurrency);
+            var totalRedeemedAmount = nativebookingviewmodel.GetAmountStringWithProprtyCurrency(SelectedRatePlan.TotalRedeemDALVIRENPointsChargesRoomWisePropertyCurrency);
             var PointsAmount = nativebookingviewmodel.GetAmountStringWithProprtyCurrency(SelectedRatePlan.DisplayAmountRedeemed);
             // The language string is a format template whose {0} receives the redeemed points for
             // this rate plan.
@@ -183,7 +183,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking.NativeBookingPriceBr
             // Redeemed amounts appear as deductions, e.g. a formatted amount X is shown as "(-X)".
             reedemedValueText.Text = "(-" + PointsAmount + ")";
             TotalReedemedText.Text = string.Format(nativebookingviewmodel.Language.NB_Redeem_DALVIREN_Points_Bottomsheet_total_redeemed, SelectedRatePlan.TotalPointsRedeemedRoomWise);
-            TotalReedemedValueText.Text = "(-" + currency + ")";
+            TotalReedemedValueText.Text = "(-" + totalRedeemedAmount + ")";
             PointsReedemptionDescText.Text = nativebookingviewmodel.Language.NB_Redeem_DALVIREN_Points_Bottomsheet_points_redemption_amount_conversion_rounding_message;
             OkButton.Text = nativebookingviewmodel.Language.NB_Redeem_DALVIREN_Points_Bottomsheet_ok;
             // The bonus row is shown only when both bonus strings are non-empty and the bonus
