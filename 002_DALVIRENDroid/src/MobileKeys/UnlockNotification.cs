@@ -23,7 +23,7 @@ namespace DALVIREN.Droid.MobileKeys
 
         public static Notification Create(Activity context)
         {
-            if ((int)Build.VERSION.SdkInt >= 26)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
                 CreateNotificationChannel(context);
             }

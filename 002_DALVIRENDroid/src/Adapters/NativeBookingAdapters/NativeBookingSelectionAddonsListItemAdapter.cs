@@ -84,7 +84,7 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
                 viewHolder.addondesctextview.Text = addOn.DisplayDescription;
                 // The outline clip is set only on unselected rows, so a selected row keeps
                 // whatever clipping a recycled holder already carried.
-                if ((int)Android.OS.Build.VERSION.SdkInt >= 21)
+                if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Lollipop)
                 {
                     viewHolder.thumbnailImageView.OutlineProvider = new EventsListAdapter.ClipOutlineProvider();
                 }
