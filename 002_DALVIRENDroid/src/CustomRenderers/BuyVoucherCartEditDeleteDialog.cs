@@ -32,8 +32,7 @@ namespace DALVIREN.Droid.CustomRenderers
             this.popupDialog = new DalvirenBaseDialog(context);
             this.popupDialog.SetContentView(Resource.Layout.layout_buy_voucher_cart_edit_delete_selection);
             this.popupDialog.Window.SetSoftInputMode(Android.Views.SoftInput.AdjustResize);
-            // -1 and -2 are MatchParent width and WrapContent height.
-            this.popupDialog.Window.SetLayout(-1, -2);
+            this.popupDialog.Window.SetLayout(Android.Views.ViewGroup.LayoutParams.MatchParent, Android.Views.ViewGroup.LayoutParams.WrapContent);
             this.voucherInterface = profileInterface;
             this.SelectedVoucher = selctedVoucher;
             this.langbuyvoucher = langbuyvoucher1;

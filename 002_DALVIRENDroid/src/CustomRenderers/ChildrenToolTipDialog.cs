@@ -35,7 +35,7 @@ namespace DALVIREN.Droid.CustomRenderers
             this.popupDialog.Window.SetBackgroundDrawableResource(Resource.Drawable.shape_transparent);
             // Full width with wrap-content height. It is set after the content view so the layout
             // does not override it.
-            this.popupDialog.Window.SetLayout(-1, -2);
+            this.popupDialog.Window.SetLayout(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
             this.langnativebooking = langnativebooking1;
             this.InitializeViews();
             this.InitializeData();
