@@ -23,7 +23,7 @@ namespace DALVIREN.Droid.CustomRenderers
             : base(context, attrs, defStyle)
         {
             var typedArray = context.ObtainStyledAttributes(attrs, Resource.Styleable.CustomButtonFonts);
-            string fontName = typedArray.GetString(0);
+            string fontName = typedArray.GetString(Resource.Styleable.CustomButtonFonts_customFont);
             // Called even when no font is set, so a null name reaches CreateFromAsset and is
             // logged by the catch below.
             SetCustomFont(fontName);

@@ -29,7 +29,7 @@ namespace DALVIREN.Droid.CustomRenderers
         public DalvirenCustomEditText(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle)
         {
             TypedArray typedArray = context.ObtainStyledAttributes(attrs, Resource.Styleable.CustomFonts);
-            string fontName = typedArray.GetString(0);
+            string fontName = typedArray.GetString(Resource.Styleable.CustomFonts_customFont);
             if (fontName != null)
             {
                 SetCustomFont(fontName);

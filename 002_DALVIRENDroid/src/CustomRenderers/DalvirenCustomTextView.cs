@@ -34,9 +34,8 @@ namespace DALVIREN.Droid.CustomRenderers
         public DalvirenCustomTextView(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyle)
             : base(context, attrs, defStyle)
         {
-            // Index 0 below is the first attribute of the CustomFonts styleable.
             TypedArray typedArray = context.ObtainStyledAttributes(attrs, Resource.Styleable.CustomFonts);
-            string fontName = typedArray.GetString(0);
+            string fontName = typedArray.GetString(Resource.Styleable.CustomFonts_customFont);
             // With no font set in the layout, the default typeface is left as is.
             if (fontName != null)
             {
