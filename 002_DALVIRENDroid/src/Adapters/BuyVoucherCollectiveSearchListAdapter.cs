@@ -49,9 +49,8 @@ namespace DALVIREN.Droid.Adapters
 
         void HighlightSearchedText(DalvirenCustomTextView textview, BuyVoucherCollectiveSearchItemAndroid item)
         {
-            // Items whose DisplaySection is 500 skip highlighting and are always drawn in plain
-            // black.
-            if (item.DisplaySection == 500)
+            // Section titles skip highlighting and are always drawn in plain black.
+            if (item.DisplaySection == (int)BuyVoucherCollectiveSearchItemAndroid.ItemSection.SectionTitle)
             {
                 textview.Text = item.DisplayItemName;
                 textview.SetTextColor(Color.Black);
