@@ -114,10 +114,9 @@ namespace DALVIREN.Droid.AndroidHelpers
                 {
                     var notificationpayload = GetNotificationPayloadFromReservation(reservation, notificationType, PrefixNotificationIdType.CheckInAlertNotification);
                     int notifyid = ConvertNotificationId(reservation.PmsResId);
-                    // The literal must equal the enum value passed alongside it. For example,
-                    // PmsResId "12345" gives 812345 here, 1412345 for the twelve-hour check-out
-                    // and 712345 for the two-hour one.
-                    notifyid = ConcatNotificationTypeOnNotificationId(notifyid, 8);
+                    // For example, PmsResId "12345" gives 812345 here, 1412345 for the twelve-hour
+                    // check-out and 712345 for the two-hour one.
+                    notifyid = ConcatNotificationTypeOnNotificationId(notifyid, (int)PrefixNotificationIdType.CheckInAlertNotification);
                     ScheduleNotification(
                         getNotification(reservation, PrefixNotificationIdType.CheckInAlertNotification),
                         reservation,
@@ -132,7 +131,7 @@ namespace DALVIREN.Droid.AndroidHelpers
                 {
                     var notificationpayload = GetNotificationPayloadFromReservation(reservation, notificationType, PrefixNotificationIdType.CheckoutTweleveHourNotification);
                     int notifyid = ConvertNotificationId(reservation.PmsResId);
-                    notifyid = ConcatNotificationTypeOnNotificationId(notifyid, 14);
+                    notifyid = ConcatNotificationTypeOnNotificationId(notifyid, (int)PrefixNotificationIdType.CheckoutTweleveHourNotification);
                     ScheduleNotification(
                         getNotification(reservation, PrefixNotificationIdType.CheckoutTweleveHourNotification),
                         reservation,
@@ -148,7 +147,7 @@ namespace DALVIREN.Droid.AndroidHelpers
                 {
                     var notificationpayload = GetNotificationPayloadFromReservation(reservation, notificationType, PrefixNotificationIdType.CheckoutTwoHourNotification);
                     int notifyid = ConvertNotificationId(reservation.PmsResId);
-                    notifyid = ConcatNotificationTypeOnNotificationId(notifyid, 7);
+                    notifyid = ConcatNotificationTypeOnNotificationId(notifyid, (int)PrefixNotificationIdType.CheckoutTwoHourNotification);
                     ScheduleNotification(
                         getNotification(reservation, PrefixNotificationIdType.CheckoutTwoHourNotification),
                         reservation,
