@@ -63,7 +63,7 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
                     }
                     else
                     {
-                        Holder.EnterDetailsTV.SetTextColor(Color.ParseColor("#000000"));
+                        Holder.EnterDetailsTV.SetTextColor(Color.Black);
                         Holder.EnterDetailsTV.Text = data.FlightNumber + " | " + data.ArrivalTime;
                     }
                 }
@@ -73,7 +73,7 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
                     // Hidden and recoloured explicitly because holders are reused between transfer
                     // and non-transfer rows.
                     Holder.EditDetailsTV.Visibility = ViewStates.Gone;
-                    Holder.EnterDetailsTV.SetTextColor(Color.ParseColor("#000000"));
+                    Holder.EnterDetailsTV.SetTextColor(Color.Black);
                     Holder.EnterDetailsTV.Text = data.AddOnDescription;
                 }
             }
