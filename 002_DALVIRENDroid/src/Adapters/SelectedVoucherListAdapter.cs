@@ -44,7 +44,7 @@ namespace DALVIREN.Droid.Adapters
             // This adapter keeps the default view type, so holders are recycled across positions.
             // Every visual property below is set on both branches for that reason.
             var recyclerViewHolder = holder as RecyclerViewHolder;
-            RedeemVoucher redeemVoucher = (RedeemVoucher)_voucherList[position];
+            RedeemVoucher redeemVoucher = _voucherList[position];
             recyclerViewHolder.voucherTitle.Text = redeemVoucher.VoucherTitle;
             recyclerViewHolder.voucherExpirationDate.Text = vouchersViewModel.GetDisplayExpiryDate(redeemVoucher);
             recyclerViewHolder.voucherViewTC.Text = language.Redeem_view_TnC;
@@ -156,7 +156,7 @@ namespace DALVIREN.Droid.Adapters
             {
                 if(mListener != null)
                 {
-                    mListener.GoToViewTncPage((RedeemVoucher)_voucherList[vh.AdapterPosition]);
+                    mListener.GoToViewTncPage(_voucherList[vh.AdapterPosition]);
                 }
             };
             return vh;

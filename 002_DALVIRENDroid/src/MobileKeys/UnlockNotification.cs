@@ -5,8 +5,6 @@ using Android.OS;
 
 using Java.Lang;
 
-using ICharSequence = Java.Lang.ICharSequence;
-
 namespace DALVIREN.Droid.MobileKeys
 {
     public class UnlockNotification
@@ -39,7 +37,7 @@ namespace DALVIREN.Droid.MobileKeys
 
         static void CreateNotificationChannel(Context context)
         {
-            var channel = new NotificationChannel(CHANNEL_ID, new Java.Lang.String("Running foreground scan service") as ICharSequence, NotificationImportance.Low);
+            var channel = new NotificationChannel(CHANNEL_ID, new Java.Lang.String("Running foreground scan service"), NotificationImportance.Low);
             var service = (NotificationManager)context.GetSystemService(Context.NotificationService);
             service.CreateNotificationChannel(channel);
         }

@@ -75,8 +75,7 @@ public class AssaMobikeyService: IMobileKeyVendorService
 
         // The error code is the enum's ordinal, so reordering the SDK enum changes the reported
         // numbers; a null exception or error code yields -1.
-        var position = ((Java.Lang.Enum)exception?.ErrorCode)?.Ordinal();
-        return position ?? -1;
+        return exception?.ErrorCode?.Ordinal() ?? -1;
     }
 
     /// <summary>
