@@ -76,8 +76,7 @@ namespace DALVIREN.Droid.LocalStorage
         /// </summary>
         public int IsAppOpenedFirstTime()
         {
-           int isFirst =  Preferences.Get("APPFIRSTTIME", 1);
-            return isFirst;
+            return Preferences.Get("APPFIRSTTIME", 1);
         }
 
         public void UpdateAppOpenedVal(int val)
@@ -101,20 +100,17 @@ namespace DALVIREN.Droid.LocalStorage
 
         public string GetTargetAppApiVersion()
         {
-            string apitargetversion = Preferences.Get("ApiTargetVersion", "");
-            return apitargetversion;
+            return Preferences.Get("ApiTargetVersion", "");
         }
 
         public bool IsForceupdateNeededLaunchingApp()
         {
-            bool isForceUpdateNeeded = Preferences.Get("ForceUpdateNeeded", false);
-            return isForceUpdateNeeded;
+            return Preferences.Get("ForceUpdateNeeded", false);
         }
 
         public string GetAppLaunchConfig()
         {
-            string jsonData = Preferences.Get("AppConfigOutput", "");
-            return jsonData;
+            return Preferences.Get("AppConfigOutput", "");
         }
 
         /// <summary>
@@ -130,8 +126,7 @@ namespace DALVIREN.Droid.LocalStorage
             }
 
             AppConfigOutput oldAppConfigoutput = JsonConvert.DeserializeObject<AppConfigOutput>(existingJsonData);
-            bool isMatch = LocalStorageHelper.GetInstance().IsApplicationLaunchConfigMatches(newAppConfigOutput, oldAppConfigoutput);
-            return isMatch;
+            return LocalStorageHelper.GetInstance().IsApplicationLaunchConfigMatches(newAppConfigOutput, oldAppConfigoutput);
         }
 
         /// <summary>
@@ -155,16 +150,12 @@ namespace DALVIREN.Droid.LocalStorage
         /// </summary>
         public string GetAccountPreference()
         {
-            string accountPreference = Preferences.Get("accountPreference", "");
-
-            return accountPreference;
+            return Preferences.Get("accountPreference", "");
         }
 
         public string GetmemberDashboardProfile()
         {
-            string memberDashboardProfile = Preferences.Get("MemberDashboardProfile", "");
-
-            return memberDashboardProfile;
+            return Preferences.Get("MemberDashboardProfile", "");
         }
 
         public void SaveTermsAcceptedPreferences(bool IsAccepted)
@@ -327,8 +318,7 @@ namespace DALVIREN.Droid.LocalStorage
         public float GetTierProgress()
         {
             string jsonData = Preferences.Get("MemberDashboardProfile", "");
-            float tierProgress = System.Convert.ToSingle(LocalStorageHelper.GetInstance().GetTierProgress(jsonData));
-            return tierProgress;
+            return System.Convert.ToSingle(LocalStorageHelper.GetInstance().GetTierProgress(jsonData));
         }
 
         public string GetTierExpiryDate()
@@ -503,16 +493,14 @@ namespace DALVIREN.Droid.LocalStorage
 
             if (tempuserInfo != null)
             {
-                AccountPageDataModel accountPageDataModel = new AccountPageDataModel(tempuserInfo.profile, memberdashboard, langDashboard);
-                return accountPageDataModel;
+                return new AccountPageDataModel(tempuserInfo.profile, memberdashboard, langDashboard);
             }
             return null;
         }
 
         public string GetProfileImageBase64()
         {
-            var profileImage = PreferenceDataHelper.Instance.GetStringFor("profilePicture");
-            return profileImage;
+            return PreferenceDataHelper.Instance.GetStringFor("profilePicture");
         }
 
         /// <summary>
@@ -647,8 +635,7 @@ namespace DALVIREN.Droid.LocalStorage
             string PendingIntentNotificationsId = Preferences.Get("PendingIntentIdList", "");
             if (!string.IsNullOrEmpty(PendingIntentNotificationsId))
             {
-                Dictionary<int, Reservation> tempData = JsonConvert.DeserializeObject<Dictionary<int, Reservation>>(PendingIntentNotificationsId);
-                return tempData;
+                return JsonConvert.DeserializeObject<Dictionary<int, Reservation>>(PendingIntentNotificationsId);
             }
             return new Dictionary<int, Reservation>();
         }
