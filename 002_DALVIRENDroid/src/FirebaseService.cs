@@ -95,7 +95,7 @@ namespace DALVIREN.Droid
                 // JSON rather than as an escaped string.
                 if (customData.TryGetValue("dalviren", out var dalvirenValue))
                     JsonData["dalviren"] = JsonConvert.DeserializeObject<Dictionary<string, object>>(dalvirenValue);
-                jsonStr = JsonConvert.SerializeObject(JsonData).ToString();
+                jsonStr = JsonConvert.SerializeObject(JsonData);
             }
             SendLocalNotification(jsonStr);
         }
@@ -169,16 +169,14 @@ namespace DALVIREN.Droid
                 bundle.PutString(Activities.DashboardActivity.LOCAL_NOTIFICATION_KEY, "SocialWall");
                 bundle.PutString(Activities.DashboardActivity.LOCAL_NOTIFICATION_REQUEST_ID_KEY, notification?.PostId);
                 bundle.PutString(Activities.DashboardActivity.LOCAL_NOTIFICATION_COMMENT_ID_KEY, notification?.CommentId);
-                var str = JsonConvert.SerializeObject(notification);
-                bundle.PutString(Activities.DashboardActivity.LOCAL_NOTIFICATION_ITEM_SOCIAL_WALL_DELETE, str);
+                bundle.PutString(Activities.DashboardActivity.LOCAL_NOTIFICATION_ITEM_SOCIAL_WALL_DELETE, JsonConvert.SerializeObject(notification));
             }
             else if (notification != null && notification.NotificationData?.DalvirenNotificationType == NotificationType.RemovedLike)
             {
                 bundle.PutString(Activities.DashboardActivity.LOCAL_NOTIFICATION_KEY, "SocialWall");
                 bundle.PutString(Activities.DashboardActivity.LOCAL_NOTIFICATION_REQUEST_ID_KEY, notification?.PostId);
                 bundle.PutString(Activities.DashboardActivity.LOCAL_NOTIFICATION_COMMENT_ID_KEY, notification?.CommentId);
-                var str = JsonConvert.SerializeObject(notification);
-                bundle.PutString(Activities.DashboardActivity.LOCAL_NOTIFICATION_ITEM_SOCIAL_WALL_DELETE, str);
+                bundle.PutString(Activities.DashboardActivity.LOCAL_NOTIFICATION_ITEM_SOCIAL_WALL_DELETE, JsonConvert.SerializeObject(notification));
             }
             else if (notification != null && notification.NavigationScreen == NotificationScreen.CampaignAlert)
             {
