@@ -118,10 +118,9 @@ namespace DALVIREN.Droid.Adapters
 
             int currentCount = Convert.ToInt16(subCategory.Quantity, CultureInfo.InvariantCulture);
 
-            int incrementedValue = currentCount;
             // Example: with Quantity "2" and MaxQuantity "3", a tap stores "3", notifies the
             // listener and disables plus. At "3" a further tap does nothing.
-            if (incrementedValue + 1 <= Convert.ToInt16(subCategory.MaxQuantity, CultureInfo.InvariantCulture))
+            if (currentCount + 1 <= Convert.ToInt16(subCategory.MaxQuantity, CultureInfo.InvariantCulture))
             {
                 currentCount = currentCount + 1;
 
@@ -151,10 +150,9 @@ namespace DALVIREN.Droid.Adapters
             var subCategory = platformRequestInput.SubCategories[position];
             int currentCount = Convert.ToInt16(subCategory.Quantity, CultureInfo.InvariantCulture);
 
-            int decrementedValue = currentCount;
             // The count never goes below zero. Example: "1" becomes "0", minus is disabled, and
             // plus is enabled again because 0 is below MaxQuantity.
-            if (decrementedValue - 1 >= 0)
+            if (currentCount - 1 >= 0)
             {
                 currentCount = currentCount - 1;
                 vh.CountTextView.Text = currentCount + "";

@@ -279,8 +279,7 @@ namespace DALVIREN.Droid.AndroidHelpers
                 builder.SetContentTitle(reservation?.NotificationDate?.Checkkout_2_Title);
                 builder.SetContentText(reservation?.NotificationDate?.Checkkout_2_Title_Desc);
             }
-            var notification = builder?.Build();
-            return notification;
+            return builder?.Build();
         }
 
 
@@ -438,8 +437,7 @@ namespace DALVIREN.Droid.AndroidHelpers
             }
 
 
-            var json = JsonConvert.SerializeObject(payLoad);
-            return json;
+            return JsonConvert.SerializeObject(payLoad);
         }
 
         //Helper Methods
@@ -622,8 +620,7 @@ namespace DALVIREN.Droid.AndroidHelpers
             }
 
 
-            var json = JsonConvert.SerializeObject(payLoad);
-            return json;
+            return JsonConvert.SerializeObject(payLoad);
         }
 
     }

@@ -47,8 +47,7 @@ namespace DALVIREN.Droid.AndroidHelpers
                 builder.AddHeader(AUTHORIZATION, AppSingletonHelper.Current?.ObmenexUserData?.Token ?? string.Empty);
             }
 
-            var glideUrl = new GlideUrl(url, builder.Build());
-            return glideUrl;
+            return new GlideUrl(url, builder.Build());
         }
 
         /// <summary>
@@ -71,8 +70,7 @@ namespace DALVIREN.Droid.AndroidHelpers
             // dictionary already has one.
             builder.AddHeader("User-Agent", $"Mozilla/5.0 (Linux; Android 6.0) AppleWebKit/535.19 (KHTML, like Gecko) Chrome Mobile");
 
-            var glideUrl = new GlideUrl(url, builder.Build());
-            return glideUrl;
+            return new GlideUrl(url, builder.Build());
         }
 
         public static void LoadImageIntoCircleWithHeader(Context context, ImageView imageView, GlideUrl glideUrl)

@@ -279,8 +279,7 @@ internal static AssaMobikeyService InitVendorConfig()
         vendorConfig.LockServiceCodeAAMK = 323;
         vendorConfig.VendorCode = "ASSA_ABLOY";
         vendorConfig.VendorType = VendorType.AssaAbloy;
-        AssaMobikeyService assaMobikeyService =  new AssaMobikeyService(vendorConfig);
-        return assaMobikeyService;
+        return new AssaMobikeyService(vendorConfig);
     }
 
         /// <summary>
