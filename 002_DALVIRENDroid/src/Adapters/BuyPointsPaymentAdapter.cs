@@ -127,8 +127,7 @@ namespace DALVIREN.Droid.Adapters
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.view_summary_payment_item, parent, false);
-            var vh = new SummaryPaymentListViewHolder(itemView, OnClick);
-            return vh;
+            return new SummaryPaymentListViewHolder(itemView, OnClick);
         }
 
         void OnClick(int obj)

@@ -73,8 +73,7 @@ namespace DALVIREN.Droid.Adapters
         {
             View itemView = LayoutInflater.From(parent.Context)
                 .Inflate(Resource.Layout.buy_voucher_item, parent, false);
-            var vh = new BuyVoucherCityListViewHolder(itemView, OnClick);
-            return vh;
+            return new BuyVoucherCityListViewHolder(itemView, OnClick);
         }
 
         void OnClick(int obj)

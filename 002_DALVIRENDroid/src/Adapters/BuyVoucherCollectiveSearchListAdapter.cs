@@ -93,8 +93,7 @@ namespace DALVIREN.Droid.Adapters
             View itemView = LayoutInflater.From(parent.Context).
                    Inflate(Resource.Layout.nativebookingcountrylistitem, parent, false);
 
-            var vh = new BuyVoucherCountryListViewHolder(itemView, OnClick);
-            return vh;
+            return new BuyVoucherCountryListViewHolder(itemView, OnClick);
         }
 
         void OnClick(int obj)

@@ -71,8 +71,7 @@ namespace DALVIREN.Droid.Adapters
         {
             View itemView = LayoutInflater.From(parent.Context)
                 .Inflate(Resource.Layout.buy_voucher_item, parent, false);
-            var vh = new BuyVoucherCountryListViewHolder(itemView, OnClick);
-            return vh;
+            return new BuyVoucherCountryListViewHolder(itemView, OnClick);
         }
 
         void OnClick(int obj)

@@ -86,8 +86,7 @@ namespace DALVIREN.Droid.Adapters
         {
             View itemView = LayoutInflater.From(parent.Context)
                 .Inflate(Resource.Layout.buy_voucher_item, parent, false);
-            var vh = new BuyVoucherPropertyListViewHolder(itemView, OnClick);
-            return vh;
+            return new BuyVoucherPropertyListViewHolder(itemView, OnClick);
         }
 
         void OnClick(int obj)

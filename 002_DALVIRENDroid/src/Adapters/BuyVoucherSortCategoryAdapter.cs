@@ -51,8 +51,7 @@ namespace DALVIREN.Droid.Adapters
         {
             View itemView = LayoutInflater.From(parent.Context)
                 .Inflate(Resource.Layout.buy_voucher_item, parent, false);
-            var vh = new BuyVoucherSortCategoryViewHolder(itemView, OnClick);
-            return vh;
+            return new BuyVoucherSortCategoryViewHolder(itemView, OnClick);
         }
 
         void OnClick(int obj)

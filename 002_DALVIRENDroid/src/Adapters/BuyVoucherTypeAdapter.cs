@@ -43,8 +43,7 @@ namespace DALVIREN.Droid.Adapters
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             var itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.view_buy_voucher_category_item, parent, false);
-            var vh = new BuyVoucherTypeViewHolder(itemView, OnClick);
-            return vh;
+            return new BuyVoucherTypeViewHolder(itemView, OnClick);
         }
 
         void OnClick(int obj)

@@ -50,8 +50,7 @@ namespace DALVIREN.Droid.Adapters
         {
             View itemView = LayoutInflater.From(parent.Context)
                 .Inflate(Resource.Layout.list_buy_voucher_gallery_item, parent, false);
-            var vh = new BuyVouchersImagesListViewHolder(itemView, OnClick);
-            return vh;
+            return new BuyVouchersImagesListViewHolder(itemView, OnClick);
         }
 
         /// <summary>

@@ -77,9 +77,7 @@ namespace DALVIREN.Droid.Adapters
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.view_buy_points_selection_item, parent, false);
-            var vh = new BuyPointsViewHolder(itemView, OnClick);
-
-            return vh;
+            return new BuyPointsViewHolder(itemView, OnClick);
         }
         void OnClick(int obj)
         {

@@ -86,8 +86,7 @@ namespace DALVIREN.Droid.Adapters
             View itemView = LayoutInflater.From(parent.Context).
                    Inflate(Resource.Layout.tncrowview, parent, false);
 
-            var vh = new DalvirenTnCAdapterViewHolder(itemView, OnClick);
-            return vh;
+            return new DalvirenTnCAdapterViewHolder(itemView, OnClick);
         }
 
         void OnClick(int obj)

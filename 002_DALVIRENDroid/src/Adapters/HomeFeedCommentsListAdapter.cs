@@ -128,8 +128,7 @@ namespace DALVIREN.Droid.Adapters
         {
             EnMessageComment resources = HomeCommentsList[position];
             View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.rowlistview_homefeed_comments, parent, false);
-            HomeFeedCommentsListAdapterViewHolder resvh = new HomeFeedCommentsListAdapterViewHolder(itemView, OnClick, ImageLayoutClick, RowItemClick);
-            return resvh;
+            return new HomeFeedCommentsListAdapterViewHolder(itemView, OnClick, ImageLayoutClick, RowItemClick);
         }
 
         /// <summary>

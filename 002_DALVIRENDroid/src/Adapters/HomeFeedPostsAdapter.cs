@@ -239,9 +239,7 @@ namespace DALVIREN.Droid.Adapters
             View itemView = LayoutInflater.From(parent.Context).
                         Inflate(Resource.Layout.CustomBarElementHomeFeed, parent, false);
 
-            HomeFeedPostsAdapterViewHolder vh = new HomeFeedPostsAdapterViewHolder(itemView, OnClick, ImageLayoutClick, RowItemClick);
-
-            return vh;
+            return new HomeFeedPostsAdapterViewHolder(itemView, OnClick, ImageLayoutClick, RowItemClick);
         }
 
 

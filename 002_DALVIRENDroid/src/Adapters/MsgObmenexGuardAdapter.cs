@@ -48,8 +48,7 @@ namespace DALVIREN.Droid.Adapters
         public override RecyclerView.ViewHolder OnCreateViewHolder(Android.Views.ViewGroup parent, int position)
         {
             View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.rowlistview_messagelyfguard, parent, false);
-            MsgObmenexGuardAdapterViewHolder resvh = new MsgObmenexGuardAdapterViewHolder(itemView, OnClick);
-            return resvh;
+            return new MsgObmenexGuardAdapterViewHolder(itemView, OnClick);
         }
 
         void OnClick(int obj)

@@ -111,8 +111,7 @@ namespace DALVIREN.Droid.Adapters
             View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.rowlist_msg_lyfguard_chat, parent, false);
             // The click listener is passed in but this holder never attaches it, so ItemClick is
             // not raised.
-            MsgObmenexGuardChatListAdapterViewHolder resvh = new MsgObmenexGuardChatListAdapterViewHolder(itemView, OnClick);
-            return resvh;
+            return new MsgObmenexGuardChatListAdapterViewHolder(itemView, OnClick);
         }
 
         void OnClick(int obj)

@@ -131,8 +131,7 @@ namespace DALVIREN.Droid.Adapters
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             View itemview = Android.Views.LayoutInflater.From(parent.Context).Inflate(Resource.Layout.bottomsheet_booking_homepage_list_layout, parent, false);
-            NativeBookingBottomsheetAdapterViewHolder viewHolder = new NativeBookingBottomsheetAdapterViewHolder(itemview, OnClick);
-            return viewHolder;
+            return new NativeBookingBottomsheetAdapterViewHolder(itemview, OnClick);
         }
 
         void OnClick(int obj)

@@ -109,8 +109,7 @@ namespace DALVIREN.Droid.Adapters
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             View itemview = Android.Views.LayoutInflater.From(parent.Context).Inflate(Resource.Layout.nativebookingcancellationpolicy_list_item_item_layout, parent, false);
-            NativeBookingCancellationPolicyAdapterViewHolder viewHolder = new NativeBookingCancellationPolicyAdapterViewHolder(itemview, OnClick);
-            return viewHolder;
+            return new NativeBookingCancellationPolicyAdapterViewHolder(itemview, OnClick);
         }
 
         void OnClick(int obj)

@@ -173,8 +173,7 @@ namespace DALVIREN.Droid.Adapters
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             View itemview = Android.Views.LayoutInflater.From(parent.Context).Inflate(Resource.Layout.nativebooking_code_list_item_layout, parent, false);
-            NativeBookingCodeListAdapterViewHolder viewHolder = new NativeBookingCodeListAdapterViewHolder(itemview, OnClick, CrossButtonclick);
-            return viewHolder;
+            return new NativeBookingCodeListAdapterViewHolder(itemview, OnClick, CrossButtonclick);
         }
 
         /// <summary>

@@ -91,8 +91,7 @@ namespace DALVIREN.Droid.Adapters
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.template_itemview_nativebookingfilterlistitem, parent, false);
-            NativeBookingFilterListItemAdapterViewHolder vh = new NativeBookingFilterListItemAdapterViewHolder(itemView, OnClick);
-            return vh;
+            return new NativeBookingFilterListItemAdapterViewHolder(itemView, OnClick);
         }
 
         /// <summary>

@@ -44,9 +44,7 @@ namespace DALVIREN.Droid.Adapters
         {
             //Setup your layout here
             View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.template_itemview_nativebookingguestreviews, parent, false);
-            NativeBookingGuestReviewsAdapterViewHolder vh = new NativeBookingGuestReviewsAdapterViewHolder(itemView, OnClick);
-
-            return vh;
+            return new NativeBookingGuestReviewsAdapterViewHolder(itemView, OnClick);
         }
 
         void OnClick(int obj) => ItemClick?.Invoke(this, obj);

@@ -119,8 +119,7 @@ namespace DALVIREN.Droid.Adapters
         {
             //Setup your layout here
             View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.template_itemview_nativebookingnewcard, parent, false);
-            NativeBookingOtherCardsAdapterViewHolder vh = new NativeBookingOtherCardsAdapterViewHolder(itemView, OnClick);
-            return vh;
+            return new NativeBookingOtherCardsAdapterViewHolder(itemView, OnClick);
         }
 
         /// <summary>

@@ -130,8 +130,7 @@ namespace DALVIREN.Droid.Adapters
         {
             var itemView = LayoutInflater.From(parent.Context).
             Inflate(Resource.Layout.native_booking_card_item_password_page, parent, false);
-            var vh = new SummaryPaymentListViewHolder(itemView, OnClick);
-            return vh;
+            return new SummaryPaymentListViewHolder(itemView, OnClick);
         }
 
         void OnClick(int obj)

@@ -77,8 +77,7 @@ namespace DALVIREN.Droid.Adapters
         {
             var itemView = LayoutInflater.From(parent.Context).
             Inflate(Resource.Layout.native_booking_arrival_photo_gallery_item, parent, false);
-            var vh = new NativeBookingPortraitBottomImagesAdapterViewHolder(itemView, OnClick);
-            return vh;
+            return new NativeBookingPortraitBottomImagesAdapterViewHolder(itemView, OnClick);
         }
 
         void OnClick(int obj)

@@ -45,8 +45,7 @@ namespace DALVIREN.Droid.Adapters
         {
             var itemView = LayoutInflater.From(parent.Context).
             Inflate(Resource.Layout.native_booking_property_awards_card, parent, false);
-            var vh = new PropertyAwardsAdapterViewHolder(itemView, OnClick);
-            return vh;
+            return new PropertyAwardsAdapterViewHolder(itemView, OnClick);
         }
 
         void OnClick(int obj)

@@ -47,8 +47,7 @@ namespace DALVIREN.Droid.Adapters
         {
             var itemView = LayoutInflater.From(parent.Context).
             Inflate(Resource.Layout.native_booking_property_supported_credit_card_item, parent, false);
-            var vh = new PropertyCreditCardAdapterViewHolder(itemView, OnClick);
-            return vh;  
+            return new PropertyCreditCardAdapterViewHolder(itemView, OnClick);
         }
 
         void OnClick(int obj)

@@ -324,9 +324,7 @@ namespace DALVIREN.Droid.Adapters
             var view = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.native_booking_property_result_adapter, parent, false);
             // The holder reports its position when tapped, so the callbacks always read the
             // current list entry rather than one captured at creation time.
-            var vh = new PropertyResultListViewHolder(view, OnClick, ViewRatesClick);
-
-            return vh;
+            return new PropertyResultListViewHolder(view, OnClick, ViewRatesClick);
         }
 
 

@@ -75,8 +75,7 @@ namespace DALVIREN.Droid.Adapters
             View itemView = LayoutInflater.From(parent.Context).
                    Inflate(Resource.Layout.nativebookingstickyecolist, parent, false);
 
-            var vh = new NativeBookingPropertySectionViewHolder(itemView, OnClick);
-            return vh;
+            return new NativeBookingPropertySectionViewHolder(itemView, OnClick);
 
 
 

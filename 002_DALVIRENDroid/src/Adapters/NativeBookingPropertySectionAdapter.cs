@@ -71,8 +71,7 @@ namespace DALVIREN.Droid.Adapters
             View itemView = LayoutInflater.From(parent.Context).
                    Inflate(Resource.Layout.nativebookingpropertylistsection, parent, false);
 
-            var vh = new NativeBookingPropertySectionViewHolder(itemView, OnClick);
-            return vh;
+            return new NativeBookingPropertySectionViewHolder(itemView, OnClick);
 
 
 

@@ -324,9 +324,7 @@ namespace DALVIREN.Droid.Adapters
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.bookingroomrates_cardview_design, parent, false);
-            var viewHolder = new RoomRatesViewHolder(itemView, OnClick,MoreDetailsClick, SelectButtonClick);
-
-            return viewHolder;
+            return new RoomRatesViewHolder(itemView, OnClick,MoreDetailsClick, SelectButtonClick);
         }
 
         void OnClick(int obj)

@@ -103,8 +103,7 @@ namespace DALVIREN.Droid.Adapters
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             View ItemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.CustomTextView, parent, false);
-            NativeBookingSearchListAdapterViewHolder viewholder = new NativeBookingSearchListAdapterViewHolder(ItemView, OnClick);
-            return viewholder;
+            return new NativeBookingSearchListAdapterViewHolder(ItemView, OnClick);
         }
 
         #endregion

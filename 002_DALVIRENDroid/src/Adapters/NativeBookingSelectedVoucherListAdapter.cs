@@ -172,8 +172,7 @@ namespace DALVIREN.Droid.Adapters
         {
             View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.nativebookingvoucherlist, parent, false);
 
-            var vh = new RecyclerViewHolder(itemView, OnClick, ViewTnCClick);
-            return vh;
+            return new RecyclerViewHolder(itemView, OnClick, ViewTnCClick);
         }
 
         void ViewTnCClick(int obj)

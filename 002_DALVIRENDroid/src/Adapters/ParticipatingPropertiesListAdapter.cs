@@ -137,8 +137,7 @@ namespace DALVIREN.Droid.Adapters
         {
 
             View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.participating_properties_list_item, parent, false);
-            ParticipatingPropertiesViewHolder vh = new ParticipatingPropertiesViewHolder(itemView);
-            return vh;
+            return new ParticipatingPropertiesViewHolder(itemView);
         }
 
         // Event handler for item clicks:

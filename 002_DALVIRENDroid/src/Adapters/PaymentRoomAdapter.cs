@@ -64,8 +64,7 @@ namespace DALVIREN.Droid.Adapters
         public override Android.Support.V7.Widget.RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             View view = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.PaymentRoomListItemLayout, parent, false);
-            PaymentRoomListViewHolder vh = new PaymentRoomListViewHolder(view, OnClick);
-            return vh;
+            return new PaymentRoomListViewHolder(view, OnClick);
         }
 
         private void OnClick(int obj)

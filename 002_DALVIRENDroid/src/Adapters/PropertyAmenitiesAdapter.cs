@@ -197,8 +197,7 @@ namespace DALVIREN.Droid.Adapters
 		public override Android.Support.V7.Widget.RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
 		{
 			View view = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.PropertyAmenitiesItemLayout, parent, false);
-			PropertyAmenitiesViewHolder vh = new PropertyAmenitiesViewHolder(view, OnClick);
-			return vh;
+			return new PropertyAmenitiesViewHolder(view, OnClick);
 		}
 
 		/// <summary>

@@ -65,8 +65,7 @@ namespace DALVIREN.Droid.Adapters
         public override Android.Support.V7.Widget.RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             View view = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.RegistrationApartmentDialogItemLayout, parent, false);
-            ReservationDialogListViewHolder vh = new ReservationDialogListViewHolder(view, OnClick);
-            return vh;
+            return new ReservationDialogListViewHolder(view, OnClick);
         }
 
         private void OnClick(int obj)

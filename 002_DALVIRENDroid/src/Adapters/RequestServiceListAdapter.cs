@@ -107,8 +107,7 @@ namespace DALVIREN.Droid.Adapters
         public override Android.Support.V7.Widget.RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.request_service_list_item, parent, false);
-            RequestServiceListViewHolder vh = new RequestServiceListViewHolder(itemView, OnClick);
-            return vh;
+            return new RequestServiceListViewHolder(itemView, OnClick);
         }
 
         // Event handler for item clicks:

@@ -181,8 +181,7 @@ namespace DALVIREN.Droid.Adapters
         public override Android.Support.V7.Widget.RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.request_service_subcategory_list_item, parent, false);
-            RequestServiceSubcategoryViewHolder vh = new RequestServiceSubcategoryViewHolder(itemView, OnClick);
-            return vh;
+            return new RequestServiceSubcategoryViewHolder(itemView, OnClick);
         }
 
         // Event handler for item clicks:

@@ -36,8 +36,7 @@ namespace DALVIREN.Droid.Adapters
         public override Android.Support.V7.Widget.RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             View view = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.PropertyDialogItemLayout, parent, false);
-            ReservationPropertyViewHolder vh = new ReservationPropertyViewHolder(view, OnClick);
-            return vh;
+            return new ReservationPropertyViewHolder(view, OnClick);
         }
 
         private void OnClick(int obj)

@@ -128,8 +128,7 @@ namespace DALVIREN.Droid.Adapters
         public override Android.Support.V7.Widget.RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             View view = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.SummaryPaymentListItemLayout, parent, false);
-            SummaryPaymentListViewHolder vh = new SummaryPaymentListViewHolder(view, OnClick);
-            return vh;
+            return new SummaryPaymentListViewHolder(view, OnClick);
         }
 
         private void OnClick(int obj)

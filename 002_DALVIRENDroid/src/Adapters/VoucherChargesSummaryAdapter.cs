@@ -67,8 +67,7 @@ namespace DALVIREN.Droid.Adapters
         {
             View itemView = LayoutInflater.From(parent.Context)
                 .Inflate(Resource.Layout.list_item_voucher_charges_summary, parent, false);
-            var vh = new VoucherChargesSummaryViewHolder(itemView, OnClick);
-            return vh;
+            return new VoucherChargesSummaryViewHolder(itemView, OnClick);
         }
 
         void OnClick(int obj)

@@ -89,8 +89,7 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
         {
             View itemview = LayoutInflater.From(parent.Context)
                 .Inflate(Resource.Layout.apartment_available_rooms_viewholder_1, parent, false);
-            ApartmentRoomSelectionAdapterViewHolder vh = new ApartmentRoomSelectionAdapterViewHolder(itemview, OnClick);
-            return vh;
+            return new ApartmentRoomSelectionAdapterViewHolder(itemview, OnClick);
         }
 
         void OnClick(int obj)

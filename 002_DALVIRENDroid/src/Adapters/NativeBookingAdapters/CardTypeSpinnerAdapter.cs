@@ -78,8 +78,7 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
         {
             View itemview = LayoutInflater.From(parent.Context)
                 .Inflate(Resource.Layout.book_hotel_payment_card_list_viewholder, parent, false);
-            CardSelectionAdapterViewHolder vh = new CardSelectionAdapterViewHolder(itemview, OnClick);
-            return vh;
+            return new CardSelectionAdapterViewHolder(itemview, OnClick);
         }
 
         void OnClick(int obj)

@@ -333,8 +333,7 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
             if (viewType == HEADER_TYPE)
             {
                 var view = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.viewholder_headertitle, parent, false);
-                var viewHolder = new SectionHeaderViewHolder(view);
-                return viewHolder;
+                return new SectionHeaderViewHolder(view);
             }
             else
             {

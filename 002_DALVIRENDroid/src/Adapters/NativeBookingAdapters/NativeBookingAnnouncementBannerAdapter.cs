@@ -63,8 +63,7 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
         {
             View itemview = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.native_booking_announcement_banner_cell, parent, false);
 
-            NativeBookingAnnouncementBannerViewHolder vh = new NativeBookingAnnouncementBannerViewHolder(itemview, OnClick);
-            return vh;
+            return new NativeBookingAnnouncementBannerViewHolder(itemview, OnClick);
         }
 
         void OnClick(int obj)

@@ -83,8 +83,7 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
         {
             var itemView = Android.Views.LayoutInflater.From(parent.Context).Inflate(Resource.Layout.NB_Manage_Reservation_AddOns_ItemRow, parent, false);
             // viewType is handed on as the position the edit link reports to the listener.
-            var vh = new NativeBookingManageReservationAddOnsAdapterViewHolder(itemView, OnClick, mListener, viewType);
-            return vh;
+            return new NativeBookingManageReservationAddOnsAdapterViewHolder(itemView, OnClick, mListener, viewType);
         }
 
         public override int ItemCount

@@ -42,8 +42,7 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
             var itemView = Android.Views.LayoutInflater.From(parent.Context).
                     Inflate(Resource.Layout.native_booking_price_breakdown_room_per_night_inflator_row, parent, false);
 
-            NativeBookingPriceBreakBottomSheetViewHolder viewHolder = new NativeBookingPriceBreakBottomSheetViewHolder(itemView, OnClick);
-            return viewHolder;
+            return new NativeBookingPriceBreakBottomSheetViewHolder(itemView, OnClick);
 
         }
 

@@ -56,8 +56,7 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
         public override RecyclerView.ViewHolder OnCreateViewHolder(Android.Views.ViewGroup parent, int viewType)
         {
             var newshview = Android.Views.LayoutInflater.From(parent.Context).Inflate(Resource.Layout.NB_PriceBreakDown_Line_Item_View, parent, false);
-            var vh = new NativeBookingPriceBreakdownAddonsViewHolder(newshview, OnClick);
-            return vh;
+            return new NativeBookingPriceBreakdownAddonsViewHolder(newshview, OnClick);
         }
 
         void OnClick(int obj)

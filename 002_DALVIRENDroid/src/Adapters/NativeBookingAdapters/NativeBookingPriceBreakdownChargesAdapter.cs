@@ -211,8 +211,7 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
             var itemView = Android.Views.LayoutInflater.From(parent.Context).
                     Inflate(Resource.Layout.native_booking_price_breakdown_charges_list_item, parent, false);
 
-            NativeBookingPriceBreakdownChargesViewHolder viewHolder = new NativeBookingPriceBreakdownChargesViewHolder(itemView, OnClick, mListener, viewType);
-            return viewHolder;
+            return new NativeBookingPriceBreakdownChargesViewHolder(itemView, OnClick, mListener, viewType);
 
         }
 

@@ -40,8 +40,7 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
         public override RecyclerView.ViewHolder OnCreateViewHolder(Android.Views.ViewGroup parent, int viewType)
         {
             var newshview = Android.Views.LayoutInflater.From(parent.Context).Inflate(Resource.Layout.NB_PriceBreakDown_Line_Item_View, parent, false);
-            var vh = new NativeBookingPricebreakdownTaxesViewHolder(newshview, OnClick);
-            return vh;
+            return new NativeBookingPricebreakdownTaxesViewHolder(newshview, OnClick);
         }
 
         /// <summary>

@@ -122,8 +122,7 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
         {
             View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.nativebookingselectionactionsheet, parent, false);
 
-            var vh = new NativeBookingRoomSelectionActionSheetViewHolder(itemView, OnClick);
-            return vh;
+            return new NativeBookingRoomSelectionActionSheetViewHolder(itemView, OnClick);
         }
 
         void OnClick(int obj)

@@ -122,8 +122,7 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
             var itemView = Android.Views.LayoutInflater.From(parent.Context).
                     Inflate(Resource.Layout.native_booking_selection_addons_recycler_list_item, parent, false);
 
-            NativeBookingSelectionAddonsListItemViewHolder viewHolder = new NativeBookingSelectionAddonsListItemViewHolder(itemView, OnClick);
-            return viewHolder;
+            return new NativeBookingSelectionAddonsListItemViewHolder(itemView, OnClick);
 
         }
 

@@ -245,8 +245,7 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
         {
             // attachToRoot must be false, because RecyclerView attaches item views itself.
             View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.NativeBookingChargesItem, parent, false);
-            var vh = new NativeBookingSummaryChargesViewHolder(itemView, OnClick);
-            return vh;
+            return new NativeBookingSummaryChargesViewHolder(itemView, OnClick);
         }
 
         public event EventHandler<int> ItemClick;
@@ -350,8 +349,7 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
             // Reuses the same title/value row layout as the tax lines, so add-ons and taxes line
             // up alike.
             View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.AddonsTaxdescriptionvalueLyt, parent, false);
-            var vh = new NativeBookingConfirmationChargesInfoViewHolder(itemView, OnClick);
-            return vh;
+            return new NativeBookingConfirmationChargesInfoViewHolder(itemView, OnClick);
         }
 
         public event EventHandler<int> ItemClick;
