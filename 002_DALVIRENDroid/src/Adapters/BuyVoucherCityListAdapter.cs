@@ -38,34 +38,34 @@ namespace DALVIREN.Droid.Adapters
             // The tap handler is attached once in the holder and passes the holder's current position.
         }
 
-        private void HighlightSearchedText(DalvirenCustomTextView textview, string item1)
+        private void HighlightSearchedText(DalvirenCustomTextView textview, string cityName)
         {
             // A null or empty filter skips matching and shows the name unstyled.
             if (!string.IsNullOrEmpty(filteredText))
             {
-                var str = new SpannableStringBuilder();
+                var builder = new SpannableStringBuilder();
                 // Lowered in place, so the stored filter stays lowercase for every later row.
                 filteredText = filteredText.ToLower();
-                if (item1.ToLower().IndexOf(filteredText) != -1) //we've made sure case-insensitive search
+                if (cityName.ToLower().IndexOf(filteredText) != -1) //we've made sure case-insensitive search
                 {
                     // Example: "Paris" with filter "ar" gives start 1 and end 3, bolding "ar" in
                     // the original text.
-                    var start = item1.ToLower().IndexOf(filteredText);
+                    var start = cityName.ToLower().IndexOf(filteredText);
                     var end = start + filteredText.Length;
-                    var str1 = new SpannableString(item1);
+                    var boldName = new SpannableString(cityName);
                     // ExclusiveExclusive keeps the bold from spreading to text inserted at either
                     // edge of the match.
-                    str1.SetSpan(new StyleSpan(Android.Graphics.TypefaceStyle.Bold), start, end, SpanTypes.ExclusiveExclusive);
-                    str.Append(str1);
-                    textview.SetText(str, TextView.BufferType.Spannable);
+                    boldName.SetSpan(new StyleSpan(Android.Graphics.TypefaceStyle.Bold), start, end, SpanTypes.ExclusiveExclusive);
+                    builder.Append(boldName);
+                    textview.SetText(builder, TextView.BufferType.Spannable);
                 }
                 else
                 {
-                    textview.Text = item1;
+                    textview.Text = cityName;
                 }
             }
             else
-                textview.Text = item1;
+                textview.Text = cityName;
         }
 
 

@@ -42,29 +42,29 @@ namespace DALVIREN.Droid.Adapters
         /// A null or empty filter skips matching and shows the name as is. CountryName must be
         /// non-null.
         /// </summary>
-        private void HighlightSearchedText(DalvirenCustomTextView textview, VoucherCountry item1)
+        private void HighlightSearchedText(DalvirenCustomTextView textview, VoucherCountry country)
         {
             if (!string.IsNullOrEmpty(filteredText))
             {
                 // Lowered in place, so the stored filter stays lowercase for every later row.
                 filteredText = filteredText.ToLower();
-                var str = new SpannableStringBuilder();
+                var builder = new SpannableStringBuilder();
                 // Example: "Japan" with filter "pan" gives start 2 and end 5, bolding "pan".
-                var start = item1.CountryName.ToLower().IndexOf(filteredText);
-                var str1 = new SpannableString(item1.CountryName);
+                var start = country.CountryName.ToLower().IndexOf(filteredText);
+                var boldName = new SpannableString(country.CountryName);
                 if (start != -1)
                 {
                     var end = start + filteredText.Length;                   
-                    str1.SetSpan(new StyleSpan(Android.Graphics.TypefaceStyle.Bold), start, end, SpanTypes.ExclusiveExclusive);
-                    str.Append(str1);
-                    textview.SetText(str, TextView.BufferType.Spannable);
+                    boldName.SetSpan(new StyleSpan(Android.Graphics.TypefaceStyle.Bold), start, end, SpanTypes.ExclusiveExclusive);
+                    builder.Append(boldName);
+                    textview.SetText(builder, TextView.BufferType.Spannable);
 
                 }
                 else
-                    textview.Text = item1.CountryName;
+                    textview.Text = country.CountryName;
             }
             else
-                textview.Text = item1.CountryName;
+                textview.Text = country.CountryName;
         }
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)

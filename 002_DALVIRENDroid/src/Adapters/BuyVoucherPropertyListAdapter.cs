@@ -54,32 +54,32 @@ namespace DALVIREN.Droid.Adapters
             NotifyDataSetChanged();
         }
 
-        private void HighlightSearchedText(DalvirenCustomTextView textview, VoucherProperty item1)
+        private void HighlightSearchedText(DalvirenCustomTextView textview, VoucherProperty property)
         {
             if (!string.IsNullOrEmpty(filteredText))
             {
                 // Lowercases the stored filter in place, so every later bind reuses the lowered
                 // value.
                 filteredText = filteredText.ToLower();
-                var str = new SpannableStringBuilder();
+                var builder = new SpannableStringBuilder();
                 // Example: name "Harbour View" with filter "view" gives start 8 and end 12. "View"
                 // is bolded and keeps its original casing.
-                var start = item1.PropertyName.ToLower().IndexOf(filteredText);
+                var start = property.PropertyName.ToLower().IndexOf(filteredText);
 
                 if (start != -1)
                 {
                     var end = start + filteredText.Length;
-                    var str1 = new SpannableString(item1.PropertyName);
-                    str1.SetSpan(new StyleSpan(Android.Graphics.TypefaceStyle.Bold), start, end, SpanTypes.ExclusiveExclusive);
-                    str.Append(str1);
-                    textview.SetText(str, TextView.BufferType.Spannable);
+                    var boldName = new SpannableString(property.PropertyName);
+                    boldName.SetSpan(new StyleSpan(Android.Graphics.TypefaceStyle.Bold), start, end, SpanTypes.ExclusiveExclusive);
+                    builder.Append(boldName);
+                    textview.SetText(builder, TextView.BufferType.Spannable);
 
                 }
                 else
-                    textview.Text = item1.PropertyName;
+                    textview.Text = property.PropertyName;
             }
             else
-                textview.Text = item1.PropertyName;
+                textview.Text = property.PropertyName;
         }
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)

@@ -70,9 +70,9 @@ namespace DALVIREN.Droid.Adapters
                 {
                     viewHolder.CodeTitleTV.SetTextColor(Color.ParseColor("#4C6866"));
                 SpannableStringBuilder ssb = new SpannableStringBuilder();
-                SpannableString str1 = new SpannableString(viewHolder.CodeTitleTV.Text);
-                str1.SetSpan(new StyleSpan(Android.Graphics.TypefaceStyle.Bold), 0, str1.Length(), SpanTypes.ExclusiveExclusive);
-                ssb.Append(str1);
+                SpannableString boldTitle = new SpannableString(viewHolder.CodeTitleTV.Text);
+                boldTitle.SetSpan(new StyleSpan(Android.Graphics.TypefaceStyle.Bold), 0, boldTitle.Length(), SpanTypes.ExclusiveExclusive);
+                ssb.Append(boldTitle);
                 viewHolder.CodeTitleTV.SetText(ssb, TextView.BufferType.Spannable);
                 viewHolder.EnterCodeRelativeLayout.Visibility = Android.Views.ViewStates.Visible;
                     viewHolder.EnterCodeCrossBtn.Clickable = true;

@@ -41,12 +41,12 @@ namespace DALVIREN.Droid.Adapters
 
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
         {
-            NativeBookingSearchListAdapter.NativeBookingSearchListAdapterViewHolder holder1 = holder as NativeBookingSearchListAdapter.NativeBookingSearchListAdapterViewHolder;
+            NativeBookingSearchListAdapter.NativeBookingSearchListAdapterViewHolder viewHolder = holder as NativeBookingSearchListAdapter.NativeBookingSearchListAdapterViewHolder;
             var item = destinationList[position];
 
-            holder1.DALVIRENParticipatingIcon.Visibility = ViewStates.Gone;
-            holder1.SearchListItemTV.Clickable = true;
-            holder1.SearchListItemTV.SetCompoundDrawablesWithIntrinsicBounds(mContext.GetDrawable(Resource.Drawable.ic_search_icon), null, null, null);
+            viewHolder.DALVIRENParticipatingIcon.Visibility = ViewStates.Gone;
+            viewHolder.SearchListItemTV.Clickable = true;
+            viewHolder.SearchListItemTV.SetCompoundDrawablesWithIntrinsicBounds(mContext.GetDrawable(Resource.Drawable.ic_search_icon), null, null, null);
 
             string name = item.Value.PropertyName ?? string.Empty;
             int startPos = string.IsNullOrEmpty(filteredText) ? -1 : name.ToLower().IndexOf(filteredText.ToLower());
@@ -54,11 +54,11 @@ namespace DALVIREN.Droid.Adapters
             {
                 SpannableString spanText = new SpannableString(name);
                 spanText.SetSpan(new StyleSpan(Android.Graphics.TypefaceStyle.Bold), startPos, startPos + filteredText.Length, SpanTypes.ExclusiveExclusive);
-                holder1.SearchListItemTV.SetText(new SpannableStringBuilder().Append(spanText), TextView.BufferType.Spannable);
+                viewHolder.SearchListItemTV.SetText(new SpannableStringBuilder().Append(spanText), TextView.BufferType.Spannable);
             }
             else
             {
-                holder1.SearchListItemTV.Text = name;
+                viewHolder.SearchListItemTV.Text = name;
             }
         }
 

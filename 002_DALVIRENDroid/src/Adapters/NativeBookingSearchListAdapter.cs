@@ -45,22 +45,22 @@ namespace DALVIREN.Droid.Adapters
 
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
         {
-            NativeBookingSearchListAdapterViewHolder holder1 = holder as NativeBookingSearchListAdapterViewHolder;
+            NativeBookingSearchListAdapterViewHolder viewHolder = holder as NativeBookingSearchListAdapterViewHolder;
 
             Core.Models.Output.BookingSearchCountryList item = bookingSearchList[position];
 
             // Row views are recycled, so every bind hides the participating icon and restores the
             // search drawable instead of relying on earlier state.
-            holder1.DALVIRENParticipatingIcon.Visibility = ViewStates.Gone;
+            viewHolder.DALVIRENParticipatingIcon.Visibility = ViewStates.Gone;
 
-            holder1.SearchListItemTV.Clickable = true;
+            viewHolder.SearchListItemTV.Clickable = true;
 
-            holder1.SearchListItemTV.SetCompoundDrawablesWithIntrinsicBounds(mContext.GetDrawable(Resource.Drawable.ic_search_icon), null, null, null);
+            viewHolder.SearchListItemTV.SetCompoundDrawablesWithIntrinsicBounds(mContext.GetDrawable(Resource.Drawable.ic_search_icon), null, null, null);
 
-            HighlightSearchedText(holder1.SearchListItemTV, item);
+            HighlightSearchedText(viewHolder.SearchListItemTV, item);
         }
 
-        private void HighlightSearchedText(DalvirenCustomTextView textview, Core.Models.Output.BookingSearchCountryList item1)
+        private void HighlightSearchedText(DalvirenCustomTextView textview, Core.Models.Output.BookingSearchCountryList country)
         {
             if (!string.IsNullOrEmpty(filteredText))
             {
@@ -71,13 +71,13 @@ namespace DALVIREN.Droid.Adapters
                 // Only the first occurrence is bolded, and the indices from the lowered name are
                 // applied to the original name. For example, filter "an" in "Canada" gives start 1
                 // and end 3.
-                int startPos = item1.CountryName.ToLower().IndexOf(filteredText);
+                int startPos = country.CountryName.ToLower().IndexOf(filteredText);
 
                 if (startPos != -1)
                 {
                     int endPos = startPos + filteredText.Length;
 
-                    Android.Text.SpannableString spanText = new Android.Text.SpannableString(item1.CountryName);
+                    Android.Text.SpannableString spanText = new Android.Text.SpannableString(country.CountryName);
 
                     spanText.SetSpan(new StyleSpan(Android.Graphics.TypefaceStyle.Bold), startPos, endPos,
                             SpanTypes.ExclusiveExclusive);
@@ -88,13 +88,13 @@ namespace DALVIREN.Droid.Adapters
                 else
                 {
                     // Assigning plain text clears any bold span left on a recycled row.
-                    textview.Text = item1.CountryName;
+                    textview.Text = country.CountryName;
                 }
 
             }
             else
             {
-                textview.Text = item1.CountryName;
+                textview.Text = country.CountryName;
             }
 
         }
