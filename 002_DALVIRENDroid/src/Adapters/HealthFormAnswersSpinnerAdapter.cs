@@ -49,9 +49,9 @@ namespace DALVIREN.Droid.Adapters
         {
             // Shares its row layout with the category spinner; both write to dropdownItemNameBase.
             View itemView = convertView ?? inflater.Inflate(Resource.Layout.rowlistview_genderandsalutation, parent, false);
-            string editem = itemList[position];
+            string answer = itemList[position];
 
-            itemView.FindViewById<DalvirenCustomTextView>(Resource.Id.dropdownItemNameBase).Text = editem;
+            itemView.FindViewById<DalvirenCustomTextView>(Resource.Id.dropdownItemNameBase).Text = answer;
 
 
             return itemView;

@@ -39,7 +39,7 @@ namespace DALVIREN.Droid.Adapters
         /// </summary>
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
         {
-            EnMessageComment editem = HomeCommentsList[position];
+            EnMessageComment comment = HomeCommentsList[position];
             HomeFeedCommentsListAdapterViewHolder homeViewHolder = (holder as HomeFeedCommentsListAdapterViewHolder);
             homeViewHolder.ActionImageView.Clickable = true;
 
@@ -48,11 +48,11 @@ namespace DALVIREN.Droid.Adapters
             homeViewHolder.ThirdImageView.ClipToOutline = true;
             homeViewHolder.ThirdImageChildView.ClipToOutline = true;
 
-            homeViewHolder.UsernameTextView.Text = editem.UserName;
+            homeViewHolder.UsernameTextView.Text = comment.UserName;
             // The age text is left null when there is no listener or view model, so the row still
             // binds.
-            homeViewHolder.HoursTextView.Text = mListener?.GetViewModel()?.GetStringTimeDuration(editem.UtcCreatedAt);
-            homeViewHolder.DescriptionTextView.Text = editem.ContentPost;
+            homeViewHolder.HoursTextView.Text = mListener?.GetViewModel()?.GetStringTimeDuration(comment.UtcCreatedAt);
+            homeViewHolder.DescriptionTextView.Text = comment.ContentPost;
 
             // Defaults for a row with three photos; the branches below hide tiles the comment
             // cannot fill.
@@ -64,11 +64,11 @@ namespace DALVIREN.Droid.Adapters
             homeViewHolder.ThirdImageParentLayout.Visibility = Android.Views.ViewStates.Visible;
             homeViewHolder.ThirdImageView.Visibility = Android.Views.ViewStates.Visible;
 
-            SetImageToFFLib(editem.AvatarUrl, homeViewHolder.ProfileCircleImageview, "temp_profile_pic");
+            SetImageToFFLib(comment.AvatarUrl, homeViewHolder.ProfileCircleImageview, "temp_profile_pic");
 
             // The label shows only for a comment this user reported that has not yet been
             // reviewed; after review it is hidden for everyone.
-            if (editem.IsReviewed || !editem.IsReportedByCurrentUser())
+            if (comment.IsReviewed || !comment.IsReportedByCurrentUser())
             {
                 homeViewHolder.ReportedCustomTextView.Visibility = ViewStates.Gone;
             }
@@ -80,33 +80,33 @@ namespace DALVIREN.Droid.Adapters
 
             // With more than three photos the third tile gets a translucent overlay and a count of
             // the rest, e.g. 5 assets show "+2".
-            if (editem.Assets?.Count > 3)
+            if (comment.Assets?.Count > 3)
             {
-                this.SetImageToFFLib(editem.Assets[0].FullUrl, homeViewHolder.FirstImageView);
-                this.SetImageToFFLib(editem.Assets[1].FullUrl, homeViewHolder.SecondImageView);
-                this.SetImageToFFLib(editem.Assets[2].FullUrl, homeViewHolder.ThirdImageView);
+                this.SetImageToFFLib(comment.Assets[0].FullUrl, homeViewHolder.FirstImageView);
+                this.SetImageToFFLib(comment.Assets[1].FullUrl, homeViewHolder.SecondImageView);
+                this.SetImageToFFLib(comment.Assets[2].FullUrl, homeViewHolder.ThirdImageView);
                 homeViewHolder.ThirdImageChildView.Visibility = Android.Views.ViewStates.Visible;
                 homeViewHolder.ThirdImageChildView.SetImageResource(Resource.Drawable.img_bg);
                 homeViewHolder.ThirdImageChildView.Alpha = 0.6f;
                 homeViewHolder.MoreImagesText.Visibility = Android.Views.ViewStates.Visible;
-                homeViewHolder.MoreImagesText.Text = "+" + (editem.Assets.Count - 3).ToString();
+                homeViewHolder.MoreImagesText.Text = "+" + (comment.Assets.Count - 3).ToString();
                 homeViewHolder.MoreImagesText.Clickable = true;
             }
-            else if (editem.Assets?.Count == 3)
+            else if (comment.Assets?.Count == 3)
             {
-                this.SetImageToFFLib(editem.Assets[0].FullUrl, homeViewHolder.FirstImageView);
-                this.SetImageToFFLib(editem.Assets[1].FullUrl, homeViewHolder.SecondImageView);
-                this.SetImageToFFLib(editem.Assets[2].FullUrl, homeViewHolder.ThirdImageView);
+                this.SetImageToFFLib(comment.Assets[0].FullUrl, homeViewHolder.FirstImageView);
+                this.SetImageToFFLib(comment.Assets[1].FullUrl, homeViewHolder.SecondImageView);
+                this.SetImageToFFLib(comment.Assets[2].FullUrl, homeViewHolder.ThirdImageView);
             }
-            else if (editem.Assets?.Count == 2)
+            else if (comment.Assets?.Count == 2)
             {
-                this.SetImageToFFLib(editem.Assets[0].FullUrl, homeViewHolder.FirstImageView);
-                this.SetImageToFFLib(editem.Assets[1].FullUrl, homeViewHolder.SecondImageView);
+                this.SetImageToFFLib(comment.Assets[0].FullUrl, homeViewHolder.FirstImageView);
+                this.SetImageToFFLib(comment.Assets[1].FullUrl, homeViewHolder.SecondImageView);
                 homeViewHolder.ThirdImageParentLayout.Visibility = Android.Views.ViewStates.Gone;
             }
-            else if (editem.Assets?.Count == 1)
+            else if (comment.Assets?.Count == 1)
             {
-                this.SetImageToFFLib(editem.Assets[0].FullUrl, homeViewHolder.FirstImageView);
+                this.SetImageToFFLib(comment.Assets[0].FullUrl, homeViewHolder.FirstImageView);
                 homeViewHolder.SecondImageView.Visibility = Android.Views.ViewStates.Gone;
                 homeViewHolder.ThirdImageView.Visibility = Android.Views.ViewStates.Gone;
                 homeViewHolder.ThirdImageParentLayout.Visibility = Android.Views.ViewStates.Gone;

@@ -28,21 +28,21 @@ namespace DALVIREN.Droid.Adapters
 
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
         {
-            EnServiceRequest editem = MessagesList[position];
+            EnServiceRequest request = MessagesList[position];
             MsgObmenexGuardAdapterViewHolder menuViewHolder = (holder as MsgObmenexGuardAdapterViewHolder);
             // The item and its fields are null-checked so a partial ticket still renders blank
             // text instead of throwing.
-            menuViewHolder.ServiceTitle.Text = language.Mlg_request_id_caption + ":" + CommonUtility.ValidateStringWithWhiteSpace(editem?.Id);
-            menuViewHolder.ServiceStatus.Text = CommonUtility.ValidateStringWithWhiteSpace(CommonUtility.GetObmenexGardTicketStatus(editem?.Status, CopyWriteHelper.Instance().CurrentLanguage));
-            menuViewHolder.ServiceStatusDesc.Text = CommonUtility.ValidateStringWithWhiteSpace(editem?.Description);
-            menuViewHolder.Attachementlabel.Text = CommonUtility.ValidateStringWithWhiteSpace(editem?.CategoryName);
-            menuViewHolder.DateTimeDesc.Text = CommonUtility.ValidateStringWithWhiteSpace(editem?.CreateDate?.ToString(CommonUtility.GetMessageObmenexDateFormat()));
+            menuViewHolder.ServiceTitle.Text = language.Mlg_request_id_caption + ":" + CommonUtility.ValidateStringWithWhiteSpace(request?.Id);
+            menuViewHolder.ServiceStatus.Text = CommonUtility.ValidateStringWithWhiteSpace(CommonUtility.GetObmenexGardTicketStatus(request?.Status, CopyWriteHelper.Instance().CurrentLanguage));
+            menuViewHolder.ServiceStatusDesc.Text = CommonUtility.ValidateStringWithWhiteSpace(request?.Description);
+            menuViewHolder.Attachementlabel.Text = CommonUtility.ValidateStringWithWhiteSpace(request?.CategoryName);
+            menuViewHolder.DateTimeDesc.Text = CommonUtility.ValidateStringWithWhiteSpace(request?.CreateDate?.ToString(CommonUtility.GetMessageObmenexDateFormat()));
             // The badge text is empty when the unread count is zero; a null item gives "" through
             // the ?? fallback.
-            menuViewHolder.ChatCountTextView.Text = (editem?.UnReadMessageCount != 0) ? editem?.UnReadMessageCount.ToString() ?? "" : "";
+            menuViewHolder.ChatCountTextView.Text = (request?.UnReadMessageCount != 0) ? request?.UnReadMessageCount.ToString() ?? "" : "";
             // Visibility depends on MsgCount, not the unread count, so a ticket with messages but
             // none unread keeps an empty, visible badge. Invisible keeps its space in the layout.
-            menuViewHolder.ChatCountTextView.Visibility = editem?.MsgCount == 0 ? ViewStates.Invisible : ViewStates.Visible;
+            menuViewHolder.ChatCountTextView.Visibility = request?.MsgCount == 0 ? ViewStates.Invisible : ViewStates.Visible;
         }
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(Android.Views.ViewGroup parent, int position)

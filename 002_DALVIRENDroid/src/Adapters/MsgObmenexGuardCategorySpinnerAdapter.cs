@@ -50,17 +50,17 @@ namespace DALVIREN.Droid.Adapters
         public override View GetView(int position, View convertView, ViewGroup parent)
         {
             View itemView = convertView ?? inflater.Inflate(Resource.Layout.rowlistview_genderandsalutation, parent, false);
-            EnServiceRequestCategory editem = itemList[position];
+            EnServiceRequestCategory category = itemList[position];
             // The match ignores case; any other name is shown as returned. A null CategoryName
             // throws here.
-            if (editem.CategoryName.ToLower() == "other")
+            if (category.CategoryName.ToLower() == "other")
             {
                 // With no view model the label is null and the row is blank.
                 itemView.FindViewById<DalvirenCustomTextView>(Resource.Id.dropdownItemNameBase).Text = messageObmenexGuardViewModelLang?.Language.Mlg_other;
             }
             else
             {
-                itemView.FindViewById<DalvirenCustomTextView>(Resource.Id.dropdownItemNameBase).Text = editem.CategoryName;
+                itemView.FindViewById<DalvirenCustomTextView>(Resource.Id.dropdownItemNameBase).Text = category.CategoryName;
             }
 
 

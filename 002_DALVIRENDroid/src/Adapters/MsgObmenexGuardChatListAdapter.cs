@@ -36,35 +36,35 @@ namespace DALVIREN.Droid.Adapters
         /// </summary>
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
         {
-            EnMessage editem = ChatList[position];
+            EnMessage message = ChatList[position];
             MsgObmenexGuardChatListAdapterViewHolder menuViewHolder = (holder as MsgObmenexGuardChatListAdapterViewHolder);
             //GONE
             menuViewHolder.OthersLayout.Visibility = Android.Views.ViewStates.Gone;
             menuViewHolder.OwnLayout.Visibility = Android.Views.ViewStates.Gone;
             menuViewHolder.EventTextView.Visibility = Android.Views.ViewStates.Gone;
 
-            if (editem.MessageType == EnMessageType.ActionMessage)
+            if (message.MessageType == EnMessageType.ActionMessage)
             {
                 menuViewHolder.EventTextView.Visibility = Android.Views.ViewStates.Visible;
                 // The localized event text is a format string with the sender's full name as {0}.
-                menuViewHolder.EventTextView.Text = string.Format(GetEventsChatBody(editem), editem.FullName);
+                menuViewHolder.EventTextView.Text = string.Format(GetEventsChatBody(message), message.FullName);
             }
-            else if (editem.IsInComingMessage())
+            else if (message.IsInComingMessage())
             {
                 menuViewHolder.OthersLayout.Visibility = Android.Views.ViewStates.Visible;
-                menuViewHolder.OthersChatTextView.Text = editem?.Body;
+                menuViewHolder.OthersChatTextView.Text = message?.Body;
                 // A single space stands in for a missing date so the text view keeps its height.
-                menuViewHolder.OthersDateTextView.Text = editem?.DisplayDateTime ?? " ";
-                menuViewHolder.OthersNameTextView.Text = editem?.FullName;
+                menuViewHolder.OthersDateTextView.Text = message?.DisplayDateTime ?? " ";
+                menuViewHolder.OthersNameTextView.Text = message?.FullName;
             }
             else
             {
 
                 menuViewHolder.OwnLayout.Visibility = Android.Views.ViewStates.Visible;
-                menuViewHolder.OwnChatTextView.Text = editem?.Body;
-                menuViewHolder.OwnDateTextView.Text = editem?.DisplayDateTime ?? " ";
+                menuViewHolder.OwnChatTextView.Text = message?.Body;
+                menuViewHolder.OwnDateTextView.Text = message?.DisplayDateTime ?? " ";
                 //Not Sent Icon
-                if (editem.IsMessageSending)
+                if (message.IsMessageSending)
                 {
                     // A grey circle marks a message still sending; otherwise a tick marks it sent.
                     // The drawable has to be set in both cases because holders are reused.
