@@ -35,11 +35,11 @@ namespace DALVIREN.Droid.Adapters
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
         {
             var viewHolder = holder as PropertyCreditCardAdapterViewHolder;
-            var present = ImageList[position];
+            var supportedCard = ImageList[position];
 
             // Downsampled to 64x64 so logo bitmaps stay small. If loading fails, the bundled
             // default image is shown.
-            ImageService.Instance.LoadUrl(present.DisplaySupportedCards).DownSample(64, 64).ErrorPlaceholder("native_booking_default_image", ImageSource.CompiledResource).Into(viewHolder.CreditCardImage);
+            ImageService.Instance.LoadUrl(supportedCard.DisplaySupportedCards).DownSample(64, 64).ErrorPlaceholder("native_booking_default_image", ImageSource.CompiledResource).Into(viewHolder.CreditCardImage);
 
         }
 

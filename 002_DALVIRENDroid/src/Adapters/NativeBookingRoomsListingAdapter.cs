@@ -61,15 +61,15 @@ namespace DALVIREN.Droid.Adapters
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
         {
             var viewHolder = holder as RoomsListViewHolder;
-            var SelectedAaprtment = apartmentList[position];
+            var apartment = apartmentList[position];
             mLayoutManager1 = new LinearLayoutManager(context);
             viewHolder.RatesList.SetLayoutManager(mLayoutManager1);
 
             // With no rate plans the adapter is removed, so a recycled holder does not show the
             // rates of the room type it showed before.
-            if (SelectedAaprtment.RatePlan?.Count > 0)
+            if (apartment.RatePlan?.Count > 0)
             {
-                NativeBookingRoomRatesAdapter roomratesadapter = new NativeBookingRoomRatesAdapter(SelectedAaprtment, context, SelectedAaprtment.RatePlan, Roomlistener, nativebookingviewmodel,position);
+                NativeBookingRoomRatesAdapter roomratesadapter = new NativeBookingRoomRatesAdapter(apartment, context, apartment.RatePlan, Roomlistener, nativebookingviewmodel,position);
                 viewHolder.RatesList.SetAdapter(roomratesadapter);
             }
             else
@@ -78,40 +78,40 @@ namespace DALVIREN.Droid.Adapters
             }
 
 
-            viewHolder.RoomTypeTextView.Text = SelectedAaprtment.ApartmentName;
-            viewHolder.MaximunPeopleTV.Text = SelectedAaprtment.MaxPersonInRoom;
-            viewHolder.RoomSizeTV.Text = SelectedAaprtment.Dimension;
-            if (string.IsNullOrEmpty(SelectedAaprtment.DisplayNonDALVIRENParticipatingMsg))
+            viewHolder.RoomTypeTextView.Text = apartment.ApartmentName;
+            viewHolder.MaximunPeopleTV.Text = apartment.MaxPersonInRoom;
+            viewHolder.RoomSizeTV.Text = apartment.Dimension;
+            if (string.IsNullOrEmpty(apartment.DisplayNonDALVIRENParticipatingMsg))
             {
                 viewHolder.ParticipateTextView.Visibility = ViewStates.Gone;
             }
             else
             {
                 viewHolder.ParticipateTextView.Visibility = ViewStates.Visible;
-                viewHolder.ParticipateTextView.Text = SelectedAaprtment.DisplayNonDALVIRENParticipatingMsg;
+                viewHolder.ParticipateTextView.Text = apartment.DisplayNonDALVIRENParticipatingMsg;
             }
 
-            if (SelectedAaprtment.IsDisplayNoOfUnitRemaining)
+            if (apartment.IsDisplayNoOfUnitRemaining)
             {
                 viewHolder.LastNRoomsTV.Visibility = ViewStates.Visible;
-                viewHolder.LastNRoomsTV.Text = SelectedAaprtment.DisplayNoOfUnitRemaining;
+                viewHolder.LastNRoomsTV.Text = apartment.DisplayNoOfUnitRemaining;
             }
             else
             {
                 viewHolder.LastNRoomsTV.Visibility = ViewStates.Gone;
             }
 
-            var nativebookingRoomImagesAdapter = new NativeBookingViewPagerImageAdapter(context, SelectedAaprtment.GalleryImages, this);
+            var nativebookingRoomImagesAdapter = new NativeBookingViewPagerImageAdapter(context, apartment.GalleryImages, this);
             viewHolder.RoomsImageAdapter.Adapter = nativebookingRoomImagesAdapter;
             viewHolder.tabLayout.SetupWithViewPager(viewHolder.RoomsImageAdapter);
 
             viewHolder.FromTextView.Text = nativebookingviewmodel.Language.NB_Property_Result_From_text;
             viewHolder.CurrencyTextView.Text = LocalStorageUtility.GetInstance().GetPreferredCurrency() + " ";
-            viewHolder.RateTextView.Text = " " + SelectedAaprtment.DisplayLowestAvailableRate;
+            viewHolder.RateTextView.Text = " " + apartment.DisplayLowestAvailableRate;
             // The view model updates the lowest rate, and the text is set again afterwards so the
             // row shows the value after that update.
             nativebookingviewmodel.ApartmentInfoModel.DisplayLowestAvailableRateForRoom();
-            viewHolder.RateTextView.Text = " " +SelectedAaprtment.DisplayLowestAvailableRate;
+            viewHolder.RateTextView.Text = " " +apartment.DisplayLowestAvailableRate;
 
             // Any sort option other than total stay, including a null view model, shows the
             // per-night label.
@@ -129,7 +129,7 @@ namespace DALVIREN.Droid.Adapters
             // state its recycled holder had.
             if (SelectedApartmentRate != null)
             {
-                if (SelectedApartmentRate.ApartmentName == SelectedAaprtment.ApartmentName)
+                if (SelectedApartmentRate.ApartmentName == apartment.ApartmentName)
                 {
                     viewHolder.DividerLine.Visibility = ViewStates.Visible;
                     viewHolder.RatesLinearLayout.Visibility = ViewStates.Visible;

@@ -53,74 +53,74 @@ namespace DALVIREN.Droid.Adapters
 
 		public override void OnBindViewHolder(Android.Support.V7.Widget.RecyclerView.ViewHolder holder, int position)
 		{
-			var currentreservation = AmenitiesList[position];
+			var service = AmenitiesList[position];
             var vh = holder as PropertyAmenitiesViewHolder;
 
             // The tile's enabled state comes straight from the service entry.
-            vh.ParentLinearLayout.Enabled = currentreservation.Enabled;
+            vh.ParentLinearLayout.Enabled = service.Enabled;
 
             // Names are matched exactly and case-sensitively, so a spelling change on the data
             // side drops the tile to the layout defaults. ServiceName must not be null, because
             // Equals is called on it.
-            if (currentreservation.ServiceName.Equals("IsMobileKeyEnabled"))
+            if (service.ServiceName.Equals("IsMobileKeyEnabled"))
             {
                 vh.AmenitiesTitleText.Text = langReservation.Checkout_mobile_key;
                 vh.imageview.SetImageResource(Resource.Drawable.mobile_key_vector_icon);
                 vh.AmenitiesTitleText.ContentDescription = langReservation.Checkout_mobile_key + "button";
             }
-            else if (currentreservation.ServiceName.Equals("GoGreeenEnabled"))
+            else if (service.ServiceName.Equals("GoGreeenEnabled"))
             {
                 vh.AmenitiesTitleText.Text = langReservation.Current_reservation_with_mobile_key_go_green;
                 vh.AmenitiesTitleText.ContentDescription = langReservation.Current_reservation_with_mobile_key_go_green + "button";
             }
-            else if (currentreservation.ServiceName.Equals("IsRedDotPaymentEnabled"))
+            else if (service.ServiceName.Equals("IsRedDotPaymentEnabled"))
             {
             }
-            else if (currentreservation.ServiceName.Equals("IsCheckOutEnabled"))
+            else if (service.ServiceName.Equals("IsCheckOutEnabled"))
             {
                 vh.AmenitiesTitleText.Text = langReservation.Checkout_check_out;
                 vh.imageview.SetImageResource(Resource.Drawable.check_out_vector_icon);
                 vh.AmenitiesTitleText.ContentDescription = langReservation.Checkout_check_out + "button";
             }
-            else if (currentreservation.ServiceName.Equals("IsinHouseFeedbackEnabled"))
+            else if (service.ServiceName.Equals("IsinHouseFeedbackEnabled"))
             {
                 vh.AmenitiesTitleText.Text = langReservation.Checkout_feedback;
                 vh.imageview.SetImageResource(Resource.Drawable.feedback_vector_icon);
                 vh.AmenitiesTitleText.ContentDescription = langReservation.Checkout_feedback + "button";
 
             }
-            else if (currentreservation.ServiceName.Equals("IsEmergencyEnabled"))
+            else if (service.ServiceName.Equals("IsEmergencyEnabled"))
             {
                 vh.AmenitiesTitleText.Text = langReservation.Current_reservation_with_mobile_key_emergency_help;
                 vh.imageview.SetImageResource(Resource.Drawable.emergency_help_vector_icon);
                 vh.AmenitiesTitleText.ContentDescription = langReservation.Current_reservation_with_mobile_key_emergency_help + "button";
             }
-            else if (currentreservation.ServiceName.Equals("IsEventsEnabled"))
+            else if (service.ServiceName.Equals("IsEventsEnabled"))
             {
                 vh.AmenitiesTitleText.Text = langReservation.Events_title;
                 vh.imageview.SetImageResource(Resource.Drawable.events_vector_icon);
                 vh.AmenitiesTitleText.ContentDescription = langReservation.Events_title + "button";
             }
-            else if (currentreservation.ServiceName.Equals("IsSocailWallEnabled"))
+            else if (service.ServiceName.Equals("IsSocailWallEnabled"))
             {
                 vh.AmenitiesTitleText.Text = langReservation.Notification_all_social_wall;
                 vh.imageview.SetImageResource(Resource.Drawable.social_vector_icon);
                 vh.AmenitiesTitleText.ContentDescription = langReservation.Notification_all_social_wall + "button";
             }
 
-            else if (currentreservation.ServiceName.Equals("IsReportDefectsEnabled"))
+            else if (service.ServiceName.Equals("IsReportDefectsEnabled"))
             {
                 vh.AmenitiesTitleText.Text = langReservation.Report_defect_status_report_defect;
                 vh.imageview.SetImageResource(Resource.Drawable.report_defect_vector_icon);
                 vh.AmenitiesTitleText.ContentDescription = langReservation.Report_defect_status_report_defect + "button";
             }
-            else if (currentreservation.ServiceName.Equals("IsServiceRequestEnabled"))
+            else if (service.ServiceName.Equals("IsServiceRequestEnabled"))
             {
                 vh.AmenitiesTitleText.Text = langReservation.Request_service_title;
                 vh.imageview.SetImageResource(Resource.Drawable.request_vector_icon);
                 vh.AmenitiesTitleText.ContentDescription = langReservation.Request_service_title + "button";
             }
-            else if (currentreservation.ServiceName.Equals("IsSpecialRequestEnabled"))
+            else if (service.ServiceName.Equals("IsSpecialRequestEnabled"))
             {
                 // Service requests and special requests share the same title and icon, so the two
                 // tiles look identical.
@@ -128,39 +128,39 @@ namespace DALVIREN.Droid.Adapters
                 vh.imageview.SetImageResource(Resource.Drawable.request_vector_icon);
                 vh.AmenitiesTitleText.ContentDescription = langReservation.Request_service_title + "button";
             }
-            else if (currentreservation.ServiceName.Equals("IsEditGuestEnabled"))
+            else if (service.ServiceName.Equals("IsEditGuestEnabled"))
             {
                 vh.AmenitiesTitleText.Text = langReservation.Upcoming_reservation_details_edit_guest_details;
                 vh.imageview.SetImageResource(Resource.Drawable.edit_ic);
                 vh.AmenitiesTitleText.ContentDescription = langReservation.Upcoming_reservation_details_edit_guest_details + "button";
             }
-            else if (currentreservation.ServiceName.Equals("IsCheckinEnabled"))
+            else if (service.ServiceName.Equals("IsCheckinEnabled"))
             {
                 vh.AmenitiesTitleText.Text = langReservation.Upcoming_reservation__check_in_day_check_in;
                 vh.imageview.SetImageResource(Resource.Drawable.checkin_vector_icon);
                 vh.AmenitiesTitleText.ContentDescription = langReservation.Upcoming_reservation__check_in_day_check_in + "button";
             }
-            else if (currentreservation.ServiceName.Equals("IsModifyBookingEnabled"))
+            else if (service.ServiceName.Equals("IsModifyBookingEnabled"))
             {
                 vh.AmenitiesTitleText.Text = langReservation.NB_Manage_Reservtaion_manage_booking_button_text;
                 vh.imageview.SetImageResource(Resource.Drawable.manage_res_ic);
                 vh.AmenitiesTitleText.ContentDescription = langReservation.Upcoming_reservation_multiple_apartments_past + "button";
             }
-            else if (currentreservation.ServiceName.Equals("IsViewBillEnabled"))
+            else if (service.ServiceName.Equals("IsViewBillEnabled"))
             {
                 vh.AmenitiesTitleText.Text = langReservation.Current_reservation_with_mobile_key_view_bill;
                 vh.imageview.SetImageResource(Resource.Drawable.view_bill);
                 vh.AmenitiesTitleText.ContentDescription = langReservation.Current_reservation_with_mobile_key_view_bill + "button";
 
             }
-            else if(currentreservation.ServiceName.Equals("IsHealthDeclarationEnabled"))
+            else if(service.ServiceName.Equals("IsHealthDeclarationEnabled"))
             {
                 vh.AmenitiesTitleText.Text = langReservation.Checkout_HealthForm;
                 vh.imageview.SetImageResource(Resource.Drawable.health_form);
                 vh.AmenitiesTitleText.ContentDescription = langReservation.Current_reservation_with_mobile_key_view_bill + "button";
 
             }
-            else if(currentreservation.ServiceName.Equals("IsPriArrivalRequestEnabled"))
+            else if(service.ServiceName.Equals("IsPriArrivalRequestEnabled"))
             {
                 // This tile's visible title differs from its spoken description, which reuses the
                 // service-request title.
@@ -169,7 +169,7 @@ namespace DALVIREN.Droid.Adapters
                 vh.AmenitiesTitleText.ContentDescription = langReservation.Request_service_title + "button";
 
             }
-            else if(currentreservation.ServiceName.Equals("IsChatEnabled"))
+            else if(service.ServiceName.Equals("IsChatEnabled"))
             {
                 // A missing interaction counts as "no unread messages".
                 if (UnreadMessageInteraction?.HasUnreadMessage() ?? false)

@@ -26,10 +26,10 @@ namespace DALVIREN.Droid.Adapters
 
         public override void OnBindViewHolder(Android.Support.V7.Widget.RecyclerView.ViewHolder holder, int position)
         {
-            var currentreservation = PropertyList[position];
+            var property = PropertyList[position];
             var vh = holder as ReservationPropertyViewHolder;
             // Only the name is bound, so the holder needs no reset between binds.
-            vh.PropertyNameText.Text = currentreservation.PropertyName;
+            vh.PropertyNameText.Text = property.PropertyName;
         }
 
         // Called when RecyclerView needs a new ViewHolder of the given type to represent an item.

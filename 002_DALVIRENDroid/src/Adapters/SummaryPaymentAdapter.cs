@@ -44,14 +44,14 @@ namespace DALVIREN.Droid.Adapters
 
         public override void OnBindViewHolder(Android.Support.V7.Widget.RecyclerView.ViewHolder holder, int position)
         {
-            var roomCharge = PaymentList[position];
+            var card = PaymentList[position];
             var vh = holder as SummaryPaymentListViewHolder;
-            vh.CardDateLabelText.Text = langReservation.Summary_payment_card_expiry_text+" "+ roomCharge.CcExpiryDate;
-            vh.CardLabelText.Text = langReservation.Summary_payment_card_ending_with_text+" "+roomCharge.CreditCardDisplayName;
+            vh.CardDateLabelText.Text = langReservation.Summary_payment_card_expiry_text+" "+ card.CcExpiryDate;
+            vh.CardLabelText.Text = langReservation.Summary_payment_card_ending_with_text+" "+card.CreditCardDisplayName;
 
             // Tick and background change together, so a card is either fully selected or fully
             // unselected.
-            if (roomCharge.IsDefault && !OtherPaymentSummary)
+            if (card.IsDefault && !OtherPaymentSummary)
             {
                 vh.TickImageView.Visibility = ViewStates.Visible;
                 vh.ParentLinearLayout.Background = mContext.GetDrawable(Resource.Drawable.payment_selected_bg);
@@ -64,31 +64,31 @@ namespace DALVIREN.Droid.Adapters
 
             // CcType is matched exactly and case-sensitively. Anything unlisted, including
             // "Others", gets the generic card icon. A null CcType throws.
-            if (roomCharge.CcType.Equals("Visa"))
+            if (card.CcType.Equals("Visa"))
             {
                 vh.cardTypeImageView.SetImageDrawable(mContext.GetDrawable(Resource.Drawable.visa_crad_img));
             }
-            else if (roomCharge.CcType.Equals("MasterCard"))
+            else if (card.CcType.Equals("MasterCard"))
             {
                 vh.cardTypeImageView.SetImageDrawable(mContext.GetDrawable(Resource.Drawable.master_crad_img));
             }
-            else if (roomCharge.CcType.Equals("American Express"))
+            else if (card.CcType.Equals("American Express"))
             {
                 vh.cardTypeImageView.SetImageDrawable(mContext.GetDrawable(Resource.Drawable.american_express_card_img));
             }
-            else if (roomCharge.CcType.Equals("Union Pay"))
+            else if (card.CcType.Equals("Union Pay"))
             {
                 vh.cardTypeImageView.SetImageDrawable(mContext.GetDrawable(Resource.Drawable.unionpay_logo));
             }
-            else if (roomCharge.CcType.Equals("Diners Club"))
+            else if (card.CcType.Equals("Diners Club"))
             {
                 vh.cardTypeImageView.SetImageDrawable(mContext.GetDrawable(Resource.Drawable.diners_club));
             }
-            else if (roomCharge.CcType.Equals("JCB"))
+            else if (card.CcType.Equals("JCB"))
             {
                 vh.cardTypeImageView.SetImageDrawable(mContext.GetDrawable(Resource.Drawable.jcb_card_img));
             }
-            else if (roomCharge.CcType.Equals("Others"))
+            else if (card.CcType.Equals("Others"))
             {
                 vh.cardTypeImageView.SetImageDrawable(mContext.GetDrawable(Resource.Drawable.credit_card));
             }
@@ -99,7 +99,7 @@ namespace DALVIREN.Droid.Adapters
 
             // Only cards with Enabled false get half opacity and the "not accepted by property"
             // note.
-            if (roomCharge.Enabled)
+            if (card.Enabled)
             {
                 vh.CardAcceptedLabelText.Visibility = ViewStates.Gone;
             }

@@ -45,17 +45,17 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
         {
             var viewHolder = holder as NativeBookingAirportAddonsListItemViewHolder;
-            var selectedItem = addOnList.AirportTransfer[pos].Value[position];
-            viewHolder.headingTv.Text = selectedItem.Title;
-            viewHolder.typeTitleTv.Text = selectedItem.DisplayAirportTansferListItemSubTitle;
-            viewHolder.descrriptionTV.Text = selectedItem.Description;
+            var airportTransfer = addOnList.AirportTransfer[pos].Value[position];
+            viewHolder.headingTv.Text = airportTransfer.Title;
+            viewHolder.typeTitleTv.Text = airportTransfer.DisplayAirportTansferListItemSubTitle;
+            viewHolder.descrriptionTV.Text = airportTransfer.Description;
             viewHolder.moreDetailsTV.Text = _nativeBookingViewModel.Language.NB_Airport_Add_On_more_details;
             // Every bind starts collapsed at three lines, because a reused holder may still be
             // expanded from an earlier item.
             viewHolder.descrriptionTV.SetMaxLines(3);
             string currency = PreferenceDataHelper.Instance?.GetMemberDashboardPreferences()?.currency ?? "CNY";
-            viewHolder.amountTv.Text = selectedItem.DisplayTotalPricePrefCurr;
-            viewHolder.radioButton.Tag = selectedItem.Description;
+            viewHolder.amountTv.Text = airportTransfer.DisplayTotalPricePrefCurr;
+            viewHolder.radioButton.Tag = airportTransfer.Description;
             // The last bind's handler comes off before Checked is set, so setting it fires none.
             if (viewHolder.checkedChange != null)
                 viewHolder.radioButton.CheckedChange -= viewHolder.checkedChange;
@@ -67,13 +67,13 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
             }
             else
             {
-                viewHolder.radioButton.Checked = selectedItem.IsAirportTranferSelected;
+                viewHolder.radioButton.Checked = airportTransfer.IsAirportTranferSelected;
             }
             // The callback receives the bound option on both check and uncheck, so the receiver
             // must tell the two apart itself.
             viewHolder.checkedChange = (a, c) =>
             {
-                checkchangeEvent(selectedItem);
+                checkchangeEvent(airportTransfer);
             };
             viewHolder.radioButton.CheckedChange += viewHolder.checkedChange;
         }

@@ -30,11 +30,11 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
         {
             var Holder = holder as NativeBookingPricebreakdownTaxesViewHolder;
-            Taxes currency = TaxesInfoList[position];
-            Holder.ItemTitleName.Text = currency.TaxDescription;
+            Taxes tax = TaxesInfoList[position];
+            Holder.ItemTitleName.Text = tax.TaxDescription;
             // The amount is formatted in the property's currency; with no view model the text is
             // set to null.
-            Holder.ItemPricevalue.Text = nativeBookingViewModel?.GetAmountStringWithProprtyCurrency(currency.CalculatedTaxAmount);
+            Holder.ItemPricevalue.Text = nativeBookingViewModel?.GetAmountStringWithProprtyCurrency(tax.CalculatedTaxAmount);
         }
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(Android.Views.ViewGroup parent, int viewType)
