@@ -70,11 +70,11 @@ namespace DALVIREN.Droid.Adapters
             int insampleSize = AndroidImageHelper.CalculateInSampleSize(options, 200, 200);
 
             // Example: a 4000x3000 photo with a sample size of 8 gives an override of 500x375.
-            var width1 = options.OutWidth / insampleSize;
-            var height1 = options.OutHeight / insampleSize;
+            var width = options.OutWidth / insampleSize;
+            var height = options.OutHeight / insampleSize;
 
 
-            Com.Bumptech.Glide.Glide.With(mContext).Load(item.ImagePath).Apply(Com.Bumptech.Glide.Request.RequestOptions.OverrideOf(width1, height1).Placeholder(Resource.Drawable.placeholder_search).Error(Resource.Drawable.placeholder_search)).Into(vh.ivImage);
+            Com.Bumptech.Glide.Glide.With(mContext).Load(item.ImagePath).Apply(Com.Bumptech.Glide.Request.RequestOptions.OverrideOf(width, height).Placeholder(Resource.Drawable.placeholder_search).Error(Resource.Drawable.placeholder_search)).Into(vh.ivImage);
         }
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)

@@ -249,19 +249,19 @@ namespace DALVIREN.Droid.Adapters
         /// </summary>
         public void GoToPortratitFragment(int index, List<GalleryDetails> galleryDetails)
         {
-            Intent thirdonUploadIntent = new Intent(context, typeof(NativeBookingGalleryViewActivity));
-            List<string> objList = new List<string>();
+            Intent galleryIntent = new Intent(context, typeof(NativeBookingGalleryViewActivity));
+            List<string> imagePaths = new List<string>();
 
             if (galleryDetails?.Count > 0)
             {
                 foreach (var item in galleryDetails)
                 {
-                    objList.Add(item.DisplayPath);
+                    imagePaths.Add(item.DisplayPath);
                 }
             }
             
-            thirdonUploadIntent.PutExtra("ImagesList", JsonConvert.SerializeObject(objList));
-            context.StartActivity(thirdonUploadIntent);
+            galleryIntent.PutExtra("ImagesList", JsonConvert.SerializeObject(imagePaths));
+            context.StartActivity(galleryIntent);
         }
     }
 }

@@ -77,11 +77,11 @@ namespace DALVIREN.Droid.Adapters
             vh.CaptionTextView.Click += vh.CaptionClickHandler;
 
             //for cities
-            var list1 = CountriesList[position].CityList;
-            for (int cityIndex = 0; cityIndex < list1.Count; cityIndex++)
+            var cities = CountriesList[position].CityList;
+            for (int cityIndex = 0; cityIndex < cities.Count; cityIndex++)
             {
                 //cities list
-                var city = list1[cityIndex];
+                var city = cities[cityIndex];
                 var cityview = mInflater.Inflate(Resource.Layout.nested_expandable_layout, null);
                 cityview.Tag = city.CityName;
                 // A city named like its country, compared without case (for example "Singapore" in
@@ -96,8 +96,8 @@ namespace DALVIREN.Droid.Adapters
                 tvCity.Text = city.CityName;
 
                 //for properties
-                var list2 = city.PropertyList;
-                for (int propertyIndex = 0; propertyIndex < list2.Count; propertyIndex++)
+                var properties = city.PropertyList;
+                for (int propertyIndex = 0; propertyIndex < properties.Count; propertyIndex++)
                 {
                     var property = city.PropertyList[propertyIndex];
                     var propertyView = mInflater.Inflate(Resource.Layout.nested_expandable_end_child, null);

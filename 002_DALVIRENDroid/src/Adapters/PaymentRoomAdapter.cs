@@ -51,8 +51,8 @@ namespace DALVIREN.Droid.Adapters
                 vh.OtherChargesValue.Visibility = ViewStates.Gone;
             }
             // Rooms are numbered from 1. Position 1 shows as "<room label>:2 <ApartmentName>".
-            var post = position + 1;
-            vh.ApartmentName.Text = langReservation.Account_activity_invoice_room_number + ":" + post + " " + roomCharge.ApartmentName;
+            var roomNumber = position + 1;
+            vh.ApartmentName.Text = langReservation.Account_activity_invoice_room_number + ":" + roomNumber + " " + roomCharge.ApartmentName;
 
             // Taps on the charges label, like taps elsewhere on the row, go through the holder's
             // listener, attached once, which reports the holder's current position.

@@ -45,8 +45,8 @@ namespace DALVIREN.Droid.Adapters
             var vh = holder as ReservationDialogListViewHolder;
             // Rooms are numbered from 1. Position 0 shows as "<not-assigned label> 1:
             // <ApartmentName>".
-            int post = position + 1;
-            var sendDynamictext = langReservation.Current_reservation_not_assigned_room + " " + post + ": "; 
+            int roomNumber = position + 1;
+            var sendDynamictext = langReservation.Current_reservation_not_assigned_room + " " + roomNumber + ": "; 
 
             vh.RoomTypeText.Text = sendDynamictext + currentReservation.ApartmentName;
 

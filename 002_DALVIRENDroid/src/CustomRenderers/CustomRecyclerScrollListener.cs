@@ -10,9 +10,9 @@ namespace DALVIREN.Droid.CustomRenderers
     public class CustomRecyclerScrollListener : RecyclerView.OnScrollListener
     {
         SwipeRefreshLayout swipeRefreshLayout;
-        public CustomRecyclerScrollListener(SwipeRefreshLayout paramswipeRefreshLayout)
+        public CustomRecyclerScrollListener(SwipeRefreshLayout refreshLayout)
         {
-            swipeRefreshLayout = paramswipeRefreshLayout;
+            swipeRefreshLayout = refreshLayout;
         }
 
         public override void OnScrolled(RecyclerView recyclerView, int dx, int dy)

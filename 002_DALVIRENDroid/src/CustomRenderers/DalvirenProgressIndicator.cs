@@ -100,9 +100,9 @@ namespace DALVIREN.Droid.CustomRenderers
                 HideProgressIndicator();
         }
 
-            catch (Exception Exception)
+            catch (Exception ex)
             {
-                DALVIRENLoger.WriteLine("Loader exception handling" + Exception.Message, false);
+                DALVIRENLoger.WriteLine("Loader exception handling" + ex.Message, false);
             }
         
         }

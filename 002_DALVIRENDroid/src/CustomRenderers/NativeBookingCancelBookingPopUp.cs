@@ -129,8 +129,8 @@ namespace DALVIREN.Droid.CustomRenderers
             // A spannable buffer lets spans be added to the policy text later. It currently
             // carries no styling.
             SpannableStringBuilder spannableStringBuilder = new SpannableStringBuilder();
-            SpannableString boldCool = new SpannableString(this.cancellationpolicydescription);
-            spannableStringBuilder.Append(boldCool);
+            SpannableString policyText = new SpannableString(this.cancellationpolicydescription);
+            spannableStringBuilder.Append(policyText);
 
             CancellationPolicyTV.SetText(spannableStringBuilder, global::Android.Widget.TextView.BufferType.Spannable);
         }

@@ -144,19 +144,19 @@ namespace DALVIREN.Droid.CustomRenderers
                
                 // ExclusiveExclusive keeps the bold from spreading into text appended after the
                 // email.
-                SpannableString bold1 = new SpannableString(email); bold1.SetSpan(new StyleSpan(TypefaceStyle.Bold), 0, bold1.Length(), SpanTypes.ExclusiveExclusive);
-                notificationText.Append(bold1);
-                SpannableString para = new SpannableString(subtitle);notificationText.Append(para);
-                SpannableString para1 = new SpannableString(confirmout); notificationText.Append(para1);
+                SpannableString boldEmail = new SpannableString(email); boldEmail.SetSpan(new StyleSpan(TypefaceStyle.Bold), 0, boldEmail.Length(), SpanTypes.ExclusiveExclusive);
+                notificationText.Append(boldEmail);
+                SpannableString subtitleText = new SpannableString(subtitle);notificationText.Append(subtitleText);
+                SpannableString confirmText = new SpannableString(confirmout); notificationText.Append(confirmText);
             }
             else {
                
-                SpannableString para = new SpannableString(subtitle); notificationText.Append(para);
-                SpannableString bold1 = new SpannableString(email); bold1.SetSpan(new StyleSpan(TypefaceStyle.Bold), 0, bold1.Length(), SpanTypes.ExclusiveExclusive);
-                notificationText.Append(bold1);
+                SpannableString subtitleText = new SpannableString(subtitle); notificationText.Append(subtitleText);
+                SpannableString boldEmail = new SpannableString(email); boldEmail.SetSpan(new StyleSpan(TypefaceStyle.Bold), 0, boldEmail.Length(), SpanTypes.ExclusiveExclusive);
+                notificationText.Append(boldEmail);
                 notificationText.Append("\n");
                 notificationText.Append("\n");
-                SpannableString para1 = new SpannableString(confirmout); notificationText.Append(para1);
+                SpannableString confirmText = new SpannableString(confirmout); notificationText.Append(confirmText);
             }
           
            

@@ -30,9 +30,9 @@ namespace DALVIREN.Droid.CustomRenderers
             base.OnScrolled(recyclerView, dx, dy);
             int visibleItemCount = recyclerView.ChildCount;
             // Throws if no adapter is set before scrolling starts.
-            int RecycltotalItemCount = recyclerView.GetAdapter().ItemCount;
+            int totalItemCount = recyclerView.GetAdapter().ItemCount;
             int pastVisiblesItems = LayoutManager.FindFirstVisibleItemPosition();
-            if (visibleItemCount + pastVisiblesItems >= RecycltotalItemCount && !IsLoading)
+            if (visibleItemCount + pastVisiblesItems >= totalItemCount && !IsLoading)
             {
                 IsLoading = true;
                 // Raise the load more event and disable the flag once it has been handled

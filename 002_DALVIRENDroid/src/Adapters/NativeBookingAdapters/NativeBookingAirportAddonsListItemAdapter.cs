@@ -80,10 +80,10 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
-            var newshview = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.airporttransferlistitem, parent, false);
+            var itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.airporttransferlistitem, parent, false);
             // Radio clicks are routed to OnClick, which does nothing; selection is reported
             // through checkchangeEvent.
-            var vh = new NativeBookingAirportAddonsListItemViewHolder(newshview, OnClick, context);
+            var vh = new NativeBookingAirportAddonsListItemViewHolder(itemView, OnClick, context);
             // The toggle is attached once per holder, so a rebind does not stack another one.
             vh.moreDetailsTV.Click += (a, c) =>
             {

@@ -54,9 +54,9 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
             // Each bind reloads the WebView, replacing whatever a recycled holder showed before.
             newHolder.announcenmentdescriptionLabel.LoadDataWithBaseURL(null, fullHtml, "text/html", "UTF-8", null);
             // The counter is 1-based: position 0 of 5 items shows "(1/5)".
-            var countcount = position + 1;
-            String annocountString = "(" + countcount.ToString() + "/" + tempList1.Count.ToString() + ")";
-            newHolder.announcementcountlabel.Text = annocountString;
+            var announcementNumber = position + 1;
+            String countText = "(" + announcementNumber.ToString() + "/" + tempList1.Count.ToString() + ")";
+            newHolder.announcementcountlabel.Text = countText;
         }
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)

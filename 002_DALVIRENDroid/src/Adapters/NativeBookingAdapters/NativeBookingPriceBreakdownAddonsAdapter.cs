@@ -55,8 +55,8 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(Android.Views.ViewGroup parent, int viewType)
         {
-            var newshview = Android.Views.LayoutInflater.From(parent.Context).Inflate(Resource.Layout.NB_PriceBreakDown_Line_Item_View, parent, false);
-            return new NativeBookingPriceBreakdownAddonsViewHolder(newshview, OnClick);
+            var itemView = Android.Views.LayoutInflater.From(parent.Context).Inflate(Resource.Layout.NB_PriceBreakDown_Line_Item_View, parent, false);
+            return new NativeBookingPriceBreakdownAddonsViewHolder(itemView, OnClick);
         }
 
         void OnClick(int obj)

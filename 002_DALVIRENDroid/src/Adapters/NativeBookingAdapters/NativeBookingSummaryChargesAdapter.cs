@@ -163,9 +163,9 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
                 
                 }
 
-                var info = new NativeBookingConfirmationChargesInfo(mContext, tempAddOnsList);
+                var addOnsAdapter = new NativeBookingConfirmationChargesInfo(mContext, tempAddOnsList);
                 holderItem.AddonsRecyclerView.SetLayoutManager(new LinearLayoutManager(mContext, LinearLayoutManager.Vertical, false));
-                holderItem.AddonsRecyclerView.SetAdapter(info);
+                holderItem.AddonsRecyclerView.SetAdapter(addOnsAdapter);
             }
             else
             {
