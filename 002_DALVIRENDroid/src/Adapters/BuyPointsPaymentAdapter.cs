@@ -28,11 +28,11 @@ namespace DALVIREN.Droid.Adapters
         /// <summary>
         /// Passing true for otherPaymentSummary turns off the default-card tick and red border.
         /// </summary>
-        public BuyPointsPaymentAdapter(Context context, List<CreditCard> dataList, LangBuyPoint langReservation1 = null, bool otherPaymentSummary = false)
+        public BuyPointsPaymentAdapter(Context context, List<CreditCard> dataList, LangBuyPoint langBuyPoint = null, bool otherPaymentSummary = false)
         {
             PaymentList = dataList;
             mContext = context;
-            langgBuypoint = langReservation1;
+            langgBuypoint = langBuyPoint;
 
             // If no copy text is passed in, LangBuyPoint is loaded from the language helper.
             // LangReservation is always loaded that way.

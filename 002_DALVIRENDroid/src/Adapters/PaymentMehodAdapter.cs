@@ -24,11 +24,11 @@ namespace DALVIREN.Droid.Adapters
         IPaymentMethodFragment mListener;
         public event EventHandler<int> ItemClick;
 
-        public PaymentMehodAdapter(Context context, List<CreditCard> dataList, LangDashboard langReservation1, IPaymentMethodFragment listener)
+        public PaymentMehodAdapter(Context context, List<CreditCard> dataList, LangDashboard language, IPaymentMethodFragment listener)
         {
             PaymentList = dataList;
             mContext = context;
-            langDashboard = langReservation1;
+            langDashboard = language;
             mListener = listener;
         }
 

@@ -23,10 +23,10 @@ namespace DALVIREN.Droid.Adapters
 		RequestServiceViewModel ServiceViewModel ;
 		public event EventHandler<int> ItemClick;
 
-        public RequestServiceListAdapter(RequestServiceViewModel requestServiceViewModel, Context context, List<ServiceRequest> dataList, LangRequestService langReservation)
+        public RequestServiceListAdapter(RequestServiceViewModel requestServiceViewModel, Context context, List<ServiceRequest> dataList, LangRequestService language)
         {
             RequestList = dataList;
-            langRequestService = langReservation;
+            langRequestService = language;
 			mContext = context;
 			ServiceViewModel = requestServiceViewModel;
 		}

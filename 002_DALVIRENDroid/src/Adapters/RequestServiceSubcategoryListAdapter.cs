@@ -30,10 +30,10 @@ namespace DALVIREN.Droid.Adapters
         ISubCategoryRequestServiceFragment mListener;
         public event EventHandler<int> ItemClick;
 
-        public RequestServiceSubcategoryListAdapter(RequestServiceViewModel requestServiceViewModel, Context context, LangRequestService langReservation, PlatformRequestInput platformRequestInput1,ISubCategoryRequestServiceFragment serviceListener)
+        public RequestServiceSubcategoryListAdapter(RequestServiceViewModel requestServiceViewModel, Context context, LangRequestService language, PlatformRequestInput platformRequestInput1,ISubCategoryRequestServiceFragment serviceListener)
         {
             ServiceViewModel = requestServiceViewModel;
-            langRequestService = langReservation;
+            langRequestService = language;
 			mContext = context;
             platformRequestInput= platformRequestInput1;
             mListener = serviceListener;

@@ -29,9 +29,9 @@ namespace DALVIREN.Droid.CustomRenderers
         /// The language bundle is stored before InitializeData reads it, which the constructor
         /// reaches at its end.
         /// </summary>
-        public SearchDestnationContinueSearchDialog(Context context, LangNativeBooking langMobileKey1, Action continueAction)
+        public SearchDestnationContinueSearchDialog(Context context, LangNativeBooking language, Action continueAction)
         {
-            this.langnativebooking = langMobileKey1;
+            this.langnativebooking = language;
             this.ContinueAction = continueAction;
             this.popupDialog = new DalvirenBaseDialog(context);
             // Requested before SetContentView, which the platform requires.
