@@ -179,9 +179,9 @@ namespace DALVIREN.Droid.LocalStorage
             string jsonData = PreferenceDataHelper.Instance.GetSensitiveInfo("userInfo");
             if (!string.IsNullOrEmpty(jsonData))
             {
-                UserInfo tempuserInfo = JsonConvert.DeserializeObject<UserInfo>(jsonData);
-                if (tempuserInfo != null && tempuserInfo.profile != null)
-                    return tempuserInfo.profile;
+                UserInfo userInfo = JsonConvert.DeserializeObject<UserInfo>(jsonData);
+                if (userInfo != null && userInfo.profile != null)
+                    return userInfo.profile;
             }
 
             return null;
@@ -195,9 +195,9 @@ namespace DALVIREN.Droid.LocalStorage
             string jsonData = PreferenceDataHelper.Instance.GetSensitiveInfo("userInfo");
             if (!string.IsNullOrEmpty(jsonData))
             {
-                UserInfo tempuserInfo = JsonConvert.DeserializeObject<UserInfo>(jsonData);
-                if (tempuserInfo != null && tempuserInfo.profile != null)
-                    return tempuserInfo;
+                UserInfo userInfo = JsonConvert.DeserializeObject<UserInfo>(jsonData);
+                if (userInfo != null && userInfo.profile != null)
+                    return userInfo;
             }
             return null;
         }
@@ -231,9 +231,9 @@ namespace DALVIREN.Droid.LocalStorage
             string jsonData = PreferenceDataHelper.Instance.GetSensitiveInfo("userInfo");
             if (!string.IsNullOrEmpty(jsonData))
             {
-                UserInfo tempuserInfo = JsonConvert.DeserializeObject<UserInfo>(jsonData);
-                if (tempuserInfo != null && tempuserInfo.profile != null)
-                    return tempuserInfo.token;
+                UserInfo userInfo = JsonConvert.DeserializeObject<UserInfo>(jsonData);
+                if (userInfo != null && userInfo.profile != null)
+                    return userInfo.token;
             }
 
             return "";
@@ -332,35 +332,34 @@ namespace DALVIREN.Droid.LocalStorage
         /// </summary>
         public string GetNextTierCode()
         {
-            string jsonData = GetTierCode();
-            return LocalStorageHelper.GetInstance().GetNextTierCode(jsonData);
+            string tierCode = GetTierCode();
+            return LocalStorageHelper.GetInstance().GetNextTierCode(tierCode);
         }
 
         /// <summary>
-        /// The variable holds the tier code, not JSON. An empty or unrecognised code falls back to
-        /// the same blue as classic.
+        /// An empty or unrecognised tier code falls back to the same blue as classic.
         /// </summary>
         public Color GetTierColor()
         {
-            string jsonData = GetTierCode();
-            if (jsonData.Equals(Application.Context.GetString(Resource.String.classic_tier_code)))
+            string tierCode = GetTierCode();
+            if (tierCode.Equals(Application.Context.GetString(Resource.String.classic_tier_code)))
             {
                 return new Color(Application.Context.GetColor(Resource.Color.CP_Blue2_base));
             }
-            else if (jsonData.Equals(Application.Context.GetString(Resource.String.platinum_tier_code)))
+            else if (tierCode.Equals(Application.Context.GetString(Resource.String.platinum_tier_code)))
             {
                 return new Color(Application.Context.GetColor(Resource.Color.LabelPlatinum));
             }
 
-            else if (jsonData.Equals(Application.Context.GetString(Resource.String.gold_tier_code)))
+            else if (tierCode.Equals(Application.Context.GetString(Resource.String.gold_tier_code)))
             {
                 return new Color(Application.Context.GetColor(Resource.Color.CP_Gold1_base));
             }
-            else if (jsonData.Equals(Application.Context.GetString(Resource.String.silver_tier_code)))
+            else if (tierCode.Equals(Application.Context.GetString(Resource.String.silver_tier_code)))
             {
                 return new Color(Application.Context.GetColor(Resource.Color.LabelSilver));
             }
-            else if (jsonData.Equals(Application.Context.GetString(Resource.String.diamond_tier_code)))
+            else if (tierCode.Equals(Application.Context.GetString(Resource.String.diamond_tier_code)))
             {
                 return new Color(Application.Context.GetColor(Resource.Color.LabelDiamond));
             }
@@ -399,22 +398,22 @@ namespace DALVIREN.Droid.LocalStorage
         /// </summary>
         public int GetCardDrawable()
         {
-            string jsonData = GetTierCode();
-            if (jsonData.Equals(Application.Context.GetString(Resource.String.classic_tier_code)))
+            string tierCode = GetTierCode();
+            if (tierCode.Equals(Application.Context.GetString(Resource.String.classic_tier_code)))
             {
                 return Resource.Drawable.ic_card_bg_classic;
             }
-            else if (jsonData.Equals(Application.Context.GetString(Resource.String.platinum_tier_code)))
+            else if (tierCode.Equals(Application.Context.GetString(Resource.String.platinum_tier_code)))
             {
                 return Resource.Drawable.Carousel_card_platinum;
 
             }
 
-            else if (jsonData.Equals(Application.Context.GetString(Resource.String.gold_tier_code)))
+            else if (tierCode.Equals(Application.Context.GetString(Resource.String.gold_tier_code)))
             {
                 return Resource.Drawable.Carousel_card_gold;
             }
-            else if (jsonData.Equals(Application.Context.GetString(Resource.String.silver_tier_code)))
+            else if (tierCode.Equals(Application.Context.GetString(Resource.String.silver_tier_code)))
             {
                 return Resource.Drawable.Carousel_card_silver;
             }
@@ -464,9 +463,9 @@ namespace DALVIREN.Droid.LocalStorage
             return LocalStorageHelper.GetInstance().GetCorporateOffersPrefrences(GetAccountPreference());
         }
 
-        public async void SaveLocalImage(byte[] vs)
+        public async void SaveLocalImage(byte[] imageBytes)
         {
-            await LocalStorageHelper.GetInstance().SaveDownloadedImagesToLocalFolderAsync(vs);
+            await LocalStorageHelper.GetInstance().SaveDownloadedImagesToLocalFolderAsync(imageBytes);
         }
 
         public async void GetSavedFilePrefrenceImage()
@@ -487,13 +486,13 @@ namespace DALVIREN.Droid.LocalStorage
         public AccountPageDataModel GetAccountPageDataModel(LangDashboard langDashboard)
         {
             string jsonData = PreferenceDataHelper.Instance.GetSensitiveInfo("userInfo");
-            UserInfo tempuserInfo = JsonConvert.DeserializeObject<UserInfo>(jsonData);
+            UserInfo userInfo = JsonConvert.DeserializeObject<UserInfo>(jsonData);
 
             string memberdashboard = Preferences.Get("MemberDashboardProfile", "");
 
-            if (tempuserInfo != null)
+            if (userInfo != null)
             {
-                return new AccountPageDataModel(tempuserInfo.profile, memberdashboard, langDashboard);
+                return new AccountPageDataModel(userInfo.profile, memberdashboard, langDashboard);
             }
             return null;
         }
@@ -508,7 +507,7 @@ namespace DALVIREN.Droid.LocalStorage
         /// exists, but the "profilePicture" key is always set, so GetProfileImageBase64 returns the
         /// new picture either way.
         /// </summary>
-        public void UpdateProfilePhotoInLocalStorage(string bitmap)
+        public void UpdateProfilePhotoInLocalStorage(string profilePicture)
         {
             string memberDashboardString = Preferences.Get("MemberDashboardProfile", "");
             // When nothing was saved, this deserializes "". Newtonsoft returns null for empty
@@ -517,10 +516,10 @@ namespace DALVIREN.Droid.LocalStorage
 
             if (memberDashboardDetails != null && memberDashboardDetails.memberDashboard != null)
             {
-                memberDashboardDetails.memberDashboard.ProfilePicture = bitmap;
+                memberDashboardDetails.memberDashboard.ProfilePicture = profilePicture;
                 Preferences.Set("MemberDashboardProfile", JsonConvert.SerializeObject(memberDashboardDetails));
             }
-            PreferenceDataHelper.Instance.SetStringFor("profilePicture", bitmap);
+            PreferenceDataHelper.Instance.SetStringFor("profilePicture", profilePicture);
         }
 
         /// <summary>
