@@ -286,17 +286,17 @@ namespace DALVIREN.Droid.AndroidHelpers
         private void CreateAlarmNotification(Notification notification,
             Reservation reservation, string notificationpayload, int notifyid, PrefixNotificationIdType type, PendingIntent pendingIntent)
         {
-            var timeInMilliSec = DateTime.Now.Ticks;
-            var alarmStartTime = timeInMilliSec / TimeSpan.TicksPerMillisecond;
+            var ticks = DateTime.Now.Ticks;
+            var alarmStartTime = ticks / TimeSpan.TicksPerMillisecond;
             if (type.Equals(PrefixNotificationIdType.CheckoutTweleveHourNotification))
             {
-                timeInMilliSec = reservation.NotificationDate.CheckOut_2.Ticks;
-                alarmStartTime = timeInMilliSec / TimeSpan.TicksPerMillisecond;
+                ticks = reservation.NotificationDate.CheckOut_2.Ticks;
+                alarmStartTime = ticks / TimeSpan.TicksPerMillisecond;
             }
             if (type.Equals(PrefixNotificationIdType.CheckoutTwoHourNotification))
             {
-                timeInMilliSec = reservation.NotificationDate.PreCheckInDate_24.Ticks;
-                alarmStartTime = timeInMilliSec / TimeSpan.TicksPerMillisecond;
+                ticks = reservation.NotificationDate.PreCheckInDate_24.Ticks;
+                alarmStartTime = ticks / TimeSpan.TicksPerMillisecond;
 
             }
 
@@ -512,12 +512,12 @@ namespace DALVIREN.Droid.AndroidHelpers
         /// 1412345. Some results throw, are logged and return 0: e.g. prefix 8 and 123456789 give
         /// 8123456789, above int.MaxValue, and a negative ID gives text like "8-5".
         /// </summary>
-        private int ConcatNotificationTypeOnNotificationId(long notifyId, int concatstr)
+        private int ConcatNotificationTypeOnNotificationId(long notifyId, int prefix)
         {
             int notificationId = 0;
             try
             {
-                notificationId = Convert.ToInt32(concatstr + "" + notifyId);
+                notificationId = Convert.ToInt32(prefix + "" + notifyId);
             }
             catch (Exception e)
             {
@@ -529,14 +529,14 @@ namespace DALVIREN.Droid.AndroidHelpers
 
         /// <summary>
         /// Needs a non-null currentReservation. The loading and success types also need a non-null
-        /// opsttaus, because their payload reads it. These alarms are not recorded in storage, so
+        /// saflokStatus, because their payload reads it. These alarms are not recorded in storage, so
         /// CancelAllAlarms never cancels them.
         /// </summary>
-        public void ScheduleSafflokNotification(CurrentReservation currentReservation, NotificationType notificationType, DalvirenSaflokNotificationOutputStatus opsttaus = null)
+        public void ScheduleSafflokNotification(CurrentReservation currentReservation, NotificationType notificationType, DalvirenSaflokNotificationOutputStatus saflokStatus = null)
         {
 
             var notificationIntent = new Intent(mContext, typeof(DalvirenLocalNotificationReceiver));
-            var notificationpayload = GetSafflokPayloadForNotification(currentReservation, notificationType, opsttaus);
+            var notificationpayload = GetSafflokPayloadForNotification(currentReservation, notificationType, saflokStatus);
             int notifyid = ConvertNotificationId(currentReservation.PmsResId);
             Android.Support.V4.App.NotificationCompat.Builder builder = new Android.Support.V4.App.NotificationCompat.Builder(mContext, default_notification_channel_id);
 
@@ -545,22 +545,22 @@ namespace DALVIREN.Droid.AndroidHelpers
             // Overrides the channel given to the builder constructor.
             builder.SetChannelId(NOTIFICATION_CHANNEL_ID);
             // The error type replaces this with the retry text; the other types keep it.
-            builder.SetContentText(opsttaus?.NotificationSaflokMessage);
-            var storeobje = CopyWriteHelper.Instance().LanguageData<LangReservation>();
+            builder.SetContentText(saflokStatus?.NotificationSaflokMessage);
+            var langReservation = CopyWriteHelper.Instance().LanguageData<LangReservation>();
 
             switch (notificationType)
             {
                 case NotificationType.BackgroundSaflockError:
-                    builder.SetContentTitle(storeobje.Saflock_Key_Status_Update);
-                    builder.SetContentText(storeobje.Saflock_Retry_or_Contact_Front_Desk);
+                    builder.SetContentTitle(langReservation.Saflock_Key_Status_Update);
+                    builder.SetContentText(langReservation.Saflock_Retry_or_Contact_Front_Desk);
                     notifyid = ConcatNotificationTypeOnNotificationId(notifyid, (int)NotificationType.BackgroundSaflockError);
                     break;
                 case NotificationType.BackgroundSaflockLoading:
-                    builder.SetContentTitle(storeobje.Saflock_Mobile_Key);
+                    builder.SetContentTitle(langReservation.Saflock_Mobile_Key);
                     notifyid = ConcatNotificationTypeOnNotificationId(notifyid, (int)NotificationType.BackgroundSaflockLoading);
                     break;
                 case NotificationType.BackgroundSaflockSuccess:
-                    builder.SetContentTitle(storeobje.Saflock_Key_Status_Update);
+                    builder.SetContentTitle(langReservation.Saflock_Key_Status_Update);
                     notifyid = ConcatNotificationTypeOnNotificationId(notifyid, (int)NotificationType.BackgroundSaflockSuccess);
                     break;
             }
@@ -583,7 +583,7 @@ namespace DALVIREN.Droid.AndroidHelpers
         /// Subject carries the key list as a JSON string inside the payload JSON, so it has to be
         /// parsed a second time after the payload.
         /// </summary>
-        private string GetSafflokPayloadForNotification(CurrentReservation currentReservation, NotificationType notificationType, DalvirenSaflokNotificationOutputStatus opstatus = null)
+        private string GetSafflokPayloadForNotification(CurrentReservation currentReservation, NotificationType notificationType, DalvirenSaflokNotificationOutputStatus saflokStatus = null)
         {
             var desc = "You have received a notification";
             var payLoad = new NotificationPayload
@@ -595,26 +595,26 @@ namespace DALVIREN.Droid.AndroidHelpers
                 From = string.Empty,
                 Url = string.Empty
             };
-            var storeobje = CopyWriteHelper.Instance().LanguageData<LangReservation>();
+            var langReservation = CopyWriteHelper.Instance().LanguageData<LangReservation>();
             switch (notificationType)
             {
 
                 case NotificationType.BackgroundSaflockError:
                     payLoad.Type = "11";
-                    payLoad.Title = storeobje.Saflock_Key_Status_Update;
-                    payLoad.Desc = storeobje.Saflock_Retry_or_Contact_Front_Desk;
+                    payLoad.Title = langReservation.Saflock_Key_Status_Update;
+                    payLoad.Desc = langReservation.Saflock_Retry_or_Contact_Front_Desk;
                     break;
                 case NotificationType.BackgroundSaflockLoading:
                     payLoad.Type = "12";
-                    payLoad.Title = storeobje.Saflock_Mobile_Key;
-                    payLoad.Desc = opstatus.NotificationSaflokMessage;
-                    payLoad.Subject = JsonConvert.SerializeObject(opstatus.ReservationsIssueKeyFailureList);
+                    payLoad.Title = langReservation.Saflock_Mobile_Key;
+                    payLoad.Desc = saflokStatus.NotificationSaflokMessage;
+                    payLoad.Subject = JsonConvert.SerializeObject(saflokStatus.ReservationsIssueKeyFailureList);
                     break;
                 case NotificationType.BackgroundSaflockSuccess:
                     payLoad.Type = "13";
-                    payLoad.Title = storeobje.Saflock_Key_Status_Update;
-                    payLoad.Desc = opstatus.NotificationSaflokMessage;
-                    payLoad.Subject = JsonConvert.SerializeObject(opstatus.ReservationsKeysSuccessList);
+                    payLoad.Title = langReservation.Saflock_Key_Status_Update;
+                    payLoad.Desc = saflokStatus.NotificationSaflokMessage;
+                    payLoad.Subject = JsonConvert.SerializeObject(saflokStatus.ReservationsKeysSuccessList);
 
                     break;
             }
