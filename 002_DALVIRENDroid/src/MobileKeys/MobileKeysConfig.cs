@@ -13,16 +13,16 @@ namespace DALVIREN.Droid.MobileKeys
 
         public static void SetupAssaAbloyMobileKey()
         {
-            MobileKeyVendorFactory.SetupVendor(VendorType.AssaAbloy, arg =>
+            MobileKeyVendorFactory.SetupVendor(VendorType.AssaAbloy, vendorConfig =>
             {
-                assaMobiKeyService = new AssaMobikeyService(arg);
+                assaMobiKeyService = new AssaMobikeyService(vendorConfig);
                 return assaMobiKeyService;
             });
         }
 
-        public static IMobileKeyVendorService GetMobileKeyService(EnMobileKeyVendorConfig arg)
+        public static IMobileKeyVendorService GetMobileKeyService(EnMobileKeyVendorConfig vendorConfig)
         {
-            assaMobiKeyService = new AssaMobikeyService(arg);
+            assaMobiKeyService = new AssaMobikeyService(vendorConfig);
             return assaMobiKeyService;
         }
 

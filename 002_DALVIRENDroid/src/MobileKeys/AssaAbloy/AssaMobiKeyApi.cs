@@ -37,7 +37,7 @@ namespace DALVIREN.Droid.MobileKeys.AssaAbloy
             {
                 // The scan configuration accepts only readers that advertise the vendor's lock
                 // service code, and tapping the phone is the only opening trigger.
-                var opTrigger = new Com.Assaabloy.Mobilekeys.Api.Ble.ScanConfiguration.Builder( new OpeningTrigger[]{
+                var scanConfiguration = new Com.Assaabloy.Mobilekeys.Api.Ble.ScanConfiguration.Builder( new OpeningTrigger[]{
                         new TapOpeningTrigger(application)
                     }, new Java.Lang.Integer[]{
                         (Java.Lang.Integer)(Java.Lang.Object)vendorInfo.LockServiceCodeAAMK
@@ -48,7 +48,7 @@ namespace DALVIREN.Droid.MobileKeys.AssaAbloy
                     .Build();
                 // Sensitivity is set on the built configuration object, after Build, rather than
                 // through the builder.
-                opTrigger.SetRssiSensitivity(RssiSensitivity.High);
+                scanConfiguration.SetRssiSensitivity(RssiSensitivity.High);
 
                 var config = new ApiConfiguration.Builder()
                     .SetApplicationId(this.vendorInfo.ApplicationId)
@@ -63,7 +63,7 @@ namespace DALVIREN.Droid.MobileKeys.AssaAbloy
                 mobileKeysFactory = Com.Assaabloy.Mobilekeys.Api.MobileKeysApi.Instance;
                 if (!mobileKeysFactory.IsInitialized)
                 {
-                    mobileKeysFactory.Initialize(application, config, opTrigger);
+                    mobileKeysFactory.Initialize(application, config, scanConfiguration);
                 }
 
                 // HCE is enabled even when initialization was skipped, so NFC openings work

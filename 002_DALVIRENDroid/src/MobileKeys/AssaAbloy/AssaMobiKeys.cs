@@ -107,24 +107,24 @@ namespace DALVIREN.Droid.MobileKeys.AssaAbloy
 
         string GetKeyInfoStringFromKey(MobileKey key)
         {
-            string str = string.Empty;
+            string info = string.Empty;
             // Each key block ends with a newline, so the blocks for several keys can be joined
             // directly.
-            str += $"keyId: {key.Identifier.Value()} \n";
-            str += $"IsActive: {key.IsActivated} \n";
-            str += $"externalId: {key.ExternalId} \n";
-            str += $"label: {key.Label} \n";
-            str += $"keyType: {key.Type} \n";
-            str += $"CredentialType: {"not has on android"} \n";
-            str += $"Issuer: {key.Issuer} \n";
-            str += $"CardNumber: {key.CardNumber} \n";
+            info += $"keyId: {key.Identifier.Value()} \n";
+            info += $"IsActive: {key.IsActivated} \n";
+            info += $"externalId: {key.ExternalId} \n";
+            info += $"label: {key.Label} \n";
+            info += $"keyType: {key.Type} \n";
+            info += $"CredentialType: {"not has on android"} \n";
+            info += $"Issuer: {key.Issuer} \n";
+            info += $"CardNumber: {key.CardNumber} \n";
             // Assumes BeginDate and EndDate are non-null; a missing date would throw here.
-            str += $"BeginDate: {key.BeginDate.Time} \n";
-            str += $"EndDate: {key.EndDate.Time} \n";
-            str += $"ConfigUrl: {key.ConfigurationURL} \n";
-            str += $"ReadbackUrl: {key.ReadbackURL} \n";
+            info += $"BeginDate: {key.BeginDate.Time} \n";
+            info += $"EndDate: {key.EndDate.Time} \n";
+            info += $"ConfigUrl: {key.ConfigurationURL} \n";
+            info += $"ReadbackUrl: {key.ReadbackURL} \n";
 
-            return str;
+            return info;
         }
 
         /// <summary>
@@ -133,10 +133,10 @@ namespace DALVIREN.Droid.MobileKeys.AssaAbloy
         /// </summary>
         string GetCardNumberInfoStringFromKey(MobileKey key)
         {
-            var strFaci = key.Label.Split(new char[] { ':' });
-            if (strFaci != null && strFaci.Length > 2)
+            var labelParts = key.Label.Split(new char[] { ':' });
+            if (labelParts != null && labelParts.Length > 2)
             {
-                return strFaci[2] ?? "";
+                return labelParts[2] ?? "";
             }
             return "";
         }
@@ -145,13 +145,13 @@ namespace DALVIREN.Droid.MobileKeys.AssaAbloy
         {
             if (Keys == null || Keys.Count == 0) return "";
 
-            string str = string.Empty;
+            string info = string.Empty;
             foreach (var key in Keys)
             {
-                str += GetKeyInfoStringFromKey(key);
+                info += GetKeyInfoStringFromKey(key);
             }
 
-            return str;
+            return info;
         }
 
         /// <summary>
@@ -217,14 +217,14 @@ namespace DALVIREN.Droid.MobileKeys.AssaAbloy
 
                 if (endpointInfo != null)
                 {
-                    string str = string.Empty;
-                    str += $"SeosId: {endpointInfo.SeosId}\n";
-                    str += $"Server: {endpointInfo.Server}\n";
-                    str += $"MobileKeysAPIVersion: {endpointInfo.MobileKeysAPIVersion}\n";
-                    str += $"EndpointAppVersion: {endpointInfo.EndpointAppVersion}\n";
-                    str += $"LastServerSyncDate: {endpointInfo.LastServerSyncDate?.ToString() ?? "null"}\n";
-                    str += $"IsPersonalized: {endpointInfo.IsPersonalized}\n";
-                    return str;
+                    string info = string.Empty;
+                    info += $"SeosId: {endpointInfo.SeosId}\n";
+                    info += $"Server: {endpointInfo.Server}\n";
+                    info += $"MobileKeysAPIVersion: {endpointInfo.MobileKeysAPIVersion}\n";
+                    info += $"EndpointAppVersion: {endpointInfo.EndpointAppVersion}\n";
+                    info += $"LastServerSyncDate: {endpointInfo.LastServerSyncDate?.ToString() ?? "null"}\n";
+                    info += $"IsPersonalized: {endpointInfo.IsPersonalized}\n";
+                    return info;
                 }
             } 
             catch (Exception ex)

@@ -34,13 +34,13 @@ public class AssaMobikeyService: IMobileKeyVendorService
         {
             if (assaMobiKeys == null)
             {
-                AssaMobiKeyApi MobileKeysApi = new AssaMobiKeyApi(vendorConfig);
+                AssaMobiKeyApi assaMobiKeyApi = new AssaMobiKeyApi(vendorConfig);
                 assaMobiKeys = new AssaMobiKeys();
                 // The application object holds the wrapper and API so other parts of the app reach
                 // the same instance.
                 DALVIRENApplication.Current.assaMobiKeys = this.assaMobiKeys;
-                DALVIRENApplication.Current.assaMobiKeyApi = MobileKeysApi;
-                MobileKeysApi.InitializeMobileKeysApi(DALVIRENApplication.Current, assaMobiKeys);
+                DALVIRENApplication.Current.assaMobiKeyApi = assaMobiKeyApi;
+                assaMobiKeyApi.InitializeMobileKeysApi(DALVIRENApplication.Current, assaMobiKeys);
 
             }
             else
