@@ -30,10 +30,10 @@ namespace DALVIREN.Droid.Adapters
         bool IsFromPropertySort;
         NativeBookingViewModel nativebookingviewmodel;
         public event EventHandler<int> ItemClick;
-        public NativeBookingBottomsheetAdapter(Context context, Dictionary<PropertyListSortingOptions, bool> tempList, LangNativeBooking langNativeBooking1,NativeBookingViewModel nativebookingviewmodel1, bool IsFromPropertySort1)
+        public NativeBookingBottomsheetAdapter(Context context, Dictionary<PropertyListSortingOptions, bool> sortingOptions, LangNativeBooking langNativeBooking1,NativeBookingViewModel nativebookingviewmodel1, bool IsFromPropertySort1)
         {
             this.context = context;
-            this.SortingDictionary = tempList;
+            this.SortingDictionary = sortingOptions;
             this.langNativeBooking = langNativeBooking1;
             this.nativebookingviewmodel = nativebookingviewmodel1;
             IsFromPropertySort = IsFromPropertySort1;

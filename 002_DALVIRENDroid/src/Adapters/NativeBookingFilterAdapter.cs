@@ -19,22 +19,22 @@ namespace DALVIREN.Droid.Adapters
     class NativeBookingFilterAdapter : RecyclerView.Adapter
     {
         Context context;
-        List<string> tempList1;
+        List<string> filterTitles;
         public LinearLayoutManager FilterTypeListItemLM;
         List<string> itemlistdummydata;
         public event EventHandler<int> ItemClick;
-        public NativeBookingFilterAdapter(Context context, List<string> tempList)
+        public NativeBookingFilterAdapter(Context context, List<string> titles)
         {
             this.context = context;
-            tempList1 = tempList;
+            filterTitles = titles;
         }
 
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
         {
             FilterListViewHolder viewHolder = holder as FilterListViewHolder;
 
-            // The title comes from tempList1 at the row's position.
-            viewHolder.FilterTitleTextView.Text = tempList1[position];
+            // The title comes from filterTitles at the row's position.
+            viewHolder.FilterTitleTextView.Text = filterTitles[position];
         }
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
@@ -71,7 +71,7 @@ namespace DALVIREN.Droid.Adapters
 
         public override int ItemCount
         {
-            get { return tempList1.Count; }
+            get { return filterTitles.Count; }
         }
         public class FilterListViewHolder : RecyclerView.ViewHolder
         {

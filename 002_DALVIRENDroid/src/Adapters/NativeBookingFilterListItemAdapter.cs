@@ -18,7 +18,7 @@ namespace DALVIREN.Droid.Adapters
     {
         Context context;
         public event EventHandler<int> ItemClick;
-        List<string> tempList1;
+        List<string> filterItems;
         Action<bool, int> CheckboxCheckedEvent;
         List<KeyValuePair<FilterCategories, string>> SelectedFilters;
         FilterCategories filterCategories;
@@ -27,14 +27,14 @@ namespace DALVIREN.Droid.Adapters
         bool isFromApartment;
 
         /// <summary>
-        /// tempList is read by position on every bind, so changes to it must be followed by a
+        /// The items are read by position on every bind, so changes to them must be followed by a
         /// notify call; ClearAllFlag makes every row bind unticked regardless of the saved
         /// selection.
         /// </summary>
-        public NativeBookingFilterListItemAdapter(Context context, List<string> tempList, Action<bool, int> CheckboxCheckedEvent1, List<KeyValuePair<FilterCategories, string>> SelectedFilters1, FilterCategories filterCategories1, NativeBookingViewModel nativeBookingViewModel1, bool ClearAllFlag1, bool isFromApartment1)
+        public NativeBookingFilterListItemAdapter(Context context, List<string> items, Action<bool, int> CheckboxCheckedEvent1, List<KeyValuePair<FilterCategories, string>> SelectedFilters1, FilterCategories filterCategories1, NativeBookingViewModel nativeBookingViewModel1, bool ClearAllFlag1, bool isFromApartment1)
         {
             this.context = context;
-            this.tempList1 = tempList;
+            this.filterItems = items;
             this.CheckboxCheckedEvent = CheckboxCheckedEvent1;
             this.SelectedFilters = SelectedFilters1;
             this.filterCategories = filterCategories1;
@@ -46,7 +46,7 @@ namespace DALVIREN.Droid.Adapters
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
         {
             var viewHolder = holder as NativeBookingFilterListItemAdapterViewHolder;
-            viewHolder.ItemTextView.Text = tempList1[position];
+            viewHolder.ItemTextView.Text = filterItems[position];
             // ClearAllFlag unticks every row; otherwise the box follows the saved selection, so a
             // recycled holder does not keep a tick from an earlier row.
             if (ClearAllFlag)
@@ -57,11 +57,11 @@ namespace DALVIREN.Droid.Adapters
             {
                 // isFromApartment picks which model holds the saved selection: ApartmentInfoModel
                 // here, PropertyInfoModel otherwise.
-                viewHolder.ItemCheckBox.Checked = nativeBookingViewModel.ApartmentInfoModel.IsFilterCategoryPresentInSelectedList(filterCategories, tempList1[position]);
+                viewHolder.ItemCheckBox.Checked = nativeBookingViewModel.ApartmentInfoModel.IsFilterCategoryPresentInSelectedList(filterCategories, filterItems[position]);
             }
             else
             {
-                viewHolder.ItemCheckBox.Checked = nativeBookingViewModel.PropertyInfoModel.IsFilterCategoryPresentInSelectedList(filterCategories, tempList1[position]);
+                viewHolder.ItemCheckBox.Checked = nativeBookingViewModel.PropertyInfoModel.IsFilterCategoryPresentInSelectedList(filterCategories, filterItems[position]);
             }
 
             // Holders are reused, so the handler from the previous bind is removed first; without
@@ -103,7 +103,7 @@ namespace DALVIREN.Droid.Adapters
         {
             get
             {
-                return tempList1.Count;
+                return filterItems.Count;
             }
         }
 

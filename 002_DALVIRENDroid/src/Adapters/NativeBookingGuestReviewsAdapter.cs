@@ -9,18 +9,18 @@ using DALVIREN.Droid.CustomRenderers;
 namespace DALVIREN.Droid.Adapters
 {
     /// <summary>
-    /// Review list whose row count follows tempList, but bind fills no views, so each row shows
+    /// Review list whose row count follows the reviews list, but bind fills no views, so each row shows
     /// only what the layout itself holds.
     /// </summary>
     class NativeBookingGuestReviewsAdapter : RecyclerView.Adapter
     {
         Context context;
         public event EventHandler<int> ItemClick;
-        List<string> tempList1;
-        public NativeBookingGuestReviewsAdapter(Context context, List<string> tempList)
+        List<string> reviews;
+        public NativeBookingGuestReviewsAdapter(Context context, List<string> reviews)
         {
             this.context = context;
-            this.tempList1 = tempList;
+            this.reviews = reviews;
         }
 
         /// <summary>
@@ -32,7 +32,7 @@ namespace DALVIREN.Droid.Adapters
         }
 
         /// <summary>
-        /// The cast result is unused; no text or rating is set here, and tempList contents never
+        /// The cast result is unused; no text or rating is set here, and the reviews' contents never
         /// reach the screen.
         /// </summary>
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
@@ -56,7 +56,7 @@ namespace DALVIREN.Droid.Adapters
         {
             get
             {
-                return tempList1.Count;
+                return reviews.Count;
             }
         }
 

@@ -38,12 +38,12 @@ namespace DALVIREN.Droid.Adapters
         /// The listener receives "view rates" taps and ItemClick receives taps on the whole card;
         /// both are passed through the holder as positions.
         /// </summary>
-        public NativeBookingPropertyResultAdapter(Context context, List<BookingPropertyList> tempList1,
+        public NativeBookingPropertyResultAdapter(Context context, List<BookingPropertyList> propertyList,
             NativeBookingViewModel nativebookingviewmodel1, INativeBookingPropertySectionAdapter listener
         )
         {
             this.context = context;
-            bookingpropertylist = tempList1;
+            bookingpropertylist = propertyList;
             nativebookingviewmodel = nativebookingviewmodel1;
             mListener = listener;
          

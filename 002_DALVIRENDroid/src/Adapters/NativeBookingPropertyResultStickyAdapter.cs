@@ -25,11 +25,11 @@ namespace DALVIREN.Droid.Adapters
         NativeBookingViewModel nativebookingviewmodel;
         INativeBookingPropertySectionAdapter mListerner;
         public event EventHandler<int> ItemClick;
-        public NativeBookingPropertyResultStickyAdapter(Context context, List<BookingPropertyListKeyValue> tempPropertyHeaderList, NativeBookingViewModel nativebookingviewmodel1, INativeBookingPropertySectionAdapter listerner)
+        public NativeBookingPropertyResultStickyAdapter(Context context, List<BookingPropertyListKeyValue> propertyHeaderList, NativeBookingViewModel nativebookingviewmodel1, INativeBookingPropertySectionAdapter listerner)
         {
 
             mContext = context;
-            PropertyHeaderList = tempPropertyHeaderList;
+            PropertyHeaderList = propertyHeaderList;
             nativebookingviewmodel = nativebookingviewmodel1;
             mListerner = listerner;
         }

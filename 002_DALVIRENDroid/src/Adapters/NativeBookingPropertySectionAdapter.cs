@@ -24,12 +24,12 @@ namespace DALVIREN.Droid.Adapters
         NativeBookingViewModel nativebookingviewmodel;
         INativeBookingPropertySectionAdapter mListerner;
         public event EventHandler<int> ItemClick;
-        public NativeBookingPropertySectionAdapter(Context context, List<BookingPropertyListKeyValue> tempPropertyHeaderList,
+        public NativeBookingPropertySectionAdapter(Context context, List<BookingPropertyListKeyValue> propertyHeaderList,
             NativeBookingViewModel nativebookingviewmodel1, INativeBookingPropertySectionAdapter listerner)
         {
 
             mContext = context;
-            PropertyHeaderList = tempPropertyHeaderList;
+            PropertyHeaderList = propertyHeaderList;
             nativebookingviewmodel = nativebookingviewmodel1;
             mListerner = listerner;
 

@@ -38,11 +38,11 @@ namespace DALVIREN.Droid.Adapters
         /// the listing can refresh only that row.
         /// </summary>
         int parentposition = 0;
-        public NativeBookingRoomRatesAdapter(Apartments apartments, Context context, List<RatePlan> tempList, INativeBookingRoomsListingFragment Roomlistener1, NativeBookingViewModel nativebookingviewmodel1, int parentposition1)
+        public NativeBookingRoomRatesAdapter(Apartments apartments, Context context, List<RatePlan> ratePlans, INativeBookingRoomsListingFragment Roomlistener1, NativeBookingViewModel nativebookingviewmodel1, int parentposition1)
         {
             SelectedApartment = apartments;
             mContext = context;
-            ratePlanList = tempList;
+            ratePlanList = ratePlans;
             Roomlistener = Roomlistener1;
             nativebookingviewmodel = nativebookingviewmodel1;
             parentposition = parentposition1;

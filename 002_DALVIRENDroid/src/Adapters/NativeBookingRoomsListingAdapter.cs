@@ -40,10 +40,10 @@ namespace DALVIREN.Droid.Adapters
         /// with the same name all expand.
         /// </summary>
         Apartments SelectedApartmentRate;
-        public NativeBookingRoomsListingAdapter(Context context, List<Apartments> tempList, INativeBookingRoomsListingAdapter listerner, NativeBookingViewModel nativebookingviewmodel1, INativeBookingRoomsListingFragment roomlistener, Apartments SelectedApartment1)
+        public NativeBookingRoomsListingAdapter(Context context, List<Apartments> apartments, INativeBookingRoomsListingAdapter listerner, NativeBookingViewModel nativebookingviewmodel1, INativeBookingRoomsListingFragment roomlistener, Apartments SelectedApartment1)
         {
             this.context = context;
-            apartmentList = tempList;
+            apartmentList = apartments;
             mListerner = listerner;
             nativebookingviewmodel = nativebookingviewmodel1;
             Roomlistener = roomlistener;

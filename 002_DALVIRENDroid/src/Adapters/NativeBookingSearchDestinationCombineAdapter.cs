@@ -27,10 +27,10 @@ namespace DALVIREN.Droid.Adapters
 
         public event EventHandler<int> ItemClick;
 
-        public NativeBookingSearchDestinationCombineAdapter(Context context, List<KeyValuePair<NativeBookingSearchDestination, BookingSearchPropertyList>> tempList, string filteredText1)
+        public NativeBookingSearchDestinationCombineAdapter(Context context, List<KeyValuePair<NativeBookingSearchDestination, BookingSearchPropertyList>> destinations, string filteredText1)
         {
             mContext = context;
-            destinationList = tempList;
+            destinationList = destinations;
             filteredText = filteredText1;
         }
 

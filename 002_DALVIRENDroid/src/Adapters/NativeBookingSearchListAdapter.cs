@@ -27,10 +27,10 @@ namespace DALVIREN.Droid.Adapters
 
         public event EventHandler<int> ItemClick;
 
-        public NativeBookingSearchListAdapter(Context context, List<Core.Models.Output.BookingSearchCountryList> tempList, string filteredText1)
+        public NativeBookingSearchListAdapter(Context context, List<Core.Models.Output.BookingSearchCountryList> countries, string filteredText1)
         {
             mContext = context;
-            bookingSearchList = tempList;
+            bookingSearchList = countries;
             this.filteredText = filteredText1;
         }
 
@@ -117,11 +117,11 @@ namespace DALVIREN.Droid.Adapters
         /// The list object passed to the constructor is cleared and refilled in place, so its owner
         /// sees the new contents too.
         /// </summary>
-        public void UpdateList(List<Core.Models.Output.BookingSearchCountryList> tempList, string filteredText1)
+        public void UpdateList(List<Core.Models.Output.BookingSearchCountryList> countries, string filteredText1)
         {
             this.filteredText = filteredText1;
             bookingSearchList.Clear();
-            bookingSearchList.AddRange(tempList);
+            bookingSearchList.AddRange(countries);
             NotifyDataSetChanged();
         }
 

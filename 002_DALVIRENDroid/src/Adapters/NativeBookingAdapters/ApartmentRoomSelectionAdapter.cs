@@ -18,22 +18,22 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
     public class ApartmentRoomSelectionAdapter : RecyclerView.Adapter
     {
         private Context context;
-        private List<string> tempList1;
+        private List<string> roomOptions;
         private string selectedItem;
         private Core.Models.CopyWrite.LanguageBundel.LangNativeBooking langNativeBooking;
         public event EventHandler<int> ItemClick;
 
-        public ApartmentRoomSelectionAdapter(Context context, List<string> tempList, string selectedItem1, Core.Models.CopyWrite.LanguageBundel.LangNativeBooking langNativeBooking1)
+        public ApartmentRoomSelectionAdapter(Context context, List<string> options, string selectedItem1, Core.Models.CopyWrite.LanguageBundel.LangNativeBooking langNativeBooking1)
         {
             this.context = context;
-            tempList1 = tempList;
+            roomOptions = options;
             selectedItem = selectedItem1;
             langNativeBooking = langNativeBooking1;
         }
 
         public override int ItemCount
         {
-            get { return tempList1.Count; }
+            get { return roomOptions.Count; }
         }
 
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
@@ -41,27 +41,27 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
             ApartmentRoomSelectionAdapterViewHolder newHolder = holder as ApartmentRoomSelectionAdapterViewHolder;
             // The remove entry is recognised only by its text, so it must equal
             // NB_Appartment_List_Remove_Selected_Rooms exactly or it gets formatted like a count.
-            if (tempList1[position] != langNativeBooking.NB_Appartment_List_Remove_Selected_Rooms)
+            if (roomOptions[position] != langNativeBooking.NB_Appartment_List_Remove_Selected_Rooms)
             {
                 // Only the literal "1" takes the singular string. Any other value, such as "3",
                 // fills the plural string's placeholder.
-                if (tempList1[position] == "1")
+                if (roomOptions[position] == "1")
                 {
-                    newHolder.RoomCountTV.Text = string.Format(langNativeBooking.NB_Appartment_List_Select_One_Room, tempList1[position]);
+                    newHolder.RoomCountTV.Text = string.Format(langNativeBooking.NB_Appartment_List_Select_One_Room, roomOptions[position]);
                 }
                 else
                 {
-                    newHolder.RoomCountTV.Text = string.Format(langNativeBooking.NB_Appartment_List_Select_N_Rooms, tempList1[position]);
+                    newHolder.RoomCountTV.Text = string.Format(langNativeBooking.NB_Appartment_List_Select_N_Rooms, roomOptions[position]);
                 }
             }
             else
             {
-                newHolder.RoomCountTV.Text = tempList1[position];
+                newHolder.RoomCountTV.Text = roomOptions[position];
             }
             // Every branch sets a colour because recycled holders would otherwise keep the
             // previous row's colour. A null or empty selection leaves all rows unselected. The
             // remove entry has its own selected and unselected colours.
-            if (!string.IsNullOrEmpty(selectedItem) && selectedItem == tempList1[position])
+            if (!string.IsNullOrEmpty(selectedItem) && selectedItem == roomOptions[position])
             {
                 if (selectedItem == langNativeBooking.NB_Appartment_List_Remove_Selected_Rooms)
                 {
@@ -74,7 +74,7 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
             }
             else
             {
-                if (tempList1[position] == langNativeBooking.NB_Appartment_List_Remove_Selected_Rooms)
+                if (roomOptions[position] == langNativeBooking.NB_Appartment_List_Remove_Selected_Rooms)
                 {
                     newHolder.RoomCountTV.SetTextColor(Color.ParseColor("#F0A2A2"));
                 }

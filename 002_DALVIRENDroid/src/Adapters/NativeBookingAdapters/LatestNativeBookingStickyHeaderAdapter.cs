@@ -28,10 +28,10 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
         public static int ROW_TYPE = 302;
         NativeBookingViewModel nativebookingviewmodel;
         INativeBookingPropertySectionAdapter mListener;
-        public LatestNativeBookingStickyHeaderAdapter(Context context, List<BookingPropertyList> tempList1, NativeBookingViewModel nativebookingviewmodel1, INativeBookingPropertySectionAdapter listener)
+        public LatestNativeBookingStickyHeaderAdapter(Context context, List<BookingPropertyList> propertyList, NativeBookingViewModel nativebookingviewmodel1, INativeBookingPropertySectionAdapter listener)
         {
             this.context = context;
-            this.bookingpropertylist = tempList1;
+            this.bookingpropertylist = propertyList;
             this.nativebookingviewmodel = nativebookingviewmodel1;
             mListener = listener;
         }

@@ -24,19 +24,19 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
     public class NativeBookingAnnouncementBannerAdapter : RecyclerView.Adapter
     {
         private Context context;
-        private List<Announcements> tempList1;
+        private List<Announcements> announcements;
         private string selectedItem;
         public event EventHandler<int> ItemClick;
 
-        public NativeBookingAnnouncementBannerAdapter(Context context, List<Announcements> tempList)
+        public NativeBookingAnnouncementBannerAdapter(Context context, List<Announcements> items)
         {
             this.context = context;
-            tempList1 = tempList;
+            announcements = items;
         }
 
         public override int ItemCount
         {
-            get { return tempList1.Count; }
+            get { return announcements.Count; }
         }
 
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
@@ -49,13 +49,13 @@ namespace DALVIREN.Droid.Adapters.NativeBookingAdapters
                             "<head><meta name = 'viewport' content = 'width=device-width, initial-scale=1.0, maximum-scale=1.0, minimum-scale=1.0, user-scalable=no' > " +
                             "<style>body {font-family : Arial} </style>" +
                             "</head>\r\n" +
-                  "<body>" + tempList1[position].AnnouncementDescription + "</body" +
+                  "<body>" + announcements[position].AnnouncementDescription + "</body" +
                    " </html>";
             // Each bind reloads the WebView, replacing whatever a recycled holder showed before.
             newHolder.announcenmentdescriptionLabel.LoadDataWithBaseURL(null, fullHtml, "text/html", "UTF-8", null);
             // The counter is 1-based: position 0 of 5 items shows "(1/5)".
             var announcementNumber = position + 1;
-            String countText = "(" + announcementNumber.ToString() + "/" + tempList1.Count.ToString() + ")";
+            String countText = "(" + announcementNumber.ToString() + "/" + announcements.Count.ToString() + ")";
             newHolder.announcementcountlabel.Text = countText;
         }
 
