@@ -571,11 +571,11 @@ namespace DALVIREN.Droid.AndroidHelpers
             PendingIntent pendingIntent = PendingIntent.GetBroadcast(mContext, notifyid, notificationIntent, PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Mutable);
             // The trigger is the current time on the elapsed-time clock, so the alarm is due at
             // once and, being allowed while idle, may fire in Doze.
-            long triggerTimeInUTC = SystemClock.ElapsedRealtime();
+            long triggerTime = SystemClock.ElapsedRealtime();
 
             AlarmManager alarmManager = (AlarmManager)mContext.GetSystemService(Context.AlarmService);
 
-            alarmManager.SetAndAllowWhileIdle(AlarmType.ElapsedRealtime, triggerTimeInUTC, pendingIntent);
+            alarmManager.SetAndAllowWhileIdle(AlarmType.ElapsedRealtime, triggerTime, pendingIntent);
 
         }
 

@@ -422,9 +422,9 @@ namespace DALVIREN.Droid.LocalStorage
         }
 
 
-        public void SaveActivityOutputDataDatabse(AccountActivityOutput list)
+        public void SaveActivityOutputDataDatabse(AccountActivityOutput accountActivity)
         {
-            Preferences.Set("AccountActivity", JsonConvert.SerializeObject(list));
+            Preferences.Set("AccountActivity", JsonConvert.SerializeObject(accountActivity));
         }
 
         public string GetPreferredCurrency()
@@ -612,17 +612,17 @@ namespace DALVIREN.Droid.LocalStorage
         }
 
         /*This method is used to store whether we have visited screen once after first launch*/
-        public void LastVisitedReservationForCurrentTab(bool IsAccepted)
+        public void LastVisitedReservationForCurrentTab(bool isVisited)
         {
-            Preferences.Set("LastVisited", IsAccepted);
+            Preferences.Set("LastVisited", isVisited);
         }
         /// <summary>
         /// Notification ids become JSON object keys, which are strings. Newtonsoft turns them back
         /// into int keys on reading.
         /// </summary>
-        public void SaveAllPendingListFromPendingIntent(Dictionary<int, Reservation> PendingIntentNotificationsId)
+        public void SaveAllPendingListFromPendingIntent(Dictionary<int, Reservation> pendingReservations)
         {
-            Preferences.Set("PendingIntentIdList", JsonConvert.SerializeObject(PendingIntentNotificationsId));
+            Preferences.Set("PendingIntentIdList", JsonConvert.SerializeObject(pendingReservations));
         }
 
         /// <summary>
@@ -631,10 +631,10 @@ namespace DALVIREN.Droid.LocalStorage
         /// </summary>
         public Dictionary<int, Reservation> GetAllPendingListFromPendingIntent()
         {
-            string PendingIntentNotificationsId = Preferences.Get("PendingIntentIdList", "");
-            if (!string.IsNullOrEmpty(PendingIntentNotificationsId))
+            string pendingJson = Preferences.Get("PendingIntentIdList", "");
+            if (!string.IsNullOrEmpty(pendingJson))
             {
-                return JsonConvert.DeserializeObject<Dictionary<int, Reservation>>(PendingIntentNotificationsId);
+                return JsonConvert.DeserializeObject<Dictionary<int, Reservation>>(pendingJson);
             }
             return new Dictionary<int, Reservation>();
         }
