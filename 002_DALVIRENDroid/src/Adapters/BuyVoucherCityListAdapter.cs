@@ -15,7 +15,7 @@ namespace DALVIREN.Droid.Adapters
     /// </summary>
     public class BuyVoucherCityListAdapter : RecyclerView.Adapter
     {
-        public List<string> BuyVoucherTypeList;
+        public List<string> Cities;
 
         private string filteredText;
 
@@ -23,16 +23,16 @@ namespace DALVIREN.Droid.Adapters
 
         public BuyVoucherCityListAdapter(List<string> dataList, string text)
         {
-            BuyVoucherTypeList = dataList;
+            Cities = dataList;
             filteredText = text;
         }
 
-        public override int ItemCount => BuyVoucherTypeList.Count;
+        public override int ItemCount => Cities.Count;
 
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
         {
             var viewHolder = holder as BuyVoucherCityListViewHolder;
-            var item = BuyVoucherTypeList[position];
+            var item = Cities[position];
             HighlightSearchedText(viewHolder.NameTextView, item);
             viewHolder.NameTextView.Clickable = true;
             // The tap handler is attached once in the holder and passes the holder's current position.

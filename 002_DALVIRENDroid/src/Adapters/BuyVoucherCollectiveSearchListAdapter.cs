@@ -19,12 +19,12 @@ namespace DALVIREN.Droid.Adapters
     /// </summary>
     public class BuyVoucherCollectiveSearchListAdapter : RecyclerView.Adapter
     {
-        public List<BuyVoucherCollectiveSearchItemAndroid> BuyVoucherTypeList;
+        public List<BuyVoucherCollectiveSearchItemAndroid> SearchItems;
         string filteredText;
 
         public BuyVoucherCollectiveSearchListAdapter(List<BuyVoucherCollectiveSearchItemAndroid> dataList, string text)
         {
-            BuyVoucherTypeList = dataList;
+            SearchItems = dataList;
             filteredText = text;
         }
 
@@ -33,7 +33,7 @@ namespace DALVIREN.Droid.Adapters
             get
             {
 
-                return BuyVoucherTypeList.Count;
+                return SearchItems.Count;
 
 
             }
@@ -43,7 +43,7 @@ namespace DALVIREN.Droid.Adapters
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
         {
             var vh = holder as BuyVoucherCountryListViewHolder;
-            HighlightSearchedText(vh.NameTextView, BuyVoucherTypeList[position]);
+            HighlightSearchedText(vh.NameTextView, SearchItems[position]);
             vh.NameTextView.Clickable = true;
         }
 

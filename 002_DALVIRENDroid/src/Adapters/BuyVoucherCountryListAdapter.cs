@@ -15,7 +15,7 @@ namespace DALVIREN.Droid.Adapters
     /// </summary>
     public class BuyVoucherCountryListAdapter : RecyclerView.Adapter
     {
-        public List<VoucherCountry> BuyVoucherTypeList;
+        public List<VoucherCountry> Countries;
 
         private string filteredText;
 
@@ -23,17 +23,17 @@ namespace DALVIREN.Droid.Adapters
 
         public BuyVoucherCountryListAdapter(List<VoucherCountry> dataList, string text)
         {
-            BuyVoucherTypeList = dataList;
+            Countries = dataList;
             filteredText = text;
         }
 
-        public override int ItemCount => BuyVoucherTypeList.Count;
+        public override int ItemCount => Countries.Count;
 
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
         {
             var viewHolder = holder as BuyVoucherCountryListViewHolder;
 
-            HighlightSearchedText(viewHolder.NameTextView, BuyVoucherTypeList[position]);
+            HighlightSearchedText(viewHolder.NameTextView, Countries[position]);
             viewHolder.NameTextView.Clickable = true;
             // The tap handler is attached once in the holder and passes the holder's current position.
         }

@@ -15,23 +15,23 @@ namespace DALVIREN.Droid.Adapters
     /// </summary>
     public class BuyVoucherPropertyListAdapter : RecyclerView.Adapter
     {
-        public List<VoucherProperty> BuyVoucherTypeList;
+        public List<VoucherProperty> Properties;
 
         private string filteredText;
         public event EventHandler<int> ItemClick;
 
         public BuyVoucherPropertyListAdapter(List<VoucherProperty> dataList, string text)
         {
-            BuyVoucherTypeList = dataList;
+            Properties = dataList;
             filteredText = text;
         }
 
-        public override int ItemCount => BuyVoucherTypeList.Count;
+        public override int ItemCount => Properties.Count;
 
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
         {
             var viewHolder = holder as BuyVoucherPropertyListViewHolder;
-            VoucherProperty item = BuyVoucherTypeList[position];
+            VoucherProperty item = Properties[position];
             // The placeholder is written into the list item itself, so it stays in the data after
             // this bind.
             if (string.IsNullOrEmpty(item.PropertyName))
@@ -49,8 +49,8 @@ namespace DALVIREN.Droid.Adapters
         /// </summary>
         public void UpdateDataList(List<VoucherProperty> dataList)
         {
-            BuyVoucherTypeList.Clear();
-            BuyVoucherTypeList.AddRange(dataList);
+            Properties.Clear();
+            Properties.AddRange(dataList);
             NotifyDataSetChanged();
         }
 

@@ -13,7 +13,7 @@ namespace DALVIREN.Droid.Adapters
     /// </summary>
     public class BuyVoucherSortCategoryAdapter: RecyclerView.Adapter
     {
-        public List<VoucherCategory> BuyVoucherTypeList;
+        public List<VoucherCategory> Categories;
 
         public event EventHandler<int> ItemClick;
         /// <summary>
@@ -22,15 +22,15 @@ namespace DALVIREN.Droid.Adapters
         /// </summary>
         public BuyVoucherSortCategoryAdapter(List<VoucherCategory> dataList)
         {
-            BuyVoucherTypeList = dataList;
+            Categories = dataList;
         }
 
-        public override int ItemCount => BuyVoucherTypeList.Count;
+        public override int ItemCount => Categories.Count;
 
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
         {
             var viewHolder = holder as BuyVoucherSortCategoryViewHolder;
-            VoucherCategory item = BuyVoucherTypeList[position];
+            VoucherCategory item = Categories[position];
             viewHolder.NameTextView.Text = item.Title;
             // Both branches set a colour, so a rebound row never keeps the colour from an earlier
             // selection state.
