@@ -17,7 +17,7 @@ namespace DALVIREN.Droid.Adapters
     /// </summary>
     public class RegistrationDialogListAdapter : Android.Support.V7.Widget.RecyclerView.Adapter
     {
-        public List<Reservation> AmenitiesList;
+        public List<Reservation> Reservations;
         public event EventHandler<int> ItemClick;
 
         private RegistrationPopupDialogInterface SelectionListener;
@@ -28,7 +28,7 @@ namespace DALVIREN.Droid.Adapters
         /// </summary>
         public RegistrationDialogListAdapter(List<Reservation> dataList, RegistrationPopupDialogInterface mListener)
         {
-            this.AmenitiesList = dataList;
+            this.Reservations = dataList;
             this.SelectionListener = mListener;
             langReservation = (Core.Models.CopyWrite.LangReservation)DALVIRENApplication.Current.LanguageHelper.getLanguageData(new Core.Models.CopyWrite.LangReservation());
 
@@ -36,12 +36,12 @@ namespace DALVIREN.Droid.Adapters
 
         public override int ItemCount
         {
-            get { return AmenitiesList.Count; }
+            get { return Reservations.Count; }
         }
 
         public override void OnBindViewHolder(Android.Support.V7.Widget.RecyclerView.ViewHolder holder, int position)
         {
-            Reservation currentReservation = AmenitiesList[position];
+            Reservation currentReservation = Reservations[position];
             var vh = holder as ReservationDialogListViewHolder;
             // Rooms are numbered from 1. Position 0 shows as "<not-assigned label> 1:
             // <ApartmentName>".

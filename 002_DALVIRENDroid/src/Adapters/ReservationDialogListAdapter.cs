@@ -14,7 +14,7 @@ namespace DALVIREN.Droid.Adapters
     /// </summary>
     public class ReservationDialogListAdapter : Android.Support.V7.Widget.RecyclerView.Adapter
     {
-        public List<CurrentReservation> AmenitiesList;
+        public List<CurrentReservation> Reservations;
         private CurrentReservation SelectedCurrentReservation;
         public event EventHandler<int> ItemClick;
 
@@ -23,18 +23,18 @@ namespace DALVIREN.Droid.Adapters
         /// </summary>
         public ReservationDialogListAdapter(List<CurrentReservation> dataList, CurrentReservation selectedReservation)
         {
-            AmenitiesList = dataList;
+            Reservations = dataList;
             SelectedCurrentReservation = selectedReservation;
         }
 
         public override int ItemCount
         {
-            get { return AmenitiesList.Count; }
+            get { return Reservations.Count; }
         }
 
         public override void OnBindViewHolder(Android.Support.V7.Widget.RecyclerView.ViewHolder holder, int position)
         {
-            var currentreservation = AmenitiesList[position];
+            var currentreservation = Reservations[position];
             var vh = holder as ReservationDialogListViewHolder;
             vh.RoomText.Text = currentreservation.RoomNumber;
             vh.propertyNameTextView.Text = currentreservation.PropertyName;
