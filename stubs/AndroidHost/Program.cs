@@ -26,7 +26,7 @@ namespace DALVIREN.AndroidHost
             var resources = FindResources();
             if (resources == null)
             {
-                Console.Error.WriteLine("002_DALVIRENDroid/Resources not found above " + AppContext.BaseDirectory);
+                Console.Error.WriteLine("DALVIRENDroid/Resources not found above " + AppContext.BaseDirectory);
                 return 1;
             }
             screen = Console.Out;
@@ -56,7 +56,7 @@ namespace DALVIREN.AndroidHost
         {
             for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
             {
-                var candidate = Path.Combine(dir.FullName, "002_DALVIRENDroid", "Resources");
+                var candidate = Path.Combine(dir.FullName, "DALVIRENDroid", "Resources");
                 if (Directory.Exists(candidate))
                     return candidate;
             }
