@@ -245,7 +245,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             {
                 // Below API 21, Window.SetStatusBarColor is not available, so the status bar is
                 // left unchanged.
-                if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+                if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
                 {
                     return;
                 }

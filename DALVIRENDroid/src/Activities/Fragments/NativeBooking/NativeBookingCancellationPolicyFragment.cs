@@ -218,7 +218,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         }
         private void ChangeStatusBarColor()
         {
-            if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
                 return;
             // Setting SystemUiVisibility twice means only the last value, LightStatusBar, stays in
             // effect.

@@ -540,7 +540,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
        /// </summary>
        public void UpdateBookStatusBar()
         {
-            if ((int)VERSION.SdkInt < 21)
+            if (VERSION.SdkInt < BuildVersionCodes.Lollipop)
                 return;
             Activity.Window.ClearFlags(WindowManagerFlags.TranslucentStatus);       
             Activity.Window.AddFlags(WindowManagerFlags.DrawsSystemBarBackgrounds);
@@ -567,7 +567,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         /// </summary>
         private void ChangeStatusBarColor()
         {
-            if ((int)VERSION.SdkInt < 21)
+            if (VERSION.SdkInt < BuildVersionCodes.Lollipop)
                 return;
             Activity.Window.DecorView.SystemUiVisibility = StatusBarVisibility.Visible;
             Activity.Window.SetStatusBarColor(new Color(Activity.GetColor(Resource.Color.app_primary_color)));

@@ -241,7 +241,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             {
                 // SetStatusBarColor exists only from API 21, which is why older versions return
                 // early.
-                if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+                if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
                     return;
 
                 // Visibility is cleared, then set to 8192, the light-status-bar flag, so dark

@@ -208,7 +208,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 
         private void ChangeStatusBarColor()
         {
-            if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
                 return;
 
             Activity.Window.DecorView.SystemUiVisibility = StatusBarVisibility.Visible;
@@ -238,7 +238,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         private void UpdateStatusBar()
         {
             // SetStatusBarColor exists only from API 21, which is why older versions return early.
-            if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
                 return;
 
             Activity.Window.DecorView.SystemUiVisibility = StatusBarVisibility.Visible;

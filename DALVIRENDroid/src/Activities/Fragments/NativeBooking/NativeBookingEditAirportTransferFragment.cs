@@ -193,7 +193,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         {
             // The window and status bar calls below need API level 21 or higher. On older
             // versions, colouring and hiding the tab bar are both skipped.
-            if ((int)Build.VERSION.SdkInt >= 21)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
             {
                 Activity.Window.ClearFlags(WindowManagerFlags.TranslucentStatus);
                 Activity.Window.AddFlags(WindowManagerFlags.DrawsSystemBarBackgrounds);

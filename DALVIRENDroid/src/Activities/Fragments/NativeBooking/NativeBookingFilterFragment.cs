@@ -72,7 +72,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             {
                 // Status bar colouring needs API 21 or later; any failure inside is swallowed so
                 // the screen still opens.
-                if ((int)Build.VERSION.SdkInt < 21)
+                if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
                     return;
                 //To remove change from dark to white
                 Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)SystemUiFlags.Visible;

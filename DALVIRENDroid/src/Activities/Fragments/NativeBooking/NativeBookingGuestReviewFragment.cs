@@ -115,7 +115,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             {
                 // SetStatusBarColor exists only from API 21, so older devices keep the default
                 // status bar.
-                if ((int)Build.VERSION.SdkInt >= 21)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
                 {
                     // Visibility flags are reset to zero first so that only LightStatusBar is left
                     // set, giving dark icons on the light bar colour.

@@ -229,7 +229,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         {
             try
             {
-                if ((int)Build.VERSION.SdkInt >= 21)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
                 {
                     Activity.Window.DecorView.SystemUiVisibility = StatusBarVisibility.Visible;
                     Activity.Window.SetStatusBarColor(new Android.Graphics.Color(Activity.GetColor(Resource.Color.filterscreenstatusbar)));

@@ -864,7 +864,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         {
 
             // Status bar color and the window flags below need API 21 or later.
-            if ((int)Build.VERSION.SdkInt < 21) return;
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop) return;
             Activity.Window.ClearFlags(WindowManagerFlags.TranslucentStatus);
             Activity.Window.AddFlags(WindowManagerFlags.DrawsSystemBarBackgrounds);
             // This assignment replaces all other system UI flags. Light status bar turns the

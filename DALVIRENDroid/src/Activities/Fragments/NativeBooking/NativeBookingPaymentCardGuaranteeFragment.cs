@@ -440,7 +440,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 
         private void ChangeStatusBarColor()
         {
-            if ((int)Build.VERSION.SdkInt < 21)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
             {
                 return;
             }

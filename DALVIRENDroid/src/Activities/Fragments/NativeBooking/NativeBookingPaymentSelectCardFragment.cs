@@ -350,7 +350,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         private void ChangeStatusBarColor()
         {
             // The status bar color and flags are set only on API level 21 and above.
-            if ((int)Android.OS.Build.VERSION.SdkInt < 21) // Only for >= API Level 21
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop) // Only for >= API Level 21
             {
                 return;
             }

@@ -128,7 +128,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         /// </summary>
         private void ChangeStatusBarColor()
         {
-            if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
                 return;
             this.Activity.Window.DecorView.SystemUiVisibility = StatusBarVisibility.Visible;
             this.Activity.Window.SetStatusBarColor(new Android.Graphics.Color(this.Activity.GetColor(Android.Resource.Color.Transparent)));
@@ -152,7 +152,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 
         private void UpdateStatusBar()
         {
-            if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
                 return;
             this.Activity.Window.DecorView.SystemUiVisibility = StatusBarVisibility.Visible;
             this.Activity.Window.SetStatusBarColor(new Android.Graphics.Color(this.Activity.GetColor(Resource.Color.yellowCTAColor)));

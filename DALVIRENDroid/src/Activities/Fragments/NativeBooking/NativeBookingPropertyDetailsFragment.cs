@@ -671,7 +671,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         {
             try
             {
-                if ((int)global::Android.OS.Build.VERSION.SdkInt < 21)
+                if (global::Android.OS.Build.VERSION.SdkInt < global::Android.OS.BuildVersionCodes.Lollipop)
                 {
                     return;
                 }
@@ -741,7 +741,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         {
             try
             {
-                if ((int)global::Android.OS.Build.VERSION.SdkInt < 21)
+                if (global::Android.OS.Build.VERSION.SdkInt < global::Android.OS.BuildVersionCodes.Lollipop)
                 {
                     return;
                 }

@@ -151,7 +151,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             {
                 // SetStatusBarColor and the light status bar flag are only called from API 21
                 // onward.
-                if ((int)Android.OS.Build.VERSION.SdkInt >= 21)
+                if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Lollipop)
                 {
                     // The second assignment replaces this value, so the light status bar flag is
                     // what ends up set.

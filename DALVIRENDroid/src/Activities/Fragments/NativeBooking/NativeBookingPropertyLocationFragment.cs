@@ -134,7 +134,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             {
                 // Same status bar setup as the facility screen. The last SystemUiVisibility
                 // assignment is the one that takes effect.
-                if ((int)Android.OS.Build.VERSION.SdkInt >= 21)
+                if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Lollipop)
                 {
                     Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)SystemUiFlags.Visible;
                     Activity.Window.SetStatusBarColor(new Color(Context.GetColor(Resource.Color.statusbar_red)));

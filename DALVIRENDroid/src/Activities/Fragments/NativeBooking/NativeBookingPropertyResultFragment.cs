@@ -122,7 +122,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                 // Window status bar colour calls need API 21 or later, so older devices keep the
                 // default. Any exception is swallowed so that styling never stops the screen from
                 // opening.
-                if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+                if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
                     return;
                 Activity.Window.ClearFlags(WindowManagerFlags.TranslucentStatus);
                 Activity.Window.AddFlags(WindowManagerFlags.DrawsSystemBarBackgrounds);

@@ -143,7 +143,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             // Failures are swallowed here for the same reason as in ChangeStatusTopBarColor.
             try
             {
-                if ((int)Build.VERSION.SdkInt < 21)
+                if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
                 {
                     return;
                 }
@@ -411,7 +411,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             // Activity during teardown cannot crash the lifecycle callbacks that call this.
             try
             {
-                if ((int)Build.VERSION.SdkInt < 21)
+                if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
                 {
                     return;
                 }

@@ -497,7 +497,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         {
             // SetStatusBarColor and DrawsSystemBarBackgrounds need API 21, so older devices keep
             // the default bar.
-            if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
             {
                 return;
             }
@@ -705,7 +705,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 
         public void UpdateBookStatusBar()
         {
-            if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.Lollipop)
             {
                 return;
             }

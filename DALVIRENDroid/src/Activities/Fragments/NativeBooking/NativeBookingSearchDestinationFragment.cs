@@ -183,7 +183,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         private void ChangeStatusBarColor()
         {
             // Status bar colouring needs API 21 or later; older devices keep the default bar.
-            if ((int)Build.VERSION.SdkInt < 21)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
             {
                 return;
             }

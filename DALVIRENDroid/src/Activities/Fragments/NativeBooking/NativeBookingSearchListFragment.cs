@@ -293,7 +293,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         {
             try {
                 // Status bar colour and light icons need API 21 or higher.
-                if ((int)Build.VERSION.SdkInt < 21)
+                if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
                     return;
                 Activity.Window.DecorView.SystemUiVisibility = StatusBarVisibility.Visible;
                 Activity.Window.SetStatusBarColor(new Color(Activity.GetColor(Resource.Color.Primarycolor_70)));
@@ -574,7 +574,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
 
         public void UpdateBookStatusBar()
         {
-            if ((int)Build.VERSION.SdkInt < 21)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
                 return;
             Activity.Window.ClearFlags(WindowManagerFlags.TranslucentStatus);
             Activity.Window.AddFlags(WindowManagerFlags.DrawsSystemBarBackgrounds);

@@ -133,7 +133,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
         private void ChangeStatusBarColor()
         {
             // SetStatusBarColor exists only from API 21, so older devices keep their current bar.
-            if ((int)global::Android.OS.Build.VERSION.SdkInt < 21)
+            if (global::Android.OS.Build.VERSION.SdkInt < global::Android.OS.BuildVersionCodes.Lollipop)
                 return;
             // Flags are cleared before LightStatusBar is set, so no earlier flags remain. Dark
             // status icons then draw over the colored bar.
