@@ -190,8 +190,7 @@ namespace DALVIREN.Droid.Activities.Fragments
 		{
 			addVoucherDialog = new AddVoucherDialog(
 				Activity,_VouchersViewModel.Language.Redeem_voucher_add_to_my_voucher,_VouchersViewModel.Language.Redeem_enter_voucher_code, this);
-			// The pop-up is 80% of the screen width, e.g. 1080 px gives 864 px. A height of -2
-			// means WRAP_CONTENT.
+			// The pop-up is 80% of the screen width, e.g. 1080 px gives 864 px.
 			var width = (int)(Resources.DisplayMetrics.WidthPixels * 0.8);
 			addVoucherDialog.GetPopupDialog().Window.SetLayout(width, ViewGroup.LayoutParams.WrapContent);
 			addVoucherDialog.ShowDialog();

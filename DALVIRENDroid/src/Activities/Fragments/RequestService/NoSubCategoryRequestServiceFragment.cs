@@ -352,9 +352,9 @@ namespace DALVIREN.Droid.Activities.Fragments.RequestService {
 			else {
 				this.failureDialog = new DalvirenSuccessDialog(this.Activity, langRequestService.Unexpected_error_popup_title, langRequestService.Unexpected_error_popup_message, OnFailureOkClik);
 			}
-			// The dialog takes 80% of the screen width, and -2 is WRAP_CONTENT for the height.
+			// The dialog takes 80% of the screen width; its height follows the content.
 			var width = (int)(this.Resources.DisplayMetrics.WidthPixels * 0.80);
-			this.failureDialog.GetPopupDialog().Window.SetLayout(width, -2);
+			this.failureDialog.GetPopupDialog().Window.SetLayout(width, ViewGroup.LayoutParams.WrapContent);
 			this.failureDialog.ShowDialog();
 		}
 		private void OnBackClicked() {

@@ -122,9 +122,8 @@ namespace DALVIREN.Droid.Activities.Fragments.Vouchers
             {
                 BookingRestrictedPopup = new DalvirenSuccessDialog(Activity, vouchersViewModel?.Language?.NB_Company_Representative_Booking_Restriction_popup_title, vouchersViewModel?.Language?.NB_Company_Representative_Booking_Restriction_popup_desc, vouchersViewModel?.Language?.NB_Company_Representative_Booking_Restriction_popup_Ok);
                 // Dialogs use 80% of the screen width. On a 1080 px wide screen that is 864 px.
-                // The height of -2 is WRAP_CONTENT.
                 int width = (int)(Resources.DisplayMetrics.WidthPixels * 0.8);
-                BookingRestrictedPopup.GetPopupDialog().Window.SetLayout(width, -2);
+                BookingRestrictedPopup.GetPopupDialog().Window.SetLayout(width, ViewGroup.LayoutParams.WrapContent);
                 BookingRestrictedPopup.ShowDialog();
                 return;
             }
@@ -208,7 +207,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Vouchers
         {
             successDialog = new DalvirenSuccessDialog(Activity, vouchersViewModel.Language.Vouchers_redeemed_success, vouchersViewModel.Language.Vouchers_redeemed_success_message, BtnSuccessOkClick);
             int width = (int)(Resources.DisplayMetrics.WidthPixels * 0.8);
-            successDialog.GetPopupDialog().Window.SetLayout(width, -2);
+            successDialog.GetPopupDialog().Window.SetLayout(width, ViewGroup.LayoutParams.WrapContent);
             successDialog.ShowDialog();
         }
         
@@ -216,7 +215,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Vouchers
         {
             failureDialog = new DalvirenSuccessDialog(Activity, vouchersViewModel.Language.Unexpected_error_popup_title, vouchersViewModel.Language.Unexpected_error_popup_message, OnFailureOkClik);
             int width = (int)(Resources.DisplayMetrics.WidthPixels * 0.8);
-            failureDialog.GetPopupDialog().Window.SetLayout(width, -2);
+            failureDialog.GetPopupDialog().Window.SetLayout(width, ViewGroup.LayoutParams.WrapContent);
             failureDialog.ShowDialog();
         }
 
@@ -333,7 +332,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Vouchers
         {
             particiapatingfailureDialog = new DalvirenSuccessDialog(Activity, vouchersViewModel.Language.Unexpected_error_popup_title, vouchersViewModel.Language.Unexpected_error_popup_message, OnParticipatingFailureOkClik);
             int width = (int)(Resources.DisplayMetrics.WidthPixels * 0.8);
-            particiapatingfailureDialog.GetPopupDialog().Window.SetLayout(width, -2);
+            particiapatingfailureDialog.GetPopupDialog().Window.SetLayout(width, ViewGroup.LayoutParams.WrapContent);
             particiapatingfailureDialog.ShowDialog();
         }
         void OnParticipatingFailureOkClik(object sender, EventArgs e)
