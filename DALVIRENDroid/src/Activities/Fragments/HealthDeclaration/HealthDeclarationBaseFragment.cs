@@ -866,7 +866,7 @@ namespace DALVIREN.Droid.Activities.Fragments.HealthDeclaration
             successDialog = new DalvirenSuccessDialog(Activity, langHealthForm.Health_Declaration_form_Thanks, langHealthForm.Health_Declaration_form_Thanks_Message, BtnSuccessOkClick);
             // The dialog is 80% of the screen width, for example 1080 px becomes 864 px.
             var Width = (int)(Resources.DisplayMetrics.WidthPixels * 0.8);
-            successDialog.titleText.SetTextColor(Android.Graphics.Color.ParseColor("#000000"));
+            successDialog.titleText.SetTextColor(Android.Graphics.Color.Black);
             successDialog.GetPopupDialog().Window.SetLayout(Width, ViewGroup.LayoutParams.WrapContent);
             successDialog.ShowDialog();
         }

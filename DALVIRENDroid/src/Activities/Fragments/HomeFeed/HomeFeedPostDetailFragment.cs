@@ -459,7 +459,7 @@ namespace DALVIREN.Droid.Activities.Fragments.HomeFeed
                 }
                 else
                 {
-                    IsJoinedTextView.SetTextColor(Color.ParseColor("#FFFFFF"));
+                    IsJoinedTextView.SetTextColor(Color.White);
                     IsJoinedTextView.Background = (Activity.GetDrawable(Resource.Drawable.ActiveMessagelyffilled));
                     IsJoinedTextView.Text = homeFeedViewModel.Language.Social_wall_join_button;
                     IsJoinedTextView.SetCompoundDrawablesWithIntrinsicBounds(null, null, Activity.GetDrawable(Resource.Drawable.messagelyf_join_icon), null);
@@ -633,7 +633,7 @@ namespace DALVIREN.Droid.Activities.Fragments.HomeFeed
             }
             else
             {
-                IsJoinedTextView.SetTextColor(Color.ParseColor("#FFFFFF"));
+                IsJoinedTextView.SetTextColor(Color.White);
                 IsJoinedTextView.Background = (Activity.GetDrawable(Resource.Drawable.ActiveMessagelyffilled));
                 IsJoinedTextView.Text = homeFeedViewModel.Language.Social_wall_join_button;
                 IsJoinedTextView.SetCompoundDrawablesWithIntrinsicBounds(null, null, Activity.GetDrawable(Resource.Drawable.messagelyf_join_icon), null);

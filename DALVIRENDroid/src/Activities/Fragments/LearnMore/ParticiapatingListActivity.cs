@@ -101,7 +101,7 @@ namespace DALVIREN.Droid.Activities.Fragments.LearnMore
         private void InitializeToolbar()
         {
             ActionBar.Title = GetString(Resource.String.learn_more_each_property_title);
-            ActionBar.SetBackgroundDrawable(new Android.Graphics.Drawables.ColorDrawable(Android.Graphics.Color.ParseColor("#FFFFFF")));
+            ActionBar.SetBackgroundDrawable(new Android.Graphics.Drawables.ColorDrawable(Android.Graphics.Color.White));
             ActionBar.Elevation = 0;
 
             LayoutInflater mInflater = LayoutInflater.From(this);

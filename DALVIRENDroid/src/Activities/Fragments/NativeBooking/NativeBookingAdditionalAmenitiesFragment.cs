@@ -190,7 +190,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                             // Each name ends with a space and a line break. The bullet spans only
                             // the name's characters, so an empty name gets no bullet.
                             SpannableString facilitySpan = new SpannableString(facilityName + " " + "\n");
-                            facilitySpan.SetSpan(new BulletSpan(20, Color.ParseColor("#000000"), 5), 0, facilityName.Length, 0);
+                            facilitySpan.SetSpan(new BulletSpan(20, Color.Black, 5), 0, facilityName.Length, 0);
                             style_builder.Append(facilitySpan);
                         }
 

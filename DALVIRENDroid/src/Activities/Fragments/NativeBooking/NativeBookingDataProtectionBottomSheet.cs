@@ -162,7 +162,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                 OkButton.Clickable = true;
                 OkButton.Enabled = true;
 
-                CheckBoxMsgTV.SetTextColor(Color.ParseColor("#000000"));
+                CheckBoxMsgTV.SetTextColor(Color.Black);
                 // TICKED BACK GROUND DRAWALBE OF THE BG CHECKBOX
                 AgreeCheckBox.Background = Activity.GetDrawable(Resource.Drawable.package_select_green_shd);               
             }

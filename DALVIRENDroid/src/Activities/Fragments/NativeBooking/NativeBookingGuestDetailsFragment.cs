@@ -197,9 +197,9 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             ReferralCodeET.Hint = nativebookingviewmodel.Language.NB_Guest_Details_enter_code;
             ReferralCodeET.SetHintTextColor(Color.ParseColor("#B2B2B2"));
             CountryValueTV.Hint = nativebookingviewmodel.Language.NB_Guest_Details_select;
-            CountryValueTV.SetHintTextColor(Color.ParseColor("#000000"));
+            CountryValueTV.SetHintTextColor(Color.Black);
             PhoneNumberET.Hint = nativebookingviewmodel.Language.NB_Guest_Details_select;
-            PhoneNumberET.SetHintTextColor(Color.ParseColor("#000000"));
+            PhoneNumberET.SetHintTextColor(Color.Black);
             BeAMemberTV.Text = nativebookingviewmodel.Language.NB_Guest_Details_be_a_member;
             NameErrorMsgTV.Text = nativebookingviewmodel.Language.NB_Guest_Details_Name_error_msg;
             PasswordErrorTV.Text = nativebookingviewmodel.Language.NB_Guest_Details_Password_error_msg;

@@ -360,7 +360,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             BackButton.Clickable = true;
             BackButton.Click += BackButton_Click;
             CreditCardTextView.Hint = nativebookingviewmodel.Language.NB_Payment_Method_select_a_card_type;
-            CreditCardTextView.SetHintTextColor(Color.ParseColor("#000000"));
+            CreditCardTextView.SetHintTextColor(Color.Black);
             NameOnCardEditText.Hint = nativebookingviewmodel.Language.NB_Payment_Method_name_on_card_hint_text;
             CardnumberEditText.Hint = nativebookingviewmodel.Language.NB_Payment_Method_card_number_hint_text;
             ExpirationDateEditText.Hint = nativebookingviewmodel.Language.NB_Payment_Method_MM_YY;

@@ -311,7 +311,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                             SpannableString stringspan = new SpannableString(amenityName + " \n");
                             // BulletSpan(gap 20, black, radius 5) takes a bullet radius, which is
                             // only available from API 28; older devices get the default radius.
-                            stringspan.SetSpan(Build.VERSION.SdkInt >= BuildVersionCodes.P ? new BulletSpan(20, Android.Graphics.Color.ParseColor("#000000"), 5) : new BulletSpan(20, Android.Graphics.Color.ParseColor("#000000")), 0, amenityName.Length, 0);
+                            stringspan.SetSpan(Build.VERSION.SdkInt >= BuildVersionCodes.P ? new BulletSpan(20, Android.Graphics.Color.Black, 5) : new BulletSpan(20, Android.Graphics.Color.Black), 0, amenityName.Length, 0);
                             myText.Append(stringspan);
                         }
                         AmenitieslistTextview.SetText(myText, TextView.BufferType.Spannable);

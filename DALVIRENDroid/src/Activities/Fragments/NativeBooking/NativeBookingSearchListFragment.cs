@@ -755,7 +755,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                 SpannableStringBuilder tempSpannableStringBuilderAddress = new SpannableStringBuilder();
                 var destinationString = new SpannableString(DestinationTitle.Text);
                 destinationString.SetSpan(new StyleSpan(Android.Graphics.TypefaceStyle.Bold), 0, destinationString.Length(), SpanTypes.ExclusiveExclusive);
-                destinationString.SetSpan(new ForegroundColorSpan(Color.ParseColor("#000000")), 0, destinationString.Length(), 0);
+                destinationString.SetSpan(new ForegroundColorSpan(Color.Black), 0, destinationString.Length(), 0);
                 tempSpannableStringBuilderAddress.Append(destinationString);
                 DestinationTitle.SetText(tempSpannableStringBuilderAddress, TextView.BufferType.Spannable);
             }
@@ -783,7 +783,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
             else if (!string.IsNullOrEmpty(DisplaySelectedDestination)) {
                 FilterLayout.Clickable = true;
                 FilterLayout.Enabled = true;
-                FilterTextView.SetTextColor(Color.ParseColor("#000000"));
+                FilterTextView.SetTextColor(Color.Black);
                 FilterAppliedTextView.SetTextColor(Color.ParseColor("#696969"));
                 FilterNextButtonView.SetImageResource(Resource.Drawable.ic_next_navigationblack);
 
@@ -853,7 +853,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                     DatesLayout.Clickable = true;
                     DatesLayout.Enabled = true;
                     DatesTitle.SetTextColor(Color.ParseColor("#696969"));
-                    DatesValue.SetTextColor(Color.ParseColor("#000000"));
+                    DatesValue.SetTextColor(Color.Black);
                     DatesNextButton.SetImageResource(Resource.Drawable.ic_next_navigationblack);
                 }
                 else {
@@ -1369,7 +1369,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                     DatesLayout.Clickable = true;
                     DatesLayout.Enabled = true;
                     DatesTitle.SetTextColor(Color.ParseColor("#696969"));
-                    DatesValue.SetTextColor(Color.ParseColor("#000000"));
+                    DatesValue.SetTextColor(Color.Black);
                     DatesNextButton.SetImageResource(Resource.Drawable.ic_next_navigationblack);
 
                     DatesErrorTV.Visibility = ViewStates.Gone;
@@ -1391,7 +1391,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                 SpannableStringBuilder tempSpannableStringBuilderAddress = new SpannableStringBuilder();
                 var destinationAddressString = new SpannableString(DoYouHaveACodeTV.Text);
                 destinationAddressString.SetSpan(new StyleSpan(Android.Graphics.TypefaceStyle.Bold), 0, destinationAddressString.Length(), SpanTypes.ExclusiveExclusive);
-                destinationAddressString.SetSpan(new ForegroundColorSpan(Color.ParseColor("#000000")), 0, destinationAddressString.Length(), 0);
+                destinationAddressString.SetSpan(new ForegroundColorSpan(Color.Black), 0, destinationAddressString.Length(), 0);
                 tempSpannableStringBuilderAddress.Append(destinationAddressString);
                 DoYouHaveACodeTV.SetText(tempSpannableStringBuilderAddress, TextView.BufferType.Spannable);
             }
@@ -1429,7 +1429,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                 SpannableStringBuilder tempSpannableStringBuilderAddress = new SpannableStringBuilder();
                 var destinationAddressString = new SpannableString(DoYouHaveACodeTV.Text);
                 destinationAddressString.SetSpan(new StyleSpan(Android.Graphics.TypefaceStyle.Bold), 0, destinationAddressString.Length(), SpanTypes.ExclusiveExclusive);
-                destinationAddressString.SetSpan(new ForegroundColorSpan(Color.ParseColor("#000000")), 0, destinationAddressString.Length(), 0);
+                destinationAddressString.SetSpan(new ForegroundColorSpan(Color.Black), 0, destinationAddressString.Length(), 0);
                 tempSpannableStringBuilderAddress.Append(destinationAddressString);
                 DoYouHaveACodeTV.SetText(tempSpannableStringBuilderAddress, TextView.BufferType.Spannable);
                 DestinationErrorTV.Visibility = ViewStates.Gone;

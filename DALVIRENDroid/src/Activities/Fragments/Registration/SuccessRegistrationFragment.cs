@@ -359,7 +359,7 @@ namespace DALVIREN.Droid.Activities.Fragments.Registration
                 CenterLayoutTitle.Text = langReservation.Check_out_completed_popup;
                 // Color and typeface are set in code only for check-out, so the check-in branch
                 // keeps the styles from the layout.
-                CenterLayoutTitle.SetTextColor(Color.ParseColor("#000000"));
+                CenterLayoutTitle.SetTextColor(Color.Black);
                 CenterLayoutTitle.SetTypeface(null, TypefaceStyle.Bold);
 
                 CenterLayoutMessage.Text = langReservation.Checkout_successful_checkout_with_payment_look_forward_seeing_you;
