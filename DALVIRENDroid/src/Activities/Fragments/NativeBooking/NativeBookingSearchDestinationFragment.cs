@@ -704,7 +704,7 @@ namespace DALVIREN.Droid.Activities.Fragments.NativeBooking
                 // Failures here, such as no attached context, are logged and ignored so that
                 // hiding the keyboard never breaks navigation.
                 InputMethodManager imm = (InputMethodManager)Context.GetSystemService(Context.InputMethodService);
-                imm.HideSoftInputFromWindow(v?.WindowToken, 0);
+                imm.HideSoftInputFromWindow(v?.WindowToken, HideSoftInputFlags.None);
             }
             catch (System.Exception)
             {
