@@ -181,7 +181,7 @@ namespace DALVIREN.Droid.Activities.Fragments
             {
                 try
                 {
-                    AdobeAnalytics.GetInstance().TrackScreen((int)AdobeAnalytics.ScreenNames.dashboard);
+                    AdobeAnalytics.GetInstance().TrackScreen(AdobeAnalytics.ScreenNames.dashboard);
                     localStorage = LocalStorageUtility.GetInstance();
                     UpdateAfterForegrounded();
                 }

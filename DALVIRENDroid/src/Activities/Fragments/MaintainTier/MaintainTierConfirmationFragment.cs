@@ -223,7 +223,7 @@ namespace DALVIREN.Droid.Activities.Fragments.MaintainTier
         }
         private bool CheckReadPermission()
         {
-            if ((int)ContextCompat.CheckSelfPermission(Activity, Manifest.Permission.ReadExternalStorage) != (int)Permission.Granted)
+            if (ContextCompat.CheckSelfPermission(Activity, Manifest.Permission.ReadExternalStorage) != Permission.Granted)
             {
                 return false;
             }
@@ -231,7 +231,7 @@ namespace DALVIREN.Droid.Activities.Fragments.MaintainTier
         }
         private bool CheckWritePermission()
         {
-            if ((int)ContextCompat.CheckSelfPermission(Activity, Manifest.Permission.WriteExternalStorage) != (int)Permission.Granted)
+            if (ContextCompat.CheckSelfPermission(Activity, Manifest.Permission.WriteExternalStorage) != Permission.Granted)
             {
                 return false;
             }
