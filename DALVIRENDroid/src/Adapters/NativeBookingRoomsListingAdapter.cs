@@ -32,7 +32,7 @@ namespace DALVIREN.Droid.Adapters
         /// <summary>
         /// A new layout manager is created on every bind. This field holds only the last one.
         /// </summary>
-        LinearLayoutManager mLayoutManager1;
+        LinearLayoutManager mLayoutManager;
         NativeBookingViewModel nativebookingviewmodel;
         INativeBookingRoomsListingFragment Roomlistener;
         /// <summary>
@@ -62,8 +62,8 @@ namespace DALVIREN.Droid.Adapters
         {
             var viewHolder = holder as RoomsListViewHolder;
             var apartment = apartmentList[position];
-            mLayoutManager1 = new LinearLayoutManager(context);
-            viewHolder.RatesList.SetLayoutManager(mLayoutManager1);
+            mLayoutManager = new LinearLayoutManager(context);
+            viewHolder.RatesList.SetLayoutManager(mLayoutManager);
 
             // With no rate plans the adapter is removed, so a recycled holder does not show the
             // rates of the room type it showed before.

@@ -40,7 +40,7 @@ namespace DALVIREN.Droid.Activities.Fragments.MaintainTier
         TierInfo selectedUpgradeTierInfo;
         int ContainerViewId;
         RecyclerView TierCardRecyclerView;
-        LinearLayoutManager mLayoutManager1;
+        LinearLayoutManager mLayoutManager;
         LocalStorageUtility localStorage;
         private string language;
         ScrollView scrollview;
@@ -121,8 +121,8 @@ namespace DALVIREN.Droid.Activities.Fragments.MaintainTier
             // Nested scrolling is off so the list scrolls with the surrounding ScrollView rather
             // than on its own.
             TierCardRecyclerView.NestedScrollingEnabled = false;
-            mLayoutManager1 = new LinearLayoutManager(Activity);
-            TierCardRecyclerView.SetLayoutManager(mLayoutManager1);
+            mLayoutManager = new LinearLayoutManager(Activity);
+            TierCardRecyclerView.SetLayoutManager(mLayoutManager);
 
             ViewDetailsASRP.Clickable = true;
 

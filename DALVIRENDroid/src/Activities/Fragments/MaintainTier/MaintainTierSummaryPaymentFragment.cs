@@ -48,7 +48,7 @@ namespace DALVIREN.Droid.Activities.Fragments.MaintainTier
         DalvirenCustomTextView MorePaymentLbl;
         DalvirenCustomButton BtnMakePayment;
         RecyclerView PaymentRecyclerView;
-        LinearLayoutManager mLayoutManager1;
+        LinearLayoutManager mLayoutManager;
         MaintainUpgradeTierViewModel maintainUpgradeTierViewModel;
         TierInfo selectedUpgradeTierInfo;
 
@@ -118,8 +118,8 @@ namespace DALVIREN.Droid.Activities.Fragments.MaintainTier
             BtnMakePayment = view.FindViewById<DalvirenCustomButton>(Resource.Id.BtnMakePayment);
             BtnMakePayment.Click += BtnMakePayment_Click;
             PaymentRecyclerView.NestedScrollingEnabled = false;
-            mLayoutManager1 = new LinearLayoutManager(Activity);
-            PaymentRecyclerView.SetLayoutManager(mLayoutManager1);
+            mLayoutManager = new LinearLayoutManager(Activity);
+            PaymentRecyclerView.SetLayoutManager(mLayoutManager);
             MorePaymentRelativeLayout = view.FindViewById<RelativeLayout>(Resource.Id.MorePaymentRelativeLayout);
             MorePaymentRelativeLayout.Clickable = true;
             MorePaymentRelativeLayout.Click += MorePaymentRelativeLayout_Click;
