@@ -91,7 +91,7 @@ namespace DALVIREN.Droid.Activities.Fragments
 			}
 			Activity.Window.ClearFlags(WindowManagerFlags.TranslucentStatus);
 			Activity.Window.AddFlags(WindowManagerFlags.DrawsSystemBarBackgrounds);
-			// Setting SystemUiVisibility a second time on line 95 overwrites this value instead of
+			// Setting SystemUiVisibility a second time below overwrites this value instead of
 			// combining with it. Only LightStatusBar stays in effect after the method runs.
 			Activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)SystemUiFlags.LayoutFullscreen;
 			Activity.Window.SetStatusBarColor(new Color(Activity.GetColor(Resource.Color.dalviren_grey_lite_border)));
