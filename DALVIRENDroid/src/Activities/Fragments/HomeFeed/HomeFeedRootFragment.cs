@@ -60,8 +60,6 @@ namespace DALVIREN.Droid.Activities.Fragments.HomeFeed
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            // The layout is referenced by a raw resource id, so it must match the generated
-            // Resource value if layouts are added or renamed.
             View view = inflater.Inflate(Resource.Layout.homefeed_root_fragment, container, false);
             InitializeViews(view);
             InitiailizeViewModel();
