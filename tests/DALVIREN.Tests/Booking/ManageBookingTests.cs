@@ -39,7 +39,9 @@ namespace DALVIREN.Tests.Booking
             var changed = await vm.CallModifyReservation();
             Assert.True(changed.Item1, changed.Item2);
             Assert.Equal(new[] { "AT1W", "CLN" }, Stay("NB20001").AddOns.Select(a => a.Code).OrderBy(c => c));
-            Assert.Equal((506m, "SQ318"), (Stay("NB20001").TotalAmount, Stay("NB20001").AddOns.Single(a => a.Code == "AT1W").FlightNumber));
+            // A Friday or Saturday night costs 30 more, with its tax.
+            var weekendNights = Enumerable.Range(0, 2).Count(n => Stay("NB20001").CheckIn.Date.AddDays(n).DayOfWeek is System.DayOfWeek.Friday or System.DayOfWeek.Saturday);
+            Assert.Equal((506m + 33m * weekendNights, "SQ318"), (Stay("NB20001").TotalAmount, Stay("NB20001").AddOns.Single(a => a.Code == "AT1W").FlightNumber));
 
             var cancelled = await detail.HandleCancelReservation();
             Assert.Equal("success", cancelled.Status);
