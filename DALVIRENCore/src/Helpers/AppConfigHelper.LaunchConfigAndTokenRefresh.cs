@@ -353,13 +353,14 @@ namespace DALVIREN.Core.Helpers
 
                             var responce = await APIHelper.GetInstance().RestService.DoRefreshToken(user.token, user.refreshToken, nameof(AppConfigHelper));
                             RefreshTokenResponseData responsedata = new RefreshTokenResponseData();
-                            var responseDetails = new Dictionary<string, string>() { { "Response", responce.ResponseMessage } };
+                            var responseDetails = new Dictionary<string, string>() { { "Response", "***" } };
                             responseDetails.Add("Token Renewal Success code ", responce.StatusCode.ToString());
                             responseDetails.Add("Token Renewal Error Code", responce.ErrorCode);
                             responseDetails.Add("Token Renewal ERROR Message", responce.ErrorMessage);
                             responseDetails.Add("Endpoint", Endpoint);
                             // Every renewal response, success or not, is sent to App Center as a
-                            // tracked error with its status and endpoint, so it can be traced.
+                            // tracked error with its status and endpoint, so it can be traced. Its
+                            // body, which holds the new tokens, is masked.
                             Crashes.TrackError(responsedata, responseDetails);
                             if (responce.IsSuccess)
                             {

@@ -2,8 +2,10 @@ using System.Threading.Tasks;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.Models.CopyWriteModels;
+using DALVIREN.Core.Services;
 using DALVIREN.Core.ViewModels.Authentication;
 using DALVIREN.Helper;
+using Microsoft.AppCenter.Crashes;
 using Xunit;
 
 namespace DALVIREN.Tests.Account
@@ -59,6 +61,22 @@ namespace DALVIREN.Tests.Account
             Assert.Same(server.Store.MemberById("100001"), server.Store.MemberByToken(User.token));
             Assert.Equal(1, start.ConfigSuccesses);
             Assert.Null(start.ForcedLogout);
+        }
+
+        [Fact]
+        public async Task RenewalIsReportedWithoutTheNewTokens()
+        {
+            await Session.SignInAsync();
+            AppStart.Register();
+            server.Store.ExpireToken(User.token);
+
+            await APIHelper.GetInstance().RestService.GetMemberDashBoardInfo(User.token, "100001", "SGD", "EN");
+
+            lock (Crashes.Log)
+            {
+                Assert.Contains(Crashes.Log, line => line.StartsWith(nameof(DalvirenApiLogger.RefreshTokenResponseData)));
+                Assert.DoesNotContain(Crashes.Log, line => line.Contains(User.token) || line.Contains(User.refreshToken));
+            }
         }
 
         [Fact]
