@@ -209,14 +209,17 @@ namespace DALVIREN.Core.Helpers
                // A rooted or jailbroken device gets the blocking popup and no launch config
                // request is made.
                if (CheckDeviceJailBroken()) return;
+               var released = false;
                try
                 {
                     //Dont make any requests if network is not available
                     if (!DalvirenConnectivityHelper.Current.IsNetworkAvailable)
                     {
-                      // Released before each early return, so the finally block below may release
-                      // a second time; that is why that release is wrapped in its own try.
+                      // Released before each early return and at the end; the flag keeps the
+                      // finally block below from releasing again and letting a second waiter in
+                      // beside the one now holding it.
                       LaunchConfigSem.Release();
+                      released = true;
                       return;
                     }
 
@@ -242,6 +245,7 @@ namespace DALVIREN.Core.Helpers
                         DALVIRENLoger.WriteLine("GetLatestAppConfigAsync IsSuccess", true);
                         DALVIRENLoger.WriteLine("=============== App Config failed ===============");
                         LaunchConfigSem.Release();
+                        released = true;
                         return;
                     }
 
@@ -257,18 +261,17 @@ namespace DALVIREN.Core.Helpers
                     FailoverSwitchForRWDNavigation = latestAppConfig?.IsRWDEnabled ?? false;
                     VerifyAndNavigateToRwd();
                     LaunchConfigSem.Release();
+                    released = true;
                 }
                 catch (Exception ex)
                 {
                     CommonUtility.ReportLog(ex, "GetLatestAppConfigAsync");
                 }
                 finally {
-                // SemaphoreSlim(1, 1) throws SemaphoreFullException when released above its
-                // maximum count of 1. Paths that already released land in this catch and are only
-                // logged.
+                // Only a path that has not released yet (an exception) releases here.
                 try
                 {
-                    LaunchConfigSem.Release();
+                    if (!released) LaunchConfigSem.Release();
                 }
                 catch (Exception ex) {
                    DALVIRENLoger.WriteLine(ex.StackTrace);
