@@ -221,6 +221,7 @@ namespace DALVIREN.Droid.Activities.Fragments
                     {
                         pointsList = new List<PointsHistory>();
                     }
+                    pointsList.AddRange(result.pointsHistory);
                     // mAdapter is set by UpdateAdapter once the first page has loaded.
                     mAdapter.UpdateList(result.pointsHistory);
                     mAdapter.NotifyDataSetChanged();
