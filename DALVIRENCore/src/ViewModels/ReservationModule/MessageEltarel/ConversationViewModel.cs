@@ -541,8 +541,9 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
                 if (oldMessage != null)
                 {
                     // When the confirmed entry is at the front of the list, the first message is
-                    // emitted once more.
-                    if (LstMessage.IndexOf(oldMessage) == 0)
+                    // emitted once more, on its first echo only, so the echo of that repeat does
+                    // not send it again.
+                    if (oldMessage.IsMessageSending && LstMessage.IndexOf(oldMessage) == 0)
                     {
                         if (LstMessage.Count > 0)
                         {
