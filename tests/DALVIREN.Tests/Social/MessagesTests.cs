@@ -108,6 +108,16 @@ namespace DALVIREN.Tests.Social
         }
 
         [Fact]
+        public async Task LoadingAConversationReportsSuccess()
+        {
+            await Session.SignInAsync();
+            var list = new MessageObmenexGuardViewModel(new EnquiryScreen(), Stay);
+            await list.RefreshData();
+            var chat = new ConversationViewModel(Stay, list.LstServiceRequest.First(t => t.Id == "900301"), new ChatScreen(), AppSingletonHelper.Current.ObmenexUserData);
+            Assert.True(await chat.GetConversation(true));
+        }
+
+        [Fact]
         public async Task AFirstMessageSentAgainByTheAppIsStoredOnce()
         {
             await Session.SignInAsync();

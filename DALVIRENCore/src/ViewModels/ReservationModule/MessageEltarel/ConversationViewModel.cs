@@ -140,6 +140,7 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
                         return item;
                     }).ToList();
                     Interaction?.ReloadData(LstMessage);
+                    isSuccess = true;
                 }
                 return isSuccess;
             }
