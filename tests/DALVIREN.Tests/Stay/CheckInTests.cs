@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using DALVIREN.Core.Models;
 using DALVIREN.Core.ViewModels.ReservationModule;
 using DALVIREN.Core.ViewModels.SocialPost;
+using DALVIREN.Tests.Account;
 using Xunit;
 
 namespace DALVIREN.Tests.Stay
@@ -55,6 +56,18 @@ namespace DALVIREN.Tests.Stay
             Assert.True(health.IsFormValid());
             Assert.True(await health.SubmitHealthDeclarationFormAsync());
             Assert.Equal("alex.tan@example.com", fixture.Stay("DV10002").Stay.HealthDeclaration.HealthFormReservations.Single().Guests.Single().Email);
+        }
+
+        [Fact]
+        public async Task AFailedHealthDeclarationShowsThatItWasNotSubmitted()
+        {
+            var active = await StaySession.Reservations();
+            var health = new HealthDeclarationViewModel(new List<Reservation> { active.Upcoming("DV10005") });
+            health.DeclarationGuests.ForEach(g => g.Selected = false);
+            Assert.False(await health.SubmitHealthDeclarationFormAsync());
+            Alerts.Register();
+            health.ShowFormSubmitFailureMessage(null);
+            Assert.Equal(health.Language.Health_Declaration_form_unable_to_submit, Alerts.Shown.Single().Message);
         }
 
         [Fact]

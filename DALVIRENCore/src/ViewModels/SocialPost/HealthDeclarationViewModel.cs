@@ -444,7 +444,7 @@ namespace DALVIREN.Core.ViewModels.SocialPost
 
         public void ShowFormSubmitFailureMessage(System.Action OkHandler)
         {
-            ShowMessageWithOneHandler(Language.Health_Declaration_form_Thanks, Language.Health_Declaration_form_Thanks_Message, Language.Go_green_ok, OkHandler);
+            ShowMessageWithOneHandler(Language.Health_Declaration_form_title, Language.Health_Declaration_form_unable_to_submit, Language.Go_green_ok, OkHandler);
         }
     }
 }
