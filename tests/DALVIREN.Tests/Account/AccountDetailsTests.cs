@@ -1,6 +1,7 @@
 using System.Threading.Tasks;
 using DALVIREN.Core.Helpers;
 using DALVIREN.Core.Models;
+using DALVIREN.Core.Models.AccountDetail;
 using DALVIREN.Core.ViewModels.Authentication;
 using DALVIREN.Core.ViewModels.ReservationModule;
 using DALVIREN.Helper;
@@ -38,6 +39,20 @@ namespace DALVIREN.Tests.Account
             // A mobile of only the separator (empty code and number) clears it.
             await api.AccountDetails(new AccountDetailsIntput { memberId = "100001", mobileNumber = "|" }, User.token);
             Assert.Equal("", server.Store.MemberById("100001").MobileNumber);
+        }
+
+        [Fact]
+        public async Task PersonalDetailsSavedKeepTheEuResidentAnswer()
+        {
+            await Session.SignInAsync();
+            var api = APIHelper.GetInstance().RestService;
+            Assert.True((await api.AccountDetails(new AccountDetailsIntput { memberId = "100001", euResident = "Yes" }, User.token)).IsSuccess);
+            await Session.SignInAsync();
+            Assert.Equal("Yes", User.profile.euResident);
+
+            var personal = new PersonalInformationModel(User.profile) { FirstName = "Alexis" };
+            Assert.True((await api.AccountDetails(personal.GetInputObject(), User.token)).IsSuccess);
+            Assert.Equal(("Alexis", "Yes"), (server.Store.MemberById("100001").FirstName, server.Store.MemberById("100001").EuResident));
         }
 
         [Fact]

@@ -129,6 +129,7 @@ namespace DALVIREN.Core.Models.AccountDetail
             accountDetailsIntput.companyName = _userProfile?.companyName;
             accountDetailsIntput.memberId = _userProfile?.memberId;
             accountDetailsIntput.mobileNumber = _userProfile?.contactNumber;
+            accountDetailsIntput.euResident = _userProfile?.euResident;
             // countryOfResidence is normalised to a code and sent as an empty string when no
             // country matches, not as null.
             var country = new CommonUtility().GetCountryListData().FirstOrDefault(_countryData => _countryData.code == _userProfile?.countryOfResidence || _countryData.name == _userProfile?.countryOfResidence);
