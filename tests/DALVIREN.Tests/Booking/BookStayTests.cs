@@ -73,6 +73,22 @@ namespace DALVIREN.Tests.Booking
         }
 
         [Fact]
+        public async Task AListedPropertyShowsItsImagesByThePathsOfItsDetails()
+        {
+            await BookingKit.StartAsGuestAsync();
+            var vm = BookingKit.NewBooking();
+            vm.PropertyInfoModel.SelectedDestinationType = NativeBookingSearchDestination.CityDestination;
+            vm.SelectedDestionationInput = "Singapore";
+            vm.Dates(BookingKit.Monday(3), 2);
+            await vm.BookingPropertyList();
+            var listed = vm.PropertyInfoModel.BookingPropertyListResponse.PropertyList.Single(p => p.PropertyCode == "SGCEN").GalleryDetails.Single().DisplayPath;
+
+            vm.SelectedPropertyCode = "SGCEN";
+            Assert.Equal(string.Empty, await vm.GetApartmentList());
+            Assert.Equal(vm.ApartmentInfoModel.BookingSearchResultResponse.PropertyList[0].GalleryDetails.Single().DisplayPath, listed);
+        }
+
+        [Fact]
         public async Task GuestPaysAPrepaidStayAtTheGatewayBeforeItIsConfirmed()
         {
             await BookingKit.StartAsGuestAsync();

@@ -199,7 +199,7 @@ namespace DALVIREN.Core.ViewModels.BookModule
                                     Property.GalleryDetails.Select(item =>
                                     {
                                         item.DisplayPath = WebUtility.UrlEncode(item.DisplayPath); return item;
-                                    });
+                                    }).ToList();
                                 }
                                 return Property;
                             }).ToList();
