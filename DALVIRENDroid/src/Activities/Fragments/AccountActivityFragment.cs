@@ -207,25 +207,32 @@ namespace DALVIREN.Droid.Activities.Fragments
                 MinIndex = (pointsList.Count) + 1;
             }
             int MaxIndex = MinIndex + 10;
-            var response = await DALVIRENApplication.Current.RestService.GetAccountActivityData(
-                user_data.token, user_data.profile.memberId, MinIndex.ToString(), MaxIndex.ToString(), GetFilterTextValue());
-            if (response.IsSuccess)
+            try
             {
-                var result = JsonConvert.DeserializeObject<AccountActivityOutput>(response.ResponseMessage);
-
-                // An empty or failed page leaves the list as is, and IsLazyLoadingStarted is still
-                // reset below so scrolling can retry.
-                if (result != null && result.pointsHistory != null && result.pointsHistory.Count > 0)
+                var response = await DALVIRENApplication.Current.RestService.GetAccountActivityData(
+                    user_data.token, user_data.profile.memberId, MinIndex.ToString(), MaxIndex.ToString(), GetFilterTextValue());
+                if (response.IsSuccess)
                 {
-                    if (pointsList == null)
+                    var result = JsonConvert.DeserializeObject<AccountActivityOutput>(response.ResponseMessage);
+
+                    // An empty or failed page leaves the list as is, and IsLazyLoadingStarted is still
+                    // reset below so scrolling can retry.
+                    if (result != null && result.pointsHistory != null && result.pointsHistory.Count > 0)
                     {
-                        pointsList = new List<PointsHistory>();
+                        if (pointsList == null)
+                        {
+                            pointsList = new List<PointsHistory>();
+                        }
+                        pointsList.AddRange(result.pointsHistory);
+                        // mAdapter is set by UpdateAdapter once the first page has loaded.
+                        mAdapter.UpdateList(result.pointsHistory);
+                        mAdapter.NotifyDataSetChanged();
                     }
-                    pointsList.AddRange(result.pointsHistory);
-                    // mAdapter is set by UpdateAdapter once the first page has loaded.
-                    mAdapter.UpdateList(result.pointsHistory);
-                    mAdapter.NotifyDataSetChanged();
                 }
+            }
+            catch (Exception ex)
+            {
+                DALVIRENLoger.WriteLine(ex.StackTrace);
             }
             DalvirenProgressIndicator.Instance.StopLoader();
             IsLazyLoadingStarted = false;
