@@ -62,6 +62,14 @@ namespace DALVIREN.Droid.Adapters
                 RecyclerView.LayoutManager mPopularLayoutManagerHotList = new LinearLayoutManager(mContext, LinearLayoutManager.Vertical, false);
                 vh.ActualPropertyListView.SetLayoutManager(mPopularLayoutManagerHotList);
                 vh.ActualPropertyListView.HasFixedSize = true;
+
+                NativeBookingPropertyResultAdapter nbpsectionadapter = new NativeBookingPropertyResultAdapter(mContext, arrayListItem.Value, nativebookingviewmodel, mListerner);
+                nbpsectionadapter.ItemClick += (sender, e) => mListerner.CallPropertyDetailsFromScreen(arrayListItem.Value[e]);
+                vh.ActualPropertyListView.SetAdapter(nbpsectionadapter);
+            }
+            else
+            {
+                vh.ActualPropertyListView.SetAdapter(null);
             }
 
         }
