@@ -70,14 +70,22 @@ namespace DALVIREN.Droid.Activities.Fragments.ReportDefect
         {
             var view = inflater.Inflate(Resource.Layout.ReportDefectCategoryDetailFragmentLayout, null);
             languageReportDefect = reportDefectViewModel.Language;
-            // Like the other screens, this handler is added again each time the view is created.
-            reportDefectViewModel.LanguageBundleChanged += (langModel) =>
-            {
-                this.SetCopyRightLanguage();
-            };
+            // This handler is added each time the view is created and removed in OnDestroyView.
+            reportDefectViewModel.LanguageBundleChanged += OnLanguageBundleChanged;
             InitializeView(view);
             SetCopyRightLanguage();
             return view;
+        }
+
+        public override void OnDestroyView()
+        {
+            reportDefectViewModel.LanguageBundleChanged -= OnLanguageBundleChanged;
+            base.OnDestroyView();
+        }
+
+        void OnLanguageBundleChanged(LangReportDefect langModel)
+        {
+            this.SetCopyRightLanguage();
         }
 
         private void InitializeView(View view)

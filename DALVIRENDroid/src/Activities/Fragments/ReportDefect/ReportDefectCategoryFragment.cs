@@ -5,6 +5,7 @@ using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
 using DALVIREN.Core.Helpers;
+using DALVIREN.Core.Models.CopyWrite;
 using DALVIREN.Core.Models.Output;
 using DALVIREN.Core.ViewModels.RequestServiceModule;
 using DALVIREN.Droid.Adapters;
@@ -50,16 +51,27 @@ namespace DALVIREN.Droid.Activities.Fragments.ReportDefect
             var view = inflater.Inflate(Resource.Layout.fragment_report_defect_services, null);
             InitializeViews(view);
             InitializeData();
-            // The subscription is made every time the view is created, so handlers build up across
-            // rebuilds of the view.
+            // The subscription is made every time the view is created and removed again in
+            // OnDestroyView.
             if (reportDefectViewModel != null)
             {
-                reportDefectViewModel.LanguageBundleChanged += (c) =>
-                {
-                    SetCopyRightLanguage();
-                };
+                reportDefectViewModel.LanguageBundleChanged += OnLanguageBundleChanged;
             }
             return view;
+        }
+
+        public override void OnDestroyView()
+        {
+            if (reportDefectViewModel != null)
+            {
+                reportDefectViewModel.LanguageBundleChanged -= OnLanguageBundleChanged;
+            }
+            base.OnDestroyView();
+        }
+
+        void OnLanguageBundleChanged(LangReportDefect c)
+        {
+            SetCopyRightLanguage();
         }
 
         /// <summary>

@@ -56,11 +56,19 @@ namespace DALVIREN.Droid.Activities.Fragments.ReportDefect
             var view = inflater.Inflate(Resource.Layout.ReportDefectStatusDetailFragmentLayout, null);
             InitializeView(view);
             SetCopyRightLanguage();
-            defectViewModel.LanguageBundleChanged += (langModel) =>
-            {
-                this.SetCopyRightLanguage();
-            };
+            defectViewModel.LanguageBundleChanged += OnLanguageBundleChanged;
             return view;
+        }
+
+        public override void OnDestroyView()
+        {
+            defectViewModel.LanguageBundleChanged -= OnLanguageBundleChanged;
+            base.OnDestroyView();
+        }
+
+        void OnLanguageBundleChanged(LangReportDefect langModel)
+        {
+            this.SetCopyRightLanguage();
         }
 
         private void InitializeView(View view)

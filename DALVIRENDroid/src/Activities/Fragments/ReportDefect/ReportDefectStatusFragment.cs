@@ -52,12 +52,8 @@ namespace DALVIREN.Droid.Activities.Fragments.ReportDefect
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             var view = inflater.Inflate(Resource.Layout.ReportDefectStatusFragmentLayout, null);
-            // The handler is added on every OnCreateView and never removed, so a recreated view
-            // adds another subscription to the shared view model.
-            DefectViewModel.LanguageBundleChanged += (langModel) =>
-            {
-                this.SetCopyRightLanguage();
-            };
+            // The handler is added on every OnCreateView and removed again in OnDestroyView.
+            DefectViewModel.LanguageBundleChanged += OnLanguageBundleChanged;
             // The screen id passed to analytics is fixed for this screen.
             AdobeAnalytics.GetInstance().TrackScreen(53);
             this.InitializeViews(view);
@@ -65,6 +61,17 @@ namespace DALVIREN.Droid.Activities.Fragments.ReportDefect
             // Loads from the server on first display; pull-to-refresh calls the same method again.
             CallApiToInitializeData();
             return view;
+        }
+
+        public override void OnDestroyView()
+        {
+            DefectViewModel.LanguageBundleChanged -= OnLanguageBundleChanged;
+            base.OnDestroyView();
+        }
+
+        void OnLanguageBundleChanged(LangReportDefect langModel)
+        {
+            this.SetCopyRightLanguage();
         }
 
         private void InitializeViews(View view)
