@@ -129,8 +129,13 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
                 {
                     var response = JsonConvert.DeserializeObject<EnMessageResponse>(dalvirenResult.ResponseMessage);
                     MessagesCount = response?.MessageCount ?? 0;
-                    // Each page holds older messages than those already shown, so it is inserted
-                    // at the front to keep the list oldest-first.
+                    // A refreshed page 0 replaces the list. Each later page holds older messages
+                    // than those already shown, so it is inserted at the front to keep the list
+                    // oldest-first.
+                    if (refreshList)
+                    {
+                        LstMessage.Clear();
+                    }
                     LstMessage.InsertRange(0, response?.Messages ?? new List<EnMessage>());
                     // ToList forces the projection to run. The result is thrown away, because each
                     // item's Time is changed in place.
