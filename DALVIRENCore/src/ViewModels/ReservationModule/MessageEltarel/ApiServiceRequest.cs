@@ -131,7 +131,17 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
                 { "guestName", guestName}
             };
 
-            await this.DoPost(api_guard_submit_new_ticket, null, dataJson: data);
+            // Only a reply that carries the created ticket's id goes to result; a failed request or
+            // an error reply goes to errorHandler.
+            var ticket = await this.PostDataAsync<EnServiceRequest>(api_guard_submit_new_ticket, null, null, data);
+            if (!string.IsNullOrEmpty(ticket?.Id))
+            {
+                result?.Invoke(ticket);
+            }
+            else
+            {
+                errorHandler?.Invoke(null, "Response null or failed");
+            }
         }
         /// <summary>
         /// Submit new ticket
