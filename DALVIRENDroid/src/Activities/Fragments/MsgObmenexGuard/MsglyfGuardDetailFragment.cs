@@ -213,9 +213,10 @@ namespace DALVIREN.Droid.Activities.Fragments.MsgObmenexGuard
 
         public void OnReopenConversation()
         {
-            // Reopen is handled the same as close here: the socket is closed and sending is not
-            // turned back on.
-            this.conversationViewModel.CloseWebSocketConnection();
+            // A staff member joined the closed request over the open socket: the request is in
+            // progress again, the socket stays open and sending is turned back on.
+            this.conversationViewModel.ServiceReqeust.Status = ServiceRequestStatus.INPROGRESS;
+            Activity?.RunOnUiThread(() => ToggleSendAction(true));
             DALVIRENLoger.WriteLine("MsglyfGuardDetailFragment OnReopenConversation", false);
         }
 
