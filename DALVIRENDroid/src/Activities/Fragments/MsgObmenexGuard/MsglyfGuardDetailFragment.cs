@@ -249,11 +249,14 @@ namespace DALVIREN.Droid.Activities.Fragments.MsgObmenexGuard
         public void ShowMessageConnectionError(string message)
         {
             DALVIRENLoger.WriteLine("ShowMessageConnectionError", false);
-            // Runs on the calling thread without RunOnUiThread, so this callback must already be
-            // on the UI thread.
-            failureDialog = new DalvirenSuccessDialog(Activity, "Error", message, OnFailureOkClik);
-            failureDialog.ShowDialog();
-            ToggleSendAction(false);
+            // The socket's error event calls this from the socket thread, so the dialog and the
+            // send views are handled on the UI thread.
+            Activity?.RunOnUiThread(() =>
+            {
+                failureDialog = new DalvirenSuccessDialog(Activity, "Error", message, OnFailureOkClik);
+                failureDialog.ShowDialog();
+                ToggleSendAction(false);
+            });
         }
 
         private void OnFailureOkClik(object sender, EventArgs e)
