@@ -263,22 +263,22 @@ namespace DALVIREN.Droid.Activities.Fragments
                         UpdateAdapter();
                     }
                 }
-                // The dialog is dismissed only on this path; an exception goes to the catch below
-                // and leaves it showing.
-                Activity.RunOnUiThread(() =>
-                {
-                    if (progressDialog.IsShowing)
-                    {
-                        progressDialog.Hide();
-                        progressDialog.Dismiss();
-                    }
-                });
-                IsLazyLoadingStarted = false;
             }
             catch (Exception ex)
             {
                 DALVIRENLoger.WriteLine(ex.StackTrace);
             }
+            // Runs after the catch, so a failed request also dismisses the dialog and clears the
+            // flag instead of leaving the screen blocked.
+            Activity.RunOnUiThread(() =>
+            {
+                if (progressDialog.IsShowing)
+                {
+                    progressDialog.Hide();
+                    progressDialog.Dismiss();
+                }
+            });
+            IsLazyLoadingStarted = false;
         }
 
         /// <summary>
