@@ -372,34 +372,34 @@ namespace DALVIREN.Core.Models
         }
 
         /// <summary>
-        /// A numberOfComments of -1 means "use Comments". The format strings have no placeholders,
-        /// so the number never appears in the output. Exactly 999 and values of 100000 or more fall
-        /// through to the "99k" line.
+        /// A numberOfComments of -1 means "use Comments". The number leads the text, for example
+        /// "1 Comment", "12 Comments", "99+ Comments" in a post cell, "2k Comments"; values of
+        /// 100000 or more show as "99k".
         /// </summary>
         public string GetStringNumberOfComments(int numberOfComments = -1, bool isPostCell = false)
         {
             long number = Comments;
             if (numberOfComments != -1)
                 number = numberOfComments;
-            if (number < 999)
+            if (number < 1000)
             {
                 if (number == 1 || number == 0)
-                    return string.Format("Comment", number);
+                    return string.Format("{0} Comment", number);
                 else
                     if (isPostCell && number >= 100)
-                    return string.Format("Comments", "99+");
+                    return string.Format("{0} Comments", "99+");
                 else
                 {
                     if (number < 0) number = 0;
-                    return string.Format("Comments", number);
+                    return string.Format("{0} Comments", number);
                 }
             }
             if (number == 1000)
-                return string.Format("Comments", "1k");
+                return string.Format("{0} Comments", "1k");
             else
                 if (number > 1000 && number < 100000)
-                return string.Format("Comments", (number / 1000) + "k");
-            return string.Format("Comments", "99k");
+                return string.Format("{0} Comments", (number / 1000) + "k");
+            return string.Format("{0} Comments", "99k");
         }
 
         public string GetStringNumberOfJoined()
@@ -408,7 +408,7 @@ namespace DALVIREN.Core.Models
             var numberOfJoined = (TotalOfJoin <= 99)
                 ? TotalOfJoin.ToString() //int to string
                 : "99+";
-            return string.Format("Joined", numberOfJoined);
+            return string.Format("{0} Joined", numberOfJoined);
         }
         #endregion
 

@@ -111,6 +111,16 @@ namespace DALVIREN.Tests.Social
         }
 
         [Fact]
+        public async Task APostsCommentCountShowsTheNumberOfComments()
+        {
+            var wall = await OpenWall(new WallScreen());
+            var cafe = wall.LstOthersMessages.First(p => p.PostId == "900102");
+            Assert.Equal("1 Comment", cafe.GetStringNumberOfComments());
+            Assert.Equal("3 Comments", cafe.GetStringNumberOfComments(3));
+            Assert.Equal("999 Comments", cafe.GetStringNumberOfComments(999));
+        }
+
+        [Fact]
         public async Task GuestChoosesAFreeNicknameAndAnAvatar()
         {
             var wall = await OpenWall(new WallScreen());
