@@ -108,23 +108,13 @@ namespace DALVIREN.Tests.Social
         }
 
         [Fact]
-        public async Task LoadingAConversationReportsSuccess()
+        public async Task LoadingAConversationAgainReportsSuccessAndShowsEachMessageOnce()
         {
             await Session.SignInAsync();
             var list = new MessageObmenexGuardViewModel(new EnquiryScreen(), Stay);
             await list.RefreshData();
             var chat = new ConversationViewModel(Stay, list.LstServiceRequest.First(t => t.Id == "900301"), new ChatScreen(), AppSingletonHelper.Current.ObmenexUserData);
             Assert.True(await chat.GetConversation(true));
-        }
-
-        [Fact]
-        public async Task RefreshingAConversationShowsEachMessageOnce()
-        {
-            await Session.SignInAsync();
-            var list = new MessageObmenexGuardViewModel(new EnquiryScreen(), Stay);
-            await list.RefreshData();
-            var chat = new ConversationViewModel(Stay, list.LstServiceRequest.First(t => t.Id == "900301"), new ChatScreen(), AppSingletonHelper.Current.ObmenexUserData);
-            await chat.GetConversation(true);
             var shown = chat.LstMessage.Select(m => m.Id).ToList();
             Assert.True(await chat.GetConversation(true));
             Assert.Equal(shown, chat.LstMessage.Select(m => m.Id));
