@@ -199,7 +199,15 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
                 {"ticketId", serviceRequestId},
                 {"guardUserName", guardUserName}
             };
-            await this.DoPost(api_assign_ticket, null, dataJson: data);
+            var response = await this.DoPost(api_assign_ticket, null, dataJson: data);
+            if (!string.IsNullOrEmpty(response))
+            {
+                onResult?.Invoke(new EnBlankResult());
+            }
+            else
+            {
+                errorHandler?.Invoke(null, "Response null or failed");
+            }
         }
 
         /// <summary>
@@ -213,7 +221,15 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
                 {"ticketId", serviceRequestId},
                 {"guardUserName", guardUserName}
             };
-            await this.DoPost(api_unassign_ticket, null, dataJson: data);
+            var response = await this.DoPost(api_unassign_ticket, null, dataJson: data);
+            if (!string.IsNullOrEmpty(response))
+            {
+                onResult?.Invoke(new EnBlankResult());
+            }
+            else
+            {
+                errorHandler?.Invoke(null, "Response null or failed");
+            }
         }
 
         /// <summary>
@@ -242,7 +258,15 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
                 {"ticketId", serviceRequestId},
                 {"listGuards", listGuard}
             };
-            await this.DoPost(api_tag_guard_to_ticket, null, dataJson: data);
+            var response = await this.DoPost(api_tag_guard_to_ticket, null, dataJson: data);
+            if (!string.IsNullOrEmpty(response))
+            {
+                onResult?.Invoke(new EnBlankResult());
+            }
+            else
+            {
+                errorHandler?.Invoke(null, "Response null or failed");
+            }
         }
         /// <summary>
         /// Update status of service request
@@ -257,7 +281,15 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
                 {"status", serviceRequestStatus},
                 {"picGuard", guardId}
             };
-            await this.DoPost(api_change_status_ticket, null, dataJson: data);
+            var response = await this.DoPost(api_change_status_ticket, null, dataJson: data);
+            if (!string.IsNullOrEmpty(response))
+            {
+                onResult?.Invoke(new EnBlankResult());
+            }
+            else
+            {
+                errorHandler?.Invoke(null, "Response null or failed");
+            }
         }
         public async void SendNotify(string propertyId, string serviceRequestId, List<string> listUserId, string content, Action<EnBlankResult> onResult, Func<Exception, string, bool> errorHandler)
         {
@@ -270,7 +302,15 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
                 {"ticketId", serviceRequestId},
                 {"onAppNotiContent", content }
             };
-            await this.DoPost(api_send_notifycation, null, dataJson: data);
+            var response = await this.DoPost(api_send_notifycation, null, dataJson: data);
+            if (!string.IsNullOrEmpty(response))
+            {
+                onResult?.Invoke(new EnBlankResult());
+            }
+            else
+            {
+                errorHandler?.Invoke(null, "Response null or failed");
+            }
         }
 
         /// <summary>
@@ -283,7 +323,15 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
             {
                 {"ticketId", serviceRequestId}
             };
-            await this.DoPost(api_init_conversation, null, dataJson: data);
+            var response = await this.DoPost(api_init_conversation, null, dataJson: data);
+            if (!string.IsNullOrEmpty(response))
+            {
+                onResult?.Invoke(new EnBlankResult());
+            }
+            else
+            {
+                errorHandler?.Invoke(null, "Response null or failed");
+            }
         }
     }
 }
