@@ -161,7 +161,15 @@ namespace DALVIREN.Core.ViewModels.ReservationModule.MessageEltarel
                 { "categoryId", categoryId }
             };
 
-            await this.DoPost(api_guard_submit_new_ticket, null, dataJson: data);
+            var ticket = await this.PostDataAsync<EnServiceRequest>(api_guest_submit_new_ticket, null, null, data);
+            if (!string.IsNullOrEmpty(ticket?.Id))
+            {
+                result?.Invoke(ticket);
+            }
+            else
+            {
+                errorHandler?.Invoke(null, "Response null or failed");
+            }
         }
         /// <summary>
         /// Get service in property
